@@ -1,0 +1,12 @@
+namespace QUADATIA.CommonType.Documents.Road
+{
+	/// <summary>
+	/// Has no members yet and holds no state.
+	/// </summary>
+	public class RoadDocument
+	{
+		public RoadDocument()
+		{
+		}
+	}
+}
