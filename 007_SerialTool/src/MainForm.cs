@@ -600,6 +600,7 @@ namespace SerialTool
                serial.PortName = portCombo.Text;
                serial.BaudRate = int.Parse(baudRateCombo.Text);
                serial.Open();
+               SerialDataPump.Start(serial);
                ConnectBtn.Text = "Disconnect";
             }
             else
@@ -713,9 +714,9 @@ namespace SerialTool
                buf[5] = (byte)(packet_len >> 8);
                int nTotal = txText.Text.Length;
                int pos = 6;
-               // Steps two characters at a time. A pair is parsed, then the following comma is
-               // skipped on the next step. The number of pairs must equal the declared length so
-               // that the checksum, CR and LF land in the last three slots.
+               // Steps two characters at a time. A pair is parsed; a comma steps back one, so the
+               // next pair starts right after it. The number of pairs must equal the declared
+               // length so that the checksum, CR and LF land in the last three slots.
                for (int i = len_start + 1; i < nTotal; i += 2)
                {
                   if (i > nTotal)
@@ -725,6 +726,8 @@ namespace SerialTool
                   }
                   if (txText.Text[i] != ',')
                      buf[pos++] = Convert.ToByte(txText.Text.Substring(i, 2), 16);
+                  else
+                     i--;
                }
                buf[pos] = GetChecksum(buf);
                buf[pos + 1] = 0x0D;
