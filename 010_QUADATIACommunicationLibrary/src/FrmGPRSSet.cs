@@ -12,7 +12,7 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Win32;
-using QUADATIA.StaticMethod;
+using QSurvey;
 using QUADATIA.CommunicationLibrary.Properties;
 using System.IO.Ports;
 using System.Text.RegularExpressions;
@@ -825,7 +825,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             if (!((System.Collections.IList)GpsCfg.HpcWithKeyboard).Contains(QuadatiaGps.s_HpcName))
             {
-                Win32Wrap.ShowSystemIM(true);
+                ShowKeyBoard.ShowSystemIM(true);
             }
         }
 
@@ -833,7 +833,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             if (!((System.Collections.IList)GpsCfg.HpcWithKeyboard).Contains(QuadatiaGps.s_HpcName))
             {
-                Win32Wrap.ShowSystemIM(false);
+                ShowKeyBoard.ShowSystemIM(false);
             }
         }
 

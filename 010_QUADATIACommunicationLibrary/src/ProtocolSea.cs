@@ -90,7 +90,7 @@ namespace QUADATIA.CommunicationLibrary
     /// <summary>
     /// 扩展的方法类
     /// </summary>
-    public class ExtendMethods
+    public static class ExtendMethods
     {
         #region 序列化和反序列化，可对类进行序列化和反序列化
         /// <summary>
@@ -99,7 +99,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <typeparam name="T">对象的类型.</typeparam>
         /// <param name="items">对象.</param>
         /// <param name="path">存储路径.</param>
-        public static void Serial<T>(T items, string path)
+        public static void Serial<T>(this T items, string path)
         {
             // XmlSerializer needs a public parameterless constructor on T and writes only public
             // read/write members.
@@ -123,7 +123,7 @@ namespace QUADATIA.CommunicationLibrary
         /// <typeparam name="T">对象类型.</typeparam>
         /// <param name="path">存储路径.</param>
         /// <returns>反序列化后的对象，如果文件不存在，则返回null.</returns>
-        public static T Deserial<T>(string path)
+        public static T Deserial<T>(this string path)
         {
             // A missing file yields null for reference types and is not an error.
             if (!File.Exists(path)) return default(T);

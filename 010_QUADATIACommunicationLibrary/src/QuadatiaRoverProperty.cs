@@ -1,5 +1,3 @@
-using QUADATIA.CommunicationLibrary.RTK;
-
 namespace QUADATIA.CommunicationLibrary
 {
     /// <summary>

@@ -12,6 +12,7 @@ using System.Threading;
 using System.Windows.Forms;
 using QUADATIA.Data;
 using QUADATIA.CommunicationLibrary.Properties;
+using QSurvey;
 
 namespace QUADATIA.CommunicationLibrary
 {

@@ -11,7 +11,7 @@ namespace QUADATIA.CommunicationLibrary.Properties
 	/// every caller shares one manager and one culture override.
 	/// </summary>
 	[DebuggerNonUserCode]
-	internal class Resources
+	internal partial class Resources
 	{
 		/// <summary>
 		/// Built lazily by the ResourceManager getter and reused after that. Nothing else assigns

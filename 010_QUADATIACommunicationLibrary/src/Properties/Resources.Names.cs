@@ -1,0 +1,66 @@
+namespace QUADATIA.CommunicationLibrary.Properties
+{
+	/// <summary>
+	/// The named strings the library reads. Names scrambled by the obfuscator have unknown text and
+	/// carry their own name in Resources.resx. HCe9sUdmH4 is read as a method by its caller.
+	/// </summary>
+	internal partial class Resources
+	{
+		internal static string NovAtel => ResourceManager.GetString("NovAtel", resourceCulture);
+		internal static string Trimble => ResourceManager.GetString("Trimble", resourceCulture);
+		internal static string Cmc => ResourceManager.GetString("Cmc", resourceCulture);
+		internal static string GeoService => ResourceManager.GetString("GeoService", resourceCulture);
+		internal static string GoldSpot => ResourceManager.GetString("GoldSpot", resourceCulture);
+		internal static string BuiltInBluetooth => ResourceManager.GetString("BuiltInBluetooth", resourceCulture);
+		internal static string BluetoothSerial => ResourceManager.GetString("BluetoothSerial", resourceCulture);
+		internal static string CardBluetooth => ResourceManager.GetString("CardBluetooth", resourceCulture);
+		internal static string IPhoneLink => ResourceManager.GetString("IPhoneLink", resourceCulture);
+		internal static string AndroidBuiltIn => ResourceManager.GetString("AndroidBuiltIn", resourceCulture);
+		internal static string Exit => ResourceManager.GetString("Exit", resourceCulture);
+		internal static string Keyboard => ResourceManager.GetString("Keyboard", resourceCulture);
+		internal static string MouseF5 => ResourceManager.GetString("MouseF5", resourceCulture);
+		internal static string DealF6 => ResourceManager.GetString("DealF6", resourceCulture);
+		internal static string CalculationF7 => ResourceManager.GetString("CalculationF7", resourceCulture);
+		internal static string TypeUnknownSet => ResourceManager.GetString("TypeUnknownSet", resourceCulture);
+		internal static string Msg_NoThisOEM_NO => ResourceManager.GetString("Msg_NoThisOEM_NO", resourceCulture);
+		internal static string Msg_Warming => ResourceManager.GetString("Msg_Warming", resourceCulture);
+		internal static string CommFailure => ResourceManager.GetString("CommFailure", resourceCulture);
+		internal static string SocketStreamNewLine => ResourceManager.GetString("SocketStreamNewLine", resourceCulture);
+		internal static string SocketStreamSetSpilt => ResourceManager.GetString("SocketStreamSetSpilt", resourceCulture);
+		internal static string UserLogUp => ResourceManager.GetString("UserLogUp", resourceCulture);
+		internal static string UserLogOn => ResourceManager.GetString("UserLogOn", resourceCulture);
+		internal static string Info => ResourceManager.GetString("Info", resourceCulture);
+		internal static string settingdefalut => ResourceManager.GetString("settingdefalut", resourceCulture);
+		internal static string commandcirror => ResourceManager.GetString("commandcirror", resourceCulture);
+		internal static string ParameterErrorMsg => ResourceManager.GetString("ParameterErrorMsg", resourceCulture);
+		internal static string GetWorkModeErrorMsg => ResourceManager.GetString("GetWorkModeErrorMsg", resourceCulture);
+		internal static string GetBatteryErrorMsg => ResourceManager.GetString("GetBatteryErrorMsg", resourceCulture);
+		internal static string ChangeDirectMsg => ResourceManager.GetString("ChangeDirectMsg", resourceCulture);
+		internal static string Static_Delete_Limit => ResourceManager.GetString("Static_Delete_Limit", resourceCulture);
+		internal static string VPNSettingErrorMsg3 => ResourceManager.GetString("VPNSettingErrorMsg3", resourceCulture);
+		internal static string HCe9sUdmH4() => ResourceManager.GetString("HCe9sUdmH4", resourceCulture);
+		internal static string A6QBNt => ResourceManager.GetString("A6QBNt", resourceCulture);
+		internal static string he => ResourceManager.GetString("he", resourceCulture);
+		internal static string hm => ResourceManager.GetString("hm", resourceCulture);
+		internal static string pb => ResourceManager.GetString("pb", resourceCulture);
+		internal static string EwPpl1rwm => ResourceManager.GetString("EwPpl1rwm", resourceCulture);
+		internal static string FeVzjbui3 => ResourceManager.GetString("FeVzjbui3", resourceCulture);
+		internal static string FfGLxjvn8 => ResourceManager.GetString("FfGLxjvn8", resourceCulture);
+		internal static string OKa => ResourceManager.GetString("OKa", resourceCulture);
+		internal static string QP69F11gFv => ResourceManager.GetString("QP69F11gFv", resourceCulture);
+		internal static string SoFAN01Y6 => ResourceManager.GetString("SoFAN01Y6", resourceCulture);
+		internal static string Zy6AntrWs => ResourceManager.GetString("Zy6AntrWs", resourceCulture);
+		internal static string aUcgTESAe => ResourceManager.GetString("aUcgTESAe", resourceCulture);
+		internal static string ecDqDY3fGu => ResourceManager.GetString("ecDqDY3fGu", resourceCulture);
+		internal static string gJ29VvHLPD => ResourceManager.GetString("gJ29VvHLPD", resourceCulture);
+		internal static string ga => ResourceManager.GetString("ga", resourceCulture);
+		internal static string gb => ResourceManager.GetString("gb", resourceCulture);
+		internal static string kQwGem51o => ResourceManager.GetString("kQwGem51o", resourceCulture);
+		internal static string nKs1k0Vqz0 => ResourceManager.GetString("nKs1k0Vqz0", resourceCulture);
+		internal static string nU8w3v0V0 => ResourceManager.GetString("nU8w3v0V0", resourceCulture);
+		internal static string nypBlvLGe => ResourceManager.GetString("nypBlvLGe", resourceCulture);
+		internal static string pOiJFBeTT => ResourceManager.GetString("pOiJFBeTT", resourceCulture);
+		internal static string qVkwY9ysW => ResourceManager.GetString("qVkwY9ysW", resourceCulture);
+		internal static string wbhNm3FYZ => ResourceManager.GetString("wbhNm3FYZ", resourceCulture);
+	}
+}
