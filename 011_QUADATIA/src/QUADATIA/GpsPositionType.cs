@@ -44,6 +44,32 @@ namespace QUADATIA
         /// <summary>
         /// PPP固定解
         /// </summary>
-        PPPI = 9
+        PPPI = 9,
+
+        // The receiver protocols (010) and the forms (005) name the same states in other words.
+        // Each such name stands for the member it is set to; the switches over this type in 005
+        // (FrmDiffWork.3, CGbParas.BuildGGA) keep one name per state.
+        Fix = FixPos, Fixed = FixPos, 基准站 = FixPos,
+        Int = RTKInt, RTK = RTKInt, RTKFIXED = RTKInt, RTKFix = RTKInt, RtkFix = RTKInt, RtFixedSolution = RTKInt, 固定解 = RTKInt,
+        FloatRTK = RTKFloat, RTKFLOAT = RTKFloat, RtkFloat = RTKFloat, RtFloatSolution = RTKFloat, 浮点解 = RTKFloat,
+        DGPS = RTD, RtDgps = RTD, Beacon = RTD, 伪距差分 = RTD,
+        SBAS = WAAS, Sbas = WAAS, WideArea = WAAS,
+        Unknown = Unknow,
+        SinglePoint = Single, SPP = Single, AUTONOMOUS = Single, Autonomy = Single, 单点定位 = Single,
+        // A new GpsPoint starts as PseudoRange, which ProtocolTrimble treats as no solution yet.
+        Init = None, Empty = None, Keep = None, Invalid = None, Invalied = None, PseudoRange = None, 无定位 = None, 无效解 = None,
+        PPP = PPPF, Ppp = PPPF,
+
+        // States named by one caller only, each its own value.
+        Float = 10,
+        SBAS_Intergrated = 11,
+        NavSeaFloat = 12,
+        Not_Single = 13,
+        Std = 14,
+        PostProcess = 15,
+        RtProject = 16,
+        Simulation = 17,
+        Super_RTK_Fixed = 18,
+        NarrowRTK = 19
     }
 }

@@ -441,10 +441,8 @@ namespace  QUADATIA.CommonType
 			
 				int time2 = bReader.ReadInt32(); 
 
-				// The year is stored as an offset, so a stored 15 becomes 2015. The second and
-				// third time ints go to minute and second in reverse order here, unlike the second
-				// timestamp below.
-				newPoint.StoreTime [0] = new DateTime (date0 + 2000,date1,date2,time0,time2,time1);
+				// The year is stored as an offset, so a stored 15 becomes 2015.
+				newPoint.StoreTime [0] = new DateTime (date0 + 2000,date1,date2,time0,time1,time2);
 			
 				date0 = bReader.ReadInt32();
 		

@@ -13,7 +13,12 @@ namespace QUADATIA.Data
             DD_MMSS, //37.26d56'32"
             Radian,
             DD_MM_SS3,
-            DD_MM_SS0
+            DD_MM_SS0,
+            // The receiver protocols (010) read NMEA's ddmm.mmmm and dddmm.mmmm fields under these
+            // names; they are the DDMM_MM layout.
+            NMEAStringWithB = DDMM_MM,
+            DM = DDMM_MM,
+            Dm = DDMM_MM
         };
         public double d, m, s;
         private double radian;
@@ -118,7 +123,7 @@ namespace QUADATIA.Data
                         double mm = this.radian * 180.0 / Math.PI;
                         this.d = (int)mm;
                         this.m = (int)((mm - this.d) * 60);
-                        this.s = (mm - this.d - this.m * 60) * 3600;
+                        this.s = (mm - this.d - this.m / 60) * 3600;
                         break;
                     default:
                         break;
@@ -231,7 +236,7 @@ namespace QUADATIA.Data
                         double mm = sender.radian * 180.0 / Math.PI;
                         sender.d = (int)mm;
                         sender.m = (int)((mm - sender.d) * 60);
-                        sender.s = (mm - sender.d - sender.m * 60) * 3600;
+                        sender.s = (mm - sender.d - sender.m / 60) * 3600;
                         break;
                     default:
                         break;
@@ -340,6 +345,14 @@ namespace QUADATIA.Data
                 return "0";
             }
 
+        }
+
+        /// <summary>
+        /// Formats this angle as the static ToString does with its own radian.
+        /// </summary>
+        public string ToString(StringType strType, bool showMask, bool isLat)
+        {
+            return ToString(this.radian, strType, showMask, isLat);
         }
 
         public static string ToString(double radian, AngleType agType, bool showMask, bool isLat)

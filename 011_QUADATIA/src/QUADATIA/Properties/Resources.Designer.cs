@@ -173,5 +173,168 @@ namespace QUADATIA.Properties {
         internal static string ResourceText35() {
             return ResourceManager.GetString("", resourceCulture);
         }
+
+        // Point column titles read by StorePoint, and the texts the point files show or write.
+
+        internal static string pointName {
+            get {
+                return ResourceManager.GetString("pointName", resourceCulture);
+            }
+        }
+
+        internal static string altitude_m {
+            get {
+                return ResourceManager.GetString("altitude_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_Latitude {
+            get {
+                return ResourceManager.GetString("Property_Latitude", resourceCulture);
+            }
+        }
+
+        internal static string Property_Longitude {
+            get {
+                return ResourceManager.GetString("Property_Longitude", resourceCulture);
+            }
+        }
+
+        internal static string Property_X_m {
+            get {
+                return ResourceManager.GetString("Property_X_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_Y_m {
+            get {
+                return ResourceManager.GetString("Property_Y_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_Slant_m {
+            get {
+                return ResourceManager.GetString("Property_Slant_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_WGS84_B {
+            get {
+                return ResourceManager.GetString("Property_WGS84_B", resourceCulture);
+            }
+        }
+
+        internal static string Property_WGS84_L {
+            get {
+                return ResourceManager.GetString("Property_WGS84_L", resourceCulture);
+            }
+        }
+
+        internal static string Property_WGS84_H_m {
+            get {
+                return ResourceManager.GetString("Property_WGS84_H_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_HrmsAlongXaxes_m {
+            get {
+                return ResourceManager.GetString("Property_HrmsAlongXaxes_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_HrmsAlongYaxes_m {
+            get {
+                return ResourceManager.GetString("Property_HrmsAlongYaxes_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_RMSofPosition_m {
+            get {
+                return ResourceManager.GetString("Property_RMSofPosition_m", resourceCulture);
+            }
+        }
+
+        internal static string Property_SolutionStatus {
+            get {
+                return ResourceManager.GetString("Property_SolutionStatus", resourceCulture);
+            }
+        }
+
+        internal static string Property_StoreTime {
+            get {
+                return ResourceManager.GetString("Property_StoreTime", resourceCulture);
+            }
+        }
+
+        internal static string Property_StoreTime_CPU {
+            get {
+                return ResourceManager.GetString("Property_StoreTime_CPU", resourceCulture);
+            }
+        }
+
+        internal static string Property_Description {
+            get {
+                return ResourceManager.GetString("Property_Description", resourceCulture);
+            }
+        }
+
+        internal static string Property_Station {
+            get {
+                return ResourceManager.GetString("Property_Station", resourceCulture);
+            }
+        }
+
+        internal static string Property_Correction_age_s {
+            get {
+                return ResourceManager.GetString("Property_Correction_age_s", resourceCulture);
+            }
+        }
+
+        internal static string Property_Number_SVSUsed {
+            get {
+                return ResourceManager.GetString("Property_Number_SVSUsed", resourceCulture);
+            }
+        }
+
+        internal static string Property_PDOP {
+            get {
+                return ResourceManager.GetString("Property_PDOP", resourceCulture);
+            }
+        }
+
+        internal static string Property_Averagingtimes {
+            get {
+                return ResourceManager.GetString("Property_Averagingtimes", resourceCulture);
+            }
+        }
+
+        internal static string Property_SharedSVs {
+            get {
+                return ResourceManager.GetString("Property_SharedSVs", resourceCulture);
+            }
+        }
+
+        internal static string Property_offset_m {
+            get {
+                return ResourceManager.GetString("Property_offset_m", resourceCulture);
+            }
+        }
+
+        internal static string FillDigCsvHeader() {
+            return ResourceManager.GetString("FillDigCsvHeader", resourceCulture);
+        }
+
+        // The obfuscated names the code calls: plain resources whose texts are those names.
+        internal static string XUMZTjgv3() {
+            return ResourceManager.GetString("XUMZTjgv3", resourceCulture);
+        }
+
+        internal static string hKBE9FWyL() {
+            return ResourceManager.GetString("hKBE9FWyL", resourceCulture);
+        }
+
+        internal static string lxDhHbfIE() {
+            return ResourceManager.GetString("lxDhHbfIE", resourceCulture);
+        }
     }
 }
