@@ -64,6 +64,10 @@ namespace BrabeRo.Data
         {
             fdp = new TSFillDigData();
             string[] InformationCell = line.Split(',');
+            // ToString labels each cell after the name ("DesignX:100.500"); the value follows the
+            // first ':'.
+            for (int i = 1; i < InformationCell.Length; i++)
+                InformationCell[i] = InformationCell[i].Substring(InformationCell[i].IndexOf(':') + 1);
             try
             {
                 switch (version)

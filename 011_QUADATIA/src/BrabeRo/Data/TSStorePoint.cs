@@ -348,6 +348,7 @@ namespace BrabeRo.Data
             // Keeps the default two-slot array when the point is not relative.
             if (relative)
             {
+                pt.Relative = true;
                 pt.RefPtName = new string[2] { refPtName0, refPtName1 };
             }
             pt.Description = desc;

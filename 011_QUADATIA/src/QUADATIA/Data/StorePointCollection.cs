@@ -463,7 +463,7 @@ namespace QUADATIA.Data
         public override bool ImportCsvFile(string filePath)
         {
             #region 判断文件是否存在
-            if (!File.Exists(FileFullPath))
+            if (!File.Exists(filePath))
             {
                 this.FileName = DefaultFileName;
 
@@ -475,7 +475,7 @@ namespace QUADATIA.Data
             #endregion
 
             #region 判断文件结构版本是否正确
-            StreamReader reader = File.OpenText(FileFullPath);
+            StreamReader reader = File.OpenText(filePath);
 
             #region 空文件处理
             if (reader.Peek() == -1)
