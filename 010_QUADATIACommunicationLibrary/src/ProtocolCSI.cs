@@ -384,7 +384,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 catch (Exception exc)
                 {
-                    QUADATIA_IO.AppendStringToFile(QUADATIA_IO.CurrentPath + @"\exp.txt", "ProtocolCSI1：" + exc.Message + "\r\n" + exc.StackTrace + "\r\n");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\exp.txt", "ProtocolCSI1：" + exc.Message + "\r\n" + exc.StackTrace + "\r\n", false);
                 }
                 // GetNew is set even when parsing failed and was logged, so readers may see values
                 // left over from earlier.
@@ -754,7 +754,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 catch (Exception exc)
                 {
-                    QUADATIA_IO.AppendStringToFile(QUADATIA_IO.CurrentPath + @"\exp.txt", "ProtocolCSI2：" + exc.Message + "\r\n" + exc.StackTrace + "\r\n");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\exp.txt", "ProtocolCSI2：" + exc.Message + "\r\n" + exc.StackTrace + "\r\n", false);
                 }
                 finally
                 {
@@ -846,7 +846,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 catch (Exception exc)
                 {
-                    QUADATIA_IO.AppendStringToFile(QUADATIA_IO.CurrentPath + @"\exp.txt", "ProtocolCSI3：" + exc.Message + "\r\n" + exc.StackTrace + "\r\n");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\exp.txt", "ProtocolCSI3：" + exc.Message + "\r\n" + exc.StackTrace + "\r\n", false);
                 }
                 finally
                 {

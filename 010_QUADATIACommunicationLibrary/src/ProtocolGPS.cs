@@ -388,10 +388,9 @@ namespace QUADATIA.CommunicationLibrary
                                 string sVal = new string(cs);
                                 RevCheckSum = Convert.ToByte(sVal, 16);
                                 byte checkSum = 0;
-                                // XOR covers the bytes after '$' up to, but not including, the
-                                // byte just before '*'. For "$GPGGA,...*4F\r\n" with CR at i, '*'
-                                // is at i-3, so the loop stops at i-4. The last data byte before
-                                // '*' is left out of the sum.
+                                // XOR covers the bytes after '$' up to, but not including, '*'.
+                                // For "$GPGGA,...*4F\r\n" with CR at i, '*' is at i-3, so the loop
+                                // ends with i-4, the last data byte before '*'.
                                 for (j = preDollorSite + 1; j < i - 3; j++)
                                     checkSum ^= (byte)buf[j];
 
@@ -477,10 +476,9 @@ namespace QUADATIA.CommunicationLibrary
                 {
                     GGAArived(gga);
                 }
-                // Splitting on '$' as well as ',' makes strs[0] empty, so field n of the GGA
-                // sentence is strs[n]. Its 15 fields give indexes up to 14. The last field still
-                // carries "*hh".
-                string[] strs = gga.Split(",$".ToCharArray());
+                // strs[0] is "$GPGGA", so field n of the GGA sentence is strs[n]. Its 15 fields
+                // give indexes up to 14. The last field still carries "*hh".
+                string[] strs = gga.Split(",".ToCharArray());
 
                 #region 获取GPS时间和日期
                 //格式：hhmmss.ss
@@ -636,14 +634,14 @@ namespace QUADATIA.CommunicationLibrary
                 string[] strs = _getXStr.Split((char)nmeaGSA[6]);
                 try
                 {
-                    Msg.Pdop.Data = MyParse(strs[strs.Length - 4]);
-                    Msg.DOP.Data.PDop = MyParse(strs[strs.Length - 4]);
-                    Msg.DOP.Data.HDop = MyParse(strs[strs.Length - 3]);
-                    Msg.DOP.Data.VDop = MyParse(strs[strs.Length - 2]);
+                    Msg.Pdop.Data = MyParse(strs[strs.Length - 3]);
+                    Msg.DOP.Data.PDop = MyParse(strs[strs.Length - 3]);
+                    Msg.DOP.Data.HDop = MyParse(strs[strs.Length - 2]);
+                    Msg.DOP.Data.VDop = MyParse(strs[strs.Length - 1]);
                 }
                 catch (Exception er)
                 {
-                    QUADATIA.IO.QUADATIA_IO.AppendStringToFile(QUADATIA.IO.QUADATIA_IO.CurrentPath + @"\1.txt", "Pdop数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\1.txt", "Pdop数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";", false);
                 }
                 // Set even when parsing failed, so listeners may get the old DOP values again.
                 Msg.Pdop.GetNew = true;
@@ -888,7 +886,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 catch (Exception er)
                 {
-                    QUADATIA.IO.QUADATIA_IO.AppendStringToFile(QUADATIA.IO.QUADATIA_IO.CurrentPath + @"\1.txt", "精度数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\1.txt", "精度数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";", false);
                 }
                 finally
                 {
@@ -913,7 +911,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 catch (Exception er)
                 {
-                    QUADATIA.IO.QUADATIA_IO.AppendStringToFile(QUADATIA.IO.QUADATIA_IO.CurrentPath + @"\1.txt", "速度数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\1.txt", "速度数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";", false);
                 }
                 finally
                 {
@@ -976,7 +974,7 @@ namespace QUADATIA.CommunicationLibrary
                 }
                 catch (Exception er)
                 {
-                    QUADATIA.IO.QUADATIA_IO.AppendStringToFile(QUADATIA.IO.QUADATIA_IO.CurrentPath + @"\1.txt", "时间精度数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";");
+                    QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + @"\1.txt", "时间精度数据：" + er.Message + @"堆栈信息：" + er.StackTrace + @";", false);
                 }
                 finally
                 {
@@ -1020,7 +1018,7 @@ namespace QUADATIA.CommunicationLibrary
         }
 
         //获取PRN号对应的Prn类型，
-        public GGA_Prn_Type GetPrnType(int prn)
+        public static GGA_Prn_Type GetPrnType(int prn)
         {
             if (prn >= 1 && prn <= 32)
                 return GGA_Prn_Type.GPS;

@@ -1,3 +1,5 @@
+using QUADATIA.CommunicationLibrary.RTK;
+
 namespace QUADATIA.CommunicationLibrary
 {
     /// <summary>

@@ -3,6 +3,11 @@
  */
 using System;
 
+// 项目引用
+using QUADATIA.Basal;
+using QUADATIA.UserManagement;
+using QUADATIA.Registration;
+using QUADATIA.GPSItem;
 
 namespace QUADATIA.CommunicationLibrary
 {

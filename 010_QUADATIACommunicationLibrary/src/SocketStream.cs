@@ -69,8 +69,11 @@ namespace QUADATIA.CommunicationLibrary
         private string m_str_ConfigPath;
         private bool m_bl_IsGprs = true;
 
+        /// <summary>
+        /// Connects and logs in with the saved DeviceSetting, without the dialog.
+        /// </summary>
         public bool OpenNoUI()
-        { return false; }
+        { return connectServe(); }
         #endregion
         #region 公开方法
 

@@ -33,6 +33,14 @@ namespace QUADATIA.CommunicationLibrary
             serialPort.ReceivedBytesThreshold = 1;
         }
 
+        /// <summary>
+        /// Uses a port the caller has already set up.
+        /// </summary>
+        public SystemSerialPort(SerialPort port)
+        {
+            serialPort = port;
+        }
+
         public string DeviceSetting
         {
             get
@@ -130,6 +138,7 @@ namespace QUADATIA.CommunicationLibrary
                 // The handler is attached only after Open succeeds, so a failed open leaves no
                 // subscription.
                 serialPort.DataReceived += new SerialDataReceivedEventHandler(serialPort_DataReceived);
+                SerialDataPump.Start(serialPort);
             }
             catch
             {

@@ -315,7 +315,9 @@ namespace QUADATIA.CommunicationLibrary
 
 		#endregion
 
-		private bool isMessageMode = true ;
+		// Inline parsing by default: nothing sets a window handle for the message mode, which
+		// throws the bytes away without one.
+		private bool isMessageMode = false ;
 		private System.Threading.AutoResetEvent postDataEvent = new AutoResetEvent(false) ;
 		public ICommunication Comm
 		{
@@ -352,20 +354,20 @@ namespace QUADATIA.CommunicationLibrary
 		public int CommPort
 		{
 			get
-			{ return int.Parse(DeviceSetting.Split(':')[0]) ; }
-			// Replaces only the text before the first ':' and rejoins the remaining ':' fields
-			// unchanged.
+			{ return int.Parse(DeviceSetting.Split(',')[0].Substring(3)) ; }
+			// The setting is "COMn,baud,..." as the serial links write it: replaces only "COMn"
+			// and rejoins the remaining ',' fields unchanged.
 			set
 			{
-				string[] strs = DeviceSetting.Split(':') ;
-				strs[0] = value.ToString() ;
+				string[] strs = DeviceSetting.Split(',') ;
+				strs[0] = "COM" + value.ToString() ;
 				string strTmp = string.Empty ;
 				for (int i = 1 ; i < strs.Length - 1 ; i++)
 				{
-					strTmp = strTmp + strs[i].ToString() + ":" ;
+					strTmp = strTmp + strs[i].ToString() + "," ;
 				}
 				strTmp += strs[strs.Length - 1].ToString() ;
-				DeviceSetting = string.Format("{0}:{1}", strs[0], strTmp) ;
+				DeviceSetting = string.Format("{0},{1}", strs[0], strTmp) ;
 			}
 		}
 
@@ -532,7 +534,7 @@ namespace QUADATIA.CommunicationLibrary
 			}
 			catch (Exception ex)
 			{
-				QUADATIA_IO.AppendStringToFile(QUADATIA_IO.CurrentPath + "\\CommunicationException.txt", "ErrorMsg：" + ex.Message + "\nTrace:" + ex.StackTrace + "\n") ;
+				QUADATIA.WinceCommon.WinceMethod.AppendStringToFile(QUADATIA.WinceCommon.WinceMethod.CurrentPath + "\\CommunicationException.txt", "ErrorMsg：" + ex.Message + "\nTrace:" + ex.StackTrace + "\n", false) ;
 			}
 			finally
 			{

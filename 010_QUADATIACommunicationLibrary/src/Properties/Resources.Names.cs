@@ -2,7 +2,7 @@ namespace QUADATIA.CommunicationLibrary.Properties
 {
 	/// <summary>
 	/// The named strings the library reads. Names scrambled by the obfuscator have unknown text and
-	/// carry their own name in Resources.resx. HCe9sUdmH4 is read as a method by its caller.
+	/// carry their own name in Resources.resx, as do the prompts of the connect screen (FrmConnectSet). HCe9sUdmH4 is read as a method by its caller.
 	/// </summary>
 	internal partial class Resources
 	{
@@ -62,5 +62,22 @@ namespace QUADATIA.CommunicationLibrary.Properties
 		internal static string pOiJFBeTT => ResourceManager.GetString("pOiJFBeTT", resourceCulture);
 		internal static string qVkwY9ysW => ResourceManager.GetString("qVkwY9ysW", resourceCulture);
 		internal static string wbhNm3FYZ => ResourceManager.GetString("wbhNm3FYZ", resourceCulture);
+		internal static string HPCPrompt => ResourceManager.GetString("HPCPrompt", resourceCulture);
+		internal static string PCconnectPrompt => ResourceManager.GetString("PCconnectPrompt", resourceCulture);
+		internal static string A10By3GorQ5Prompt => ResourceManager.GetString("A10By3GorQ5Prompt", resourceCulture);
+		internal static string A8Q1BPrompt => ResourceManager.GetString("A8Q1BPrompt", resourceCulture);
+		internal static string A8Q5BPrompt => ResourceManager.GetString("A8Q5BPrompt", resourceCulture);
+		internal static string IH10Prompt => ResourceManager.GetString("IH10Prompt", resourceCulture);
+		internal static string GPSMainPrompt => ResourceManager.GetString("GPSMainPrompt", resourceCulture);
+		internal static string A8PlusPrompt => ResourceManager.GetString("A8PlusPrompt", resourceCulture);
+		internal static string MobileNet => ResourceManager.GetString("MobileNet", resourceCulture);
+		// Connection pictures of the connect screen; with no picture in Resources.resx they read
+		// as null, which FrmConnectSet allows for.
+		internal static System.Drawing.Bitmap HPC => (System.Drawing.Bitmap)ResourceManager.GetObject("HPC", resourceCulture);
+		internal static System.Drawing.Bitmap PC => (System.Drawing.Bitmap)ResourceManager.GetObject("PC", resourceCulture);
+		internal static System.Drawing.Bitmap A9 => (System.Drawing.Bitmap)ResourceManager.GetObject("A9", resourceCulture);
+		internal static System.Drawing.Bitmap GD => (System.Drawing.Bitmap)ResourceManager.GetObject("GD", resourceCulture);
+		internal static System.Drawing.Bitmap ZHDV30 => (System.Drawing.Bitmap)ResourceManager.GetObject("ZHDV30", resourceCulture);
+		internal static System.Drawing.Bitmap ConnectA9Tunning => (System.Drawing.Bitmap)ResourceManager.GetObject("ConnectA9Tunning", resourceCulture);
 	}
 }
