@@ -29,11 +29,12 @@ namespace QUADATIA.CommunicationLibrary
         public static double hRmsCoeficient = 1;
 
         /// <summary>
-        /// 串口链路，设置形如 "COM1,19200"。
+        /// 串口链路，设置形如 "COM1,19200"，多项设置以逗号相连(接收器读写其中的端口和波特率，
+        /// 打开时把NewLine置为空)。
         /// </summary>
         public static ICommunication CreateSerialPortInstance()
         {
-            return new SystemSerialPort();
+            return new SdkSerialPort2();
         }
 
         /// <summary>

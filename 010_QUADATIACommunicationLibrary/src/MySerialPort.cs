@@ -45,11 +45,10 @@ namespace QUADATIA.CommunicationLibrary
             set { m_Port.ReadBufferSize = (int)value; }
         }
 
-        public string NewLine
-        {
-            get { return m_Port.NewLine; }
-            set { m_Port.NewLine = value; }
-        }
+        /// <summary>
+        /// WriteLine的行结束符，可为空。
+        /// </summary>
+        public string NewLine = "\r\n";
 
         public bool IsOpen
         {
@@ -94,7 +93,7 @@ namespace QUADATIA.CommunicationLibrary
 
         public void WriteLine(string text)
         {
-            m_Port.WriteLine(text);
+            m_Port.Write(text + NewLine);
         }
 
         public void DiscardInBuffer()

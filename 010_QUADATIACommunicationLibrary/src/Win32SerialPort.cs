@@ -44,11 +44,10 @@ namespace QUADATIA.CommunicationLibrary.Win32Serial
             set { m_Port.ReadBufferSize = (int)value; }
         }
 
-        public string NewLine
-        {
-            get { return m_Port.NewLine; }
-            set { m_Port.NewLine = value; }
-        }
+        /// <summary>
+        /// WriteLine的行结束符，可为空。
+        /// </summary>
+        public string NewLine = "\r\n";
 
         public bool IsOpen
         {
@@ -93,7 +92,7 @@ namespace QUADATIA.CommunicationLibrary.Win32Serial
 
         public void WriteLine(string text)
         {
-            m_Port.WriteLine(text);
+            m_Port.Write(text + NewLine);
         }
 
         public void DiscardInBuffer()

@@ -61,12 +61,9 @@ namespace OpenNETCF.IO.Serial
 			set { port.RtsEnable = value; }
 		}
 
-		/// <summary>Bytes that must wait before DataReceived is raised.</summary>
-		public int RThreshold
-		{
-			get { return port.ReceivedBytesThreshold; }
-			set { port.ReceivedBytesThreshold = value; }
-		}
+		/// <summary>Bytes that must wait before DataReceived is raised; kept only, since the data
+		/// pump raises it for every arrival (Mono's SerialPort cannot set a threshold).</summary>
+		public int RThreshold = 1;
 
 		public bool IsOpen
 		{
