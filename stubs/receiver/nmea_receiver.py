@@ -4,6 +4,8 @@
 # once per epoch, and appends what the program sends it to a file (--record).
 #
 #   socat pty,link=COM3,raw,echo=0 SYSTEM:'python3 stubs/receiver/nmea_receiver.py --lat 30.5 --lon 114.5 --record sent.log'
+#
+# (in socat's address a ':' or ',' of the command is written '\:' or '\,').
 import argparse
 import datetime
 import os
@@ -75,7 +77,7 @@ def epoch(args, t, sats):
 
 
 def main():
-    p = argparse.ArgumentParser(description=__doc__)
+    p = argparse.ArgumentParser(description="Stand-in GNSS receiver: NMEA for a given position on stdout, what comes in on stdin to --record.")
     p.add_argument("--lat", type=float, required=True, help="latitude, degrees (south negative)")
     p.add_argument("--lon", type=float, required=True, help="longitude, degrees (west negative)")
     p.add_argument("--height", type=float, default=0.0, help="altitude above mean sea level, m")
