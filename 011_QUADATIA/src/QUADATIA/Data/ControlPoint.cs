@@ -355,6 +355,29 @@ namespace QUADATIA.Data
             return ToString(this.radian, strType, showMask, isLat);
         }
 
+        /// <summary>
+        /// With the hemisphere letter; isLat false for a longitude.
+        /// </summary>
+        public string ToString(StringType strType, bool isLat = true)
+        {
+            return ToString(this.radian, strType, true, isLat);
+        }
+
+        /// <summary>
+        /// Formats this angle in a display format of the settings: DD as degrees with 8 decimals.
+        /// </summary>
+        public string ToString(QUADATIA.CoordLib.BLHType blhType, bool showMask, bool isLat)
+        {
+            if (blhType == QUADATIA.CoordLib.BLHType.DDFF)
+                return ToString(this.radian, StringType.DDMM_MM, showMask, isLat);
+            if (blhType != QUADATIA.CoordLib.BLHType.DD)
+                return ToString(this.radian, StringType.DD_MM_SS, showMask, isLat);
+            double deg = this.radian * 180.0 / Math.PI;
+            if (!showMask)
+                return deg.ToString("0.00000000");
+            return Math.Abs(deg).ToString("0.00000000") + (isLat ? (deg < 0 ? "S" : "N") : (deg < 0 ? "W" : "E"));
+        }
+
         public static string ToString(double radian, AngleType agType, bool showMask, bool isLat)
         {
             try
