@@ -80,9 +80,7 @@ namespace QSurvey.Tests
 				Assert.Equal(4.5, css.coordSetCE1.tempPar.Dz);
 
 				// view, as menu_Coord_Click opens it
-				css.isView = true;
-				css.load = true;
-				css.strDam = "Site";
+				css = new FrmCoorSystem { isView = true, load = true, strDam = "Site" };
 				css.Show();
 				Assert.True(Reflect.Get<TextBox>(css, "txtName").ReadOnly);
 				Assert.True(Reflect.Get<TextBox>(css.coordSetCE1, "txtL0").ReadOnly);

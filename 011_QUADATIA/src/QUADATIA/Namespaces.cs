@@ -7,3 +7,14 @@ namespace QUADATIA.Result.Data
 namespace QUADATIA.DataGeometry
 {
 }
+
+// Namespaces that 005's files import beside QUADATIA.CoordLib (CDtlOprFuc and
+// MyRecordGPSCoordInfo: CoordLib; FrmDiffWork.6: QUADATIA.CoordLib.Locations) and use none of the
+// types of.
+namespace CoordLib
+{
+}
+
+namespace QUADATIA.CoordLib.Locations
+{
+}

@@ -1,4 +1,6 @@
-// The screens name CoordLib's angle value CDms; it is QUADATIA.Data.Dms.
+// The screens use CoordLib's names (BLHType, SOLType, Coord, ...) in files that import no
+// namespace for them, and name its angle value CDms, which is QUADATIA.Data.Dms.
+global using QUADATIA.CoordLib;
 global using CDms = QUADATIA.Data.Dms;
 
 namespace QUADATIA.CoordLib
