@@ -19,10 +19,10 @@ namespace VectorIndex {
 
             binaryWriter.Write(DataEndOffset);
 
-            binaryWriter.Write(LayerExtent.Xmin);
-            binaryWriter.Write(LayerExtent.Ymin);
-            binaryWriter.Write(LayerExtent.Xmax);
-            binaryWriter.Write(LayerExtent.Ymax);
+            binaryWriter.Write(Region.Xmin);
+            binaryWriter.Write(Region.Ymin);
+            binaryWriter.Write(Region.Xmax);
+            binaryWriter.Write(Region.Ymax);
 
             binaryWriter.Write(Bounds.Xmin);
             binaryWriter.Write(Bounds.Ymin);

@@ -10,11 +10,19 @@ namespace VectorIndex {
         /// <summary>
         /// Starts at ±2^64 on both axes and is written into every header.
         /// </summary>
-        public ZenroLor.EdgeBox LayerExtent; //图层点数集整体大小
+        public ZenroLor.EdgeBox Region; //图层点数集整体大小（本节点的区域，SpatialIndexFile按此分区）
         public ZenroLor.EdgeBox Bounds; //目前已装载的点集的大小
         public System.Collections.IList Entries; //指针List
         public short RecordCount;
         public int HeaderOffset; //写到064文件，给内存指针赋值时为表尾部的偏移量
+
+        /// <summary>
+        /// HeaderOffset under the name SpatialIndexFile uses.
+        /// </summary>
+        public long NodeOffset {
+            get { return HeaderOffset; }
+            set { HeaderOffset = (int)value; }
+        }
 
         /// <summary>
         /// -1 marks a table not yet created; the first add allocates it and stores the offsets.
@@ -31,7 +39,7 @@ namespace VectorIndex {
         public ShapeIndex(Storage.SpatialIndexFile file) {
             // This constructor leaves Entries unset, so one of the list-creating paths must set it
             // before records are added.
-            LayerExtent = new ZenroLor.EdgeBox(-1 * System.Math.Pow(2, 64), -1 * System.Math.Pow(2, 64), System.Math.Pow(2, 64), System.Math.Pow(2, 64));
+            Region = new ZenroLor.EdgeBox(-1 * System.Math.Pow(2, 64), -1 * System.Math.Pow(2, 64), System.Math.Pow(2, 64), System.Math.Pow(2, 64));
             indexFile = file;
         }
 
@@ -39,7 +47,7 @@ namespace VectorIndex {
         /// 折线与多边形图层用的构造函数
         /// </summary>
         public ShapeIndex(ZenroLor.ShapeType shapeType, Storage.SpatialIndexFile file) {
-            LayerExtent = new ZenroLor.EdgeBox(-1 * System.Math.Pow(2, 64), -1 * System.Math.Pow(2, 64), System.Math.Pow(2, 64), System.Math.Pow(2, 64));
+            Region = new ZenroLor.EdgeBox(-1 * System.Math.Pow(2, 64), -1 * System.Math.Pow(2, 64), System.Math.Pow(2, 64), System.Math.Pow(2, 64));
             // Polylines and polygons keep full records; all other layers keep plain int ids.
             if (shapeType == ZenroLor.ShapeType.Polygon || shapeType == ZenroLor.ShapeType.PolyLine) {
                 Entries = new System.Collections.Generic.List<Records.ShapeRecord>();

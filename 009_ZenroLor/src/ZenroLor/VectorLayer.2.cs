@@ -303,7 +303,7 @@ namespace ZenroLor{
         if (i==0)
           man=newArea;
         else    {
-          this.convertSettings=this.GetConvertParams(this.cachedBox,proj[i]);
+          this.convertSettings=GetConvertParams(this.cachedBox,proj[i]);
           man=this.ReprojectArea(newArea,this.convertSettings);
           // The level box is set by the first non-empty projected shape and only grows after that.
           // A shape that projects to nothing leaves it unchanged.
@@ -478,7 +478,7 @@ namespace ZenroLor{
         System.Drawing.Point prePoint=new System.Drawing.Point();
         System.Collections.Generic.List<System.Drawing.Point> orgPoints=new System.Collections.Generic.List<System.Drawing.Point>();
         foreach (XCoord orgCoord in orgIsland.OutRing){
-          System.Drawing.Point curPoint=this.ClientToScreen(cvtParams, orgCoord.X, orgCoord.Y);
+          System.Drawing.Point curPoint=ClientToScreen(cvtParams, orgCoord.X, orgCoord.Y);
           // An empty Point here means (0,0). A vertex that really projects to (0,0) resets the
           // duplicate check instead of being compared.
           if (prePoint.IsEmpty)
@@ -498,7 +498,7 @@ namespace ZenroLor{
             // never keeps the last input point.
             comParts.Add(comParts[0]);
             foreach (System.Drawing.Point botp in comParts){
-              PointD desPoint = this.ScreenToClient(cvtParams, botp.X, botp.Y);
+              PointD desPoint = ScreenToClient(cvtParams, botp.X, botp.Y);
               desIsland.OutRing.Add(new XCoord(desPoint.X, desPoint.Y));
             }
             foreach (XPart part in orgIsland.InRings){
@@ -507,7 +507,7 @@ namespace ZenroLor{
               prePoint=new System.Drawing.Point();
               orgPoints=new System.Collections.Generic.List<System.Drawing.Point>();
               foreach (XCoord orgCoord in part.Points) {
-                System.Drawing.Point curPoint=this.ClientToScreen(cvtParams, orgCoord.X, orgCoord.Y);
+                System.Drawing.Point curPoint=ClientToScreen(cvtParams, orgCoord.X, orgCoord.Y);
                 if (prePoint.IsEmpty)
                   prePoint=curPoint;
                 else                {
@@ -521,7 +521,7 @@ namespace ZenroLor{
                 comParts.Add(comParts[0]);
                 if (comParts.Count>2){
                   foreach (System.Drawing.Point sn in comParts){
-                    PointD sr = this.ScreenToClient(cvtParams, sn.X, sn.Y);
+                    PointD sr = ScreenToClient(cvtParams, sn.X, sn.Y);
                     desPart.Points.Add(new XCoord(sr.X, sr.Y));
                   }
                   desPart.GetMBR();
@@ -634,7 +634,7 @@ namespace ZenroLor{
         if (levelID==0)
           coordLine=newLine;
         else    {
-          this.convertSettings=this.GetConvertParams(this.cachedBox,proj[levelID]);
+          this.convertSettings=GetConvertParams(this.cachedBox,proj[levelID]);
           coordLine=this.ReprojectLine(newLine,this.convertSettings);
           if (!coordLine.MBR.IsEmpty())
             if (this.edgeBoxes[levelID].IsEmpty())
@@ -700,7 +700,7 @@ namespace ZenroLor{
         System.Drawing.Point prePoint=new System.Drawing.Point();
         System.Collections.Generic.List<System.Drawing.Point> orPoints=new System.Collections.Generic.List<System.Drawing.Point>();
         foreach (XCoord orCoord in orPart.Points){
-          System.Drawing.Point hC = this.ClientToScreen(cvtParams, orCoord.X, orCoord.Y);
+          System.Drawing.Point hC = ClientToScreen(cvtParams, orCoord.X, orCoord.Y);
           if (prePoint.IsEmpty)
             prePoint=hC;
           else            {
@@ -715,7 +715,7 @@ namespace ZenroLor{
           System.Collections.Generic.List<System.Drawing.Point> comparts=this.RemoveCollinearPoints(orPoints);
           if (comparts.Count>=2){
             foreach (System.Drawing.Point botp in comparts){
-              PointD sr = this.ScreenToClient(cvtParams, botp.X, botp.Y);
+              PointD sr = ScreenToClient(cvtParams, botp.X, botp.Y);
               desPart.Points.Add(new XCoord(sr.X, sr.Y));
             }
             desPart.GetMBR();

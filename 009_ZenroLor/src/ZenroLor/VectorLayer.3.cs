@@ -9,7 +9,6 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 
-using QUADATIAProjectionConvert;
 using Indexing;
 using PartIndexing;
 
@@ -674,7 +673,7 @@ namespace ZenroLor
             }
             boxReader.Close();
 
-            this.dbConnection.Clone();
+            this.dbConnection.Close();
 
         }
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Data.SQLite;
-using QUADATIAUtility;
 
 namespace ZenroLor
 {

@@ -76,9 +76,10 @@ namespace ZenroLor {
                 {
                     str += dataReader.ReadChar();
                 }
-                fieldNames.Add(str.Trim(new char[1]
+                // CreateLayerFiles pads names with NUL, so NUL is trimmed as well as space.
+                fieldNames.Add(str.Trim(new char[2]
 				{
-					' '
+					' ', '\0'
 				}));
                 // Each field definition after the name is an Int32 length followed by one
                 // type-code byte.
@@ -86,58 +87,10 @@ namespace ZenroLor {
                 typeCode = dataReader.ReadByte();
                 // An unknown type code adds no entry, so fieldTypes can then be shorter than
                 // fieldNames and the lists fall out of step.
-                if (typeCode == 1)
+                // The writer stores (byte)FieldType, so the code is the FieldType itself.
+                if (typeCode >= 1 && typeCode <= 8)
                 {
-                    fieldTypes.Add(FieldType.Byte);
-                }
-                else
-                {
-                    if (typeCode == 2)
-                    {
-                        fieldTypes.Add(FieldType.Short);
-                    }
-                    else
-                    {
-                        if (typeCode == 3)
-                        {
-                            fieldTypes.Add(FieldType.Int);
-                        }
-                        else
-                        {
-                            if (typeCode == 4)
-                            {
-                                fieldTypes.Add(FieldType.Long);
-                            }
-                            else
-                            {
-                                if (typeCode == 5)
-                                {
-                                    fieldTypes.Add(FieldType.Float);
-                                }
-                                else
-                                {
-                                    if (typeCode == 6)
-                                    {
-                                        fieldTypes.Add(FieldType.Double);
-                                    }
-                                    else
-                                    {
-                                        if (typeCode == 7)
-                                        {
-                                            fieldTypes.Add(FieldType.Date);
-                                        }
-                                        else
-                                        {
-                                            if (typeCode == 8)
-                                            {
-                                                fieldTypes.Add(FieldType.Text);
-                                            }
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                    }
+                    fieldTypes.Add((FieldType)typeCode);
                 }
             }
             // The data writer is parked at end of file so later appends never overwrite the header

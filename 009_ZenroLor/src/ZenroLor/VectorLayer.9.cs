@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using MyPoint = QSurvey.MyPoint;
 
 namespace ZenroLor
 {

@@ -475,14 +475,8 @@ namespace ZenroLor
                 FieldType1 = dataReader.ReadByte();
                 // Type codes outside 1 to 8 add no entry, which leaves fieldTypes shorter than
                 // fieldNames.
-                if (FieldType1 == 1) fieldTypes.Add(FieldType.ShortStr);
-                else if (FieldType1 == 2) fieldTypes.Add(FieldType.LongStr);
-                else if (FieldType1 == 3) fieldTypes.Add(FieldType.Int32);
-                else if (FieldType1 == 4) fieldTypes.Add(FieldType.Int64);
-                else if (FieldType1 == 5) fieldTypes.Add(FieldType.Float);
-                else if (FieldType1 == 6) fieldTypes.Add(FieldType.Double);
-                else if (FieldType1 == 7) fieldTypes.Add(FieldType.Bool);
-                else if (FieldType1 == 8) fieldTypes.Add(FieldType.Date);
+                // WriteLayer stores (byte)FieldType, so the code is the FieldType itself.
+                if (FieldType1 >= 1 && FieldType1 <= 8) fieldTypes.Add((FieldType)FieldType1);
             }
             LoadEdgeBoxes();
             cachedBox = edgeBoxes[0];

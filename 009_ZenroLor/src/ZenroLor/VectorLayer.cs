@@ -539,11 +539,11 @@ namespace ZenroLor
 
             if (myLayerType == CoordFileType.ReadOnly)
             {
-                GetCoordReadOnly(showBox, screenBox);
+                RefreshView(showBox, screenBox);
             }
             else if (myLayerType == CoordFileType.ReadWrite)
             {
-                GetCoordReadWrite(showBox, screenBox);
+                LoadViewport(showBox, screenBox);
             }
         }
 

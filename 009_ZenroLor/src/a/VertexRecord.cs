@@ -1,6 +1,6 @@
 namespace a;
 
-internal class VertexRecord
+internal class LeveledCoord
 {
     /// <summary>
     /// The Kind flag is passed through unchanged by the constructor.
@@ -9,10 +9,10 @@ internal class VertexRecord
     public double X;
     public double Y;
     public float Z;
-    public VertexRecord()
+    public LeveledCoord()
     {
     }
-    public VertexRecord(double x, double y, float z, byte kind)
+    public LeveledCoord(double x, double y, float z, byte kind)
     {
         this.Kind = kind;
         this.X = x;

@@ -1,6 +1,6 @@
 using System;
 
-namespace QUADATIA.QuadatiaMath
+namespace ZenroLor
 {
     public struct EdgeBox
     {
@@ -22,13 +22,19 @@ namespace QUADATIA.QuadatiaMath
         public double Area
         { get { return (Xmax - Xmin) * (Ymax - Ymin); } }
         /// <summary>
-        /// Width is half of the Y extent and Height is half of the X extent. For the box
-        /// (0,0)–(10,4), Width is 2 and Height is 5.
+        /// Width is the Y extent and Height is the X extent (map Y runs across the screen). For the
+        /// box (0,0)–(10,4), Width is 4 and Height is 10.
         /// </summary>
         public double Width
-        { get { return (Ymax - Ymin) / 2.0; } }
+        { get { return Ymax - Ymin; } }
         public double Height
-        { get { return (Xmax - Xmin) / 2.0; } }
+        { get { return Xmax - Xmin; } }
+
+        //平移
+        public void Pan(double xPan, double yPan)
+        {
+            Xmin += xPan; Xmax += xPan; Ymin += yPan; Ymax += yPan;
+        }
 
         //判断是否超界
         public bool IsOverFlow(EdgeBox newEdge)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace QUADATIA.QuadatiaMath
+namespace ZenroLor
 {
     public class XCoord
     {
@@ -14,9 +14,9 @@ namespace QUADATIA.QuadatiaMath
         /// </summary>
         public double Y;
         /// <summary>
-        /// 高程
+        /// 高程 (float: point records are 24 bytes, with a 4-byte height)
         /// </summary>
-        public double H;
+        public float H;
 
         /// <summary>
         /// 保留字段
