@@ -19,13 +19,22 @@ namespace System.Data.SQLite
 
 		public SQLiteConnection(string connectionString)
 		{
-			Inner = new SqliteConnection(connectionString);
+			Inner = new SqliteConnection(Native(connectionString));
 		}
 
 		public string ConnectionString
 		{
 			get { return Inner.ConnectionString; }
-			set { Inner.ConnectionString = value; }
+			set { Inner.ConnectionString = Native(value); }
+		}
+
+		/// <summary>
+		/// The program writes Windows paths ('\'). The file calls in Mono map them (MONO_IOMAP), but
+		/// the data source goes to the native library, so it is mapped here the same way.
+		/// </summary>
+		static string Native(string text)
+		{
+			return text == null || IO.Path.DirectorySeparatorChar == '\\' ? text : text.Replace('\\', '/');
 		}
 
 		public ConnectionState State
@@ -35,7 +44,7 @@ namespace System.Data.SQLite
 
 		public static void CreateFile(string databaseFileName)
 		{
-			SqliteConnection.CreateFile(databaseFileName);
+			SqliteConnection.CreateFile(Native(databaseFileName));
 		}
 
 		public void Open()

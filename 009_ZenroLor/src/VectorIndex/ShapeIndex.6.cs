@@ -44,7 +44,7 @@ namespace VectorIndex {
                 entityWriter.Write((uint)(ExtentTableOffset + (i - 1) * 24));
             }
             //这个要素的下一个要素开始修改程序段标识
-            idWriter.BaseStream.Seek(index * 4, System.IO.SeekOrigin.Begin);
+            idWriter.BaseStream.Seek(IndexOffset + index * 4, System.IO.SeekOrigin.Begin);
             for (int i = index + 1; i < RecordCount; i++) {
                 idWriter.Write((int)Entries[i]);
             }

@@ -212,9 +212,10 @@ namespace ZenroLor{
     }
 
     /// <summary>
-    /// Creates the coordinate file plus five level files (extension C0 to C4) and an index file,
-    /// all named from the coordinate file with its last three characters replaced. It also creates
-    /// the link table. That table already existing makes ExecuteNonQuery throw.
+    /// Creates the coordinate file plus five level files (extension C0 to C4) and an index file
+    /// (dbf, the name OpenLayer opens), all named from the coordinate file with its last three
+    /// characters replaced. It also creates the link table and the level-box table. A table that
+    /// already exists makes ExecuteNonQuery throw.
     /// </summary>
     private void CreateDataFiles(string coordFile, ShapeType type, EdgeBox MBR){
       this.cellAddresses = new System.Collections.Generic.List<System.Collections.Generic.List<uint>>();
@@ -235,7 +236,7 @@ namespace ZenroLor{
         this.levelStreams[i] =new System.IO.FileStream(coordFile.Remove(coordFile.Length-3, 3)+'C'+i.ToString(), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
         this.levelWriters[i] = new System.IO.BinaryWriter(this.levelStreams[i], System.Text.Encoding.Default);
       }
-      this.indexStream =new System.IO.FileStream(coordFile.Remove(coordFile.Length-3, 3)+"idx", System.IO.FileMode.Create, System.IO.FileAccess.Write);
+      this.indexStream =new System.IO.FileStream(coordFile.Remove(coordFile.Length-3, 3)+"dbf", System.IO.FileMode.Create, System.IO.FileAccess.Write);
       this.indexWriter = new System.IO.BinaryWriter(this.indexStream);
       int cells=16;
       int rows=16;
@@ -270,6 +271,9 @@ namespace ZenroLor{
         this.dbReader.Close();
       string xml = "CREATE TABLE EntityLinks([EntityID] INTEGER PRIMARY KEY,[LinkID] INTEGER)";
       this.dbCommand.CommandText = xml;
+      this.dbCommand.ExecuteNonQuery();
+      // The level boxes WriteLayer stores and LoadEdgeBoxes reads back, box columns first.
+      this.dbCommand.CommandText = "CREATE TABLE serachindex([Xmin] DOUBLE,[Ymin] DOUBLE,[Xmax] DOUBLE,[Ymax] DOUBLE,[conid] INTEGER)";
       this.dbCommand.ExecuteNonQuery();
     }
 

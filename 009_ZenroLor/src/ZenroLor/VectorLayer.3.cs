@@ -642,15 +642,16 @@ namespace ZenroLor
         //读取公里网格的最大图外框
         private void LoadEdgeBoxes()
         { 
-            // Loads one EdgeBox per row of pKLMaxRecord. Columns 0–3 are read as Xmin, Ymin, Xmax,
-            // Ymax and must hold floating-point values for the double casts to succeed.
+            // Loads one EdgeBox per row of serachindex, the table WriteLayer fills in the layer's
+            // .prop database. Columns 0–3 are read as Xmin, Ymin, Xmax, Ymax and must hold
+            // floating-point values for the double casts to succeed.
             this.edgeBoxes = new List<EdgeBox>(5);
             if(this.dbCommand == null) this.dbCommand = new SQLiteCommand();
            
             if (this.dbConnection == null)
             {
                 this.dbConnection = new SQLiteConnection();
-                this.dbConnection.ConnectionString = "Data Source=" + basePath + "; Version=3;New=False;Compress=True;Pooling=True;Max Pool Size=100";
+                this.dbConnection.ConnectionString = "Data Source=" + basePath + ".prop; Version=3;New=False;Compress=True;Pooling=True;Max Pool Size=100";
                 this.dbConnection.Open();
             }
             if(this.dbConnection.State == ConnectionState.Broken || this.dbConnection.State == ConnectionState.Closed) 
@@ -658,7 +659,7 @@ namespace ZenroLor
             if (this.dbCommand.Connection != this.dbConnection) this.dbCommand.Connection = this.dbConnection;
              if(this.dbReader!=null && !this.dbReader.IsClosed)this.dbReader.Close();
             //读取公里网表          
-            string sqlStr = "select * from pKLMaxRecord";
+            string sqlStr = "select * from serachindex";
             this.dbCommand.CommandText = sqlStr;
             SQLiteDataReader boxReader = this.dbCommand.ExecuteReader();
             EdgeBox eR;

@@ -348,9 +348,10 @@ namespace ZenroLor
             this.dbConnection.ConnectionString = "Data Source=" + dbFilePath;
             dbConnection.Open();
 
+            // Columns: ID, the fields, then Length and Area, the order InsertRecord writes and
+            // GetPropertyFormID reads back.
             string sql = @"CREATE TABLE IF NOT EXISTS [AL] (
-	[ID] INTEGER PRIMARY KEY AUTOINCREMENT,
-	[S] TEXT" ;
+	[ID] INTEGER PRIMARY KEY AUTOINCREMENT" ;
 
 
 
@@ -369,7 +370,7 @@ namespace ZenroLor
             }
 
 
-            sql += @");
+            sql += @",[Length] DOUBLE,[Area] DOUBLE);
 CREATE UNIQUE INDEX [AL_INDEX] ON [AL]([ID] ASC);";
 
             sql = sql.Replace('?', ' ');

@@ -34,7 +34,7 @@ namespace ZenroLor
                 if (this.dbCommand.Connection == null) this.dbCommand.Connection = this.dbConnection;
 
                 this.dbCommand.Parameters.Clear();
-                sql = "update  set " + tableName + fieldNames[0] + "=@value0";
+                sql = "update al set " + tableName + fieldNames[0] + "=@value0";
                 this.dbCommand.Parameters.AddWithValue("@value0", TruncateToBytes(updateValue[0], fieldLengths[0]));
                 // updateValue must have at least as many entries as fieldNames, or indexing throws
                 // and the method returns false. Each value is cut to the field's byte length
@@ -70,7 +70,7 @@ namespace ZenroLor
             if (this.dbCommand.Connection == null) this.dbCommand.Connection = this.dbConnection;
 
             this.dbCommand.Parameters.Clear();
-            string sql = "update  set { fldX}=@x,{ fldX} =@y";
+            string sql = "update al set Area=@x,Length=@y";
             this.dbCommand.Parameters.AddWithValue("@x", newX);
             this.dbCommand.Parameters.AddWithValue("@y", newY);
             sql += " where ID =" + id;
@@ -237,7 +237,7 @@ namespace ZenroLor
                 if (this.dbCommand.Connection != this.dbConnection) this.dbCommand.Connection = this.dbConnection;
                 if (this.dbReader != null && !this.dbReader.IsClosed) this.dbReader.Close();
 
-                string sql = "select * from  where ID=" + entityID;
+                string sql = "select * from al where ID=" + entityID;
                 dbCommand.CommandText = sql;
                 this.dbReader = this.dbCommand.ExecuteReader();
 
@@ -307,7 +307,7 @@ namespace ZenroLor
             if (this.dbCommand.Connection != this.dbConnection) this.dbCommand.Connection = this.dbConnection;
             if (this.dbReader != null && !this.dbReader.IsClosed) this.dbReader.Close();
 
-            string sql = "select * from  where ID=" + entityID;
+            string sql = "select Length,Area from al where ID=" + entityID;
             dbCommand.CommandText = sql;
             this.dbReader = this.dbCommand.ExecuteReader();
 
@@ -320,8 +320,8 @@ namespace ZenroLor
                 return;
             }
 
-            // Column 1 is read as area and column 0 as length. The query selects *, so this
-            // depends on the table's column order. double.Parse throws on a non-numeric value, and
+            // Column 1 is read as area and column 0 as length, in the order the query names
+            // them. double.Parse throws on a non-numeric value, and
             // nothing here catches it.
             area = double.Parse(this.dbReader.GetValue(1).ToString());
             length = double.Parse(this.dbReader.GetValue(0).ToString());
@@ -510,10 +510,13 @@ namespace ZenroLor
             this.shapeKind = shape;
 
             basePath = Path.GetDirectoryName(fileName) + @"\" + baseFileName;
+            // The other files are named as OpenLayer2 opens them: the data file is the .vdb that
+            // OpenFile takes, the rest come from the same path and names.
+            string path = Path.GetDirectoryName(fileName) + ResourceStrings.StringTable.Get(4684) + baseFileName;
 
-            this.shapeIndex = new Storage.SpatialIndexFile(shape, basePath, FileMode.Create, FileAccess.ReadWrite);
+            this.shapeIndex = new Storage.SpatialIndexFile(shape, path, FileMode.Create, FileAccess.ReadWrite);
 
-            this.dataStream = new FileStream(basePath + ".a_t", FileMode.Create, FileAccess.ReadWrite);
+            this.dataStream = new FileStream(basePath + ".vdb", FileMode.Create, FileAccess.ReadWrite);
             this.dataReader = new BinaryReader(dataStream);
             this.dataWriter = new BinaryWriter(dataStream);
 
@@ -557,11 +560,11 @@ namespace ZenroLor
                
             }
 
-            this.attributeStream = new FileStream(basePath + ".a_s", FileMode.Create, FileAccess.ReadWrite);
+            this.attributeStream = new FileStream(path + ResourceStrings.StringTable.Get(4690), FileMode.Create, FileAccess.ReadWrite);
             this.attributeReader = new BinaryReader(attributeStream);
             this.attributeWriter = new BinaryWriter(attributeStream);
 
-            this.indexStream = new FileStream(basePath + ".a_i", FileMode.Create, FileAccess.ReadWrite);
+            this.indexStream = new FileStream(path + ResourceStrings.StringTable.Get(4742), FileMode.Create, FileAccess.ReadWrite);
             this.indexReader = new BinaryReader(indexStream);
             this.indexWriter = new BinaryWriter(indexStream);
             // Index header: -1 then 0, 8 bytes in total. This is the 8 that FinishWrite adds when

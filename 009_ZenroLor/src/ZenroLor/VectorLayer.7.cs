@@ -509,10 +509,10 @@ namespace ZenroLor
 						return result;
 					}
 					// State 2 means the entity may be held in bufferedChanges. With no buffered
-					// edits and no match, the flag is reset to 1 and the record is read from disk.
+					// edits or no match for this id, the flag is reset to 1 and the record is read from disk.
 					if (state == 2)
 					{
-						if ((this.bufferedChanges == null || this.bufferedChanges.Count == 0) && this.FindEntityIndex(entityId) < 0)
+						if (this.bufferedChanges == null || this.bufferedChanges.Count == 0 || this.FindEntityIndex(entityId) < 0)
 						{
 							this.indexStream.Position -= 1L;
 							this.indexWriter.Write((byte)1);
@@ -564,7 +564,7 @@ namespace ZenroLor
 						}
 						if (state == 2)
 						{
-							if ((this.bufferedChanges == null || this.bufferedChanges.Count == 0) && this.FindEntityIndex(entityId) < 0)
+							if (this.bufferedChanges == null || this.bufferedChanges.Count == 0 || this.FindEntityIndex(entityId) < 0)
 							{
 								this.indexStream.Position -= 1L;
 								this.indexWriter.Write((byte)1);

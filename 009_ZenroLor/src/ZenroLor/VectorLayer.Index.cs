@@ -50,6 +50,7 @@ namespace ZenroLor
                 dbCommand.Parameters.AddWithValue("@xmax", fh.Xmax);
                 dbCommand.Parameters.AddWithValue("@ymax", fh.Ymax);
                 dbCommand.ExecuteNonQuery();
+                nn++;
             }
             // These 27 zero words reserve a 108-byte header that is patched later. Bytes 0 to 59
             // hold the five 12-byte level slots. Bytes 60 to 99 hold five 8-byte grid-map slots.
@@ -316,6 +317,7 @@ namespace ZenroLor
         /// <summary>
         /// Maps in the opposite direction to GetCellOrder, but uses reversed level numbering: 0 is
         /// the single cell and 4 has 256 entries. Callers must pass the level in that numbering.
+        /// Each table is the exact inverse of GetCellOrder's, so every cell has its own slot.
         /// </summary>
         private int GetInverseCellOrder(int currentlevel, int id)
         {
@@ -335,7 +337,7 @@ namespace ZenroLor
                 byte[] level3 = new byte[]
                 {
                 0, 1, 14, 15, 16, 19, 20, 21, 3, 2, 13, 12, 17, 18, 23,
-                22, 4, 7, 8, 11, 30, 29, 24, 25, 5, 6, 7, 10, 31, 28, 27,
+                22, 4, 7, 8, 11, 30, 29, 24, 25, 5, 6, 9, 10, 31, 28, 27,
                 26, 58, 57, 54, 53, 32, 35, 36, 37, 59, 56, 55, 52, 33,
                 34, 39, 38, 60, 61, 50, 51, 46, 45, 40, 41, 63, 62,
                 49, 48, 47, 44, 43, 42
@@ -346,9 +348,9 @@ namespace ZenroLor
             {
                 byte[] level4 = new byte[]
                 {0, 1, 14, 15, 16, 19, 20, 21, 234, 235, 236, 239, 240, 241, 254,
-                255, 3, 2, 13, 12, 17, 18, 23, 22, 233, 234, 237, 238,
+                255, 3, 2, 13, 12, 17, 18, 23, 22, 233, 232, 237, 238,
                 243, 242, 253, 252, 4, 7, 8, 11, 30, 29, 24, 25, 230,
-                231, 226, 225, 244, 247, 248, 251, 5, 6, 8, 10, 31, 28,
+                231, 226, 225, 244, 247, 248, 251, 5, 6, 9, 10, 31, 28,
                 27, 26, 229, 228, 227, 224, 245, 246, 249, 250, 58, 57,
                 54, 53, 32, 35, 36, 37, 218, 219, 220, 223, 202, 201,
                 198, 197, 59, 56, 55, 52, 33, 34, 39, 38, 217, 216, 221,
@@ -356,7 +358,7 @@ namespace ZenroLor
                 41, 214, 215, 210, 209, 204, 205, 194, 195, 63, 62, 49,
                 48, 47, 44, 43, 42, 213, 212, 211, 208, 207, 206, 193, 192,
                 64, 67, 68, 69, 122, 123, 124, 127, 128, 131, 132, 133,
-                186, 187, 188, 191, 65, 66, 71, 72, 121, 120, 125, 126,
+                186, 187, 188, 191, 65, 66, 71, 70, 121, 120, 125, 126,
                 129, 130, 135, 134, 185, 184, 189, 190, 78, 77, 72, 73,
                 118, 119, 114, 113, 142, 141, 136, 137, 182, 183, 178,
                 177, 79, 76, 75, 74, 117, 116, 115, 112, 143, 140, 139,
@@ -479,7 +481,9 @@ namespace ZenroLor
                 if (FieldType1 >= 1 && FieldType1 <= 8) fieldTypes.Add((FieldType)FieldType1);
             }
             LoadEdgeBoxes();
-            cachedBox = edgeBoxes[0];
+            // WriteLayer stores the level boxes from level 4 down, so the last row is level 0: the
+            // layer box the grid cells were cut from.
+            cachedBox = edgeBoxes[4];
             indexStream = new System.IO.FileStream(dbfpath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             indexReader = new System.IO.BinaryReader(indexStream, System.Text.Encoding.Default);
         }

@@ -339,6 +339,7 @@ namespace ZenroLor
 
             dataStream.Flush();
             indexStream.Flush();
+            isOpened = true;
         }
 
         /// <summary>
@@ -512,6 +513,7 @@ namespace ZenroLor
                 isOpened = false;
                 throw wh;
             }
+            isOpened = true;
 
             // Point layers keep their entities in pointEntities. Lines and areas keep theirs in
             // currentTiles, and the screen-cut iterators depend on this split.
@@ -583,9 +585,9 @@ namespace ZenroLor
                 uint offestOffest = indexReader.ReadUInt32();
                 indexStream.Seek(offestOffest + entityID * 4, SeekOrigin.Begin);//到偏移量区
                 uint offsetvalue = indexReader.ReadUInt32();//偏移量的值
-                // The 4 bytes at the start of each data record are skipped. Lines and areas then
-                // store their MBR as four doubles; points store only X and Y.
-                dataStream.Seek(offsetvalue + 4, SeekOrigin.Begin);//跳转到实体坐标区；
+                // Line and area records start with their length and id (8 bytes), then the MBR as
+                // four doubles; point records start with the id (4 bytes), then X and Y.
+                dataStream.Seek(offsetvalue + (shapeKind != ShapeType.Point ? 8 : 4), SeekOrigin.Begin);//跳转到实体坐标区；
                 if (shapeKind != ShapeType.Point)
                 {
                     b.Xmin = dataReader.ReadDouble();
@@ -619,7 +621,7 @@ namespace ZenroLor
                         // A flag of 2 with no matching buffered change is written back as 1, and
                         // the record is then read from the file. If the change is still buffered,
                         // its bounds are returned instead.
-                        if ((bufferedChanges == null || bufferedChanges.Count == 0) && FindEntityIndex(entityID) < 0)
+                        if (bufferedChanges == null || bufferedChanges.Count == 0 || FindEntityIndex(entityID) < 0)
                         {
                             // Steps back over the flag byte just read so the write overwrites it.
                             // The read then continues at the offset that follows.
@@ -659,7 +661,7 @@ namespace ZenroLor
                         return new EdgeBox();
                     else if (_dByte == 2)//修改过了
                     {
-                        if ((bufferedChanges == null || bufferedChanges.Count == 0) && FindEntityIndex(entityID) < 0)
+                        if (bufferedChanges == null || bufferedChanges.Count == 0 || FindEntityIndex(entityID) < 0)
                         {
                             indexStream.Position -= 1;
                             indexWriter.Write((byte)1);
