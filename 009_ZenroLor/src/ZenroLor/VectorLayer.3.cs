@@ -146,7 +146,8 @@ namespace ZenroLor
                         else if (this.shapeKind == ZenroLor.ShapeType.Point)
                         {
                             // Point records have a fixed 24 bytes: a 4-byte ID, two 8-byte doubles
-                            // and a 4-byte float. An unrequested point is skipped without parsing.
+                            // and a 4-byte float. An unrequested point is skipped without parsing;
+                            // either way id moves on to the next record.
                             if (allrecords[id] == 0)
                             {
                                 eachIndex += 24;
@@ -154,6 +155,7 @@ namespace ZenroLor
                                 continue;
                             }
                             else ReadPoint(zb, ref eachIndex, ref needList);
+                            id++;
                         }
 
                         // Stops as soon as as many features have been collected as were requested.
