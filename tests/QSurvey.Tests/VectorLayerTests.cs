@@ -171,7 +171,7 @@ namespace QSurvey.Tests
 			VectorLayer writer = new VectorLayer();
 			writer.CreateFile(file, ZenroLor.ShapeType.PolyLine, CoordFileType.ReadOnly, new EdgeBox(0, 0, 1600, 1600),
 				L("Name"), L(FieldType.Text), L(20));
-			writer.XBR_AddEntity(Line(50, 50, 62, 71, 80, 90), L("brook"), 50);
+			writer.XBR_AddEntity(Line(700, 700, 712, 721, 730, 740), L("brook"), 50);
 			writer.XBR_AddEntity(Line(1000, 1000, 1200, 1100, 1500, 1400), L("river"), 640);
 			writer.Flush();
 			writer.Close();
@@ -191,17 +191,19 @@ namespace QSurvey.Tests
 			WaitReadAhead(layer);
 			List<object> drawn = Drawn(layer, all);
 			Assert.Equal(new[] { 0, 1 }, drawn.ConvertAll(s => ((XLine)s).EntityID));
-			Assert.True(((XLine)drawn[0]).Parts[0].Points.Count <= 3);
+			// Generalised for that scale: snapped to its pixels, two vertices left of three.
+			Assert.All(drawn, s => Assert.Equal(2, ((XLine)s).Parts[0].Points.Count));
+			Assert.NotEqual(700, ((XLine)drawn[0]).Parts[0].Points[0].X);
 
 			// Zoomed in on the brook: the finest level, its own vertices, and nothing else.
-			EdgeBox near = new EdgeBox(0, 0, 100, 100);
+			EdgeBox near = new EdgeBox(650, 650, 750, 750);
 			layer.GetCoord(near, screen);
 			WaitReadAhead(layer);
 			drawn = Drawn(layer, near);
 			XLine brook = (XLine)Assert.Single(drawn);
 			Assert.Equal(0, brook.EntityID);
-			Assert.Equal(new[] { 50.0, 62, 80 }, brook.Parts[0].Points.ConvertAll(p => p.X));
-			Assert.Equal(new[] { 50.0, 71, 90 }, brook.Parts[0].Points.ConvertAll(p => p.Y));
+			Assert.Equal(new[] { 700.0, 712, 730 }, brook.Parts[0].Points.ConvertAll(p => p.X));
+			Assert.Equal(new[] { 700.0, 721, 740 }, brook.Parts[0].Points.ConvertAll(p => p.Y));
 			layer.Close();
 		}
 
