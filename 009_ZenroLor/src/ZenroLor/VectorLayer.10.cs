@@ -91,12 +91,18 @@ namespace ZenroLor
                 int level = boundHeader.Flags;
                 IList finer = NewMyType();
                 IList coarser = NewMyType();
+                spareTiles = finer;
+                cachedTiles = coarser;
                 if (level < 4)
                     LoadTileAtLevel(lastBox, level + 1, ref finer);
                 if (level > 0)
                     LoadTileAtLevel(lastBox, level - 1, ref coarser);
-                spareTiles = finer;
-                cachedTiles = coarser;
+            }
+            catch (Exception)
+            {
+                // A read-ahead that fails or is stopped leaves its sets part-filled; RefreshView
+                // reads what a view still lacks by itself. (An exception left to a thread would
+                // end the program.)
             }
             finally
             {
@@ -192,6 +198,8 @@ namespace ZenroLor
                 }
                 catch (Exception)
                 {
+                    // An exception left to a thread would end the program; the list then keeps
+                    // its far shapes until the next pass.
                 }
             }
         }
