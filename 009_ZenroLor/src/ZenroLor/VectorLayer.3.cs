@@ -9,7 +9,6 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 
-using QUADATIAProjectionConvert;
 using Indexing;
 using PartIndexing;
 
@@ -147,7 +146,8 @@ namespace ZenroLor
                         else if (this.shapeKind == ZenroLor.ShapeType.Point)
                         {
                             // Point records have a fixed 24 bytes: a 4-byte ID, two 8-byte doubles
-                            // and a 4-byte float. An unrequested point is skipped without parsing.
+                            // and a 4-byte float. An unrequested point is skipped without parsing;
+                            // either way id moves on to the next record.
                             if (allrecords[id] == 0)
                             {
                                 eachIndex += 24;
@@ -155,6 +155,7 @@ namespace ZenroLor
                                 continue;
                             }
                             else ReadPoint(zb, ref eachIndex, ref needList);
+                            id++;
                         }
 
                         // Stops as soon as as many features have been collected as were requested.
@@ -643,15 +644,16 @@ namespace ZenroLor
         //读取公里网格的最大图外框
         private void LoadEdgeBoxes()
         { 
-            // Loads one EdgeBox per row of pKLMaxRecord. Columns 0–3 are read as Xmin, Ymin, Xmax,
-            // Ymax and must hold floating-point values for the double casts to succeed.
+            // Loads one EdgeBox per row of serachindex, the table WriteLayer fills in the layer's
+            // .prop database. Columns 0–3 are read as Xmin, Ymin, Xmax, Ymax and must hold
+            // floating-point values for the double casts to succeed.
             this.edgeBoxes = new List<EdgeBox>(5);
             if(this.dbCommand == null) this.dbCommand = new SQLiteCommand();
            
             if (this.dbConnection == null)
             {
                 this.dbConnection = new SQLiteConnection();
-                this.dbConnection.ConnectionString = "Data Source=" + basePath + "; Version=3;New=False;Compress=True;Pooling=True;Max Pool Size=100";
+                this.dbConnection.ConnectionString = "Data Source=" + basePath + ".prop; Version=3;New=False;Compress=True;Pooling=True;Max Pool Size=100";
                 this.dbConnection.Open();
             }
             if(this.dbConnection.State == ConnectionState.Broken || this.dbConnection.State == ConnectionState.Closed) 
@@ -659,7 +661,7 @@ namespace ZenroLor
             if (this.dbCommand.Connection != this.dbConnection) this.dbCommand.Connection = this.dbConnection;
              if(this.dbReader!=null && !this.dbReader.IsClosed)this.dbReader.Close();
             //读取公里网表          
-            string sqlStr = "select * from pKLMaxRecord";
+            string sqlStr = "select * from serachindex";
             this.dbCommand.CommandText = sqlStr;
             SQLiteDataReader boxReader = this.dbCommand.ExecuteReader();
             EdgeBox eR;
@@ -674,7 +676,7 @@ namespace ZenroLor
             }
             boxReader.Close();
 
-            this.dbConnection.Clone();
+            this.dbConnection.Close();
 
         }
 
