@@ -45,7 +45,10 @@ namespace System.IO.Ports
 							catch (TargetInvocationException)
 							{
 							}
-							count = port.IsOpen ? port.BytesToRead : 0;
+							int after = port.IsOpen ? port.BytesToRead : 0;
+							// When the waiting bytes changed while the handler ran (it read some,
+							// or more came in), what waits now is raised for on the next round.
+							count = after == count ? after : 0;
 						}
 						last = count;
 						Thread.Sleep(20);
