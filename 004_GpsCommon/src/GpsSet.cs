@@ -1,15 +1,17 @@
 using System.Text;
 using System.IO;
-using QUADATIA.CommunicationLibrary.GpsCfg;
+using static QUADATIA.CommunicationLibrary.GpsCfg;
 
 namespace GpsCommon
 {
     class GpsSet
     {
         public QType QType;
-        public QUADATIA_Type QUADATIA_Type = QUADATIA_Type.础访GR;
-        public CommType CommType = CommType.涂遗套;
-        public OEM_Type OEM_Type = OEM_Type.未知;
+        // Without a settings file: the built-in Q3/Q5 receiver on the handheld's own COM3 at
+        // 19200 (the port and baud rate below), its board told by the receiver type.
+        public QUADATIA_Type QUADATIA_Type = QUADATIA_Type.Q3Q5;
+        public CommType CommType = CommType.Serial_Q_Inner;
+        public OEM_Type OEM_Type = OEM_Type.unknow;
         public string Port = "COM3";
         public string BaudRate = "19200";
 

@@ -224,6 +224,7 @@ namespace GpsCommon
                 _gpsPort.Open();
             }
             _gpsPort.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(_gpsPort_DataReceived);
+            SerialDataPump.Start(_gpsPort);
             return _gpsPort.IsOpen;
         }
         /// <summary>
