@@ -81,19 +81,26 @@ namespace QUADATIA.CommunicationLibrary
             return m_Port.Read(buffer, offset, count);
         }
 
+        /// <summary>
+        /// Like the device port it stands for, a port that is not open writes nothing (the receiver
+        /// writes its start-up commands after a failed open too).
+        /// </summary>
         public void Write(byte[] buffer, int offset, int count)
         {
-            m_Port.Write(buffer, offset, count);
+            if (m_Port.IsOpen)
+                m_Port.Write(buffer, offset, count);
         }
 
         public void Write(string text)
         {
-            m_Port.Write(text);
+            if (m_Port.IsOpen)
+                m_Port.Write(text);
         }
 
         public void WriteLine(string text)
         {
-            m_Port.Write(text + NewLine);
+            if (m_Port.IsOpen)
+                m_Port.Write(text + NewLine);
         }
 
         public void DiscardInBuffer()

@@ -29,7 +29,7 @@ namespace QSurvey.Tests
 		}
 
 		/// <summary>The stand-in receiver of stubs/receiver on a pseudo-terminal at link.</summary>
-		sealed class StandIn : IDisposable
+		internal sealed class StandIn : IDisposable
 		{
 			readonly Process socat;
 
