@@ -6388,5 +6388,617 @@ namespace QSurvey.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ,.
+        /// </summary>
+        internal static string AttSplit {
+            get {
+                return ResourceManager.GetString("AttSplit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Picture.
+        /// </summary>
+        internal static string AttributeForm_SplitPicture {
+            get {
+                return ResourceManager.GetString("AttributeForm_SplitPicture", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start.
+        /// </summary>
+        internal static string BtnStart {
+            get {
+                return ResourceManager.GetString("BtnStart", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stop.
+        /// </summary>
+        internal static string BtnStop {
+            get {
+                return ResourceManager.GetString("BtnStop", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to E: .
+        /// </summary>
+        internal static string Cor_DisplayE {
+            get {
+                return ResourceManager.GetString("Cor_DisplayE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to H: .
+        /// </summary>
+        internal static string Cor_DisplayH {
+            get {
+                return ResourceManager.GetString("Cor_DisplayH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to N: .
+        /// </summary>
+        internal static string Cor_DisplayN {
+            get {
+                return ResourceManager.GetString("Cor_DisplayN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to m.
+        /// </summary>
+        internal static string Cor_Distance_Unit {
+            get {
+                return ResourceManager.GetString("Cor_Distance_Unit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Degree.
+        /// </summary>
+        internal static string Degree_Item_Degree {
+            get {
+                return ResourceManager.GetString("Degree_Item_Degree", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Menu.
+        /// </summary>
+        internal static string DicAttributeForm_Combox {
+            get {
+                return ResourceManager.GetString("DicAttributeForm_Combox", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Data.
+        /// </summary>
+        internal static string DicFea_AttData {
+            get {
+                return ResourceManager.GetString("DicFea_AttData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Date.
+        /// </summary>
+        internal static string DicFea_AttDate {
+            get {
+                return ResourceManager.GetString("DicFea_AttDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Menu.
+        /// </summary>
+        internal static string DicFea_AttEnum {
+            get {
+                return ResourceManager.GetString("DicFea_AttEnum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Menu item.
+        /// </summary>
+        internal static string DicFea_AttEnumItem {
+            get {
+                return ResourceManager.GetString("DicFea_AttEnumItem", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Integer.
+        /// </summary>
+        internal static string DicFea_AttNum1 {
+            get {
+                return ResourceManager.GetString("DicFea_AttNum1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Decimal.
+        /// </summary>
+        internal static string DicFea_AttNum2 {
+            get {
+                return ResourceManager.GetString("DicFea_AttNum2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Character.
+        /// </summary>
+        internal static string DicFea_AttStr {
+            get {
+                return ResourceManager.GetString("DicFea_AttStr", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Time.
+        /// </summary>
+        internal static string DicFea_AttTime {
+            get {
+                return ResourceManager.GetString("DicFea_AttTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to MarkTwo.
+        /// </summary>
+        internal static string DicMainForm_FeaMarkTwo {
+            get {
+                return ResourceManager.GetString("DicMainForm_FeaMarkTwo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  ?.
+        /// </summary>
+        internal static string DicMainForm_RmvFea2 {
+            get {
+                return ResourceManager.GetString("DicMainForm_RmvFea2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear.
+        /// </summary>
+        internal static string DiffWork_Clean {
+            get {
+                return ResourceManager.GetString("DiffWork_Clean", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear the points collected so far?.
+        /// </summary>
+        internal static string DiffWork_CleanBuj {
+            get {
+                return ResourceManager.GetString("DiffWork_CleanBuj", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select one line to extend..
+        /// </summary>
+        internal static string DiffWork_ExtentLineWarn {
+            get {
+                return ResourceManager.GetString("DiffWork_ExtentLineWarn", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Query.
+        /// </summary>
+        internal static string Diff_Query {
+            get {
+                return ResourceManager.GetString("Diff_Query", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Network.
+        /// </summary>
+        internal static string DifferentialMode_Item_Network {
+            get {
+                return ResourceManager.GetString("DifferentialMode_Item_Network", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to HandWrite.exe.
+        /// </summary>
+        internal static string EditAtt_ShoHan_FN {
+            get {
+                return ResourceManager.GetString("EditAtt_ShoHan_FN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Text files (*.txt)|*.txt.
+        /// </summary>
+        internal static string Form_250_Export_Ti1 {
+            get {
+                return ResourceManager.GetString("Form_250_Export_Ti1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to HDOP: .
+        /// </summary>
+        internal static string FrameImagelabel_HDOP {
+            get {
+                return ResourceManager.GetString("FrameImagelabel_HDOP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PDOP: .
+        /// </summary>
+        internal static string FrameImagelabel_PDOP {
+            get {
+                return ResourceManager.GetString("FrameImagelabel_PDOP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to \FromSvr.
+        /// </summary>
+        internal static string FromSvr {
+            get {
+                return ResourceManager.GetString("FromSvr", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to \FromSvr.
+        /// </summary>
+        internal static string FromSvrHint {
+            get {
+                return ResourceManager.GetString("FromSvrHint", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connected to the server.
+        /// </summary>
+        internal static string GPRS_CONNECTSERVER_OK {
+            get {
+                return ResourceManager.GetString("GPRS_CONNECTSERVER_OK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connection error.
+        /// </summary>
+        internal static string GPRS_CONNECT_ERROR {
+            get {
+                return ResourceManager.GetString("GPRS_CONNECT_ERROR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Offline.
+        /// </summary>
+        internal static string GPRS_CONNECT_OFFLINE {
+            get {
+                return ResourceManager.GetString("GPRS_CONNECT_OFFLINE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Checking the SIM card....
+        /// </summary>
+        internal static string GPRS_PROCESS_FINDSIM {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_FINDSIM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SIM card found.
+        /// </summary>
+        internal static string GPRS_PROCESS_FINDSIM_OK {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_FINDSIM_OK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Starting the modem....
+        /// </summary>
+        internal static string GPRS_PROCESS_INITMD {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_INITMD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Modem started.
+        /// </summary>
+        internal static string GPRS_PROCESS_INITMDOK {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_INITMDOK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No dial-up connection.
+        /// </summary>
+        internal static string GPRS_PROCESS_NODIAL {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_NODIAL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No SIM card.
+        /// </summary>
+        internal static string GPRS_PROCESS_NOSIM {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_NOSIM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dialling....
+        /// </summary>
+        internal static string GPRS_PROCESS_OPENDIAL {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_OPENDIAL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dialled.
+        /// </summary>
+        internal static string GPRS_PROCESS_OPENDIAL_OK {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_OPENDIAL_OK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Opening GPRS....
+        /// </summary>
+        internal static string GPRS_PROCESS_OPENGPRS {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_OPENGPRS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to GPRS failed to open.
+        /// </summary>
+        internal static string GPRS_PROCESS_OPENGPRS_FAIL {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_OPENGPRS_FAIL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to GPRS open.
+        /// </summary>
+        internal static string GPRS_PROCESS_OPENGPRS_OK {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_OPENGPRS_OK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SIM check timed out.
+        /// </summary>
+        internal static string GPRS_PROCESS_SIM_OUTTIME {
+            get {
+                return ResourceManager.GetString("GPRS_PROCESS_SIM_OUTTIME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reconnection failed.
+        /// </summary>
+        internal static string GPRS_RECONNECT_FAIL {
+            get {
+                return ResourceManager.GetString("GPRS_RECONNECT_FAIL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Single user.
+        /// </summary>
+        internal static string GPRS_cboNet_Item_SingleUser {
+            get {
+                return ResourceManager.GetString("GPRS_cboNet_Item_SingleUser", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connection failed (10).
+        /// </summary>
+        internal static string Gprs_FailConn10 {
+            get {
+                return ResourceManager.GetString("Gprs_FailConn10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connection failed (9).
+        /// </summary>
+        internal static string Gprs_FailConn9 {
+            get {
+                return ResourceManager.GetString("Gprs_FailConn9", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to pt1.
+        /// </summary>
+        internal static string PubString_Line1 {
+            get {
+                return ResourceManager.GetString("PubString_Line1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to pt2.
+        /// </summary>
+        internal static string PubString_Line2 {
+            get {
+                return ResourceManager.GetString("PubString_Line2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fixed position.
+        /// </summary>
+        internal static string STATUS_FixPos {
+            get {
+                return ResourceManager.GetString("STATUS_FixPos", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DGPS.
+        /// </summary>
+        internal static string STATUS_PSRDif {
+            get {
+                return ResourceManager.GetString("STATUS_PSRDif", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RTK float.
+        /// </summary>
+        internal static string STATUS_RTKFloat {
+            get {
+                return ResourceManager.GetString("STATUS_RTKFloat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RTK fixed.
+        /// </summary>
+        internal static string STATUS_RTKInt {
+            get {
+                return ResourceManager.GetString("STATUS_RTKInt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Single.
+        /// </summary>
+        internal static string STATUS_Single {
+            get {
+                return ResourceManager.GetString("STATUS_Single", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SBAS.
+        /// </summary>
+        internal static string STATUS_WAAS {
+            get {
+                return ResourceManager.GetString("STATUS_WAAS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Recording GGA.
+        /// </summary>
+        internal static string Sate_RecGGA {
+            get {
+                return ResourceManager.GetString("Sate_RecGGA", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to B: .
+        /// </summary>
+        internal static string SltDwData_Lat {
+            get {
+                return ResourceManager.GetString("SltDwData_Lat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to L: .
+        /// </summary>
+        internal static string SltDwData_Lon {
+            get {
+                return ResourceManager.GetString("SltDwData_Lon", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Angle.
+        /// </summary>
+        internal static string Str_UseAngle {
+            get {
+                return ResourceManager.GetString("Str_UseAngle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Date.
+        /// </summary>
+        internal static string TableName_DATE_TYPE {
+            get {
+                return ResourceManager.GetString("TableName_DATE_TYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Decimal.
+        /// </summary>
+        internal static string TableName_DOUB_TYPE {
+            get {
+                return ResourceManager.GetString("TableName_DOUB_TYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Integer.
+        /// </summary>
+        internal static string TableName_LONG_TYPE {
+            get {
+                return ResourceManager.GetString("TableName_LONG_TYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Memo.
+        /// </summary>
+        internal static string TableName_Memo_TYPE {
+            get {
+                return ResourceManager.GetString("TableName_Memo_TYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Time.
+        /// </summary>
+        internal static string TableName_TIME_TYPE {
+            get {
+                return ResourceManager.GetString("TableName_TIME_TYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Epoch points.
+        /// </summary>
+        internal static string epochPntMark {
+            get {
+                return ResourceManager.GetString("epochPntMark", resourceCulture);
+            }
+        }
     }
 }
