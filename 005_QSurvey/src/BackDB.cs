@@ -418,28 +418,24 @@ namespace QSurvey
                     strBld.Append("Row INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,");
                     strBld.Append("ID INTEGER,");
                     strBld.Append("X DOUBLE, Y DOUBLE, Z DOUBLE,");
-                    // Every user field is declared not null.
+                    // Every user field is declared not null. The types are the layer's ZenroLor.FieldType.
                     for (int i = 0; i < fieldTypes.Length; i++)
                     {
                         FieldType fieldType = fieldTypes[i];
                         string strName = QuoteName(fieldNames[i]);
 
-                        if (fieldType == FieldType.VAR_CHAR)
+                        if (fieldType == FieldType.Text)
                         {
                             strBld.Append(strName + " varchar(1000) not null,");
                         }
-                        else if (fieldType == FieldType.INT)
+                        else if (fieldType == FieldType.Integer)
                         {
                             strBld.Append(strName + " int(10) not null,");
                         }
-                        else if (fieldType == FieldType.DOUBLE)
+                        else if (fieldType == FieldType.Double)
                         {
                             //DOUBLE字段在底层实现上为字符串，是为解决DOUBLE精度问题（转换二进制产生浮点）
                             strBld.Append(strName + " varchar(1000)  not null,");
-                        }
-                        else if (fieldType == FieldType.FLOAT)
-                        {
-                            strBld.Append(strName + " float(10) not null,");
                         }
                         else
                         {

@@ -112,3 +112,16 @@ namespace QSurvey
         }
     }
 }
+
+namespace QUADATIA.UI.Control
+{
+    /// <summary>
+    /// FrmGpsSet's name for CHotKey.
+    /// </summary>
+    public class CHotKey : QSurvey.CHotKey
+    {
+        public CHotKey(System.Windows.Forms.Control Host, bool global) : base(Host, global)
+        {
+        }
+    }
+}

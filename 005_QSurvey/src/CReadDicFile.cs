@@ -377,3 +377,16 @@ namespace QSurvey
         }
     }
 }
+
+namespace QSurvey.Code
+{
+    /// <summary>
+    /// FrmDicAtt's name for CReadDicFile.
+    /// </summary>
+    class CReadDicFile : QSurvey.CReadDicFile
+    {
+        public CReadDicFile(string dic) : base(dic)
+        {
+        }
+    }
+}

@@ -93,7 +93,7 @@ namespace QSurvey
               string[] getUpdateDwProperty = new string[MtCtlCount];
               // In update mode each input shows the stored value of the record being updated
               // instead of the prefill. The array stays all null when there is no layer.
-              if (CGbParas.m_updateType != GetDataType.NoType && fealyr != null)
+              if (CGbParas.m_updateType != UpdateCoordType.None && fealyr != null)
               {               
                   GetUpadateCoordAtts(ref getUpdateDwProperty);
               }
@@ -159,7 +159,7 @@ namespace QSurvey
                       {
                           mycontrols.ctpType = "textbox";
                           mytext.Bounds = new Rectangle(80, yDelta + 1, 100, 20);                           
-                          if (CGbParas.m_updateType == GetDataType.NoType)
+                          if (CGbParas.m_updateType == UpdateCoordType.None)
                           {
                               // This type starts blank outside update mode and ignores the
                               // prefill.
@@ -182,7 +182,7 @@ namespace QSurvey
                       {
                           mycontrols.ctpType = "time";
                           mytext.Bounds = new Rectangle(80, yDelta + 1, 100, 20);                           
-                          if (CGbParas.m_updateType == GetDataType.NoType)
+                          if (CGbParas.m_updateType == UpdateCoordType.None)
                           {
                               mytext.Text = strValue;
                           }
@@ -203,7 +203,7 @@ namespace QSurvey
                       {
                           mycontrols.ctpType = "memo";
                           mytext.Bounds = new Rectangle(80, yDelta + 1, 150, 20);
-                          if (CGbParas.m_updateType == GetDataType.NoType)
+                          if (CGbParas.m_updateType == UpdateCoordType.None)
                           {
                               mytext.Text = strValue;
                           }
@@ -216,7 +216,7 @@ namespace QSurvey
                       {
                           mycontrols.ctpType = "bluetooth1";
                           mytext.Bounds = new Rectangle(80, yDelta + 1, 150, 20);
-                          if (CGbParas.m_updateType == GetDataType.NoType)
+                          if (CGbParas.m_updateType == UpdateCoordType.None)
                           {
                               mytext.Text = strValue;
                           }
@@ -229,7 +229,7 @@ namespace QSurvey
                       {
                           mycontrols.ctpType = "textbox";
                           mytext.Bounds = new Rectangle(80, yDelta + 1, 150, 20);
-                          if (CGbParas.m_updateType == GetDataType.NoType)
+                          if (CGbParas.m_updateType == UpdateCoordType.None)
                           {
                               mytext.Text = strValue;
                           }
@@ -285,7 +285,7 @@ namespace QSurvey
         {
             myc.ctpType = "split";
             txt.Bounds = new Rectangle(80, yDelta + 1, 100, 20);      
-            if (CGbParas.m_updateType == GetDataType.NoType)
+            if (CGbParas.m_updateType == UpdateCoordType.None)
             {
                 // Picture paths start blank outside update mode and are only filled from the
                 // camera dialog or the update record.
@@ -318,7 +318,7 @@ namespace QSurvey
             // With DropDownList, setting Text only selects a matching item. A value not in the
             // list leaves the selection unchanged.
             cbo.DropDownStyle = ComboBoxStyle.DropDownList;            
-            if (CGbParas.m_updateType == GetDataType.NoType)
+            if (CGbParas.m_updateType == UpdateCoordType.None)
             {
                if (CGbParas.FeaFieldAll[selectIndex].AttributeValue[att].m_attDeafult != null)
                 {
@@ -388,7 +388,7 @@ namespace QSurvey
             dtp.Bounds = new Rectangle(80, yDelta + 1, 150, 20);                                
             dtp.Name = "dtp" + att.ToString();
             dtp.Tag = false;
-            if (CGbParas.m_updateType == GetDataType.NoType)
+            if (CGbParas.m_updateType == UpdateCoordType.None)
             {
                 if (strValue != null && strValue != "")
                 {

@@ -467,9 +467,9 @@ namespace QSurvey
                                 if (CGbParas.m_VectorLayer[i].LayerName == this.focusFea)
                                 {
                                     // The layer currently being recorded cannot be deleted, except
-                                    // in Upgrade mode. Returning here leaves the layer, its table
-                                    // and its files untouched.
-                                    if (CGbParas.m_updateType != UpdataType.Upgrade && FrmDiffWork.currentFeature == focusFea)
+                                    // while a record's coordinates are re-measured. Returning here
+                                    // leaves the layer, its table and its files untouched.
+                                    if (CGbParas.m_updateType == UpdateCoordType.None && FrmDiffWork.currentFeature == focusFea)
                                     {
                                         MessageBox.Show(QSurvey.Properties.Resources.DiffWork_RecFail); //正在记录，不可修改！
                                         return;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using ZenroLor;
-using MyConvertion = QSurvey.ConvertionClass;
+using MyConvertion = QSurvey.MyConvertion;
 using System.Drawing;
 
 namespace QSurvey

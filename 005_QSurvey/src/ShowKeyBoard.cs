@@ -387,3 +387,13 @@ namespace QSurvey
 
     }
 }
+
+namespace QUADATIA.StaticMethod
+{
+    /// <summary>
+    /// The screens' name for ShowKeyBoard (soft keyboard and full screen).
+    /// </summary>
+    public class Win32Wrap : QSurvey.ShowKeyBoard
+    {
+    }
+}

@@ -124,7 +124,7 @@ namespace QSurvey
 
 
                 //crc校验码
-                ICSharpCode.SharpZipLib.Checksums.Crc32 crc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+                ICSharpCode.SharpZipLib.Checksum.Crc32 crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
                 ZipStream.PutNextEntry(ZipEntry);
                 ZipStream.SetLevel(CompressionLevel);
 
@@ -173,7 +173,7 @@ namespace QSurvey
             //得到目录下的文件
             string[] filenames = Directory.GetFiles(args[0], "*");
             //Crc32用于校验
-            ICSharpCode.SharpZipLib.Checksums.Crc32 crc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             ZipOutputStream s = new ZipOutputStream(File.Create(args[1]));
             s.SetLevel(9);  //压缩级别 0-9
             //存储目录下的文件名

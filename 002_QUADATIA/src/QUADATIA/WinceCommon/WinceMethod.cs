@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace QUADATIA.WinceCommon
 {
-	public sealed class WinceMethod
+	public class WinceMethod
 	{
 		/// <summary>
 		/// Overwrites the file. Returns false without writing when the parent directory does not
@@ -110,3 +110,13 @@ namespace QUADATIA.WinceCommon
 		public static string CurrentPath { get {  return m_strCardNameOfCurrentProgram;}}
 
 	}}
+
+namespace QUADATIA
+{
+	/// <summary>
+	/// The screens' name for WinceMethod (the program's folder and its log files).
+	/// </summary>
+	public class QUADATIA_IO : WinceCommon.WinceMethod
+	{
+	}
+}
