@@ -160,7 +160,7 @@ namespace QSurvey
             if (!IsBLH)
             {
                 double x = 0, y = 0, h = 0;
-                if (st == ZenroLor.ShapeType.SHPT_POINT)
+                if (st == ZenroLor.ShapeType.Point)
                 {
                     // For every zone style except BuFenDai, the whole millions of Y are removed
                     // before the plane-to-geodetic call. For example, 38500123.4 becomes 500123.4.
@@ -180,7 +180,7 @@ namespace QSurvey
                     ((ZenroLor.XPoint)entityCoord).Coord.Y =  y;
                     ((ZenroLor.XPoint)entityCoord).Coord.H =  (float)h;
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_ARC)
+                else if (st == ZenroLor.ShapeType.PolyLine)
                 {
                     ZenroLor.XLine line = (ZenroLor.XLine)entityCoord;
                     // The bounding box goes through the same Y trimming and conversion as the
@@ -210,7 +210,7 @@ namespace QSurvey
                         }
                     }
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_POG)
+                else if (st == ZenroLor.ShapeType.Polygon)
                 {
                     ZenroLor.XArea area = (ZenroLor.XArea)entityCoord;
                     //转化XArea的外包矩形
@@ -264,14 +264,14 @@ namespace QSurvey
             {
                 // Input here is already geodetic in degrees, so only X and Y are scaled to
                 // radians. H keeps its value.
-                if (st == ZenroLor.ShapeType.SHPT_POINT)
+                if (st == ZenroLor.ShapeType.Point)
                 {
                     ZenroLor.XPoint xpoint = (ZenroLor.XPoint)entityCoord;
                     // Degrees to radians: 180 degrees becomes π.
                     xpoint.Coord.X = xpoint.Coord.X / 180.0 * Math.PI;
                     xpoint.Coord.Y = xpoint.Coord.Y / 180.0 * Math.PI;
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_ARC)
+                else if (st == ZenroLor.ShapeType.PolyLine)
                 {
                     ZenroLor.XLine line = (ZenroLor.XLine)entityCoord;
                     //转化XLine的外包矩形
@@ -296,7 +296,7 @@ namespace QSurvey
                         }
                     }
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_POG)
+                else if (st == ZenroLor.ShapeType.Polygon)
                 {
                     ZenroLor.XArea area = (ZenroLor.XArea)entityCoord;
                     //转化XArea的外包矩形
@@ -369,7 +369,7 @@ namespace QSurvey
                 // Unlike CoorConvert2Radian, this builds and returns new entities. The input can
                 // still change, because the Y trimming below writes back to it.
                 double x = 0, y = 0, h = 0;
-                if (st == ZenroLor.ShapeType.SHPT_POINT)
+                if (st == ZenroLor.ShapeType.Point)
                 {
                     ZenroLor.XPoint xpoint = new ZenroLor.XPoint();
                     xpoint.EntityID = ((ZenroLor.XPoint)entityCoord).EntityID;
@@ -390,7 +390,7 @@ namespace QSurvey
                     xpoint.Coord.H = (float)(h);
                     return xpoint;
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_ARC)
+                else if (st == ZenroLor.ShapeType.PolyLine)
                 {
                     ZenroLor.XLine line = (ZenroLor.XLine)entityCoord;
                     ZenroLor.XLine xline = new ZenroLor.XLine();
@@ -432,7 +432,7 @@ namespace QSurvey
                     }
                     return xline;
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_POG)
+                else if (st == ZenroLor.ShapeType.Polygon)
                 {
                     ZenroLor.XArea area = (ZenroLor.XArea)entityCoord;
                     ZenroLor.XArea xarea = new ZenroLor.XArea();
@@ -499,7 +499,7 @@ namespace QSurvey
             {
                 // The geodetic branch expects radians on input and returns a new entity in
                 // degrees. Height is copied unchanged.
-                if (st == ZenroLor.ShapeType.SHPT_POINT)
+                if (st == ZenroLor.ShapeType.Point)
                 {
                     ZenroLor.XPoint xpoint = new ZenroLor.XPoint();
                     xpoint.EntityID = ((ZenroLor.XPoint)entityCoord).EntityID;
@@ -509,7 +509,7 @@ namespace QSurvey
                     xpoint.Coord.H = xpoold.Coord.H;
                     return xpoint;
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_ARC)
+                else if (st == ZenroLor.ShapeType.PolyLine)
                 {
                     ZenroLor.XLine xlineold = (ZenroLor.XLine)entityCoord;
                     ZenroLor.XLine xline = new ZenroLor.XLine();
@@ -537,7 +537,7 @@ namespace QSurvey
                     }
                     return xline;
                 }
-                else if (st == ZenroLor.ShapeType.SHPT_POG)
+                else if (st == ZenroLor.ShapeType.Polygon)
                 {
                     ZenroLor.XArea xareaold = (ZenroLor.XArea)entityCoord;
                     ZenroLor.XArea xarea = new ZenroLor.XArea();
@@ -656,7 +656,7 @@ namespace QSurvey
             // Geodetic to plane, for a point, line or area. The input is read and a new entity is
             // returned. No millions trimming or adding is done here.
             double x = 0, y = 0, h = 0;
-            if (st == ZenroLor.ShapeType.SHPT_POINT)
+            if (st == ZenroLor.ShapeType.Point)
             {
                 ZenroLor.XPoint xpoint = new ZenroLor.XPoint();
                 xpoint.EntityID = ((ZenroLor.XPoint)entityCoord).EntityID;
@@ -672,7 +672,7 @@ namespace QSurvey
                 xpoint.Coord.H = (float)h;
                 return xpoint;
             }
-            else if (st == ZenroLor.ShapeType.SHPT_ARC)
+            else if (st == ZenroLor.ShapeType.PolyLine)
             {
                 ZenroLor.XLine xlineold = (ZenroLor.XLine)entityCoord;
                 ZenroLor.XLine xline = new ZenroLor.XLine();
@@ -704,7 +704,7 @@ namespace QSurvey
                 }
                 return xline;
             }
-            else if (st == ZenroLor.ShapeType.SHPT_POG)
+            else if (st == ZenroLor.ShapeType.Polygon)
             {
                 ZenroLor.XArea xareaold = (ZenroLor.XArea)entityCoord;
                 ZenroLor.XArea xarea = new ZenroLor.XArea();
