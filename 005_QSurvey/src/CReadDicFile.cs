@@ -29,7 +29,7 @@ namespace QSurvey
         public void ReaFeaAtt()
         {
             // 加载一次符号表 xml ，再次提取出特征及属性的相关信息
-            System.Xml.XmlElement root = this.xmlDoc.DocumentElement;
+            System.Xml.XmlNode root = this.xmlDoc.SelectSingleNode("/Dictionary/FeatureCollection");
             // The root's first child is not a feature, so features sit at child positions
             // 1..Count-1 and every feaIndex below is shifted by one. An empty root gives -1 and
             // the loop is skipped.
@@ -156,8 +156,7 @@ namespace QSurvey
         /// <returns>返回指定特征的指定属性名称的的某节点的InnerText值</returns>
         public string valueInAttofFea(int feaIndex, int attIndex, int inattIndex)
         {
-            // Assumes the document root is Dictionary/FeatureCollection, the same node the
-            // DocumentElement-based methods treat as the root.
+            // Features stand under Dictionary/FeatureCollection, the node every method here reads.
             System.Xml.XmlNode root = this.xmlDoc.SelectSingleNode("/Dictionary/FeatureCollection");
             System.Xml.XmlNodeList nodelist = root.ChildNodes[feaIndex + 1].LastChild.ChildNodes[attIndex].ChildNodes;
 
@@ -191,7 +190,7 @@ namespace QSurvey
         /// <returns></returns>
         public int GetFeaCount()
         {
-            System.Xml.XmlElement root = this.xmlDoc.DocumentElement;
+            System.Xml.XmlNode root = this.xmlDoc.SelectSingleNode("/Dictionary/FeatureCollection");
             // One less than the child count, because the first child is not a feature.
             int count = root.ChildNodes.Count - 1;//获得特征个数
             return count;
@@ -204,7 +203,7 @@ namespace QSurvey
         /// <returns></returns>
         public string[] AttANInnerTextbyFeaIndex(int index)
         {
-            System.Xml.XmlElement root = this.xmlDoc.DocumentElement;//引用根节点
+            System.Xml.XmlNode root = this.xmlDoc.SelectSingleNode("/Dictionary/FeatureCollection");//引用根节点
 
             int count = root.ChildNodes[index + 1].LastChild.ChildNodes.Count;
             string[] AllANInnerText = new string[count];
@@ -226,7 +225,7 @@ namespace QSurvey
         {
             // Reloads the file first, which discards any in-memory change that has not been saved.
             this.xmlDoc.Load(m_dic);
-            System.Xml.XmlElement root = this.xmlDoc.DocumentElement;//引用根节点
+            System.Xml.XmlNode root = this.xmlDoc.SelectSingleNode("/Dictionary/FeatureCollection");//引用根节点
             System.Xml.XmlNode root1 = root.ChildNodes[feaIndex + 1].LastChild.ChildNodes[attIndex];
             string att1 = root1.ChildNodes[0].InnerText;
             string att2 = root1.ChildNodes[1].InnerText;
@@ -246,7 +245,7 @@ namespace QSurvey
         /// <returns></returns>
         public int AttNum(int feaIndex)
         {
-            System.Xml.XmlElement root = this.xmlDoc.DocumentElement;//引用根节点
+            System.Xml.XmlNode root = this.xmlDoc.SelectSingleNode("/Dictionary/FeatureCollection");//引用根节点
             int num = root.ChildNodes[feaIndex + 1].LastChild.ChildNodes.Count;
             return num;
         }
