@@ -129,8 +129,8 @@ namespace QSurvey
             // Converts radians to decimal degrees, so pi/2 gives 90.
             double du = angle * 360 / (2 * Math.PI);
             RtAngle.Du = du;
-            RtAngle.degree = Convert.ToInt32(du - 0.5);
-            RtAngle.minute = Convert.ToInt32(((du - RtAngle.degree) * 60) - 0.5);
+            RtAngle.degree = (int)Math.Floor(du);
+            RtAngle.minute = (int)Math.Floor((du - RtAngle.degree) * 60);
             RtAngle.second = ((du - RtAngle.degree) * 3600) - RtAngle.minute * 60;
             RtAngle.DuFengMiao = RtAngle.degree.ToString()+"度"+RtAngle.minute.ToString()+"分"+RtAngle.second.ToString();
             return RtAngle;

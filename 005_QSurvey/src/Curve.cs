@@ -81,9 +81,9 @@ namespace QSurvey
             protected override void Func(double x, double[] y)
             {
                 // Root of this residual is the R whose chord for arc L equals C, from R
-                // sin(L/(2R)) = C/2.
+                // sin(L/(2R)) = C/2; y[1] is its derivative in R.
                 y[0] = x * Math.Sin(this.L / (2 * x)) - (this.C / 2.0);
-                y[1] = Math.Sin((this.L / 2.0) * x) - (((this.L / 2.0) * x) * Math.Cos((this.L / 2.0) * x));
+                y[1] = Math.Sin(this.L / (2.0 * x)) - ((this.L / (2.0 * x)) * Math.Cos(this.L / (2.0 * x)));
             }
         }
     }
