@@ -414,10 +414,10 @@ namespace QSurvey
         public string m_pt2 = "pt2";
         public string m_roadPtListFile = string.Empty;
         /// <summary>
-        /// CodeBase is the directory of the running assembly; on Compact Framework it is a plain
-        /// path.
+        /// The folder of the running assembly, as a plain path (CodeBase, which the Compact
+        /// Framework gives as one, is a file: URI on the desktop).
         /// </summary>
-        public string m_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\SetData.xml";
+        public string m_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\SetData.xml";
         public BLHType _blhtype;
         public byte m_AutoORCustom = 30;
         public int m_strTimeZone = 8;

@@ -455,7 +455,7 @@ namespace QSurvey
                     this.m_CurrentPt = this.m_liScreenPts[this.m_liScreenPts.Count - 1];
                 return;
             }
-            if (e.gpsCoord.gpsInfo.SolType == (byte)GPSEnumData.SOLTYPE.SINGLE)
+            if (e.gpsCoord.gpsInfo.SolType == (byte)SOLType.Single)
             {
                 this.cursorSB.Color = colSingle;//黄色
             }
@@ -498,7 +498,7 @@ namespace QSurvey
             li.AddRange(BitConverter.GetBytes(this.m_AllCounts));
             li.AddRange(BitConverter.GetBytes(e.gpsCoord.X));
             li.AddRange(BitConverter.GetBytes(e.gpsCoord.Y));
-            li.AddRange(BitConverter.GetBytes(e.gpsCoord.H));
+            li.AddRange(BitConverter.GetBytes((float)e.gpsCoord.H));
             li.AddRange(BitConverter.GetBytes(e.gpsCoord.Azimuth));
             li.AddRange(BitConverter.GetBytes(e.gpsCoord.gpsInfo.AntannaHeight));
             li.AddRange(BitConverter.GetBytes(e.gpsCoord.gpsInfo.GPSData));
@@ -525,7 +525,7 @@ namespace QSurvey
                 m_LastPt = tmp_OldPt;
                 m_LastGPSCoord = new ZenroLor.XGPSCoord(e.gpsCoord);
                 m_LastGPSCoord.Azimuth = m_Azimuth;
-                gpsLastCoord = new ZenroLor.XCoord(e.gpsCoord.X, e.gpsCoord.Y, e.gpsCoord.H);
+                gpsLastCoord = new ZenroLor.XCoord(e.gpsCoord.X, e.gpsCoord.Y, (float)e.gpsCoord.H);
 
                 // The in-memory list is a sliding window of at most m_VisiableCounts points. The
                 // oldest screen point and the oldest record are dropped together so that the
@@ -547,7 +547,7 @@ namespace QSurvey
             // the index file in that order.
             if (m_AllCounts == 0)
             {
-                m_MBR = new EdgeBox(e.gpsCoord.X, e.gpsCoord.X, e.gpsCoord.Y, e.gpsCoord.Y);
+                m_MBR = new EdgeBox(e.gpsCoord.X, e.gpsCoord.Y, e.gpsCoord.X, e.gpsCoord.Y);
                 liGPSYearIndex.Add(new GPSYearIndex());
                 m_YearIndex = liGPSYearIndex[liGPSYearIndex.Count - 1];
                 m_YearIndex.liMonths.Add(new GPSMonthIndex());
@@ -578,7 +578,7 @@ namespace QSurvey
             else
             {
                 //重新计算MBR
-                m_MBR = m_MBR.GetLargeMBR(e.gpsCoord);
+                m_MBR = m_MBR.GetLargeMBR(new XCoord(e.gpsCoord.X, e.gpsCoord.Y));
                 // Only a strictly larger year, month, day or hour opens a new bucket. Otherwise
                 // the current bucket's length is grown to the file end and rewritten in place.
                 // Earlier timestamps never reach this point because of the check at the top.
@@ -765,6 +765,7 @@ namespace QSurvey
             m_YearIndex = liGPSYearIndex[liGPSYearIndex.Count - 1];
             m_YearIndex.Time = m_Year;
             m_YearIndex.CoordSaveAddress = address;
+            AddYearIndex();
             AddMonth(address);
         }
         /// <summary>
@@ -808,6 +809,7 @@ namespace QSurvey
             m_HourIndex = m_DayIndex.liHours[m_DayIndex.liHours.Count - 1];
             m_HourIndex.Time = m_Hour;
             m_HourIndex.CoordSaveAddress = address;
+            m_HourIndex.CoordSaveLength = (int)coordFS.Length - address;
             AddHourIndex();
         }
         #endregion
