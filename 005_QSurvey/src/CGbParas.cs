@@ -16,6 +16,7 @@ using QUADATIATools;
 using GpsCommon;
 using QUADATIA.New.VectorData;
 using ZenroLor;
+using QUADATIA;
 
 namespace QSurvey
 {
