@@ -157,6 +157,10 @@ namespace QSurvey
         public static UpdateCoordType m_updateType = UpdateCoordType.None;
 
         public static int m_featureNum = 0;
+        /// <summary>
+        /// 词典中特征名称的节点名（CReadDicFile.GetFeaIndexbyFeaName）
+        /// </summary>
+        public static string LyrSet = "Name";
         //图层颜色结构体 声明结构体变量
         public static List<FeaField> FeaFieldAll = new List<FeaField>(1);
         public static FeaField m_feaField = new FeaField();
@@ -272,6 +276,17 @@ namespace QSurvey
         /// </summary>
         [DllImport("Coredll.dll")]
         public static extern bool DeleteObject(IntPtr hObject);//释放内存
+
+        /// <summary>
+        /// 释放图像
+        /// </summary>
+        public static void DisposeImage(System.Drawing.Image img)
+        {
+            if (img != null)
+            {
+                img.Dispose();
+            }
+        }
 
         /// <summary>
         /// 是否连接服务器
