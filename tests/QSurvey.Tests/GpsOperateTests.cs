@@ -21,13 +21,8 @@ namespace QSurvey.Tests
 		/// <summary>Saves the receiver settings as the program's GpsSet writes them.</summary>
 		static void SaveSettings(QType qType, GpsCfg.QUADATIA_Type type, GpsCfg.OEM_Type oem, string port)
 		{
-			object set = Activator.CreateInstance(typeof(GpsOperate).Assembly.GetType("GpsCommon.GpsSet"), true);
-			Reflect.Set(set, "QType", qType);
-			Reflect.Set(set, "QUADATIA_Type", type);
-			Reflect.Set(set, "CommType", GpsCfg.CommType.Serial);
-			Reflect.Set(set, "OEM_Type", oem);
-			Reflect.Set(set, "Port", port);
-			Reflect.Call(set, "WriteGpsSet", GpsOperate.SetPath);
+			new GpsSet { QType = qType, QUADATIA_Type = type, CommType = GpsCfg.CommType.Serial, OEM_Type = oem, Port = port }
+				.WriteGpsSet(GpsOperate.SetPath);
 		}
 
 		static string Text(PtyDevice device, int start)
@@ -70,6 +65,9 @@ namespace QSurvey.Tests
 			gps.ReceiveDop += onDop;
 			gps.ReceiveEphemeris += onSatellites;
 			gps.RecevieOrginData += onRaw;
+			// The position frame the program forwards to the GIS server follows the receiver.
+			CGpsPointInfo info = new CGpsPointInfo();
+			info.RegisterGpsDataEvent();
 			try
 			{
 				SaveSettings(QType.Q8H, GpsCfg.QUADATIA_Type.V8, GpsCfg.OEM_Type.NovAtel, port);
@@ -88,6 +86,7 @@ namespace QSurvey.Tests
 				Assert.Equal(1.8, dops[0].PDop);
 				Assert.Equal(1.0, dops[0].HDop);
 				Assert.Equal(new[] { 3, 65 }, satellites[0]);
+				Assert.Equal(30.5 * Deg, BitConverter.ToDouble(CGpsPointInfo.bytSendGpsData, 24), 9);
 				lock (raw)
 				{
 					Assert.Contains("$GPGGA,", raw.ToString());
@@ -121,6 +120,7 @@ namespace QSurvey.Tests
 				gps.ReceiveDop -= onDop;
 				gps.ReceiveEphemeris -= onSatellites;
 				gps.RecevieOrginData -= onRaw;
+				info.UnregisterGpsDataEvent();
 				gps.CloseGPS();
 				File.Delete(GpsOperate.SetPath);
 				receiver.Dispose();
