@@ -64,6 +64,10 @@ namespace QSurvey
 	        }
 	    }
 
+		// The object kinds of FrmDwList's uploads: a feature's attributes, a whole feature.
+		public const string MapPropertyEvt = "MapPropertyEvt";
+		public const string MapEntityEvt = "MapEntityEvt";
+
 		public delegate void UpGISData(string ObjType, byte[] upData);
 		private static CEventFm.UpGISData upGisDataHandler;
 		public static event CEventFm.UpGISData upGisData

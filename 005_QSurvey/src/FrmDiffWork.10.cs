@@ -216,24 +216,24 @@ namespace QSurvey
                         {
                             _mlayer = new VectorLayer();
 
-                            ShapeType _ShapeType = ShapeType.ShapeTypeNULL;
+                            ShapeType _ShapeType = ShapeType.None;
                             // The feature type strings map to shape types. Any other type leaves
-                            // ShapeTypeNULL.
+                            // None.
                             if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "点")
                             {
-                                _ShapeType = ShapeType.ShapeTypePOINT;
+                                _ShapeType = ShapeType.Point;
                             }
                             else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "线")
                             {
-                                _ShapeType = ShapeType.ShapeTypePOLYLINE;
+                                _ShapeType = ShapeType.PolyLine;
                             }
                             else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "面")
                             {
-                                _ShapeType = ShapeType.ShapeTypePOLYGON;
+                                _ShapeType = ShapeType.Polygon;
                             }
                             else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "多点")
                             {
-                                _ShapeType = ShapeType.ShapeTypeMULTIPOINT;
+                                _ShapeType = ShapeType.Point;
                             }
 
                             List<string> vName = new List<string>(1);
@@ -245,34 +245,34 @@ namespace QSurvey
 
                                 // Attribute types default to string when the type text matches
                                 // none of the branches.
-                                FieldType _vFieldType = FieldType.FieldString;
+                                FieldType _vFieldType = FieldType.Text;
                                 if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "文本")
                                 {
-                                    _vFieldType = FieldType.FieldString;
+                                    _vFieldType = FieldType.Text;
                                 }
                                 else if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "整数")
                                 {
-                                    _vFieldType = FieldType.FieldInt;
+                                    _vFieldType = FieldType.Integer;
                                 }
                                 else if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "小数")
                                 {
-                                    _vFieldType = FieldType.FieldDouble;
+                                    _vFieldType = FieldType.Double;
                                 }
                                 else if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "图片")
                                 {
-                                    _vFieldType = FieldType.FieldPicture;
+                                    _vFieldType = FieldType.File;
                                 }
                                 else if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "语音")
                                 {
-                                    _vFieldType = FieldType.FieldVoice;
+                                    _vFieldType = FieldType.File;
                                 }
                                 else if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "日期")
                                 {
-                                    _vFieldType = FieldType.FieldDate;
+                                    _vFieldType = FieldType.Date;
                                 }
                                 else if (CGbParas.FeaFieldAll[currentIndex].AttributeValue[i].m_attType == "")
                                 {
-                                    _vFieldType = FieldType.FieldVideo;
+                                    _vFieldType = FieldType.File;
                                 }
                                 vType.Add(_vFieldType);
 
@@ -285,12 +285,12 @@ namespace QSurvey
                             // The layer file is named after the feature under the thematic layer
                             // folder and stores coordinates as latitude, longitude and height.
                             _mlayer.CreateFile(CGbParas.m_workPath + "专题图层/" + CGbParas.FeaFieldAll[currentIndex].m_feaName,
-                                                _ShapeType, CoordFileType.COORDTYPE_BLH, new EdgeBox(), vName, vType, vFdlen);
+                                                _ShapeType, CoordFileType.ReadWrite, new EdgeBox(), vName, vType, vFdlen);
 
                             // Only point layers get a matching table in BackDBManager. Point adds
                             // and updates below are mirrored there, but line and area records are
                             // not.
-                            if (_ShapeType == ShapeType.ShapeTypePOINT)
+                            if (_ShapeType == ShapeType.Point)
                             {
                                 BackDBManager.CreateTable(_mlayer.LayerName, _mlayer.FieldTypes.ToArray(), _mlayer.FieldName.ToArray());
                             }

@@ -263,7 +263,7 @@ namespace QSurvey
                         {
                             ZenroLor.XPoint _xPoi = (ZenroLor.XPoint)ve.GetCoord(sltInfo.selectNum);
                             CMathCalculateLibrary.calcPts pt = new CMathCalculateLibrary.calcPts();
-                            QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, _xPoi.Coord.X, _xPoi.Coord.Y, (double)_xPoi.Coord.H, out pt.x, out pt.y, out height);
+                            QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, _xPoi.Coord.X, _xPoi.Coord.Y, (double)_xPoi.Coord.H, ref pt.x, ref pt.y, ref height);
                             calc1.pts.Add(pt);
                             break;
                         }
@@ -614,7 +614,7 @@ namespace QSurvey
                             temp.tempL = pt.Y;
                             temp.tempH = pt.H;
                             double height = 0f;
-                            QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, temp.tempB, temp.tempL, (double)temp.tempH, out temp.tempX, out temp.tempY, out height);
+                            QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, temp.tempB, temp.tempL, (double)temp.tempH, ref temp.tempX, ref temp.tempY, ref height);
                             temp.tempZ = System.Convert.ToSingle(height);
                             recordTempData(_TempPath, temp);
                             TempCoor.Add(temp);

@@ -669,7 +669,7 @@ namespace QSurvey
                         #endregion
 
                         if (_autoRec && autoOk)   {
-                            if (autoType == AutoType.autoDist)	{
+                            if (autoType == AutoType.autoDis)	{
                                 if (autoDis)  {
                                     // A return on a fixed solution skips auto-centre, redraw and
                                     // the reset of m_haveJudgedOK at the end.

@@ -82,7 +82,7 @@ namespace QSurvey
                                     // copied here so a zoom that would go past the limit can be
                                     // rolled back below.
                                     ZenroLor.EdgeBox tempBox = new ZenroLor.EdgeBox(CGbParas.m_edgeBox.Xmin, CGbParas.m_edgeBox.Ymin, CGbParas.m_edgeBox.Xmax, CGbParas.m_edgeBox.Ymax);
-                                    ZenroLor.CoordConvertParams tempConvertParams = new ZenroLor.CoordConvertParams(CGbParas.m_ConvertParams.DpX, CGbParas.m_ConvertParams.DpY);
+                                    ZenroLor.CoordConvertParams tempConvertParams = CGbParas.m_ConvertParams;
                                     double tempStartX = CGbParas.m_startX, tempStartY = CGbParas.m_startY, tempMostX = CGbParas.m_mostX, tempMostY = CGbParas.m_mostY;
                                     ZenroLor.EdgeBox newBox = new ZenroLor.EdgeBox(leftTop.X, leftTop.Y, rightBottom.X, rightBottom.Y);
                                     CGbParas.m_edgeBox = newBox;
@@ -392,21 +392,21 @@ namespace QSurvey
                                         // Layers of a geometry type the user has not enabled are
                                         // skipped. Layers of other shape types are always
                                         // searched.
-                                        if (vlayer.ShapeType == ZenroLor.ShapeType.pPoint)
+                                        if (vlayer.ShapeType == ZenroLor.ShapeType.Point)
                                         {
                                             if (!CGbParas.sdata.m_sltPoint)
                                             {
                                                 continue;
                                             }
                                         }
-                                        else if (vlayer.ShapeType == ZenroLor.ShapeType.pLine)
+                                        else if (vlayer.ShapeType == ZenroLor.ShapeType.PolyLine)
                                         {
                                             if (!CGbParas.sdata.m_sltLine)
                                             {
                                                 continue;
                                             }
                                         }
-                                        else if (vlayer.ShapeType == ZenroLor.ShapeType.pArea)
+                                        else if (vlayer.ShapeType == ZenroLor.ShapeType.Polygon)
                                         {
                                             if (!CGbParas.sdata.m_sltPoly)
                                             {
@@ -424,15 +424,15 @@ namespace QSurvey
                                             {
                                                 continue;
                                             }
-                                            if (vlayer.ShapeType == ZenroLor.ShapeType.pPoint)
+                                            if (vlayer.ShapeType == ZenroLor.ShapeType.Point)
                                             {
                                                 SltEntitiesIndex.Add(((ZenroLor.XPoint)selectEntity).EntityID);
                                             }
-                                            else if (vlayer.ShapeType == ZenroLor.ShapeType.pLine)
+                                            else if (vlayer.ShapeType == ZenroLor.ShapeType.PolyLine)
                                             {
                                                 SltEntitiesIndex.Add(((ZenroLor.XLine)selectEntity).EntityID);
                                             }
-                                            else if (vlayer.ShapeType == ZenroLor.ShapeType.pArea)
+                                            else if (vlayer.ShapeType == ZenroLor.ShapeType.Polygon)
                                             {
                                                 SltEntitiesIndex.Add(((ZenroLor.XArea)selectEntity).EntityID);
                                             }
@@ -449,7 +449,7 @@ namespace QSurvey
                                             for (int i = 0; i < SltEntitiesIndex.Count; i++)
                                             {
                                                 selectCount++;
-                                                if (vlayer.ShapeType == ZenroLor.ShapeType.pPoint)
+                                                if (vlayer.ShapeType == ZenroLor.ShapeType.Point)
                                                 {
                                                     try
                                                     {
@@ -503,7 +503,7 @@ namespace QSurvey
                                                     {
                                                     }
                                                 }
-                                                else if (vlayer.ShapeType == ZenroLor.ShapeType.pLine)
+                                                else if (vlayer.ShapeType == ZenroLor.ShapeType.PolyLine)
                                                 {
                                                     try
                                                     {
@@ -538,7 +538,7 @@ namespace QSurvey
                                                     {
                                                     }
                                                 }
-                                                else if (vlayer.ShapeType == ZenroLor.ShapeType.pArea)
+                                                else if (vlayer.ShapeType == ZenroLor.ShapeType.Polygon)
                                                 {
                                                     try
                                                     {
@@ -631,9 +631,9 @@ namespace QSurvey
                                             case EntityType.Point:
                                                 menu_Goal.Enabled = true;
                                                 menuQuerySegment.Enabled = false;
-                                                // Items on RTK coordinate layers cannot be deleted
+                                                // Items on read-only layers cannot be deleted
                                                 // from this menu.
-                                                if (CGbParas.m_VectorLayer[stif.LayerIndex].LayerType == ZenroLor.CoordFileType.RTKCoord)
+                                                if (CGbParas.m_VectorLayer[stif.LayerIndex].LayerType == ZenroLor.CoordFileType.ReadOnly)
                                                 {
                                                     this.menuDelete.Enabled = false;
                                                 
@@ -653,7 +653,7 @@ namespace QSurvey
                                             case EntityType.Line:
                                                 menu_Goal.Enabled = false;
                                                 menuQuerySegment.Enabled = true;
-                                                if (CGbParas.m_VectorLayer[stif.LayerIndex].LayerType == ZenroLor.CoordFileType.RTKCoord)
+                                                if (CGbParas.m_VectorLayer[stif.LayerIndex].LayerType == ZenroLor.CoordFileType.ReadOnly)
                                                 {
                                                     this.menuDelete.Enabled = false;
                                                     this.menuItem_ExtentLine.Enabled = false;
@@ -668,7 +668,7 @@ namespace QSurvey
                                             case EntityType.Area:
                                                 menu_Goal.Enabled = false;
                                                 menuQuerySegment.Enabled = true;
-                                                if (CGbParas.m_VectorLayer[stif.LayerIndex].LayerType == ZenroLor.CoordFileType.RTKCoord)
+                                                if (CGbParas.m_VectorLayer[stif.LayerIndex].LayerType == ZenroLor.CoordFileType.ReadOnly)
                                                 {
                                                     this.menuDelete.Enabled = false;            
                                                 }
@@ -766,7 +766,7 @@ namespace QSurvey
                                 break;
                             }
                             int entityCount = vl.EntitesCounts;
-                            if (vl.ShapeType == ZenroLor.ShapeType.pPoint)//判断是否为点图层
+                            if (vl.ShapeType == ZenroLor.ShapeType.Point)//判断是否为点图层
                             {
                                 ZenroLor.XPoint xpt = (ZenroLor.XPoint)vl.GetCoord(sif.selectNum);//获取选中的点实体坐标
                                 temp.tempB = xpt.Coord.X;

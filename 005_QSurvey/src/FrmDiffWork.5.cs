@@ -66,8 +66,8 @@ namespace QSurvey
                     // After the pan, the grid extents are recomputed from the new edge box
                     // corners. The start values come from the min corner and the most values from
                     // the max corner, so later drawing matches the panned view.
-                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmin, CGbParas.m_edgeBox.Ymin, 0.0, out CGbParas.m_startX, out CGbParas.m_startY, out num2);
-                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmax, CGbParas.m_edgeBox.Ymax, 0.0, out CGbParas.m_mostX, out CGbParas.m_mostY, out num2);
+                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmin, CGbParas.m_edgeBox.Ymin, 0.0, ref CGbParas.m_startX, ref CGbParas.m_startY, ref num2);
+                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmax, CGbParas.m_edgeBox.Ymax, 0.0, ref CGbParas.m_mostX, ref CGbParas.m_mostY, ref num2);
                     this.m_CurrentOperation = MyOperation.ToCurrentGPSPoint;
                     this.myDraw();
                 }
@@ -581,10 +581,10 @@ namespace QSurvey
                             double tmpZ = 0;
                             Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar,
                                 tmpXMin, tmpYMin, 0,
-                                out CGbParas.m_startX, out CGbParas.m_startY, out tmpZ);
+                                ref CGbParas.m_startX, ref CGbParas.m_startY, ref tmpZ);
                             Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar,
                                 tmpXMax, tmpYMax, 0,
-                                out CGbParas.m_mostX, out CGbParas.m_mostY, out tmpZ);
+                                ref CGbParas.m_mostX, ref CGbParas.m_mostY, ref tmpZ);
 
                             // This is the metres per pixel along each screen axis, scaled by 4500.
                             // For example, 480 m across a 240-pixel-wide map gives 2 m/px, and a
@@ -673,7 +673,7 @@ namespace QSurvey
                     {
                         Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar,
                         this.m_dtlLyr.m_dwDtl[i].dtlB, this.m_dtlLyr.m_dwDtl[i].dtlL,
-                        this.m_dtlLyr.m_dwDtl[i].dtlH, out tx, out ty, out tz);
+                        this.m_dtlLyr.m_dwDtl[i].dtlH, ref tx, ref ty, ref tz);
                         this.m_dtlLyr.m_dwDtl[i].dtlx = tx;
                         this.m_dtlLyr.m_dwDtl[i].dtly = ty;
                         // The height is stored as float, so precision is narrowed from the double

@@ -385,7 +385,7 @@ namespace QSurvey
                 if (selsctLayer.ShapeType == ShapeType.Point)
                     return;
 
-                if (selsctLayer.ShapeType == ShapeType.Line)//如果线
+                if (selsctLayer.ShapeType == ShapeType.PolyLine)//如果线
                 {
                     XLine line = (XLine)selsctLayer.GetCoord(SelectInfo[m_sltInfoIndex].selectNum);
                     if (line == null)
@@ -394,7 +394,7 @@ namespace QSurvey
                     FrmQueryDis.ShowDialog();
                     FrmQueryDis.Dispose();
                 }
-                else if (selsctLayer.ShapeType == ShapeType.Area)//如果为面
+                else if (selsctLayer.ShapeType == ShapeType.Polygon)//如果为面
                 {
                     XArea region = (XArea)selsctLayer.GetCoord(SelectInfo[m_sltInfoIndex].selectNum);
                     if (region == null)

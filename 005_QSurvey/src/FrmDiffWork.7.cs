@@ -130,7 +130,7 @@ namespace QSurvey {
                                             }
                                         }
                                     }
-                                    if (lyr.ShapeType == ShapeType.POINT) {
+                                    if (lyr.ShapeType == ShapeType.Point) {
                                         CEDrawLayer Ft = new CEDrawLayer(imgGraphics, lyr, l.m_FeaSignSpit.font, l.m_FeaSignSpit.dwString, l.m_FeaSignSpit.size, l.m_FeaSignSpit.fl, j);
                                         Ft.ptLayerShow(disRect, m_CurrentOperation,this.m_PanXorRect);
                                         if (SelectInfo.Count > 0) {
@@ -142,7 +142,7 @@ namespace QSurvey {
                                         }
                                         Ft = null;
                                         //----画点结束----
-                                    } else if (lyr.ShapeType == ShapeType.POLYLINE) {
+                                    } else if (lyr.ShapeType == ShapeType.PolyLine) {
                                         //线图层初始化
                                         CEDrawLayer pl = new CEDrawLayer(imgGraphics, lyr, l.m_FeaSignSpit.weight, l.m_FeaSignSpit.type, l.m_FeaSignSpit.fl, j);
                                         pl.lnLayerShow(disRect, m_CurrentOperation,this.m_PanXorRect);
@@ -154,7 +154,7 @@ namespace QSurvey {
                                             }
                                         }
                                         pl = null;
-                                    } else if (lyr.ShapeType == ShapeType.POLYGON) {
+                                    } else if (lyr.ShapeType == ShapeType.Polygon) {
                                         //多边形图层初始化
                                         CEDrawLayer al = new CEDrawLayer(imgGraphics, lyr, l.m_FeaSignSpit.weight, l.m_FeaSignSpit.type, l.m_FeaSignSpit.bk, l.m_FeaSignSpit.flType, l.m_FeaSignSpit.fl, j);
                                         al.arLayerShow(disRect, m_CurrentOperation,this.m_PanXorRect);
@@ -509,7 +509,7 @@ namespace QSurvey {
             // status text goes in the top-left corner.
             if (CGbParas.m_IsUpGISData == true) {
                 SolidBrush bee = new SolidBrush(Color.Red);
-                if (this.upGIS == UpGIS.Non) {
+                if (this.upGIS == UpGIS.None) {
                     g.DrawString(Resources.DiffWork_PrjName_Upload, this.Font, bee, 0, 0);
                 } else if (this.upGIS == UpGIS.Prj) {
                     g.DrawString(Resources.DiffWork_DicFile_Upload, this.Font, bee, 0, 0);
@@ -547,7 +547,6 @@ namespace QSurvey {
         }
         #endregion
 
-        public MyOperation m_CurrentOperation;
 
     }
 }

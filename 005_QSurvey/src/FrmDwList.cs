@@ -146,7 +146,7 @@ namespace QSurvey
             #region --添加预览数据头文件--
             // Points get extra coordinate columns; their order must match the SubItems that load()
             // appends.
-            if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+            if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
             {
                 ColumnHeader ch2 = new ColumnHeader();
                 ch2.Text = "Z";
@@ -229,7 +229,7 @@ namespace QSurvey
                     lstRecDw.Columns.Add(ch7);
                 }
             }
-            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
             {
                 ColumnHeader ch1 = new ColumnHeader();
                 ch1.Text = Resources.DwList_LineLength;
@@ -237,7 +237,7 @@ namespace QSurvey
                 ch1.Width = 100;
                 lstRecDw.Columns.Add(ch1);
             }
-            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
             {
                 ColumnHeader ch1 = new ColumnHeader();
                 ch1.Text = Resources.DwList_PolygonLength;
@@ -399,7 +399,7 @@ namespace QSurvey
             CDms tem = new CDms();
             if (_objInfo)
             {
-                if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                 {
                     // The second argument is false for points and true for lines and polygons.
                     // Line and polygon arrays carry length and area as their last two entries.
@@ -472,7 +472,7 @@ namespace QSurvey
                     }
                     lstRecDw.Items.Add(item);
                 }
-                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                 {
                     ListViewItem item = new ListViewItem();
                     string[] lineValue = _sltLyr.GetPropertyFormID(_sltRecIndex, true);//属性
@@ -496,7 +496,7 @@ namespace QSurvey
                     }
                     lstRecDw.Items.Add(item);
                 }
-                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                 {
                     ListViewItem item = new ListViewItem();
                     string[] polygonValue = _sltLyr.GetPropertyFormID(_sltRecIndex, true);//属性
@@ -535,7 +535,7 @@ namespace QSurvey
                     if (entityCountsID.Count <= i)
                         return;
                     string[] value = null;
-                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                     {
                         value = _sltLyr.GetPropertyFormID(entityCountsID[i], false);
                     }
@@ -557,7 +557,7 @@ namespace QSurvey
                         }
                     }
 
-                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                     {
                         XPoint pointCoord = (XPoint)_sltLyr.GetCoord(entityCountsID[i]);
                         if (pointCoord != null)
@@ -602,12 +602,12 @@ namespace QSurvey
                             item.SubItems.Add(h.ToString("F3"));
                         }
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                     {
                         // The value array is read here with no null check.
                         item.SubItems.Add(value[value.Length - 2]);
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                     {
                         item.SubItems.Add(value[value.Length - 2]);
                         item.SubItems.Add(value[value.Length - 1]);
@@ -805,7 +805,7 @@ namespace QSurvey
                     }
                     if (CGbParas.m_IsUpGISData)
                     {
-                        if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                        if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                         {
                             // Attribute packet layout: header bytes, an int entity-type code (10
                             // point, 11 line, 12 polygon), a type byte, the point-only shorts, the
@@ -837,7 +837,7 @@ namespace QSurvey
                             lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                             CEventFm.DoUpGISData(CEventFm.MapPropertyEvt, lstBytes.ToArray());
                         }
-                        else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                        else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                         {
                             byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                             lstBytes.Clear();
@@ -860,7 +860,7 @@ namespace QSurvey
                             lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                             CEventFm.DoUpGISData(CEventFm.MapPropertyEvt, lstBytes.ToArray());
                         }
-                        else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                        else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                         {
                             byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                             lstBytes.Clear();
@@ -961,7 +961,7 @@ namespace QSurvey
                         }
                         if (CGbParas.m_IsUpGISData)
                         {
-                            if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                            if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                             {
                                 byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                                 lstBytes.Clear();
@@ -986,7 +986,7 @@ namespace QSurvey
                                 lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                                 CEventFm.DoUpGISData(CEventFm.MapPropertyEvt, lstBytes.ToArray());
                             }
-                            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                             {
                                 byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                                 lstBytes.Clear();
@@ -1013,7 +1013,7 @@ namespace QSurvey
                                 lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                                 CEventFm.DoUpGISData(CEventFm.MapPropertyEvt, lstBytes.ToArray());
                             }
-                            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                            else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                             {
                                 byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                                 lstBytes.Clear();
@@ -1111,7 +1111,7 @@ namespace QSurvey
                             break;
                         }
                     }
-                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                     {
                         byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                         lstBytes.Clear();
@@ -1145,7 +1145,7 @@ namespace QSurvey
                         lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                         CEventFm.DoUpGISData(CEventFm.MapEntityEvt, lstBytes.ToArray());
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                     {
                         XLine dataTouplostBytes = (XLine)_sltLyr.GetCoord(_sltRecIndex);//获取坐标，用于传输数据给GIS
                         XPart[] part = dataTouplostBytes.Parts.ToArray();
@@ -1195,7 +1195,7 @@ namespace QSurvey
                         lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                         CEventFm.DoUpGISData(CEventFm.MapEntityEvt, lstBytes.ToArray());
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                     {
                         XArea dataTouplostBytes = (XArea)_sltLyr.GetCoord(_sltRecIndex);//获取坐标，用于传输数据给GIS
                         XIsland[] island = dataTouplostBytes.Islands.ToArray();
@@ -1309,7 +1309,7 @@ namespace QSurvey
                             break;
                         }
                     }
-                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                    if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                     {
                         byte[] bytName = System.Text.Encoding.UTF8.GetBytes(strPro);
                         lstBytes.Clear();
@@ -1339,7 +1339,7 @@ namespace QSurvey
                         lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                         CEventFm.DoUpGISData(CEventFm.MapEntityEvt, lstBytes.ToArray());
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                     {
                         XLine dataTouplostBytes = (XLine)_sltLyr.GetCoord(_sltRecIndex);//获取坐标，用于传输数据给GIS
                         XPart[] part = dataTouplostBytes.Parts.ToArray();
@@ -1383,7 +1383,7 @@ namespace QSurvey
                         lstBytes.InsertRange(8, BitConverter.GetBytes(len));
                         CEventFm.DoUpGISData(CEventFm.MapEntityEvt, lstBytes.ToArray());
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                     {
                         XArea dataTouplostBytes = (XArea)_sltLyr.GetCoord(_sltRecIndex);//获取坐标，用于传输数据给GIS
                         XIsland[] island = dataTouplostBytes.Islands.ToArray();
@@ -1588,13 +1588,13 @@ namespace QSurvey
                             newOne.selectFea = _sltLyr.LayerName;
                             switch (_sltLyr.ShapeType)
                             {
-                                case ZenroLor.ShapeType.POINT:
+                                case ZenroLor.ShapeType.Point:
                                     newOne.selectType = "Point";
                                     break;
-                                case ZenroLor.ShapeType.POLYLINE:
+                                case ZenroLor.ShapeType.PolyLine:
                                     newOne.selectType = "Line";
                                     break;
-                                case ZenroLor.ShapeType.POLYGON:
+                                case ZenroLor.ShapeType.Polygon:
                                     newOne.selectType = "Area";
                                     break;
                                 default:
@@ -1621,11 +1621,11 @@ namespace QSurvey
                 }
                 // Stored globally so that the screen opened next knows which geometry kind to
                 // re-measure.
-                if (_sltLyr.ShapeType == ZenroLor.ShapeType.POINT)
+                if (_sltLyr.ShapeType == ZenroLor.ShapeType.Point)
                     CGbParas.m_updateType = UpdateCoordType.Point;
-                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYLINE)
+                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
                     CGbParas.m_updateType = UpdateCoordType.PolyLine;
-                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.POLYGON)
+                else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
                     CGbParas.m_updateType = UpdateCoordType.Polygon;
                 else
                 {

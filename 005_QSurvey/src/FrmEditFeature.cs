@@ -50,11 +50,11 @@ namespace QSurvey
                 ListViewItem item = new ListViewItem();
                 // ImageIndex follows the order in which imgType's three images are added. Any type
                 // other than Point or Line, areas included, gets image 2.
-                if (CGbParas.FeaFieldAll[i].m_feaType == QUADATIA.MAS100.FeatureType.Point)
+                if (CGbParas.FeaFieldAll[i].m_feaType == "Pot")
                 {
                     item.ImageIndex = 0;
                 }
-                else if (CGbParas.FeaFieldAll[i].m_feaType == QUADATIA.MAS100.FeatureType.Line)
+                else if (CGbParas.FeaFieldAll[i].m_feaType == "Line")
                 {
                     item.ImageIndex = 1;
                 }
@@ -89,7 +89,7 @@ namespace QSurvey
             {
                 selectIndex = lstFeature.SelectedIndices[0];
                 m_feaName = CGbParas.FeaFieldAll[selectIndex].m_feaName;
-                QUADATIA.MAS100.FeatureType type = CGbParas.FeaFieldAll[selectIndex].m_feaType;
+                string type = CGbParas.FeaFieldAll[selectIndex].m_feaType;
                 bool bContain = false;
                 foreach (ZenroLor.VectorLayer lyr in CGbParas.m_VectorLayer)
                 {

@@ -244,42 +244,42 @@ namespace QSurvey
                                 // aligned for CreateFile.
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2xrD)<1wLAAAA-Z<-"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftFloat);
+                                    att_typelist.Add(ZenroLor.FieldType.Double);
                                 }
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2yDD)<1wLAAAA-Z<-"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftChar);
+                                    att_typelist.Add(ZenroLor.FieldType.Text);
                                 }
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2nPF+8C"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftDate);
+                                    att_typelist.Add(ZenroLor.FieldType.Date);
                                 }
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2gnC*(5"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftDouble);
+                                    att_typelist.Add(ZenroLor.FieldType.Double);
                                 }
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2qWB+;2d"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftLogical);
+                                    att_typelist.Add(ZenroLor.FieldType.Integer);
                                 }
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2vcF):1"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftNotype);
+                                    att_typelist.Add(ZenroLor.FieldType.Text);
                                 }
                                 if (att.m_attType == QUADATIACrypto.Crypto.E9VEmTJ6Q("2yNB.AD"))
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftLong);
+                                    att_typelist.Add(ZenroLor.FieldType.Integer);
                                 }
                                 if (att.m_attType == "FIELD_TYPE_INTEGER")
                                 {
-                                    att_typelist.Add(ZenroLor.FieldType.ftInteger);
+                                    att_typelist.Add(ZenroLor.FieldType.Integer);
                                 }
                             }
                             //写图层
                             ZenroLor.VectorLayer zl = new ZenroLor.VectorLayer();
                             // The layer is created and closed first, then reopened for writing;
                             // attribute names, types and lengths are fixed at creation time.
-                            zl.CreateFile(outfilepath + QUADATIACrypto.Crypto.E9VEmTJ6Q("052/3;;A44`8<597:262r;A5d0:8B6F4w8") + tables[i] + QUADATIACrypto.Crypto.E9VEmTJ6Q("0327|<8xOf5`32`"), ZenroLor.ShapeType.PointZ, ZenroLor.CoordFileType.PrjFile, new ZenroLor.EdgeBox(), attlist, att_typelist, attleng);
+                            zl.CreateFile(outfilepath + QUADATIACrypto.Crypto.E9VEmTJ6Q("052/3;;A44`8<597:262r;A5d0:8B6F4w8") + tables[i] + QUADATIACrypto.Crypto.E9VEmTJ6Q("0327|<8xOf5`32`"), ZenroLor.ShapeType.Point, ZenroLor.CoordFileType.ReadWrite, new ZenroLor.EdgeBox(), attlist, att_typelist, attleng);
                             zl.Close();
 
                             #region 插入属性和点坐标

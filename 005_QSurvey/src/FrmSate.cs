@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using QUADATIA.CommunicationLibrary;
 using QUADATIA;
-using QUADATIA.QUADATIA_IO;
+using static QUADATIA.QUADATIA_IO;
 using QUADATIA.StaticMethod;
 using QUADATIA.WinceCommon;
 using System.Text.RegularExpressions;

@@ -419,8 +419,9 @@ namespace QSurvey
                                     XGPSInfo[] gps = sltLyr.GetGPSInfor(selctDwNum).ToArray();
                                     if (gps != null && gps.Length > 0)
                                     {
+                                        // The record holds no PDOP (ZenroLor.XGPSInfo): its HDOP stands there.
                                         node.Nodes.Add(Properties.Resources.FrameImagelabel_PDOP
-                                            + gps[0].PDOP.ToString("00.00"));
+                                            + gps[0].HDOP.ToString("00.00"));
                                         node.Nodes.Add(Properties.Resources.FrameImagelabel_HDOP
                                             + gps[0].HDOP.ToString("00.00"));
                                         string strSolType = "";
@@ -528,12 +529,12 @@ namespace QSurvey
                             fLength = double.Parse(strAttTemp[strAttTemp.Length - 2]);
                              // For a polygon, item 0 is length and item 1 is area, matching the
                              // order of the nodes added above.
-                             if (sltLyr.ShapeType == ShapeType.LINE)
+                             if (sltLyr.ShapeType == ShapeType.PolyLine)
                              {
 
                                  node.Nodes.Add(fLength.ToString("f3")+"  m");
                              }
-                             else if (sltLyr.ShapeType == ShapeType.POLYGON)
+                             else if (sltLyr.ShapeType == ShapeType.Polygon)
                              {
                                 if (propitem == 0)
                                 {

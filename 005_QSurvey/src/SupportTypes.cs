@@ -130,4 +130,13 @@ namespace QSurvey
             }
         }
     }
+
+    /// <summary>
+    /// 上传图元包中的状态字节（FrmDwList）：None只有属性，Base带坐标
+    /// </summary>
+    public enum GpsState : byte
+    {
+        None,
+        Base
+    }
 }
