@@ -144,6 +144,7 @@ namespace QUADATIA.CommunicationLibrary
             Qmini = 21,
             HD8000x = 22,
             unknow = 23,
+            NControl = 24,   // the receiver FrmRangeSet reads a rangefinder through
         }
 
         /// <summary>

@@ -54,10 +54,9 @@ namespace QUADATIA.WinceCommon
 		static string m_strCardNameOfCurrentProgram = string.Empty;
 		static WinceMethod()
 		{
-			m_strCardNameOfCurrentProgram = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-			// Keeps the directory part of the assembly location, including the trailing '\', for
-			// CurrentPath.
-			m_strCardNameOfCurrentProgram = m_strCardNameOfCurrentProgram.Substring(0,m_strCardNameOfCurrentProgram.LastIndexOf(@"\")+1);
+			// The directory of the assembly, with its trailing separator, for CurrentPath (CodeBase,
+			// a plain path on the Compact Framework, is a file: URI on the desktop).
+			m_strCardNameOfCurrentProgram = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar;
 		}
 
 		#region 获取程序运行的时间
