@@ -464,7 +464,7 @@ namespace QSurvey.Tests
 				Assert.Equal("$$NR", Encoding.ASCII.GetString(requests[0], 0, 4));
 				Assert.Equal("qs", Encoding.ASCII.GetString(requests[0], 6 + 27, 2));
 				Assert.Equal("$$NL", Encoding.ASCII.GetString(requests[1], 0, 4));
-				Assert.Equal(FrmGPRSSet.StrToMD5("pass"), Encoding.ASCII.GetString(requests[1], 6 + 10, 32));
+				Assert.Equal(QUADATIA.CommunicationLibrary.FrmGPRSSet.StrToMD5("pass"), Encoding.ASCII.GetString(requests[1], 6 + 10, 32));
 			}
 			finally
 			{
