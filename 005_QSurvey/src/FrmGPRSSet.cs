@@ -114,8 +114,8 @@ namespace QSurvey
 
             CEventFm.sendEvent += new CEventFm.SendMessage(this.EventFm_sendEvent); //订阅定位信息
             CEventFm.upGisData += new CEventFm.UpGISData(this.CEventFm_upGisData); //上报GIS数据
-            string prjPath = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
-            prjPath = prjPath.Substring(0, prjPath.LastIndexOf(@"\"));
+            // The program's folder (CodeBase, a plain path on the Compact Framework, is a file: URI on the desktop).
+            string prjPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             m_Path = prjPath + "\\DiffSet.xml";
 
             if (File.Exists(m_Path))
