@@ -109,11 +109,7 @@ namespace QUADATIA.CommunicationLibrary
         /// 徕卡TS15才有的仪器密钥。
         /// </summary>
         public string SerialNum = string.Empty;
-        /// <summary>
-        /// tsSD is null until GetSD runs in demo mode. Before that, the timer callback and the live
-        /// GetSD path write to it directly.
-        /// </summary>
-        private BrabeRo.Data.HR_V_SD tsSD;
+        private BrabeRo.Data.HR_V_SD tsSD = new BrabeRo.Data.HR_V_SD();
 
         private int msTimeDelay = 200; //计时器时间
 
@@ -124,7 +120,7 @@ namespace QUADATIA.CommunicationLibrary
         private double radABSAngle = 0;
 
 
-        private DistSurveyMode disObersMode = DistSurveyMode.Single;
+        private DistSurveyMode disObersMode = DistSurveyMode.PR_ONCE;
 
         /// <summary>
         /// 使用默认的200毫秒时间间隔构造。
@@ -293,17 +289,17 @@ namespace QUADATIA.CommunicationLibrary
         private bool AdjustAngle()
         {
             #region 进行测量精化。
-            // The corrections are computed from originalHV, the raw reading, and written into
-            // tsData.AngleValue.
+            // The common corrections are computed from originalHV, the raw reading, and written
+            // into tsData.AngleValue; the compensation then starts from them.
             TSErrorAdjust.CommonAdjust(this.originalHV, Errs.C, Errs.H, Errs.i, ref tsData.AngleValue);
 
             if (this.CompensationMode == 1)
             {
-                TSErrorAdjust.SingleAdjust(this.originalHV, Errs.Vy, ref tsData.AngleValue);
+                TSErrorAdjust.SingleAdjust(tsData.AngleValue, Errs.Vy, ref tsData.AngleValue);
             }
             else if (this.CompensationMode == 2)
             {
-                TSErrorAdjust.DoubleAdjust(this.originalHV, Errs.Vx, Errs.Vy, ref tsData.AngleValue);
+                TSErrorAdjust.DoubleAdjust(tsData.AngleValue, Errs.Vx, Errs.Vy, ref tsData.AngleValue);
             }
 
             //计算真实水平角度   
@@ -315,13 +311,13 @@ namespace QUADATIA.CommunicationLibrary
             //角度变换  
             switch (this.VAType)
             {
-                case VertAngleMode.Ang_U:
+                case VertAngleMode.Upright:
                     tsData.AngleValue.VertAngle = TSErrorAdjust.VToU(tsData.AngleValue.VertAngle);
                     break;
-                case VertAngleMode.Ang_Z:
+                case VertAngleMode.Zenith:
                     tsData.AngleValue.VertAngle = TSErrorAdjust.VToZ(tsData.AngleValue.VertAngle);
                     break;
-                case VertAngleMode.Ang_G:
+                case VertAngleMode.Gradient:
                     tsData.AngleValue.VertAngle = TSErrorAdjust.VToG(tsData.AngleValue.VertAngle);
                     break;
             }
@@ -425,7 +421,7 @@ namespace QUADATIA.CommunicationLibrary
             if (this.isDemo)
             {
                 this.isBackDist = true;
-                if (this.disObersMode == DistSurveyMode.Single)
+                if (this.disObersMode == DistSurveyMode.PR_ONCE)
                 {
                     dist.DistValue = ranA.NextDouble() * 100;
                     dist.ObsType = TSObsdataType.Demo;
@@ -445,7 +441,7 @@ namespace QUADATIA.CommunicationLibrary
                 // In live mode, the distance mode is sent first. Single mode then busy-polls for a
                 // reply, with no sleep, for up to backDistTimeOutmS.
                 this.tsDist.SetObserveMode(this.disObersMode);
-                if (this.disObersMode == DistSurveyMode.Single)
+                if (this.disObersMode == DistSurveyMode.PR_ONCE)
                 {
                     int t0 = Environment.TickCount;
                     while (Environment.TickCount - t0 < this.backDistTimeOutmS)
@@ -467,7 +463,7 @@ namespace QUADATIA.CommunicationLibrary
                         return true;
                     }
                 }
-                else if (this.disObersMode == DistSurveyMode.Average)
+                else if (this.disObersMode == DistSurveyMode.PR_TIMES)
                 {
                     // Average mode only resets the running sum and count here. Each timer tick
                     // adds one reading until backDistTimes readings are taken.
@@ -508,7 +504,7 @@ namespace QUADATIA.CommunicationLibrary
             this.disObersMode = om;
             // Only Average mode sets the default of 3 readings. Other modes keep the previous
             // count.
-            if (om == DistSurveyMode.Average)
+            if (om == DistSurveyMode.PR_TIMES)
             {
                 this.backDistTimes = 3;
             }
@@ -602,14 +598,14 @@ namespace QUADATIA.CommunicationLibrary
                 tsData.AngleValue = new BrabeRo.Data.HR_V(ranA.NextDouble() * Math.PI * 2, ranA.NextDouble() * Math.PI);
                 if (this.isBackDist)
                 {
-                    if (disObersMode == DistSurveyMode.Track || disObersMode == DistSurveyMode.Continuous)
+                    if (disObersMode == DistSurveyMode.PR_TRACKING || disObersMode == DistSurveyMode.PR_CONTINUE)
                     {
                         this.isNewBsDt = true;
                         this.Distance.ObsType = TSObsdataType.Demo;
 
                         this.tsSD.SlopeDist = this.Distance.DistValue = ranA.NextDouble() * 100;
                     }
-                    else if (this.disObersMode == DistSurveyMode.Average && this.backDistTimes > this.timeCount)
+                    else if (this.disObersMode == DistSurveyMode.PR_TIMES && this.backDistTimes > this.timeCount)
                     {
                         this.isNewBsDt = true;
                         this.sumSlope += ranA.NextDouble() * 100;
@@ -629,13 +625,13 @@ namespace QUADATIA.CommunicationLibrary
                 this.tsAngle.GetLastAngle();
 
 
-                // tsData is replaced by the protocol's Msg object, so AdjustAngle writes its
-                // corrections into that shared object.
-                this.tsData = this.tsAngle.Msg;
-                this.originalHV = this.tsData.AngleValue;
+                // The raw reading stays in the protocol's Msg; AdjustAngle corrects a copy of it
+                // in tsData.
+                this.tsData.ObsType = this.tsAngle.Msg.ObsType;
+                this.originalHV = this.tsData.AngleValue = this.tsAngle.Msg.AngleValue;
 
                 this.AdjustAngle();
-                if (this.disObersMode == DistSurveyMode.Track || this.disObersMode == DistSurveyMode.Continuous)
+                if (this.disObersMode == DistSurveyMode.PR_TRACKING || this.disObersMode == DistSurveyMode.PR_CONTINUE)
                 {
                     if (this.tsDist.GetLastDistance())
                     {
@@ -644,7 +640,7 @@ namespace QUADATIA.CommunicationLibrary
                         this.tsSD.SlopeDist = this.Distance.DistValue;
                     }
                 }
-                else if (this.disObersMode == DistSurveyMode.Average && this.backDistTimes > this.timeCount)
+                else if (this.disObersMode == DistSurveyMode.PR_TIMES && this.backDistTimes > this.timeCount)
                 {
                     if (this.tsDist.GetLastDistance())
                     {
@@ -660,7 +656,6 @@ namespace QUADATIA.CommunicationLibrary
 
 
             }
-            // tsSD is written here even in live mode, where only GetSD's demo path creates it.
             if (this.tsData.ObsType != TSObsdataType.Invalid)
             {
                 //获取方位角

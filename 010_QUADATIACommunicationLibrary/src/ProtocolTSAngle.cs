@@ -110,10 +110,10 @@ namespace QUADATIA.CommunicationLibrary
             this.Msg.ObsType = TSObsdataType.Valid;
 
             // The frame is "S" plus 15 characters plus CR. The vertical angle is read at
-            // characters 1–7 and the horizontal angle at 11–17, each as DDDMMSS.
+            // characters 1–7 and the horizontal angle at 9–15, each as DDDMMSS.
             double v = getAngleFromDMS(int.Parse(this.angleString.Substring(1, 7)));
 
-            double h = getAngleFromDMS(int.Parse(this.angleString.Substring(11, 7)));
+            double h = getAngleFromDMS(int.Parse(this.angleString.Substring(9, 7)));
 
             this.Msg.AngleValue.VertAngle = v;
             this.Msg.AngleValue.HorAngle = h;

@@ -148,7 +148,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             // Every close appends the time and the message text to consoleMsg.txt in the current
             // path, so the log grows without limit.
-            StreamWriter wr = new StreamWriter(QUADATIA_IO.CurrentPath + "consoleMsg.txt", true);
+            StreamWriter wr = new StreamWriter(QUADATIA.WinceCommon.WinceMethod.CurrentPath + "consoleMsg.txt", true);
             wr.WriteLine(DateTime.Now.ToString());
             wr.WriteLine(lblView.Text);
             wr.WriteLine();

@@ -71,13 +71,42 @@ namespace QUADATIA.CommunicationLibrary.Properties
 		internal static string GPSMainPrompt => ResourceManager.GetString("GPSMainPrompt", resourceCulture);
 		internal static string A8PlusPrompt => ResourceManager.GetString("A8PlusPrompt", resourceCulture);
 		internal static string MobileNet => ResourceManager.GetString("MobileNet", resourceCulture);
-		// Connection pictures of the connect screen; with no picture in Resources.resx they read
-		// as null, which FrmConnectSet allows for.
+		// Connection pictures of the connect screen (blank placeholders in Resources.resx).
 		internal static System.Drawing.Bitmap HPC => (System.Drawing.Bitmap)ResourceManager.GetObject("HPC", resourceCulture);
 		internal static System.Drawing.Bitmap PC => (System.Drawing.Bitmap)ResourceManager.GetObject("PC", resourceCulture);
 		internal static System.Drawing.Bitmap A9 => (System.Drawing.Bitmap)ResourceManager.GetObject("A9", resourceCulture);
 		internal static System.Drawing.Bitmap GD => (System.Drawing.Bitmap)ResourceManager.GetObject("GD", resourceCulture);
 		internal static System.Drawing.Bitmap ZHDV30 => (System.Drawing.Bitmap)ResourceManager.GetObject("ZHDV30", resourceCulture);
 		internal static System.Drawing.Bitmap ConnectA9Tunning => (System.Drawing.Bitmap)ResourceManager.GetObject("ConnectA9Tunning", resourceCulture);
+		// The sky plot's compass points and elevation label.
+		internal static string SkyPlotNorth => ResourceManager.GetString("SkyPlotNorth", resourceCulture);
+		internal static string SkyPlotEast => ResourceManager.GetString("SkyPlotEast", resourceCulture);
+		internal static string SkyPlotWest => ResourceManager.GetString("SkyPlotWest", resourceCulture);
+		internal static string SkyPlotSouth => ResourceManager.GetString("SkyPlotSouth", resourceCulture);
+		internal static string OutElevation => ResourceManager.GetString("OutElevation", resourceCulture);
+		// The handheld pictures and texts of the connect control (ctlConnectSet), read as methods
+		// under scrambled names.
+		internal static System.Drawing.Bitmap ge() => (System.Drawing.Bitmap)ResourceManager.GetObject("ge", resourceCulture);
+		internal static System.Drawing.Bitmap mAh9UBg4GY() => (System.Drawing.Bitmap)ResourceManager.GetObject("mAh9UBg4GY", resourceCulture);
+		internal static System.Drawing.Bitmap e3I9qGrEVH() => (System.Drawing.Bitmap)ResourceManager.GetObject("e3I9qGrEVH", resourceCulture);
+		internal static System.Drawing.Bitmap n4v9nmHFku() => (System.Drawing.Bitmap)ResourceManager.GetObject("n4v9nmHFku", resourceCulture);
+		internal static System.Drawing.Bitmap GTa9muCdgr() => (System.Drawing.Bitmap)ResourceManager.GetObject("GTa9muCdgr", resourceCulture);
+		internal static System.Drawing.Bitmap V6a9Siyf0l() => (System.Drawing.Bitmap)ResourceManager.GetObject("V6a9Siyf0l", resourceCulture);
+		internal static string EmVRjgVgYo() => ResourceManager.GetString("EmVRjgVgYo", resourceCulture);
+		internal static string F0Ulcvr1wP() => ResourceManager.GetString("F0Ulcvr1wP", resourceCulture);
+		internal static string GrlR0WPJ7a() => ResourceManager.GetString("GrlR0WPJ7a", resourceCulture);
+		internal static string M1BRxdK8bf() => ResourceManager.GetString("M1BRxdK8bf", resourceCulture);
+		internal static string McxlGjGDuS() => ResourceManager.GetString("McxlGjGDuS", resourceCulture);
+		internal static string Nk6R66ay5Z() => ResourceManager.GetString("Nk6R66ay5Z", resourceCulture);
+		internal static string OIURnkNKpb() => ResourceManager.GetString("OIURnkNKpb", resourceCulture);
+		internal static string OhQRSO7U9P() => ResourceManager.GetString("OhQRSO7U9P", resourceCulture);
+		internal static string aSjRWiseuF() => ResourceManager.GetString("aSjRWiseuF", resourceCulture);
+		internal static string dxQl4aSwdM() => ResourceManager.GetString("dxQl4aSwdM", resourceCulture);
+		internal static string gn() => ResourceManager.GetString("gn", resourceCulture);
+		internal static string go() => ResourceManager.GetString("go", resourceCulture);
+		internal static string mwTRvbFQXM() => ResourceManager.GetString("mwTRvbFQXM", resourceCulture);
+		internal static string pslRqHqUvk() => ResourceManager.GetString("pslRqHqUvk", resourceCulture);
+		internal static string qpUlL3SZGs() => ResourceManager.GetString("qpUlL3SZGs", resourceCulture);
+		internal static string rUTRmk64AQ() => ResourceManager.GetString("rUTRmk64AQ", resourceCulture);
 	}
 }
