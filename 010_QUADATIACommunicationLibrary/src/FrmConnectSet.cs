@@ -51,6 +51,10 @@ namespace QUADATIA.CommunicationLibrary
     private Label label7;
 
     private readonly string[] waitinterval = { "0", "2", "4", "5", "8", "15", "20", "30" };
+    /// <summary>
+    /// 手簿型号，顺序同changestate的型号序号
+    /// </summary>
+    private readonly string[] hpcNames = { "手持机端", "PC端", "A10/A8新头", "A10/A8新头(GPS主机Q1B)", "A10/A8新头(GPS主机Q5B)", "IH10/猎鹰3S", "GPS主机", "A10/A8新头(GPS主机A8Plus)" };
     private string hpcName="A10/A8新头";
     private GpsCfg.CommType _CommType = GpsCfg.CommType.BlueTooth_Q5;
     private int _BtRate = 19200;
@@ -83,9 +87,9 @@ namespace QUADATIA.CommunicationLibrary
       // _CommType, _BtRate and _BtPort decide the initial selections made below.
       LoadConfig();
 
-      for (int i = 0; i < this.waitinterval.Length; i++)
+      for (int i = 0; i < this.hpcNames.Length; i++)
       {
-        comboBox1.Items.Add(waitinterval[i]);
+        comboBox1.Items.Add(hpcNames[i]);
       }
       foreach (string s in GpsCfg.QUADATIA_Type_String)
       {
@@ -112,7 +116,7 @@ namespace QUADATIA.CommunicationLibrary
         hpcName = "PC端";
       }
 
-      comboBox1.SelectedIndex = Array.IndexOf(waitinterval, hpcName);
+      comboBox1.SelectedIndex = Array.IndexOf(hpcNames, hpcName);
 
       // This puts back the saved link type that the handler chain replaced, then rebuilds the link
       // list with it so the saved link is selected.

@@ -64,7 +64,8 @@ namespace QUADATIA.CommunicationLibrary
     public static class DevCmd
     {
         /// <summary>
-        /// The server answers a frame by echoing its head; the first reply looked for is $$NR.
+        /// Head of the frames FrmGPRSSet sends; the server tells registration (41 data bytes) from
+        /// login (42) by their data and answers them with $$NR and $$NL.
         /// </summary>
         public const string GprsCmd = "$$NR";
     }

@@ -591,7 +591,7 @@ namespace QUADATIA.CommunicationLibrary
 
                         if (lstCache[i] == 0x24 && lstCache[i + 1] == 0x24 && lstCache[i + 2] == 0x4E && lstCache[i + 3] == 0x52)
                         {
-                            if (lstCache[i + 6] == 0x30)
+                            if (lstCache[i + 6] == 0x00)
                             {
                                 return true;
                             }
@@ -650,7 +650,7 @@ namespace QUADATIA.CommunicationLibrary
 
                         if (lstCache[i] == 0x24 && lstCache[i + 1] == 0x24 && lstCache[i + 2] == 0x4E && lstCache[i + 3] == 0x4C)
                         {
-                            if (lstCache[i + 6] == 0x30)
+                            if (lstCache[i + 6] == 0x00)
                             {
                                 return true;
                             }

@@ -1,7 +1,10 @@
 #!/usr/bin/env python3
 # Stand-in for a GNSS receiver on a serial port: run on the far end of a socat pseudo-terminal, it
 # writes NMEA GGA, GSA, GSV, RMC, ZDA, GST and VTG with valid checksums for the position it is given,
-# once per epoch, and appends what the program sends it to a file (--record).
+# once per epoch, and appends what the program sends it to a file (--record). It acknowledges each
+# command frame of the receiver's own protocol (ProtocolQuadatiaGps: four head bytes, data length
+# low byte first, data, XOR of the bytes from the third to the last data byte, CR LF) with a frame
+# of the same head carrying one status byte 0.
 #
 #   socat pty,link=COM3,raw,echo=0 SYSTEM:'python3 stubs/receiver/nmea_receiver.py --lat 30.5 --lon 114.5 --record sent.log'
 #
@@ -24,6 +27,33 @@ def checksum(body):
 def sentence(body, bad=False):
     cs = checksum(body) ^ (0xFF if bad else 0)
     return "$%s*%02X\r\n" % (body, cs)
+
+
+def ack(head):
+    body = head + bytes([1, 0, 0])
+    x = 0
+    for b in body[2:]:
+        x ^= b
+    return body + bytes([x]) + b"\r\n"
+
+
+def acks(pending):
+    """The acknowledgements for the command frames in pending, and what is left to search."""
+    out = b""
+    i = 0
+    while i + 9 <= len(pending):
+        end = i + pending[i + 4] + pending[i + 5] * 256 + 9
+        if end <= len(pending) and pending[end - 2:end] == b"\r\n" and all(32 < b < 127 for b in pending[i:i + 4]):
+            x = 0
+            for b in pending[i + 2:end - 3]:
+                x ^= b
+            if x == pending[end - 3]:
+                out += ack(pending[i:i + 4])
+                pending = pending[end:]
+                i = 0
+                continue
+        i += 1
+    return out, pending[-1024:]
 
 
 def dm(deg, lat):
@@ -103,6 +133,7 @@ def main():
     sets = parse_sats(args.sats)
     record = open(args.record, "ab") if args.record else None
     sent = 0
+    pending = b""
     next_epoch = time.monotonic()
     while True:
         sending = args.epochs == 0 or sent < args.epochs
@@ -122,6 +153,10 @@ def main():
             if record:
                 record.write(data)
                 record.flush()
+            reply, pending = acks(pending + data)
+            if reply:
+                sys.stdout.buffer.write(reply)
+                sys.stdout.buffer.flush()
 
 if __name__ == "__main__":
     main()

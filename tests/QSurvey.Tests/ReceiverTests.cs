@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using QUADATIA;
@@ -28,29 +25,7 @@ namespace QSurvey.Tests
 			return "$" + body + "*" + x.ToString("X2") + "\r\n";
 		}
 
-		/// <summary>The stand-in receiver of stubs/receiver on a pseudo-terminal at link.</summary>
-		sealed class StandIn : IDisposable
-		{
-			readonly Process socat;
-
-			public StandIn(string link, string args)
-			{
-				string dir = AppDomain.CurrentDomain.BaseDirectory;
-				while (!File.Exists(Path.Combine(dir, "stubs/receiver/nmea_receiver.py")))
-					dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-				string command = "python3 " + Path.Combine(dir, "stubs/receiver/nmea_receiver.py") + " " + args;
-				socat = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + link + ",raw,echo=0 \"SYSTEM:"
-					+ command.Replace(":", "\\:").Replace(",", "\\,") + "\"") { UseShellExecute = false });
-				Assert.True(PtyDevice.Wait(() => File.Exists(link), 5000), "socat did not make " + link);
-			}
-
-			/// <summary>SIGTERM, which socat hands on to the receiver it started.</summary>
-			public void Dispose()
-			{
-				Process.Start("kill", socat.Id.ToString()).WaitForExit();
-				socat.WaitForExit(2000);
-			}
-		}
+		const string Receiver = "stubs/receiver/nmea_receiver.py";
 
 		static QuadatiaGps OpenOn(PtyDevice device, GpsCfg.QUADATIA_Type type)
 		{
@@ -65,7 +40,7 @@ namespace QSurvey.Tests
 			string dir = PtyDevice.TempDir();
 			string first = "3:45:120:48,6:30:210:44,12:60:45:50,65:20:300:40";
 			string sats = "8@" + first + "/3:45:120:48,65:20:300:40";
-			StandIn receiver = new StandIn(Path.Combine(dir, "COM3"), "--lat 30.5 --lon 114.25 --height 20 --sep -10 --speed 36 --course 90"
+			StandIn receiver = new StandIn(Path.Combine(dir, "COM3"), Receiver, "--lat 30.5 --lon 114.25 --height 20 --sep -10 --speed 36 --course 90"
 				+ " --interval 0.5 --time 2024-03-15T08:30:00 --sats " + sats + " --record " + Path.Combine(dir, "sent.log"));
 			string cwd = Directory.GetCurrentDirectory();
 			Directory.SetCurrentDirectory(dir);
@@ -124,7 +99,7 @@ namespace QSurvey.Tests
 		public void DropsASentenceWithABadChecksumAndReadsTheRest()
 		{
 			string dir = PtyDevice.TempDir();
-			StandIn receiver = new StandIn(Path.Combine(dir, "COM3"), "--lat 30.5 --lon 114.25 --interval 0.3 --bad GSA");
+			StandIn receiver = new StandIn(Path.Combine(dir, "COM3"), Receiver, "--lat 30.5 --lon 114.25 --interval 0.3 --bad GSA");
 			QuadatiaGps gps = QuadatiaGpsFactory.FromGpsType(GpsCfg.QUADATIA_Type.V8);
 			try
 			{
@@ -410,67 +385,29 @@ namespace QSurvey.Tests
 			}
 		}
 
-		static byte[] ReadFrame(NetworkStream s)
-		{
-			byte[] head = new byte[6];
-			for (int n = 0; n < 6; ) n += s.Read(head, n, 6 - n);
-			byte[] rest = new byte[head[4] + head[5] * 256 + 3];
-			for (int n = 0; n < rest.Length; ) n += s.Read(rest, n, rest.Length - n);
-			return head.Concat(rest).ToArray();
-		}
-
 		[Fact]
-		public void SocketStreamLogsInAndCarriesNmeaFromALoopbackServer()
+		public void SocketStreamLogsInAndCarriesNmeaFromThePacketForwardingServer()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			List<byte[]> requests = new List<byte[]>();
-			bool stop = false;
-			Thread server = new Thread(delegate ()
+			using (ForwardServer server = new ForwardServer("qs", "pass"))
 			{
-				using (TcpClient client = listener.AcceptTcpClient())
+				QuadatiaGps gps = QuadatiaGpsFactory.CreateQuadatiaGps(GpsCfg.QUADATIA_Type.V8, GpsCfg.CommType.GPRS, GpsCfg.OEM_Type.NovAtel);
+				try
 				{
-					NetworkStream s = client.GetStream();
-					// Each login frame is answered with its own head and status '0' (accepted).
-					foreach (string head in new[] { "$$NR", "$$NL" })
-					{
-						requests.Add(ReadFrame(s));
-						byte[] reply = Encoding.ASCII.GetBytes(head).Concat(new byte[] { 1, 0, 0x30, 0, 0x0D, 0x0A }).ToArray();
-						s.Write(reply, 0, reply.Length);
-					}
-					byte[] nmea = Encoding.ASCII.GetBytes(Nmea("GPGGA,083000.00,3030.00000,N,11415.00000,E,4,08,0.9,20.000,M,-10.000,M,1.0,0001"));
-					while (!stop)
-					{
-						s.Write(nmea, 0, nmea.Length);
-						Thread.Sleep(200);
-					}
+					Assert.IsType<SocketStream>(gps.Comm);
+					gps.DeviceSetting = "127.0.0.1," + server.Port + ",qs,pass";
+					// The server hands on its data only to a client whose name and password it took.
+					Assert.True(((SocketStream)gps.Comm).OpenNoUI());
+					gps.IsMessageMode = false;
+					GpsData msg = gps.DataAnalyzer.Msg;
+					server.Write(Nmea("GPGGA,083000.00,3030.00000,N,11415.00000,E,4,08,0.9,20.000,M,-10.000,M,1.0,0001"));
+					Assert.True(PtyDevice.Wait(() => msg.Position.GetNew, 5000));
+					Assert.Equal(30.5 * Deg, msg.Position.Data.Blh84.B, 9);
+					Assert.Equal(GpsPositionType.RTK, msg.Position.Data.PositionType);
 				}
-			}) { IsBackground = true };
-			server.Start();
-
-			QuadatiaGps gps = QuadatiaGpsFactory.CreateQuadatiaGps(GpsCfg.QUADATIA_Type.V8, GpsCfg.CommType.GPRS, GpsCfg.OEM_Type.NovAtel);
-			try
-			{
-				Assert.IsType<SocketStream>(gps.Comm);
-				gps.DeviceSetting = "127.0.0.1," + port + ",qs,pass";
-				Assert.True(((SocketStream)gps.Comm).OpenNoUI());
-				gps.IsMessageMode = false;
-				GpsData msg = gps.DataAnalyzer.Msg;
-				Assert.True(PtyDevice.Wait(() => msg.Position.GetNew, 5000));
-				Assert.Equal(30.5 * Deg, msg.Position.Data.Blh84.B, 9);
-				Assert.Equal(GpsPositionType.RTK, msg.Position.Data.PositionType);
-
-				Assert.Equal("$$NR", Encoding.ASCII.GetString(requests[0], 0, 4));
-				Assert.Equal("qs", Encoding.ASCII.GetString(requests[0], 6 + 27, 2));
-				Assert.Equal("$$NL", Encoding.ASCII.GetString(requests[1], 0, 4));
-				Assert.Equal(FrmGPRSSet.StrToMD5("pass"), Encoding.ASCII.GetString(requests[1], 6 + 10, 32));
-			}
-			finally
-			{
-				stop = true;
-				gps.Close();
-				listener.Stop();
+				finally
+				{
+					gps.Close();
+				}
 			}
 		}
 	}

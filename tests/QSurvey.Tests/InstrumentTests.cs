@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using BrabeRo.Data;
+using BrabeRo.Param;
+using QUADATIA.CommunicationLibrary;
+using Xunit;
+
+namespace QSurvey.Tests
+{
+	/// <summary>
+	/// The other instruments of 010: the total station on its two boards, the echo sounder and the
+	/// receiver's own command protocol.
+	/// </summary>
+	public class InstrumentTests
+	{
+		const double Deg = Math.PI / 180;
+		const double Sec = Deg / 3600;
+		const string Station = "stubs/totalstation/ts_device.py";
+
+		/// <summary>Runs body with the working directory (where COMn ports are opened) at dir.</summary>
+		static void In(string dir, Action body)
+		{
+			string cwd = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(dir);
+			try { body(); }
+			finally { Directory.SetCurrentDirectory(cwd); }
+		}
+
+		[Fact]
+		public void TotalStationGivesCorrectedAnglesAndSingleAndAveragedDistancesFromItsTwoBoards()
+		{
+			string dir = PtyDevice.TempDir();
+			using (new StandIn(Path.Combine(dir, "COM2"), Station, "angle --v 45 --h 120.5125"))
+			using (new StandIn(Path.Combine(dir, "COM3"), Station, "distance --dist 123.456 --step 0.5 --interval 0.3 --record " + Path.Combine(dir, "dist.log")))
+				In(dir, delegate
+				{
+					ProtocolTS ts = new ProtocolTS();
+					// Index error 3″ and compensator 6″ on the vertical angle; collimation 4″,
+					// eccentricity 2″ and cross tilt 5″ on the horizontal one.
+					ts.Errs = new ErrorsVale(2, 5, 6, 4, 3);
+					ts.CompensationMode = 2;
+					List<HR_V> angles = new List<HR_V>();
+					List<double> distances = new List<double>();
+					ts.GetAngleData += delegate (TSAngleData a) { if (a.ObsType == TSObsdataType.Valid) lock (angles) angles.Add(a.AngleValue); };
+					ts.GetDistData += delegate (TSDistData d) { lock (distances) distances.Add(d.DistValue); };
+					try
+					{
+						Assert.True(ts.Open());
+						Assert.True(ts.IsRunInTS);
+						Assert.True(PtyDevice.Wait(() => { lock (angles) return angles.Count >= 2; }, 3000));
+						double v0 = 45 * Deg, h0 = 120.5125 * Deg;
+						HR_V last;
+						lock (angles) last = angles.Last();
+						Assert.Equal(v0 + 9 * Sec, last.VertAngle, 12);
+						Assert.Equal(h0 + (4 * Math.Sqrt(2) - 2) * Sec - 5 * Sec * Math.Tan(v0 + 3 * Sec), last.HorAngle, 12);
+
+						ts.SetDistMode(DistSurveyMode.PR_ONCE);
+						TSDistData dist = new TSDistData();
+						Assert.True(ts.GetSD(dist));
+						Assert.Equal(123.456, dist.DistValue, 6);
+						Assert.Equal(TSObsdataType.Valid, dist.ObsType);
+						Assert.True(PtyDevice.Wait(() => { lock (distances) return distances.Count == 1; }, 2000));
+						Assert.Equal(123.456, ts.TSData.SlopeDist, 6);
+						Assert.Equal(last.VertAngle, ts.TSData.V, 12);
+
+						// Three readings (123.956, 124.456, 124.956) give their running mean, then no more.
+						ts.SetDistMode(DistSurveyMode.PR_TIMES);
+						ts.GetSD(dist);
+						Assert.True(PtyDevice.Wait(() => { lock (distances) return distances.Count == 4; }, 3000));
+						System.Threading.Thread.Sleep(800);
+						lock (distances)
+							Assert.Equal(new[] { 123.956, 124.206, 124.456 }, distances.Skip(1).Select(d => Math.Round(d, 6)).ToArray());
+						Assert.True(ts.StopDistanceObserve());
+					}
+					finally
+					{
+						ts.Close();
+					}
+					Assert.False(ts.IsOpen);
+					Assert.True(PtyDevice.Wait(() => File.ReadAllText(Path.Combine(dir, "dist.log")).Contains("STOP\r\n"), 2000));
+					Assert.StartsWith("DIST,1\r\nDIST,2\r\n", File.ReadAllText(Path.Combine(dir, "dist.log")));
+				});
+		}
+
+		[Fact]
+		public void TotalStationWithoutItsPortsSaysSoAndStaysClosed()
+		{
+			In(PtyDevice.TempDir(), delegate
+			{
+				ProtocolTS ts = new ProtocolTS();
+				bool opened = true;
+				List<string> shown = MessageBoxes.Closed(() => opened = ts.Open());
+				Assert.False(opened);
+				Assert.False(ts.IsRunInTS);
+				Assert.Single(shown);
+				Assert.EndsWith("串口已断开。", shown[0]);
+			});
+		}
+
+		[Fact]
+		public void TotalStationDemoGivesAnglesAndDistancesUntilStopped()
+		{
+			ProtocolTS ts = new ProtocolTS();
+			int angles = 0, distances = 0;
+			TSAngleData angle = null;
+			ts.GetAngleData += delegate (TSAngleData a) { angle = a; angles++; };
+			ts.GetDistData += delegate (TSDistData d) { distances++; };
+			ts.RunDemo();
+			try
+			{
+				Assert.True(ts.IsDemoMode);
+				Assert.True(PtyDevice.Wait(() => angles >= 3, 3000));
+				Assert.Equal(TSObsdataType.Demo, angle.ObsType);
+				Assert.InRange(angle.AngleValue.HorAngle, 0, 2 * Math.PI);
+				Assert.InRange(angle.AngleValue.VertAngle, 0, Math.PI);
+
+				ts.SetDistMode(DistSurveyMode.PR_ONCE);
+				TSDistData dist = new TSDistData();
+				Assert.True(ts.GetSD(dist));
+				Assert.Equal(TSObsdataType.Demo, dist.ObsType);
+				Assert.InRange(dist.DistValue, 0, 100);
+				Assert.Equal(dist.DistValue, ts.TSData.SlopeDist);
+
+				ts.SetDistMode(DistSurveyMode.PR_TRACKING);
+				Assert.True(ts.GetSD(dist));
+				Assert.True(PtyDevice.Wait(() => distances >= 3, 3000));
+				Assert.True(ts.StopDistanceObserve());
+				System.Threading.Thread.Sleep(300);
+				int stopped = distances;
+				System.Threading.Thread.Sleep(600);
+				Assert.Equal(stopped, distances);
+			}
+			finally
+			{
+				ts.StopDemo();
+			}
+			Assert.False(ts.IsDemoMode);
+			System.Threading.Thread.Sleep(300);
+			int last = angles;
+			System.Threading.Thread.Sleep(600);
+			Assert.Equal(last, angles);
+		}
+
+		[Fact]
+		public void EchoSounderFramesGiveBothDepthsAndTheNoEchoFlag()
+		{
+			using (PtyDevice device = new PtyDevice(Path.Combine(PtyDevice.TempDir(), "COM5")))
+			{
+				ICommunication comm = CommLibGlobal.CreateSerialPortInstance();
+				Receive<ProtocolSea, SeaData> sounder = new Receive<ProtocolSea, SeaData>(comm, new ProtocolSea(comm));
+				List<string> depths = new List<string>();
+				sounder.DataAnalyzer.Msg.SS.GetNewData += delegate (SeaData.Depth d) { lock (depths) depths.Add(d.SS1 + "/" + d.SS2 + "/" + d.Valid); };
+				try
+				{
+					Assert.True(sounder.Open(null, null, device.Path + ",9600", GpsCfg.CommType.Serial));
+					// Noise before a frame, a frame in two pieces, then a frame without an echo.
+					device.Write("xy\r\nDT0012340012500\r\nDT00567");
+					Assert.True(PtyDevice.Wait(() => { lock (depths) return depths.Count == 1; }, 3000));
+					device.Write("80056900\r\nDT000000000000E\r\n");
+					Assert.True(PtyDevice.Wait(() => { lock (depths) return depths.Count == 3; }, 3000));
+					Assert.Equal(new[] { "12.34/12.5/True", "56.78/56.9/True", "0/0/False" }, depths);
+				}
+				finally
+				{
+					sounder.Close();
+				}
+			}
+		}
+
+		static byte[] Frame(string head, params byte[] data)
+		{
+			List<byte> f = new List<byte>(Encoding.ASCII.GetBytes(head)) { (byte)data.Length, 0 };
+			f.AddRange(data);
+			f.Add(f.Skip(2).Aggregate((byte)0, (x, b) => (byte)(x ^ b)));
+			f.AddRange(new byte[] { 0x0D, 0x0A });
+			return f.ToArray();
+		}
+
+		static bool Contains(byte[] data, byte[] part)
+		{
+			for (int i = 0; i + part.Length <= data.Length; i++)
+				if (data.Skip(i).Take(part.Length).SequenceEqual(part)) return true;
+			return false;
+		}
+
+		[Fact]
+		public void ReceiverCommandIsFramedSentAndAcknowledgedByTheStandInReceiver()
+		{
+			string dir = PtyDevice.TempDir();
+			string sent = Path.Combine(dir, "sent.log");
+			ProtocolQuadatiaGps.SupportQuadatiaCommand = true;
+			try
+			{
+				using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --record " + sent))
+				{
+					QuadatiaGps gps = QuadatiaGpsFactory.FromGpsType(GpsCfg.QUADATIA_Type.V8);
+					try
+					{
+						Assert.True(gps.Open(null, null, Path.Combine(dir, "COM3") + ",19200", GpsCfg.CommType.Serial));
+						ProtocolQuadatiaGps receiver = Reflect.Get<ProtocolQuadatiaGps>(gps, "m_QuadatiaProtocol");
+						// Static recording every 5 s above 10°; the head is hidden, so it goes out as the
+						// stand-in decryptor gives it (4458).
+						Assert.True(receiver.Static_SetStatic(5, 10));
+						Assert.True(Contains(File.ReadAllBytes(sent), Frame("4458", 5, 10)));
+						Assert.Equal(CommTransStatus.RunMode.Data, gps.CTS.Mode);
+					}
+					finally
+					{
+						gps.Close();
+					}
+				}
+				// A receiver that does not answer: the frame goes out again after each 2 s wait, and the
+				// command fails after 4 s.
+				using (PtyDevice device = new PtyDevice(Path.Combine(dir, "COM4")))
+				{
+					QuadatiaGps gps = QuadatiaGpsFactory.FromGpsType(GpsCfg.QUADATIA_Type.V8);
+					try
+					{
+						Assert.True(gps.Open(null, null, device.Path + ",19200", GpsCfg.CommType.Serial));
+						Assert.False(Reflect.Get<ProtocolQuadatiaGps>(gps, "m_QuadatiaProtocol").Static_Stop());
+						byte[] stop = Frame("4392");
+						byte[] got = device.Received;
+						Assert.Equal(2, Enumerable.Range(0, got.Length).Count(i => got.Skip(i).Take(stop.Length).SequenceEqual(stop)));
+					}
+					finally
+					{
+						gps.Close();
+					}
+				}
+			}
+			finally
+			{
+				ProtocolQuadatiaGps.SupportQuadatiaCommand = false;
+			}
+		}
+	}
+}
