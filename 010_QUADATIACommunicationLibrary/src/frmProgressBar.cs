@@ -157,6 +157,8 @@ namespace QUADATIA.CommunicationLibrary
 			// Fill order of the progress cells, from first lit to last lit.
 			Label[] labels = new Label[] {label10, label9, label7, label5, label8, label6, label4, label3, label2, label1} ;
 			labelList.AddRange(labels) ;
+			// The first tick comes at once and marshals to the window, which must exist by then.
+			this.CreateHandle() ;
 			Running = true ;
 
 		}

@@ -18,7 +18,7 @@ namespace QSurvey.Tests
 	{
 		const double Deg = Math.PI / 180;
 
-		static string Nmea(string body)
+		internal static string Nmea(string body)
 		{
 			byte x = 0;
 			foreach (char c in body) x ^= (byte)c;
