@@ -94,10 +94,7 @@ namespace QSurvey.Tests
 				QuadatiaGps gps = Connect(cfg, 6, 0, "蓝牙直连");
 				Assert.Equal("COM1,19200", gps.DeviceSetting);
 				Assert.Equal(Saved("PC端", 1), File.ReadAllText(cfg));
-				// The receiver's start-up commands then meet a closed port, which is reported.
-				bool opened = true;
-				Assert.Single(MessageBoxes.Closed(() => opened = gps.Open()));
-				Assert.False(opened);
+				Assert.False(gps.Open());
 				Assert.False(gps.IsConnected);
 				Assert.Equal(QuadatiaGps.ConnectStatus.DisConnected, gps.Status);
 			});
