@@ -2,7 +2,7 @@ namespace QUADATIA.CommunicationLibrary.Properties
 {
 	/// <summary>
 	/// The named strings the library reads. Names scrambled by the obfuscator have unknown text and
-	/// carry their own name in Resources.resx, as do the prompts of the connect screen (FrmConnectSet). HCe9sUdmH4 is read as a method by its caller.
+	/// carry their own name in Resources.resx, as do the prompts of the connect screen (FrmConnectSet). HCe9sUdmH4 and those of ctlConnectSet are read as methods by their callers.
 	/// </summary>
 	internal partial class Resources
 	{
