@@ -32,6 +32,7 @@ namespace QSurvey.Tests
 		static QuadatiaGps Connect(string cfg, int handheld, int link, string port)
 		{
 			Form parent = new Form { Size = new Size(240, 320) };
+			MessageBoxes.Settle();
 			return QuadatiaGpsFactory.CreateByForm(parent, delegate (object sender, EventArgs e)
 			{
 				FrmConnectSet frm = (FrmConnectSet)sender;
@@ -153,6 +154,7 @@ namespace QSurvey.Tests
 				Form parent = new Form { Size = new Size(240, 320) };
 				frmMsgBox box = new frmMsgBox(parent, "Save the changes?", "Yes", "No", "Cancel");
 				box.Shown += delegate { Reflect.Get<Button>(box, "btnNO").PerformClick(); };
+				MessageBoxes.Settle();
 				Assert.Equal(DialogResult.No, box.ShowDialog());
 				Assert.Equal("No", Reflect.Get<Button>(box, "btnNO").Text);
 				Assert.Contains("Save the changes?", File.ReadAllText("consoleMsg.txt"));
@@ -179,6 +181,7 @@ namespace QSurvey.Tests
 		static bool OpenThroughLoginScreen(QuadatiaGps gps, string cfg, Action<FrmGPRSSet> after)
 		{
 			Form parent = new Form { Size = new Size(240, 320) };
+			MessageBoxes.Settle();
 			return gps.Open(parent, delegate (object sender, EventArgs e)
 			{
 				FrmGPRSSet frm = (FrmGPRSSet)sender;

@@ -8,6 +8,15 @@ namespace QSurvey.Tests
 	/// <summary>Answers the message boxes the code shows on this thread, as a user would.</summary>
 	public static class MessageBoxes
 	{
+		/// <summary>
+		/// Takes up what earlier tests left in this thread's window messages, before a modal loop
+		/// runs: a quit posted by a program's Application.Exit would end the next dialog at once.
+		/// </summary>
+		public static void Settle()
+		{
+			Application.DoEvents();
+		}
+
 		/// <summary>Runs action, closing each message box it shows; gives their texts.</summary>
 		public static List<string> Closed(Action action)
 		{
@@ -23,6 +32,7 @@ namespace QSurvey.Tests
 					}
 			};
 			timer.Start();
+			Settle();
 			try { action(); }
 			finally { timer.Dispose(); }
 			return texts;
