@@ -26,7 +26,26 @@ int GetBTPowerState(void)
 	return bt_power;
 }
 
-void CloseGprs(void)
+int CloseGprs(void)
 {
 	gprs_power = 0;
+	return 1;
+}
+
+/* 005's network window (FrmGPRSSet) switches the modem on and reads its state; there is no mobile
+ * network behind it, so it is never on line. */
+int OpenGprs(void)
+{
+	gprs_power = 1;
+	return 1;
+}
+
+int GetGPRSPowerState(void)
+{
+	return gprs_power;
+}
+
+int CheckOnLine(void)
+{
+	return 0;
 }
