@@ -2,7 +2,7 @@
  * points the program calls outside its own Windows CE checks. The Bluetooth and GPRS modems are
  * power switches kept here; the handheld model check is not offered (on other platforms ZCore
  * reports the model as unknown without calling it). Built by the build as libzcore.so and mapped
- * to ZCore.dll in QSurvey.dll.config. */
+ * to ZCore.dll in the program's .config. */
 static int bt_power;
 static int gprs_power;
 
