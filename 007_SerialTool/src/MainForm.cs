@@ -788,10 +788,14 @@ namespace SerialTool
 			return len;
 		}
 
+      /// <summary>
+      /// Quitting closes the terminal, which ends the program when it runs on its own and returns to
+      /// the caller when QSurvey opens it as its serial tool (FrmSerialTool).
+      /// </summary>
       private void QuitBtn_Click(object sender, EventArgs e)
       {
          if (serial.IsOpen) serial.Close();
-         Application.Exit();
+         Close();
       }
 
       private void txText_KeyDown(object sender, KeyEventArgs e)
@@ -938,7 +942,8 @@ namespace SerialTool
 
        private void MainForm_Closed(object sender, EventArgs e)
        {
-           Application.Exit();
+           // Closing the main form ends Application.Run by itself; exiting the application here
+           // would also close QSurvey, which opens this form as its serial tool.
        }
 
        private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
