@@ -9,6 +9,9 @@ using Xunit;
 
 namespace QSurvey.Tests
 {
+	// 010's login screen, not 005's network window of the same name.
+	using FrmGPRSSet = QUADATIA.CommunicationLibrary.FrmGPRSSet;
+
 	/// <summary>
 	/// The screens of 010: the connect dialog, the sky plot, the message box and progress bar, and
 	/// the GPRS login, each driven as a user would.
