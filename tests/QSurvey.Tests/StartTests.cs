@@ -16,13 +16,17 @@ namespace QSurvey.Tests
 	public class StartTests
 	{
 		/// <summary>
-		/// Answers the modal windows the code opens, as a user would dismiss them: a message box
-		/// with its last button (Cancel, No or OK), any other dialog by closing it. Each is noted
-		/// as "Type: text".
+		/// Answers the modal windows the code opens, as a user would: a message box with its last
+		/// button (Cancel, No or OK), or its first when its text is Yes; a screen with its own close
+		/// button (picClose_Click) where it has one, else by closing it. Each window is noted once,
+		/// as "Type: text". At the end the receiver's subscribers, which screens closed here may
+		/// leave behind, are dropped.
 		/// </summary>
 		sealed class ModalCloser : IDisposable
 		{
 			public readonly List<string> Seen = new List<string>();
+			public string Yes;
+			readonly HashSet<Form> noted = new HashSet<Form>();
 			readonly Timer timer = new Timer { Interval = 200 };
 
 			public ModalCloser()
@@ -31,18 +35,24 @@ namespace QSurvey.Tests
 				{
 					Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
 					if (top == null) return;
-					string text = top.GetType().Name == "MessageBoxForm" ? Reflect.Get<string>(top, "msgbox_text") : top.Text;
-					Seen.Add(top.GetType().Name + ": " + text);
-					Button last = top.GetType().Name == "MessageBoxForm" ? top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).LastOrDefault() : null;
-					if (last != null) last.PerformClick();
+					bool box = top.GetType().Name == "MessageBoxForm";
+					string text = box ? Reflect.Get<string>(top, "msgbox_text") : top.Text;
+					if (noted.Add(top)) Seen.Add(top.GetType().Name + ": " + text);
+					if (box)
+					{
+						Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
+						(text == Yes ? buttons.First() : buttons.Last()).PerformClick();
+					}
+					else if (top.GetType().GetMethod("picClose_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) != null)
+						Reflect.Click(top, "picClose_Click");
 					else top.Close();
 				};
 				timer.Start();
 			}
 
-			public bool Saw(string type)
+			public int Saw(string type)
 			{
-				return Seen.Any(s => s.StartsWith(type + ":"));
+				return Seen.Count(s => s.StartsWith(type + ":"));
 			}
 
 			public void Dispose()
@@ -51,6 +61,8 @@ namespace QSurvey.Tests
 				timer.Dispose();
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 					f.Dispose();
+				foreach (string e in new string[] { "ReceivePosition", "ReceiveTime", "ReceiveDop", "ReceiveEphemeris", "RecevieOrginData" })
+					Reflect.Set(GpsOperate.Instance, e, null);
 			}
 		}
 
@@ -76,18 +88,18 @@ namespace QSurvey.Tests
 			{
 				FrmMainForm main = new FrmMainForm();
 				main.Show();
-				Assert.True(PtyDevice.Wait(() => closer.Saw("MessageBoxForm") && closer.Seen.Any(s => s.EndsWith("32806")), 5000), "no start-up notice");
+				Assert.True(PtyDevice.Wait(() => closer.Seen.Any(s => s.EndsWith("32806")), 5000), "no start-up notice");
 				Assert.True(Reflect.Get<bool>(notice, "shown"));
 
 				Reflect.Click(main, "btnNet_Click");
-				Assert.True(closer.Saw("FrmDiffWork"));
+				Assert.Equal(1, closer.Saw("FrmDiffWork"));
 				Reflect.Click(main, "btnPost_Click");
-				Assert.Equal(2, closer.Seen.Count(s => s.StartsWith("FrmDiffWork:")));
+				Assert.Equal(2, closer.Saw("FrmDiffWork"));
 				Assert.EndsWith(".HD2", CGbParas.m_postStaticPath);
 				Reflect.Click(main, "btnStatic_Click");
-				Assert.True(closer.Saw("FrmStaticWork"));
+				Assert.Equal(1, closer.Saw("FrmStaticWork"));
 				Reflect.Click(main, "btnOption_Click");
-				Assert.True(closer.Saw("FrmSetPara"));
+				Assert.Equal(1, closer.Saw("FrmSetPara"));
 			}
 		}
 
@@ -133,10 +145,18 @@ namespace QSurvey.Tests
 						Assert.Equal(modes[pic], work.m_CurrentOperation);
 				}
 				foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmEditLayer", "FrmSate", "FrmAutoSet", "FrmDltFile" })
-					Assert.True(closer.Saw(form), form + " did not open; seen: " + string.Join(" | ", closer.Seen));
+					Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
 
+				FrmGPRSSet network = FrmMainForm.gprsSet;
+				Assert.NotNull(network);
+				Reflect.Get<System.Threading.Thread>(network, "m_StartInitThread").Join(60000);
+
+				// The file menu's first item closes the project again, the close button the screen.
+				closer.Yes = QSurvey.Properties.Resources.DiffWork_Exit;
 				Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
 				Assert.Equal((byte)0, Reflect.Get<byte>(work, "fileNum"));
+				Reflect.Click(work, "picClose_Click");
+				Assert.True(work.IsDisposed || !work.Visible);
 			}
 		}
 
