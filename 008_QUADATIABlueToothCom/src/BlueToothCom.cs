@@ -127,6 +127,13 @@ namespace QUADATIA.BlueToothCom
         /// 徕卡DISTO激光测距仪
         /// </summary>
         LeicaDISTO,
+        /// <summary>
+        /// The names 005's attribute screens give the i5000 and the TruPulse 360B.
+        /// </summary>
+        Laser_i5000 = i5000,
+        di5000 = i5000,
+        Laser_TP360B = TruPulse360B,
+        SanFeng_TP360B = TruPulse360B,
     }
     /// <summary>
     /// These readings are plain integers with no unit fields, unlike the rangefinder records.

@@ -245,7 +245,7 @@ namespace QUADATIA.BlueToothCom
             //改变鼠标显示
             Cursor.Current = Cursors.WaitCursor;
             //发送取消传输命令
-            m_mySerialPort.WriteLine("%%BlTran:CancelTran\r\n");
+            m_mySerialPort.WriteLine(m_nWorkType == 1 ? "??FilCan\r\n" : "%%CancelTran\r\n");
             m_mySerialPort.DataReceived -= new SerialDataReceivedEventHandler(m_mySerialPort_DataReceived);
 
             //重置读写变量
@@ -564,7 +564,7 @@ namespace QUADATIA.BlueToothCom
 
             //文件头（31位+文件名+时间（14位））
             lstByts.AddRange(Encoding.UTF8.GetBytes("??"));//头标志
-            lstByts.AddRange(Encoding.UTF8.GetBytes("Fh"));//文件头
+            lstByts.AddRange(Encoding.UTF8.GetBytes("Bls"));//文件头
             lstByts.AddRange(new byte[8]);//保留字
             lstByts.AddRange(BitConverter.GetBytes(m_BlockSum));//总块数
             lstByts.AddRange(BitConverter.GetBytes(iFileLength));//文件长度
@@ -611,7 +611,7 @@ namespace QUADATIA.BlueToothCom
             lstByts.TrimExcess();
 
             lstByts.AddRange(Encoding.UTF8.GetBytes("??"));//头标志
-            lstByts.AddRange(Encoding.UTF8.GetBytes("Fb"));//文件头
+            lstByts.AddRange(Encoding.UTF8.GetBytes("Blk"));//文件头
             lstByts.AddRange(new byte[8]);//保留字
 
             if (m_FSFile == null)
@@ -807,7 +807,7 @@ namespace QUADATIA.BlueToothCom
                         {
                             m_ReceivedBuffers.Clear();
                             //告诉发送方重新发送
-                            m_mySerialPort.WriteLine(strType + "RecFhFailue\r\n");
+                            m_mySerialPort.WriteLine("%%Rec" + strType.Substring(2) + "Failue\r\n");
                             //表示还为收到文件头
                             m_bHaveRecFHead = false;
                             return;
@@ -825,13 +825,13 @@ namespace QUADATIA.BlueToothCom
                             m_BlockNum = 0;
                             this.BeginInvoke(m_UpdateProcessStatus, new object[] { (m_BlockNum + 1) * 100 / m_BlockSum });
                             m_ReceivedBuffers.Clear();
-                            m_mySerialPort.WriteLine("??RecFhSuccess\r\n");
+                            m_mySerialPort.WriteLine("%%RecFhSuccess\r\n");
                             m_bHaveRecFHead = true;
                         }
                         else
                         {
                             m_ReceivedBuffers.Clear();
-                            m_mySerialPort.WriteLine("??RecFhFailue\r\n");
+                            m_mySerialPort.WriteLine("%%RecFhFailue\r\n");
                             m_bHaveRecFHead = false;
                         }
                     }
@@ -844,7 +844,7 @@ namespace QUADATIA.BlueToothCom
                             m_BlockNum++;
                             this.BeginInvoke(m_UpdateProcessStatus, new object[] { (m_BlockNum + 1) * 100 / m_BlockSum });
                             m_ReceivedBuffers.Clear();
-                            m_mySerialPort.WriteLine("??RecFbSuccess\r\n");
+                            m_mySerialPort.WriteLine(m_BlockNum + 1 >= m_BlockSum ? "%%COMPLETETRAN_\r\n" : "%%RecFbSuccess\r\n");
 
                             //传输完成，通知显示控件更新
                             if (m_BlockNum + 1 >= m_BlockSum)
@@ -855,7 +855,7 @@ namespace QUADATIA.BlueToothCom
                         else
                         {
                             m_ReceivedBuffers.Clear();
-                            m_mySerialPort.WriteLine("??RecFbFailue\r\n");
+                            m_mySerialPort.WriteLine("%%RecFbFailue\r\n");
                         }
                     }
                 }

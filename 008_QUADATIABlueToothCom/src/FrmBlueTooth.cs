@@ -7,6 +7,7 @@ using QUADATIA.STAnalysis;
 using System.Threading;
 using Microsoft.WindowsCE;
 using NotifyClient;
+using NotifyIcon = NotifyClient.NotifyIcon;
 using QUADATIA.StaticMethod;
 using QUADATIA.BlueToothCom.Properties;
 
@@ -90,7 +91,7 @@ namespace QUADATIA.BlueToothCom
         private string m_Range = "";
         private string m_Azimuth = "";
         private string m_Ele = "";
-        private BlueToothStatus m_BlueToothStatus = BlueToothStatus.Close;
+        private BlueToothStatus m_BlueToothStatus { get { return m_BTStatus; } set { m_BTStatus = value; } }
 
         private NotifyIcon m_Notifyicon = null;
 
@@ -1008,6 +1009,7 @@ namespace QUADATIA.BlueToothCom
                 try
                 {
                     m_mySerialPort.Open();
+                    SerialDataPump.Start(m_mySerialPort);
                     // The handler is attached only after Open succeeds.
                     m_mySerialPort.DataReceived += new SerialDataReceivedEventHandler(m_mySerialPort_DataReceived);
                 }

@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace QUADATIA.BlueToothCom
 {
