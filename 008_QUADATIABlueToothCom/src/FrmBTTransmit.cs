@@ -340,7 +340,13 @@ namespace QUADATIA.BlueToothCom
             if (m_nWorkType == 1)
             {
                 m_strAnsSend += m_mySerialPort.ReadExisting();
-                if (m_strAnsSend.IndexOf("%%RecFhSuccess") >= 0)//文件头应答，马上发送文件块
+                if (m_strAnsSend.IndexOf("%%CancelTran") >= 0)
+                {
+                    m_strAnsSend = String.Empty;
+
+                    this.BeginInvoke(m_UpdateUICon, "%%CancelTran");
+                }
+                else if (m_strAnsSend.IndexOf("%%RecFhSuccess") >= 0)//文件头应答，马上发送文件块
                 {
                     m_BlockNum++;
 
@@ -387,12 +393,6 @@ namespace QUADATIA.BlueToothCom
 
                     byte[] byts = lstByts.ToArray();
                     m_mySerialPort.Write(byts, 0, byts.Length);
-                }
-                else if (m_strAnsSend.IndexOf("%%CancelTran") >= 0)
-                {
-                    m_strAnsSend = String.Empty;
-
-                    this.BeginInvoke(m_UpdateUICon, "%%CancelTran");
                 }
                 else if (m_strAnsSend.IndexOf("%%COMPLETETRAN_") >= 0)
                 {
@@ -743,7 +743,7 @@ namespace QUADATIA.BlueToothCom
             else if(iPacketLength==iByteLength - 1&&byts[iByteLength -1]!=13)
                 return false;
 
-            m_FSFile.Write(byts, 17, byts.GetLength(0) - 19);
+            m_FSFile.Write(byts, 17, iPacketLength - 19);
             m_FSFile.Flush();
             return true;
         }
@@ -785,7 +785,7 @@ namespace QUADATIA.BlueToothCom
                 bool bEnd = false;
                 for (iPos = 5; iPos < m_ReceivedBuffers.Count; iPos++)
                 {
-                    if (m_ReceivedBuffers[iPos] == 13 && iPos + 1 < m_ReceivedBuffers.Count && m_ReceivedBuffers[iPos + 1] == 10)
+                    if (m_ReceivedBuffers[iPos] == 13 && iPos + 1 < m_ReceivedBuffers.Count && m_ReceivedBuffers[iPos + 1] == 10 && iPos + 2 == BitConverter.ToInt32(m_ReceivedBuffers.ToArray(), 5))
                     {
                         bEnd = true;
                     }

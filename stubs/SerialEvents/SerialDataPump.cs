@@ -30,13 +30,15 @@ namespace System.IO.Ports
 				null, new object[] { SerialData.Chars }, null);
 			Thread thread = new Thread(delegate ()
 			{
-				int last = 0;
+				int last = 0, same = 0;
 				try
 				{
 					while (port.IsOpen)
 					{
 						int count = port.BytesToRead;
-						if (count > 0 && count != last)
+						// Bytes that wait in an unchanged number are raised for again every tenth
+						// round: they may be new ones, as many as those the handler took.
+						if (count > 0 && (count != last || ++same % 10 == 0))
 						{
 							try
 							{
