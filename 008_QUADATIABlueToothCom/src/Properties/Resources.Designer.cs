@@ -174,15 +174,6 @@ namespace QUADATIA.BlueToothCom.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to { 搜索(&amp;O).
-        /// </summary>
-        internal static string BlueTooth_Search {
-            get {
-                return ResourceManager.GetString("BlueTooth_Search", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to {显示(&amp;S)}Show&gt;&gt;.
         /// </summary>
         internal static string BlueTooth_Show {
