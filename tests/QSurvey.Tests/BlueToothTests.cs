@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using QUADATIA.BlueToothCom;
+using QUADATIA.CommunicationLibrary;
 using Xunit;
 
 namespace QSurvey.Tests
@@ -42,6 +43,7 @@ namespace QSurvey.Tests
 					}
 			};
 			timer.Start();
+			MessageBoxes.Settle();
 			try { action(); }
 			finally { timer.Dispose(); }
 			Assert.True(done, typeof(T).Name + " was not shown");
@@ -69,32 +71,21 @@ namespace QSurvey.Tests
 			});
 		}
 
-		/// <summary>Starts a process (socat) and ends it, with what it started, on Dispose.</summary>
-		sealed class Socat : IDisposable
+		/// <summary>Two pseudo-terminals at a and b linked by socat, as the README links them.</summary>
+		sealed class LinkedPair : IDisposable
 		{
-			readonly Process process;
+			readonly Process socat;
 
-			public Socat(string args, params string[] links)
+			public LinkedPair(string a, string b)
 			{
-				process = Process.Start(new ProcessStartInfo("socat", args) { UseShellExecute = false });
-				foreach (string link in links)
-					Assert.True(PtyDevice.Wait(() => File.Exists(link), 5000), "socat did not make " + link);
-			}
-
-			/// <summary>The stand-in rangefinder on a pseudo-terminal at link, as the README starts it.</summary>
-			public static Socat Device(string link, string args)
-			{
-				string dir = AppDomain.CurrentDomain.BaseDirectory;
-				while (!File.Exists(Path.Combine(dir, Rangefinder)))
-					dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-				string command = "python3 " + Path.Combine(dir, Rangefinder) + " " + args;
-				return new Socat("PTY,link=" + link + ",raw,echo=0 \"SYSTEM:" + command.Replace(":", "\\:").Replace(",", "\\,") + "\"", link);
+				socat = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + a + ",raw,echo=0 PTY,link=" + b + ",raw,echo=0") { UseShellExecute = false });
+				Assert.True(PtyDevice.Wait(() => File.Exists(a) && File.Exists(b), 5000), "socat did not make " + a + " and " + b);
 			}
 
 			public void Dispose()
 			{
-				Process.Start("kill", process.Id.ToString()).WaitForExit();
-				process.WaitForExit(2000);
+				socat.Kill();
+				socat.WaitForExit(2000);
 			}
 		}
 
@@ -112,7 +103,7 @@ namespace QSurvey.Tests
 		public void ReadsTheRangefinderThroughAGarbledLinePausesClearsHidesToTheTrayRestoresAndExits()
 		{
 			string port = Path.Combine(PtyDevice.TempDir(), "COM8");
-			using (Socat.Device(port, "--model TrimbleLa1ka --slope 125.4 --azimuth 47.5 --inclination 3.2 --interval 0.6 --garble 2"))
+			using (new StandIn(port, Rangefinder, "--model TrimbleLa1ka --slope 125.4 --azimuth 47.5 --inclination 3.2 --interval 0.6 --garble 2"))
 			{
 				FrmBlueTooth form = new FrmBlueTooth();
 				form.Show();
@@ -159,7 +150,8 @@ namespace QSurvey.Tests
 					Assert.True(PtyDevice.Wait(() => all.Text.Contains("$PTNL,125.40"), 3000), all.Text);
 
 					// Exit, confirmed: the radio is switched off and the port closed.
-					Assert.Equal(Properties.BlueTooth_Exit, Answer(DialogResult.Yes, () => Reflect.Click(form, "picCancel_Click")));
+					string exit = Reflect.Get<string>(typeof(FrmBlueTooth).Assembly.GetType("QUADATIA.BlueToothCom.Properties.Resources"), "BlueTooth_Exit");
+					Assert.Equal(exit, Answer(DialogResult.Yes, () => Reflect.Click(form, "picCancel_Click")));
 					Assert.False(serial.IsOpen);
 					Assert.Equal(BlueToothStatus.Close, form.GetBlueToothStatus);
 					Assert.False(Get<NotifyIcon>(icon, "icon").Visible);
@@ -170,14 +162,6 @@ namespace QSurvey.Tests
 					ClosePort(form);
 					form.Dispose();
 				}
-			}
-		}
-
-		static class Properties
-		{
-			public static string BlueTooth_Exit
-			{
-				get { return Reflect.Get<string>(typeof(FrmBlueTooth).Assembly.GetType("QUADATIA.BlueToothCom.Properties.Resources"), "BlueTooth_Exit"); }
 			}
 		}
 
@@ -192,7 +176,7 @@ namespace QSurvey.Tests
 			Action<int, string, Func<bool>> read = delegate (int index, string args, Func<bool> shown)
 			{
 				string port = Path.Combine(dir, "COM" + ++n);
-				using (Socat.Device(port, args + " --interval 0.7"))
+				using (new StandIn(port, Rangefinder, args + " --interval 0.7"))
 				{
 					model.SelectedIndex = index;
 					Pair(form, "btnMatchBT_Click", port);
@@ -233,7 +217,7 @@ namespace QSurvey.Tests
 		{
 			// As FrmEditAtt's butBlueTooth_Click does: a kept form in continue mode, shown as a dialog.
 			string port = Path.Combine(PtyDevice.TempDir(), "COM8");
-			using (Socat.Device(port, "--model TruPulse360B --slope 125.4 --azimuth 47.5 --inclination 3.2 --height 1.7 --interval 0.7"))
+			using (new StandIn(port, Rangefinder, "--model TruPulse360B --slope 125.4 --azimuth 47.5 --inclination 3.2 --height 1.7 --interval 0.7"))
 			{
 				FrmBlueTooth form = new FrmBlueTooth();
 				form.SetBTContinue = true;
@@ -258,8 +242,10 @@ namespace QSurvey.Tests
 					Assert.StartsWith("$PLTIT,HV,125.20,M,47.5,D,3.2,D,125.40,M*", raised[0]);
 
 					// The radio is switched off once; then the link is already closed.
+					ZCore.OpenBT();
 					Assert.Equal(BlueToothStatus.Connect, form.GetBlueToothStatus);
 					Assert.False(form.CloseBlueTooth());
+					Assert.False(ZCore.GetBTPowerState());
 					Assert.Equal(BlueToothStatus.Close, form.GetBlueToothStatus);
 					Assert.True(form.CloseBlueTooth());
 				}
@@ -276,12 +262,12 @@ namespace QSurvey.Tests
 		{
 			public readonly string Dir = PtyDevice.TempDir();
 			public readonly FrmBTTransmit Sender = new FrmBTTransmit(), Receiver = new FrmBTTransmit();
-			readonly Socat link;
+			readonly LinkedPair link;
 
 			public Handhelds()
 			{
 				string a = Path.Combine(Dir, "A"), b = Path.Combine(Dir, "B");
-				link = new Socat("PTY,link=" + a + ",raw,echo=0 PTY,link=" + b + ",raw,echo=0", a, b);
+				link = new LinkedPair(a, b);
 				Directory.CreateDirectory(Path.Combine(Dir, "in"));
 				Sender.Show();
 				Receiver.Show();
