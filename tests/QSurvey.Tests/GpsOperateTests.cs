@@ -47,7 +47,7 @@ namespace QSurvey.Tests
 		{
 			string dir = PtyDevice.TempDir();
 			string port = Path.Combine(dir, "gps");
-			ReceiverTests.StandIn receiver = new ReceiverTests.StandIn(port, "--lat 30.5 --lon 114.25 --height 20 --sep -10"
+			StandIn receiver = new StandIn(port, "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.25 --height 20 --sep -10"
 				+ " --interval 0.5 --time 2024-03-15T08:30:00 --sats 3:45:120:48,65:20:300:40 --dop 1.8,1.0,1.5 --record " + Path.Combine(dir, "sent.log"));
 			GpsOperate gps = GpsOperate.Instance;
 			List<GpsPoint> positions = new List<GpsPoint>();
