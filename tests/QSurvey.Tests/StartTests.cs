@@ -18,7 +18,8 @@ namespace QSurvey.Tests
 		/// <summary>
 		/// Answers the modal windows the code opens, as a user would: a message box with its last
 		/// button (Cancel, No or OK), or its first when its text is Yes; a screen with its own close
-		/// button (picClose_Click) where it has one, else by closing it. Each window is noted once,
+		/// button (picClose_Click, run after the tick so that the timer answers what it asks) where it
+		/// has one, and by closing it when it is still open. Each window is noted once,
 		/// as "Type: text". At the end the receiver's subscribers, which screens closed here may
 		/// leave behind, are dropped.
 		/// </summary>
@@ -37,14 +38,15 @@ namespace QSurvey.Tests
 					if (top == null) return;
 					bool box = top.GetType().Name == "MessageBoxForm";
 					string text = box ? Reflect.Get<string>(top, "msgbox_text") : top.Text;
-					if (noted.Add(top)) Seen.Add(top.GetType().Name + ": " + text);
+					bool first = noted.Add(top);
+					if (first) Seen.Add(top.GetType().Name + ": " + text);
 					if (box)
 					{
 						Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
 						(text == Yes ? buttons.First() : buttons.Last()).PerformClick();
 					}
-					else if (top.GetType().GetMethod("picClose_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) != null)
-						Reflect.Click(top, "picClose_Click");
+					else if (first && top.GetType().GetMethod("picClose_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) != null)
+						top.BeginInvoke((MethodInvoker)delegate { Reflect.Click(top, "picClose_Click"); });
 					else top.Close();
 				};
 				timer.Start();
