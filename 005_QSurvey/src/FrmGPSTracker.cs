@@ -141,6 +141,7 @@ namespace QSurvey
             // 
             this.txtSplit.BackColor = System.Drawing.Color.Gray;
             this.txtSplit.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.txtSplit.Multiline = true;
             this.txtSplit.Location = new System.Drawing.Point(0, 26);
             this.txtSplit.Size = new System.Drawing.Size(240, 2);
             // 
@@ -193,6 +194,7 @@ namespace QSurvey
             // 
             this.txtSplit2.BackColor = System.Drawing.Color.Gray;
             this.txtSplit2.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.txtSplit2.Multiline = true;
             this.txtSplit2.Location = new System.Drawing.Point(0, 146);
             this.txtSplit2.Size = new System.Drawing.Size(240, 2);
             // 

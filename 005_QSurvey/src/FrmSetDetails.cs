@@ -128,6 +128,7 @@ namespace QSurvey
             // 
             this.txtSplit.BackColor = System.Drawing.Color.Gray;
             this.txtSplit.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.txtSplit.Multiline = true;
             this.txtSplit.Location = new System.Drawing.Point(0, 26);
             this.txtSplit.Size = new System.Drawing.Size(240, 2);
             // 
