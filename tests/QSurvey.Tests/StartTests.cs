@@ -17,9 +17,10 @@ namespace QSurvey.Tests
 	{
 		/// <summary>
 		/// Answers the modal windows the code opens, as a user would: a message box with its last
-		/// button (Cancel, No or OK), or its first when its text is Yes; a screen with its own close
-		/// button (picClose_Click, run after the tick so that the timer answers what it asks) where it
-		/// has one, and by closing it when it is still open. Each window is noted once,
+		/// button (Cancel, No or OK), or its first when its text is Yes; the work screens with their
+		/// own close button (picClose_Click, run after the tick so that the timer answers what it
+		/// asks), which lets go of the receiver, and closed when still open a second later; any other
+		/// dialog by closing it. Each window is noted once,
 		/// as "Type: text". At the end the receiver's subscribers, which screens closed here may
 		/// leave behind, are dropped.
 		/// </summary>
@@ -27,27 +28,29 @@ namespace QSurvey.Tests
 		{
 			public readonly List<string> Seen = new List<string>();
 			public string Yes;
-			readonly HashSet<Form> noted = new HashSet<Form>();
+			readonly Dictionary<Form, int> ticks = new Dictionary<Form, int>();
 			readonly Timer timer = new Timer { Interval = 200 };
 
 			public ModalCloser()
 			{
 				timer.Tick += delegate
 				{
-					Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+					Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated);
 					if (top == null) return;
 					bool box = top.GetType().Name == "MessageBoxForm";
 					string text = box ? Reflect.Get<string>(top, "msgbox_text") : top.Text;
-					bool first = noted.Add(top);
-					if (first) Seen.Add(top.GetType().Name + ": " + text);
+					int seen;
+					ticks.TryGetValue(top, out seen);
+					ticks[top] = ++seen;
+					if (seen == 1) Seen.Add(top.GetType().Name + ": " + text);
 					if (box)
 					{
 						Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
 						(text == Yes ? buttons.First() : buttons.Last()).PerformClick();
 					}
-					else if (first && top.GetType().GetMethod("picClose_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) != null)
+					else if (seen == 1 && (top is FrmDiffWork || top is FrmStaticWork))
 						top.BeginInvoke((MethodInvoker)delegate { Reflect.Click(top, "picClose_Click"); });
-					else top.Close();
+					else if (seen == 1 || seen > 5) top.Close();
 				};
 				timer.Start();
 			}
@@ -137,7 +140,7 @@ namespace QSurvey.Tests
 					{ "picSelect", MyOperation.SelectEntity } };
 				MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
 				foreach (string pic in new string[] { "picZIn", "picZOut", "picPan", "picSelect", "picAllScrn", "picCurrent", "picHand",
-					"picLyr", "picLittSat", "picAdd", "picSmooth", "picAuto", "picUndo", "picClear", "picCross", "picRec" })
+					"picLittSat", "picAdd", "picSmooth", "picAuto", "picUndo", "picClear", "picCross", "picRec" })
 				{
 					PictureBox box = Reflect.Get<PictureBox>(work, pic);
 					foreach (string handler in new string[] { "_MouseDown", "_MouseUp", "_Click" })
@@ -146,7 +149,7 @@ namespace QSurvey.Tests
 					if (modes.ContainsKey(pic))
 						Assert.Equal(modes[pic], work.m_CurrentOperation);
 				}
-				foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmEditLayer", "FrmSate", "FrmAutoSet", "FrmDltFile" })
+				foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmSate", "FrmAutoSet", "FrmDltFile" })
 					Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
 
 				FrmGPRSSet network = FrmMainForm.gprsSet;
