@@ -160,7 +160,7 @@ namespace QSurvey.Tests
 				MessageBoxes.Settle();
 				Assert.Equal(DialogResult.No, box.ShowDialog());
 				Assert.Equal("No", Reflect.Get<Button>(box, "btnNO").Text);
-				Assert.Contains("Save the changes?", File.ReadAllText("consoleMsg.txt"));
+				Assert.Contains("Save the changes?", File.ReadAllText(QUADATIA_IO.CurrentPath + "consoleMsg.txt"));
 			});
 		}
 
