@@ -115,12 +115,14 @@ namespace QSurvey.Tests
 		public void StaticObservationFileHeaderThenRawData()
 		{
 			CGbParas.m_postStaticPath = Path.Combine(PtyDevice.TempDir(), "S0611.HD2");
+			GpsCommon.QType kept = CGbParas.m_QType;
 			CGbParas.m_QType = GpsCommon.QType.Q5B;
 			CGbParas.m_Number = "Q1234567";
 			var st = new CPostDiffStatic();
 			st.NewStaticFile(1, 3, 2024, 0.5, 2.0, 10f, 1.523f);
 			st.GetSingleDataAndSave(new byte[] { 0xB5, 0x62, 0x01 });
 			st.OverFile();
+			CGbParas.m_QType = kept;
 			byte[] f = File.ReadAllBytes(CGbParas.m_postStaticPath);
 			Assert.Equal(672 + 3, f.Length);
 			Assert.StartsWith("93024004140010000001QUADATIA", Encoding.ASCII.GetString(f, 0, 28));
