@@ -659,7 +659,7 @@ namespace QSurvey
 
                                 using (StreamWriter sw = new StreamWriter(m_posPath, false, Encoding.Default))
                                 {
-                                    sw.WriteLine(m_dB.ToString() + " " + m_dL.ToString());
+                                    sw.WriteLine(m_dB.ToString() + "," + m_dL.ToString());
                                     m_getPos = true;
                                 }
                             }

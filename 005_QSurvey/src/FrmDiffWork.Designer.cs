@@ -363,7 +363,7 @@ namespace QSurvey
                 }
                 using (StreamWriter posWriter = new StreamWriter(m_posPath, false, Encoding.Default))
                 {
-                    posWriter.WriteLine(m_dB.ToString() + "" + m_dL.ToString());
+                    posWriter.WriteLine(m_dB.ToString() + "," + m_dL.ToString());
                 }
             }
             catch (Exception)
