@@ -10,7 +10,8 @@ namespace QUADATIA.ImageReadCE
 	/// A .ZMP here is a picture that System.Drawing reads (PNG, JPEG, BMP), placed on the map by a
 	/// world file beside it with the extension .zmw: six lines, the pixel size eastward, two
 	/// rotation terms (0), the pixel size northward (negative), and the east and north of the
-	/// upper-left pixel's centre. As on the map, X is north and Y is east.
+	/// upper-left pixel's centre. As on the map, X is north and Y is east, in the units of the
+	/// map box the work screen hands in (latitude and longitude in radians).
 	/// </summary>
 	public class ZMPRead : IDisposable
 	{
