@@ -326,5 +326,83 @@ namespace QSurvey.Tests
 				Reflect.Click(work, "picClose_Click");
 			}
 		}
+
+		[Fact]
+		public void TrackIsLoggedByTimeWithoutTheFlyPointDrawnAndReviewedByTimeWindow()
+		{
+			string dir = PtyDevice.TempDir();
+			string trackPath = CGbParas.m_strTrackSavePath;
+			CGbParas.m_strTrackSavePath = dir + "/";
+			try
+			{
+				using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon -81.5 --height 20 --quality 3 --interval 0.3"))
+				using (ModalCloser closer = new ModalCloser())
+					In(dir, delegate
+					{
+						FrmDiffWork work = OpenWork(NewProject("Tracks"));
+						// The epoch point layer, editable, switches the track on.
+						closer.Answer = Pick(work, "ofdVector", LineLayer(Path.Combine(dir, QSurvey.Properties.Resources.epochPntMark + ".vecf"), 0.5, -1.4, 0.6, -1.3));
+						Reflect.Click(work, "menu_OpenFile_Click");
+						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return work.m_GPSTracker.GPSCoordCount == 1; }, 10000), "no track point");
+						string label = work.lblBVa.Text;
+
+						// Demo mode 1 km north: its first position is a fly point, neither shown nor logged;
+						// the next is logged.
+						closer.Answer = delegate (Form f)
+						{
+							if (!(f is FrmDemoSet)) return false;
+							Reflect.Get<TextBox>(f, "txtB").Text = (30.5 + 0.009).ToString("R");
+							Reflect.Get<TextBox>(f, "txtL").Text = "-81.5";
+							Reflect.Click(f, "picOK_Click");
+							return true;
+						};
+						Reflect.Click(work, "menu_Demo_Click");
+						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return work.m_dB > 30.505 * Deg; }, 5000), "no demo position");
+						Assert.Equal(label, work.lblBVa.Text);
+						Assert.Equal(1, work.m_GPSTracker.GPSCoordCount);
+						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return work.m_GPSTracker.GPSCoordCount == 2; }, 5000), "the track did not go on");
+						Assert.NotEqual(label, work.lblBVa.Text);
+
+						// Review of the whole track from the settings, drawn; the record button ends it.
+						closer.Answer = delegate (Form f)
+						{
+							if (!(f is FrmSetPara)) return false;
+							CGbParas.m_bTrackQueryVisible = true;
+							f.DialogResult = DialogResult.OK;
+							return true;
+						};
+						Reflect.Click(work, "menuSetup_Click");
+						Assert.True(work.m_GPSTracker.BeReviewingRoverGPSTrack);
+						Assert.Equal(2, work.m_GPSTracker.GPSCoordCount);
+						Assert.Equal(QSurvey.Properties.Resources.BtnStop, work.btnSltRec.Text);
+						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return Inked(work, 120, GISRoverGPS.cGPStrackColor) > 0; }, 5000), "the track is not drawn");
+						Reflect.Click(work, "btnSltRec_Click");
+						Assert.False(work.m_GPSTracker.BeReviewingRoverGPSTrack);
+						Assert.False(CGbParas.m_bTrackQueryVisible);
+						CGbParas._addNewFiles.Clear();
+						Reflect.Click(work, "picClose_Click");
+					});
+			}
+			finally
+			{
+				CGbParas.m_strTrackSavePath = trackPath;
+				CGbParas.m_bTrackQueryVisible = false;
+			}
+		}
+
+		[Fact]
+		public void BackupRestoreClosesTheProjectAndReportsAMissingBackupDatabase()
+		{
+			using (ModalCloser closer = new ModalCloser())
+			{
+				FrmDiffWork work = OpenWork(NewProject("Backup"));
+				closer.Yes = QSurvey.Properties.Resources.Back_SureToRecover;
+				Reflect.Click(work, "menu_back_Click");
+				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.Back_BackFileLost, closer.Seen);
+				Assert.Equal((byte)0, Reflect.Get<byte>(work, "fileNum"));
+				Assert.False(Reflect.Get<bool>(work, "_isBacking"));
+				Reflect.Click(work, "picClose_Click");
+			}
+		}
 	}
 }
