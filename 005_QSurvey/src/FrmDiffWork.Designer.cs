@@ -191,9 +191,7 @@ namespace QSurvey
         /// </summary>
         public void addPrjGrid(string girdPath)
         {
-            string prjDir = CGbParas.m_workPath.Substring(0, CGbParas.m_workPath.LastIndexOf(""));
-            string prjName = Path.GetFileName(prjDir);
-            string prjFile = prjDir + "" + prjName + "";
+            string prjFile = PrjFilePath();
             XmlDocument prjDoc = new XmlDocument();
             prjDoc.XmlResolver = null;
             prjDoc.Load(prjFile);
@@ -228,9 +226,7 @@ namespace QSurvey
                 {
                     return;
                 }
-                string prjDir = CGbParas.m_workPath.Substring(0, CGbParas.m_workPath.LastIndexOf(""));
-                string prjName = Path.GetFileName(prjDir);
-                string prjFile = prjDir + "" + prjName + "";
+                string prjFile = PrjFilePath();
                 XmlDocument prjDoc = new XmlDocument();
                 prjDoc.XmlResolver = null;
                 prjDoc.Load(prjFile);
