@@ -538,6 +538,11 @@ namespace QSurvey
             {
                 components.Dispose();
             }
+            // 轨迹文件随界面关闭，下次打开作业界面时才能再打开
+            if (disposing && m_GPSTracker != null)
+            {
+                m_GPSTracker.Close();
+            }
             base.Dispose(disposing);
         }
     }

@@ -409,5 +409,32 @@ namespace QSurvey.Tests
 				Reflect.Click(work, "picClose_Click");
 			}
 		}
+
+		[Fact]
+		public void WorkScreenOpenedAgainFromTheLauncherHasItsTrack()
+		{
+			string trackPath = CGbParas.m_strTrackSavePath;
+			CGbParas.m_strTrackSavePath = PtyDevice.TempDir() + "/";
+			try
+			{
+				using (ModalCloser closer = new ModalCloser())
+				{
+					List<bool> tracked = new List<bool>();
+					closer.Answer = delegate (Form f)
+					{
+						if (f is FrmDiffWork) tracked.Add(((FrmDiffWork)f).m_GPSTracker != null);
+						return false;
+					};
+					FrmMainForm main = new FrmMainForm();
+					Reflect.Click(main, "btnNet_Click");
+					Reflect.Click(main, "btnNet_Click");
+					Assert.Equal(new[] { true, true }, tracked);
+				}
+			}
+			finally
+			{
+				CGbParas.m_strTrackSavePath = trackPath;
+			}
+		}
 	}
 }
