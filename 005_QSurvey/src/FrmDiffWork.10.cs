@@ -219,15 +219,15 @@ namespace QSurvey
                             ShapeType _ShapeType = ShapeType.None;
                             // The feature type strings map to shape types. Any other type leaves
                             // None.
-                            if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "点")
+                            if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "Pot")
                             {
                                 _ShapeType = ShapeType.Point;
                             }
-                            else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "线")
+                            else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "Line")
                             {
                                 _ShapeType = ShapeType.PolyLine;
                             }
-                            else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "面")
+                            else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "Region")
                             {
                                 _ShapeType = ShapeType.Polygon;
                             }
@@ -312,7 +312,7 @@ namespace QSurvey
                         }
 
                         //采集
-                        if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "点")
+                        if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "Pot")
                         {
                             if (_mlayer.Editable == false)
                             {
@@ -545,7 +545,7 @@ namespace QSurvey
                             // every successful save in this handler.
                             CGbParas.m_pjSlt = 30;
                         }
-                        else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "线")
+                        else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "Line")
                         {
                             if (_mlayer.Editable == false)
                             {
@@ -796,7 +796,7 @@ namespace QSurvey
                             tempPts.Clear();
                             CGbParas.m_pjSlt = 30;
                         }
-                        else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "面")
+                        else if (CGbParas.FeaFieldAll[currentIndex].m_feaType == "Region")
                         {
                             if (_mlayer.Editable == false)
                             {

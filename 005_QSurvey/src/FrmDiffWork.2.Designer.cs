@@ -373,6 +373,12 @@ namespace QSurvey
                 //time
                 System.Array.Copy(_source, 34 + ii * 38, _arr, 0, 4);
                 _temp.tempTime = System.BitConverter.ToInt32(_arr, 0);
+                // 撤销的点在文件中写为0
+                if (_temp.tempB == 0 && _temp.tempL == 0)
+                    continue;
+                double height = 0;
+                QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, _temp.tempB, _temp.tempL, (double)_temp.tempH, ref _temp.tempX, ref _temp.tempY, ref height);
+                _temp.tempZ = System.Convert.ToSingle(height);
 
                 if (tempfileIndex == 0)
                     TempCoor.Add(_temp);
