@@ -629,8 +629,8 @@ namespace QSurvey
                         + FrmDiffWork.frmBlueTooth.GetTruPulse360BData.HVData.SDUnits;
                 }
                 // The field index is the name with its three-character prefix removed, so a button
-                // named "but3" targets controls ending in "3".
-                string blueTooth = "but" + ((sender as Button).Name).Remove(0, 3);
+                // named "but3" targets the text box "txt3".
+                string blueTooth = "txt" + ((sender as Button).Name).Remove(0, 3);
                 foreach (Control temp in panControl.Controls)
                 {
                     if (temp.Name == blueTooth)
@@ -666,8 +666,8 @@ namespace QSurvey
         private void btnTime_Click(object sender, EventArgs e)
         {
             int i = 0;
-            // Same naming rule: "btp" plus the field index taken from the button's name.
-            string btnTime = "btp" + ((sender as Button).Name).Remove(0, 3);
+            // Same naming rule: the field's text box, "txt" plus the index taken from the button's name.
+            string btnTime = "txt" + ((sender as Button).Name).Remove(0, 3);
             foreach (Control temp in panControl.Controls)
             {
                 if (temp.Name == btnTime)
@@ -719,8 +719,8 @@ namespace QSurvey
             Cursor.Current = Cursors.WaitCursor;
             FrmCamera GetFea_Camera = new FrmCamera();
             Cursor.Current = Cursors.Default;
-            // Same naming rule as the Bluetooth button, with "but" plus the field index.
-            string butPath = "but" + ((sender as Button).Name).Remove(0, 3);
+            // Same naming rule as the Bluetooth button, with "txt" plus the field index.
+            string butPath = "txt" + ((sender as Button).Name).Remove(0, 3);
             foreach (Control temp in panControl.Controls)
             {
                 if (temp.Name == butPath)

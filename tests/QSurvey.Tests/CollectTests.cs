@@ -27,16 +27,22 @@ namespace QSurvey.Tests
 			readonly string cwd = Directory.GetCurrentDirectory();
 			readonly StandIn receiver;
 
-			public Work(bool withReceiver)
+			public Work(bool withReceiver, bool dictionary = false)
 			{
 				File.Delete(GpsOperate.SetPath);
 				Directory.SetCurrentDirectory(Dir);
 				if (withReceiver)
 					receiver = new StandIn(Path.Combine(Dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --quality 3 --dop 1.8,0.9,1.5 --interval 0.3");
 				new FrmMainForm();
+				// As at the program's start: no layers open, no offset point or update under way
+				// (earlier tests' screens leave them).
+				CGbParas.m_VectorLayer.Clear();
+				CGbParas.m_pjSlt = 30;
+				CGbParas.m_updateType = UpdateCoordType.None;
 				CGbParas.m_workPath = Path.Combine(Dir, "Prj") + Path.DirectorySeparatorChar;
 				CGbParas.m_damPath = Path.Combine(CGbParas.m_workPath + "Coordinate", Path.GetFileName(CGbParas.m_damPath));
 				CGbParas.m_dicPath = Path.Combine(Dir, "Dictionary.xml");
+				if (dictionary) WriteDictionary();
 				Screen = new FrmDiffWork();
 				Screen.m_RealDiff = true;
 				Screen.Show();
@@ -126,6 +132,242 @@ namespace QSurvey.Tests
 				Assert.Empty(again.TempCoor);
 				again.Dispose();
 				Assert.Empty(Restart().TempCoor);
+			}
+		}
+
+		/// <summary>
+		/// The dictionary as its reader takes it: a point class Well (name, depth with a step, time,
+		/// a rangefinder reading, a photo), a line class Road and an area class Field.
+		/// </summary>
+		static void WriteDictionary()
+		{
+			CEditDicFile dic = new CEditDicFile(CGbParas.m_dicPath);
+			dic.CreatDicFile();
+			dic.WriteDicFile("Well", "", "Pot", "Arial,A,12,255,0,0", "", "");
+			dic.WriteDicFile("Road", "", "Line", "0,1,0,0,255", "", "");
+			dic.WriteDicFile("Field", "", "Region", "0,1,0,0,0,0,0,255,0", "", "");
+			dic.WriteAlterDictAtt(0, "Name", "Text", "", "", "20", "0", "", "True", "True");
+			dic.WriteAlterDictAtt(0, "Depth", QSurvey.Properties.Resources.TableName_DOUB_TYPE, "1.5", "0.5", "10", "2", "", "True", "True");
+			dic.WriteAlterDictAtt(0, "Time", QSurvey.Properties.Resources.TableName_TIME_TYPE, "", "", "10", "0", "", "True", "True");
+			dic.WriteAlterDictAtt(0, "Range", "SIM卡", "", "", "200", "0", "", "True", "True");
+			dic.WriteAlterDictAtt(1, "Name", "Text", "", "", "20", "0", "", "True", "True");
+			dic.WriteAlterDictAtt(2, "Name", "Text", "", "", "20", "0", "", "True", "True");
+		}
+
+		/// <summary>
+		/// Records the temp points as the feature-th class of the dictionary: FrmEditFeature picks
+		/// it, FrmEditAtt is filled by fill and confirmed; other answers the dialogs fill opens.
+		/// The recording starts from the record button, or from the button named.
+		/// </summary>
+		static void Record(Work w, int feature, Action<Form> fill, Func<Form, bool> other = null, string button = "picRec_Click")
+		{
+			w.Closer.Answer = f =>
+			{
+				if (other != null && other(f)) { }
+				else if (f is FrmSureAdd || f is FrmEditEasy)
+				{
+					if (f is FrmEditEasy) Reflect.Get<TextBox>(f, "txtValue").Text = "Well 1";
+					f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "picOK_Click"); });
+				}
+				else if (f.Tag != null) { }
+				else if (f is FrmEditFeature)
+				{
+					f.Tag = 1;
+					foreach (ListViewItem item in Reflect.Get<ListView>(f, "lstFeature").Items)
+						item.Selected = item.Index == feature;
+					f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "btnAtt_Click"); });
+				}
+				else if (f is FrmEditAtt)
+				{
+					f.Tag = 1;
+					f.BeginInvoke((MethodInvoker)delegate { fill(f); Reflect.Click(f, "picOK_Click"); });
+				}
+				else return false;
+				return true;
+			};
+			Reflect.Click(w.Screen, button);
+		}
+
+		static Control Field(Form att, string name)
+		{
+			return Reflect.Get<Panel>(att, "panControl").Controls[name];
+		}
+
+		[Fact]
+		public void TempPointsAreRecordedAsPointLineAndAreaFeaturesWithTheirAttributes()
+		{
+			using (Work w = new Work(true, true))
+			{
+				FrmDiffWork work = w.Screen;
+				w.Answer("FrmSureAdd", "picOK_Click");
+				Reflect.Click(work, "picAdd_Click");
+				// A point of Well: its name through the text editor, the depth's default, the GPS
+				// time's button, a typed range.
+				Record(w, 0, att =>
+				{
+					Reflect.Call(att, "txt_GotFocus", Field(att, "txt0"), EventArgs.Empty);
+					Reflect.Click(att, "picEdit_Click");
+					Reflect.Call(att, "btnTime_Click", Field(att, "btp2"), EventArgs.Empty);
+					Field(att, "txt3").Text = "12.5";
+				});
+				Assert.Equal(1, w.Closer.Saw("FrmEditEasy"));
+				Assert.Empty(work.TempCoor);
+				ZenroLor.VectorLayer well = CGbParas.m_VectorLayer.Single(l => l.LayerName == "Well");
+				Assert.Equal(1, well.EntitesCounts);
+				Assert.True(File.Exists(CGbParas.m_workPath + "专题图层/Well.vdb"));
+				string[] values = well.GetPropertyFormID(0, false);
+				Assert.Equal(new[] { "Well 1", "1.5", "12.5" }, new[] { values[0], values[1], values[3] });
+				Assert.Matches(@"^\d+:\d+:\d+$", values[2]);
+				// The point is mirrored in the project's SQLite database.
+				using (System.Data.SQLite.SQLiteConnection db = new System.Data.SQLite.SQLiteConnection("Data Source=" + Reflect.Get<string>(work.BackDBManager, "_dbPath")))
+				{
+					db.Open();
+					System.Data.SQLite.SQLiteCommand query = new System.Data.SQLite.SQLiteCommand(db);
+					query.CommandText = "select Name from 'Well'";
+					Assert.Equal("Well 1", query.ExecuteScalar());
+				}
+
+				// Two points as a line of Road, three as an area of Field.
+				for (int feature = 1; feature <= 2; feature++)
+				{
+					for (int i = 0; i <= feature; i++)
+						Reflect.Click(work, "picAdd_Click");
+					Record(w, feature, att => Field(att, "txt0").Text = "F" + feature);
+					Assert.Empty(work.TempCoor);
+				}
+				ZenroLor.VectorLayer road = CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road");
+				ZenroLor.VectorLayer field = CGbParas.m_VectorLayer.Single(l => l.LayerName == "Field");
+				Assert.Equal(ZenroLor.ShapeType.PolyLine, road.ShapeType);
+				Assert.Equal(ZenroLor.ShapeType.Polygon, field.ShapeType);
+				Assert.Equal(new[] { "F1" }, road.GetPropertyFormID(0, false));
+				Assert.Equal(new[] { "F2" }, field.GetPropertyFormID(0, false));
+			}
+		}
+
+		[Fact]
+		public void ARangefinderReadingFillsAnAttributeThroughTheBluetoothScreen()
+		{
+			string port = Path.Combine(PtyDevice.TempDir(), "BT");
+			using (Work w = new Work(true, true))
+			using (new StandIn(port, "stubs/rangefinder/rangefinder.py", "--model TruPulse360B --slope 125.4 --azimuth 47.5 --inclination 3.2 --interval 0.7"))
+			{
+				try
+				{
+					w.Answer("FrmSureAdd", "picOK_Click");
+					Reflect.Click(w.Screen, "picAdd_Click");
+					// The reading button of the range field opens the kept Bluetooth screen: the
+					// instrument chosen, the port paired, its reading taken.
+					Record(w, 0, att =>
+					{
+						Field(att, "txt0").Text = "W";
+						Reflect.Call(att, "butBlueTooth_Click", Field(att, "but3"), EventArgs.Empty);
+					}, f =>
+					{
+						QUADATIA.BlueToothCom.FrmBlueTooth bt = f as QUADATIA.BlueToothCom.FrmBlueTooth;
+						if (f is QUADATIA.BlueToothCom.FrmBTMatch && f.Tag == null)
+						{
+							f.Tag = 1;
+							Reflect.Get<ComboBox>(f, "cmbPort").Text = port;
+							f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "btnConnect_Click"); });
+						}
+						else if (bt != null && f.Tag == null)
+						{
+							f.Tag = 1;
+							Reflect.Get<ComboBox>(f, "cmbDataModel").SelectedIndex = 5;
+							f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "btnMatchBT_Click"); });
+						}
+						else if (bt != null && (int)f.Tag == 1 && bt.GetTruPulse360BData.HVData.SDValue == 125.4f)
+						{
+							f.Tag = 2;
+							f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "picOK_Click"); });
+						}
+						return f is QUADATIA.BlueToothCom.FrmBTMatch || bt != null;
+					});
+					string range = CGbParas.m_VectorLayer.Single(l => l.LayerName == "Well").GetPropertyFormID(0, false)[3];
+					Assert.StartsWith(QSurvey.Properties.Resources.BlueTooth_TP360B_HD + "125.2", range);
+					Assert.Contains(QSurvey.Properties.Resources.BlueTooth_TP360B_AZ + "47.5", range);
+				}
+				finally
+				{
+					Reflect.Get<System.IO.Ports.SerialPort>(FrmDiffWork.frmBlueTooth, "m_mySerialPort").Close();
+					FrmDiffWork.frmBlueTooth.Dispose();
+					FrmDiffWork.frmBlueTooth = null;
+				}
+			}
+		}
+
+		[Fact]
+		public void AutoRecordTakesAPointEachStepOfTimeOrDistanceUntilStopped()
+		{
+			using (Work w = new Work(true))
+			{
+				FrmDiffWork work = w.Screen;
+				string step = "1";
+				bool distance = false;
+				w.Closer.Answer = f =>
+				{
+					if (!(f is FrmAutoSet)) return false;
+					Reflect.Get<RadioButton>(f, distance ? "rdoDis" : "rdoTime").Checked = true;
+					Reflect.Get<TextBox>(f, "txtInter").Text = step;
+					f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "picOK_Click"); });
+					return true;
+				};
+				// Every epoch (one second's step), no confirmation asked.
+				Reflect.Click(work, "picAuto_Click");
+				Assert.True(PtyDevice.Wait(() => work.TempCoor.Count >= 4, 5000));
+				Reflect.Click(work, "picAuto_Click");
+				int stopped = work.TempCoor.Count;
+				PtyDevice.Wait(() => false, 1000);
+				Assert.Equal(stopped, work.TempCoor.Count);
+				Assert.Equal(0, w.Closer.Saw("FrmSureAdd"));
+
+				// Every 10 m: the first point at once, then none while the receiver stands still.
+				distance = true;
+				step = "10";
+				Reflect.Click(work, "picAuto_Click");
+				Assert.Equal(stopped + 1, work.TempCoor.Count);
+				PtyDevice.Wait(() => false, 1500);
+				Assert.Equal(stopped + 1, work.TempCoor.Count);
+				Reflect.Click(work, "picAuto_Click");
+			}
+		}
+
+		static MouseEventArgs Tap(int x, int y)
+		{
+			return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+		}
+
+		[Fact]
+		public void PointsAreDigitisedByTappingTheMapAndCollectedInTwoCrossParts()
+		{
+			using (Work w = new Work(true, true))
+			{
+				FrmDiffWork work = w.Screen;
+				PictureBox map = Reflect.Get<PictureBox>(work, "picWork");
+				w.Answer("FrmSureAdd", "picOK_Click");
+				Reflect.Call(work, "picHand_MouseUp", Reflect.Get<PictureBox>(work, "picHand"), Tap(1, 1));
+				Assert.Equal(MyOperation.CollectByHand, work.m_CurrentOperation);
+				Reflect.Call(work, "picWork_MouseUp", map, Tap(50, 60));
+				Reflect.Call(work, "picWork_MouseUp", map, Tap(120, 60));
+				Assert.Equal(2, work.TempCoor.Count);
+				ZenroLor.PointD tapped = ZenroLor.VectorLayer.ScreenToClient(CGbParas.m_ConvertParams, 120, 60);
+				Assert.Equal(tapped.X, work.TempCoor[1].tempB);
+				Assert.Equal(tapped.Y, work.TempCoor[1].tempL);
+				Assert.Equal(1, work.TempCoor[1].tempCollectType);
+
+				// The cross: the first part set aside, the second collected and recorded as a line
+				// of Road, then the first part back in the temp points.
+				w.Closer.Yes = QSurvey.Properties.Resources.DiffWork_SureCol_TEXT;
+				Reflect.Click(work, "picCross_Click");
+				Assert.Empty(work.TempCoor);
+				Reflect.Call(work, "picWork_MouseUp", map, Tap(80, 100));
+				Reflect.Call(work, "picWork_MouseUp", map, Tap(80, 20));
+				w.Closer.YesTo.Add(QSurvey.Properties.Resources.DiffWork_SureUpl_TEXT);
+				w.Closer.YesTo.Add(QSurvey.Properties.Resources.DiffWork_CrossFirst);
+				Record(w, 1, att => Field(att, "txt0").Text = "Cross", null, "picCross_Click");
+				Assert.Equal(1, CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road").EntitesCounts);
+				Assert.Equal(2, work.TempCoor.Count);
+				Assert.Equal(tapped.X, work.TempCoor[1].tempB);
 			}
 		}
 	}

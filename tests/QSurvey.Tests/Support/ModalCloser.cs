@@ -18,7 +18,9 @@ namespace QSurvey.Tests
 	internal sealed class ModalCloser : IDisposable
 	{
 		public readonly List<string> Seen = new List<string>();
-		public string Yes;
+		/// <summary>The message texts answered with the first button (Yes or OK).</summary>
+		public readonly List<string> YesTo = new List<string>();
+		public string Yes { set { YesTo.Clear(); YesTo.Add(value); } }
 		/// <summary>Answers a dialog itself (true), at each tick while it is open, before the closer does.</summary>
 		public Func<Form, bool> Answer;
 		readonly Dictionary<Form, int> ticks = new Dictionary<Form, int>();
@@ -39,7 +41,7 @@ namespace QSurvey.Tests
 				if (box)
 				{
 					Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
-					(text == Yes ? buttons.First() : buttons.Last()).PerformClick();
+					(YesTo.Contains(text) ? buttons.First() : buttons.Last()).PerformClick();
 				}
 				else if (Answer != null && Answer(top)) { }
 				else if (seen == 1 && (top is FrmDiffWork || top is FrmStaticWork))
