@@ -11,15 +11,17 @@ namespace QSurvey.Tests
 	/// button (Cancel, No or OK), or its first when its text is Yes; the work screens with their
 	/// own close button (picClose_Click, run after the tick so that the timer answers what it
 	/// asks), which lets go of the receiver, and closed when still open a second later; any other
-	/// dialog by closing it, unless Answer, given the dialog the first time, answers it itself (true).
-	/// Each window is noted once,
+	/// dialog by closing it. Each window is noted once,
 	/// as "Type: text". At the end the receiver's subscribers, which screens closed here may
 	/// leave behind, are dropped.
 	/// </summary>
 	internal sealed class ModalCloser : IDisposable
 	{
 		public readonly List<string> Seen = new List<string>();
-		public string Yes;
+		/// <summary>The message texts answered with the first button (Yes or OK).</summary>
+		public readonly List<string> YesTo = new List<string>();
+		public string Yes { set { YesTo.Clear(); YesTo.Add(value); } }
+		/// <summary>Answers a dialog itself (true), at each tick while it is open, before the closer does.</summary>
 		public Func<Form, bool> Answer;
 		readonly Dictionary<Form, int> ticks = new Dictionary<Form, int>();
 		readonly Timer timer = new Timer { Interval = 200 };
@@ -39,9 +41,9 @@ namespace QSurvey.Tests
 				if (box)
 				{
 					Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
-					(text == Yes ? buttons.First() : buttons.Last()).PerformClick();
+					(YesTo.Contains(text) ? buttons.First() : buttons.Last()).PerformClick();
 				}
-				else if (seen == 1 && Answer != null && Answer(top)) { }
+				else if (Answer != null && Answer(top)) { }
 				else if (seen == 1 && (top is FrmDiffWork || top is FrmStaticWork))
 					top.BeginInvoke((MethodInvoker)delegate { Reflect.Click(top, "picClose_Click"); });
 				else if (seen == 1 || seen > 5) top.Close();
