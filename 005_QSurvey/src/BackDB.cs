@@ -476,9 +476,9 @@ namespace QSurvey
                 {
                     string newLayerName = QuoteName(layerName);
                     StringBuilder strBld = new StringBuilder();
-                    // Rows are deleted by the autoincrement Row key. A missing row deletes nothing
-                    // and raises no error.
-                    strBld.Append("Delete from " + newLayerName + " where Row=" + id);
+                    // Rows are deleted by the entity's ID, which callers pass. A missing row deletes
+                    // nothing and raises no error.
+                    strBld.Append("Delete from " + newLayerName + " where ID=" + id);
                     _sqlCommand.CommandText = strBld.ToString();
                     _sqlCommand.ExecuteNonQuery();
                 }
@@ -574,8 +574,8 @@ namespace QSurvey
                             }
                         }
                     }
-                    // Rows are matched by the autoincrement Row column, not by ID.
-                    strBld.Append(" where Row=" + row);
+                    // Rows are matched by the entity's ID column, as callers pass it.
+                    strBld.Append(" where ID=" + row);
                     _sqlCommand.CommandText = strBld.ToString();
                     _sqlCommand.ExecuteNonQuery();
                     _sqlCommand.Parameters.Clear();
@@ -596,7 +596,7 @@ namespace QSurvey
                 strBld.Append("X=" + AddParameter(coord.Coord.X) + ",");
                 strBld.Append("Y=" + AddParameter(coord.Coord.Y) + ",");
                 strBld.Append("Z=" + AddParameter(coord.Coord.H));
-                strBld.Append(" where Row=" + row);
+                strBld.Append(" where ID=" + row);
                 _sqlCommand.CommandText = strBld.ToString();
                 _sqlCommand.ExecuteNonQuery();
                 _sqlCommand.Parameters.Clear();

@@ -171,15 +171,16 @@ namespace QSurvey
         /// <returns></returns>
         public string[] nodeValueofFea(int index, string str)
         {
-            // index selects the index-th element named str anywhere in the document, and its
-            // direct children are returned in order.
+            // index selects the index-th element named str anywhere in the document, and the
+            // children of the feature holding it (Id, Name, Notes, Type, ...) are returned in order.
             System.Xml.XmlNodeList nodelist = this.xmlDoc.GetElementsByTagName(str);
 
-            int count = nodelist.Item(index).ChildNodes.Count;
+            System.Xml.XmlNode fea = nodelist.Item(index).ParentNode;
+            int count = fea.ChildNodes.Count;
             string[] all = new string[count];
             for (int i = 0; i < count; i++)
             {
-                all[i] = nodelist.Item(index).ChildNodes.Item(i).InnerText;
+                all[i] = fea.ChildNodes.Item(i).InnerText;
             }
             return all;
         }

@@ -85,6 +85,22 @@ namespace QSurvey
                 }
                 new CReadDicFile(CGbParas.m_dicPath).ReaFeaAtt();
 
+                // 图层状态：GPS点层及词典各特征（新图层可见可编辑，同 picLyr_MouseUp），FrmEditLayer 逐项列出，myDraw 按此绘图层
+                CGbParas.m_LyrStatus.Clear();
+                CGbParas.LyrStatus gpsStatus = default(CGbParas.LyrStatus);
+                gpsStatus.feaName = "GPSPoint";
+                gpsStatus.bVis = m_gpsVis;
+                CGbParas.m_LyrStatus.Add(gpsStatus);
+                foreach (CGbParas.FeaField fea in CGbParas.FeaFieldAll)
+                {
+                    CGbParas.LyrStatus status = default(CGbParas.LyrStatus);
+                    status.bEdt = true;
+                    status.bVis = true;
+                    status.feaName = fea.m_feaName;
+                    status.feaType = fea.m_feaType;
+                    CGbParas.m_LyrStatus.Add(status);
+                }
+
                 // 坐标系统：工程中的.dam，没有时从坐标系统库复制同名文件
                 string coorName = Path.GetFileNameWithoutExtension(CGbParas.m_damPath);
                 if (!File.Exists(CGbParas.m_damPath))

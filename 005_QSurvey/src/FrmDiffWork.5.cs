@@ -138,7 +138,7 @@ namespace QSurvey
                     if (this.m_alterFeaIndex.Count >= 0)
                     {
                         this._isDrawLyrs = true;
-                        this.ReaFeaAtt();
+                        new CReadDicFile(CGbParas.m_dicPath).ReaFeaAtt();
                     }
                     for (int i = 0; i < this.m_alterFeaIndex.Count; i++)
                     {

@@ -496,13 +496,13 @@ namespace QSurvey
                                         }
                                     }
                                     // Every file in the work folder whose name starts with "name_"
-                                    // belongs to this layer and is deleted. Substring needs an
-                                    // underscore in each file name; a file without one throws.
+                                    // belongs to this layer and is deleted; a file without an
+                                    // underscore (the project file, Temp.dat) belongs to none.
                                     string[] lyrFiles = System.IO.Directory.GetFiles(CGbParas.m_workPath);
                                     foreach (string lyrFile in lyrFiles)
                                     {
                                         string fileName = System.IO.Path.GetFileName(lyrFile);
-                                        string fname = fileName.Substring(0, fileName.IndexOf("_")); //文件名
+                                        string fname = fileName.Substring(0, Math.Max(0, fileName.IndexOf("_"))); //文件名
                                         if (fname == this.focusFea)
                                         {
                                             //删除该文件

@@ -139,11 +139,12 @@ namespace QSurvey.Tests
 			// DOUBLE fields keep their text, so no digit is lost
 			Assert.Equal("0.123456789012345", Scalar(db, "select Flow from 'Well''s'"));
 			Assert.Equal(4L, Convert.ToInt64(Scalar(db, "select SolType from 'Well''s'")));
-			back.UpdateProperty("Well's", 1, new[] { "W2", "13", "1" }, new[] { "Name", "Depth", "Flow" }, new[] { FieldType.Text, FieldType.Integer, FieldType.Double });
-			back.UpdateCoord("Well's", 1, new XPoint(1, 2, 3));
-			Assert.Equal("W2", Scalar(db, "select Name from 'Well''s' where Row=1"));
-			Assert.Equal(2.0, Convert.ToDouble(Scalar(db, "select Y from 'Well''s' where Row=1")));
-			back.DeleteRow(1, "Well's");
+			// rows are found by the entity's ID, as the callers pass it
+			back.UpdateProperty("Well's", 7, new[] { "W2", "13", "1" }, new[] { "Name", "Depth", "Flow" }, new[] { FieldType.Text, FieldType.Integer, FieldType.Double });
+			back.UpdateCoord("Well's", 7, new XPoint(1, 2, 3));
+			Assert.Equal("W2", Scalar(db, "select Name from 'Well''s' where ID=7"));
+			Assert.Equal(2.0, Convert.ToDouble(Scalar(db, "select Y from 'Well''s' where ID=7")));
+			back.DeleteRow(7, "Well's");
 			Assert.Equal(0L, Convert.ToInt64(Scalar(db, "select count(*) from 'Well''s'")));
 			back.DeleteTabel("Well's");
 			Assert.False(back.CheckTableExist("Well's"));
