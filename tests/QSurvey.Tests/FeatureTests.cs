@@ -200,6 +200,16 @@ namespace QSurvey.Tests
 					Assert.Equal(UpdateCoordType.Point, CGbParas.m_updateType);
 					Assert.Equal("Well", FrmDiffWork.currentFeature);
 					Assert.Equal(1, closer.Saw("FrmModifyAtt"));
+
+					// The feature tree (which nothing opens) shows the selected feature's attributes.
+					FrmSltDwData details = new FrmSltDwData(ref work) { fmLayer = 1, sltIndex = 0 };
+					details.Show();
+					TreeView tree = Reflect.Get<TreeView>(details, "treeDwData");
+					tree.Nodes[0].Expand();
+					tree.Nodes[0].Nodes[1].Expand();
+					tree.Nodes[0].Nodes[1].Nodes[1].Expand();
+					Assert.Equal("9.5", tree.Nodes[0].Nodes[1].Nodes[1].Nodes[0].Text);
+					details.Close();
 				}
 				finally
 				{
@@ -240,12 +250,14 @@ namespace QSurvey.Tests
 					layers.lstFeature.Items[1].Focused = layers.lstFeature.Items[1].Selected = true;
 					Reflect.Click(layers, "btnUp_Click");
 					Reflect.Call(layers, "lstFeature_ColumnClick", layers, new ColumnClickEventArgs(2));
+					Reflect.Call(layers, "lstFeature_ColumnClick", layers, new ColumnClickEventArgs(3));
 					Reflect.Click(layers, "btnConnectPoint_Click");
 					Reflect.Click(layers, "picOK_Click");
 				};
 				Reflect.Call(work, "picLyr_MouseUp", work, tap);
 				Assert.Equal(new[] { "Well", "GPSPoint" }, CGbParas.m_LyrStatus.Select(s => s.feaName));
 				Assert.False(CGbParas.m_LyrStatus[0].bVis);
+				Assert.False(CGbParas.m_LyrStatus[0].bEdt);
 				Assert.Equal(new[] { "Name", "Depth" }, fields);
 
 				// Zoom to the layer: the map centres on it.
