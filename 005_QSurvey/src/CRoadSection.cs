@@ -155,8 +155,9 @@ namespace QSurvey
         //根据位置l，缩放因子、偏距返回坐标
         public void GetSidePosAtL(double l, double D, double BySide, ref double X, ref double Y)
         {
-            // The offset is taken at right angles to the azimuth. A positive BySide·D moves left
-            // of the direction of travel, a negative one moves right.
+            // The offset is taken at right angles to the azimuth. With x north and y east (azimuth
+            // clockwise from north), a positive BySide·D moves right of the direction of travel, a
+            // negative one left.
             GetPosAtL(l, ref X, ref Y);
             double az = GetAziAtL(l);
             X = X - BySide * D * Math.Sin(az);

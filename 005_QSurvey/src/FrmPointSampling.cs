@@ -187,8 +187,8 @@ namespace QSurvey
             }
             double l = station - road.L0;
             double x = 0, y = 0, b = 0, bl = 0, h = 0;
-            // GetSidePosAtL moves to the left of the direction of travel for a positive side.
-            road.GetSidePosAtL(l, offset, this.rdoLeft.Checked ? 1 : -1, ref x, ref y);
+            // GetSidePosAtL moves to the right of the direction of travel for a positive side.
+            road.GetSidePosAtL(l, offset, this.rdoLeft.Checked ? -1 : 1, ref x, ref y);
             Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, x, y, 0, ref b, ref bl, ref h);
             CGbParas.m_cursltX = x;
             CGbParas.m_cursltY = y;
