@@ -21,7 +21,9 @@ namespace QSurvey
         private Button btnSetApp;
         private ComboBox cboApp1;
         private IContainer components;
-        public SerialPort device = new SerialPort();
+        // COM1 unless the model names another: the port a SerialPort opens by default on Windows
+        // (on Mono it is /dev/ttyS0).
+        public SerialPort device = new SerialPort("COM1");
         private string[] getAppMode = new string[2];
         private bool getApp;
         private Label label1;
@@ -55,6 +57,7 @@ namespace QSurvey
             // 0x4b00 = 19200 baud.
             this.device.BaudRate = 0x4b00;
             this.device.Open();
+            SerialDataPump.Start(this.device);
             // WriteLine ends each command with CR LF.
             this.device.NewLine = "\r\n";
             if (this.device.IsOpen)

@@ -625,7 +625,7 @@ namespace QSurvey
                             int dirIndex = OldCoordName.LastIndexOf("\\");
                             string pathOldName = OldCoordName.Substring(0, dirIndex + 1);
                             string pathCoorName = pathOldName + frnName.txtNewCoord.Text + ".dam";
-                            string newFileName = CGbParas.coorDirecty + pathCoorName;
+                            string newFileName = CGbParas.coorDirecty + @"\" + pathCoorName;
                             // The project file is moved and copied only when no file with the new
                             // name exists yet. Either way, the datum is then loaded by that name.
                             if (!File.Exists(newFileName))

@@ -7,8 +7,9 @@ using QUADATIA.StaticMethod;
 namespace QSurvey
 {
     /// <summary>
-    /// 坐标转换参数：显示当前坐标系统的七参数（平移米、旋转秒、尺度ppm）。FrmTools.button_ParCal_Click
-    /// reads isChange after OK; the parameters are only shown here, so nothing changes.
+    /// 坐标转换参数：显示并修改当前坐标系统的七参数（平移米、旋转秒、尺度ppm）。Changed ones are saved
+    /// on OK into the library's .dam of the project's name and isChange is set, which
+    /// FrmTools.button_ParCal_Click hands on to FrmDiffWork.menuTool_Click.
     /// </summary>
     public class FrmParameterCalculate : Form
     {
@@ -112,7 +113,6 @@ namespace QSurvey
             // 
             // txtDx
             // 
-            this.txtDx.ReadOnly = true;
             this.txtDx.Location = new System.Drawing.Point(70, 36);
             this.txtDx.Size = new System.Drawing.Size(160, 21);
             // 
@@ -124,7 +124,6 @@ namespace QSurvey
             // 
             // txtDy
             // 
-            this.txtDy.ReadOnly = true;
             this.txtDy.Location = new System.Drawing.Point(70, 64);
             this.txtDy.Size = new System.Drawing.Size(160, 21);
             // 
@@ -136,7 +135,6 @@ namespace QSurvey
             // 
             // txtDz
             // 
-            this.txtDz.ReadOnly = true;
             this.txtDz.Location = new System.Drawing.Point(70, 92);
             this.txtDz.Size = new System.Drawing.Size(160, 21);
             // 
@@ -148,7 +146,6 @@ namespace QSurvey
             // 
             // txtRx
             // 
-            this.txtRx.ReadOnly = true;
             this.txtRx.Location = new System.Drawing.Point(70, 120);
             this.txtRx.Size = new System.Drawing.Size(160, 21);
             // 
@@ -160,7 +157,6 @@ namespace QSurvey
             // 
             // txtRy
             // 
-            this.txtRy.ReadOnly = true;
             this.txtRy.Location = new System.Drawing.Point(70, 148);
             this.txtRy.Size = new System.Drawing.Size(160, 21);
             // 
@@ -172,7 +168,6 @@ namespace QSurvey
             // 
             // txtRz
             // 
-            this.txtRz.ReadOnly = true;
             this.txtRz.Location = new System.Drawing.Point(70, 176);
             this.txtRz.Size = new System.Drawing.Size(160, 21);
             // 
@@ -184,7 +179,6 @@ namespace QSurvey
             // 
             // txtScale
             // 
-            this.txtScale.ReadOnly = true;
             this.txtScale.Location = new System.Drawing.Point(70, 204);
             this.txtScale.Size = new System.Drawing.Size(160, 21);
             // 
@@ -237,6 +231,32 @@ namespace QSurvey
 
         private void picOK_Click(object sender, EventArgs e)
         {
+            TextBox[] boxes = new TextBox[] { this.txtDx, this.txtDy, this.txtDz, this.txtRx, this.txtRy, this.txtRz, this.txtScale };
+            QUADATIATempPar par = CGbParas.m_TempPar;
+            string[] shown = (par == null) ? new string[7] : new string[] { par.Dx.ToString(), par.Dy.ToString(), par.Dz.ToString(),
+                par.Rx.ToString(), par.Ry.ToString(), par.Rz.ToString(), par.Scale.ToString() };
+            double[] values = new double[7];
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                this.isChange |= boxes[i].Text != (shown[i] ?? string.Empty);
+            }
+            for (int i = 0; i < boxes.Length && this.isChange; i++)
+            {
+                if (!double.TryParse(boxes[i].Text, out values[i]))
+                {
+                    this.isChange = false;
+                    MessageBox.Show(Resources.GPRS_CheckInputValues);
+                    return;
+                }
+            }
+            if (this.isChange)
+            {
+                // FrmDiffWork.menuTool_Click copies the library's file of the project's name over the project's.
+                par = new QUADATIATempPar();
+                par.Dx = values[0]; par.Dy = values[1]; par.Dz = values[2];
+                par.Rx = values[3]; par.Ry = values[4]; par.Rz = values[5]; par.Scale = values[6];
+                CGbParas.m_DatumPar.WriteDam(CoordSetCE.CoordSetCE.DamPath(System.IO.Path.GetFileNameWithoutExtension(CGbParas.m_damPath)), par);
+            }
             this.DialogResult = DialogResult.OK;
         }
 

@@ -540,7 +540,41 @@ namespace QSurvey
 
         private void btnQTypeSet_Click(object sender, EventArgs e)
         {
-           
+            // The receiver setting GpsOperate.InitGPS reads (GpsSet, QTypeSet.dat): shown in
+            // FrmQTypeSet, saved on OK, and the receiver built and opened again from it.
+            GpsSet gpsSet = new GpsSet();
+            gpsSet.ReadGpsSet(GpsOperate.SetPath);
+            QSurvey.MyWork.MySet.FrmQTypeSet qTypeSet = new QSurvey.MyWork.MySet.FrmQTypeSet();
+            qTypeSet.m_QType = CGbParas.m_QType.ToString();
+            qTypeSet.m_QUADATIA_Type = gpsSet.QUADATIA_Type.ToString();
+            qTypeSet.m_CommType = gpsSet.CommType.ToString();
+            qTypeSet.m_OEM_Type = gpsSet.OEM_Type.ToString();
+            qTypeSet.m_Port = gpsSet.Port;
+            qTypeSet.m_BaudRate = gpsSet.BaudRate;
+            if (qTypeSet.ShowDialog() == DialogResult.OK)
+            {
+                try
+                {
+                    gpsSet.QType = (QType)Enum.Parse(typeof(QType), qTypeSet.m_QType, true);
+                    gpsSet.QUADATIA_Type = (QUADATIA.CommunicationLibrary.GpsCfg.QUADATIA_Type)Enum.Parse(typeof(QUADATIA.CommunicationLibrary.GpsCfg.QUADATIA_Type), qTypeSet.m_QUADATIA_Type, true);
+                    gpsSet.CommType = (QUADATIA.CommunicationLibrary.GpsCfg.CommType)Enum.Parse(typeof(QUADATIA.CommunicationLibrary.GpsCfg.CommType), qTypeSet.m_CommType, true);
+                    gpsSet.OEM_Type = (QUADATIA.CommunicationLibrary.GpsCfg.OEM_Type)Enum.Parse(typeof(QUADATIA.CommunicationLibrary.GpsCfg.OEM_Type), qTypeSet.m_OEM_Type, true);
+                    gpsSet.Port = qTypeSet.m_Port;
+                    gpsSet.BaudRate = qTypeSet.m_BaudRate;
+                    gpsSet.WriteGpsSet(GpsOperate.SetPath);
+                    GpsOperate.Instance.InitGPS(ref CGbParas.m_QType);
+                    CGbParas.ShowQType = CGbParas.m_QType;
+                    if (!GpsOperate.Instance.OpenGps())
+                    {
+                        MessageBox.Show(Properties.Resources.GpsSet_FailOpen);
+                    }
+                }
+                catch (Exception e1)
+                {
+                    MessageBox.Show(e1.Message);
+                }
+            }
+            qTypeSet.Dispose();
         }
 
     }

@@ -4,7 +4,9 @@
 # once per epoch, and appends what the program sends it to a file (--record). It acknowledges each
 # command frame of the receiver's own protocol (ProtocolQuadatiaGps: four head bytes, data length
 # low byte first, data, XOR of the bytes from the third to the last data byte, CR LF) with a frame
-# of the same head carrying one status byte 0.
+# of the same head carrying one status byte 0. It keeps app modes (--app, the current one first):
+# a line "$#AMODER" is answered "$#AMODER,<current>,<others>,0*hh", and "$#AMODEW,<mode>,0" makes
+# that mode the current one and is answered "$#AMODEW,<mode>,0*hh".
 #
 #   socat pty,link=COM3,raw,echo=0 SYSTEM:'python3 stubs/receiver/nmea_receiver.py --lat 30.5 --lon 114.5 --record sent.log'
 #
@@ -54,6 +56,23 @@ def acks(pending):
                 continue
         i += 1
     return out, pending[-1024:]
+
+
+def app_modes(lines, modes):
+    """The answers to the app mode lines ($#AMODER, $#AMODEW) of lines, and what is left of them."""
+    out = b""
+    *whole, rest = lines.split(b"\n")
+    for line in whole:
+        line = line.strip().decode("ascii", "replace")
+        if line.startswith("$#AMODER"):
+            out += sentence("#AMODER,%s,0" % ",".join(modes)).encode("ascii")
+        elif line.startswith("$#AMODEW,"):
+            mode = line.split(",")[1]
+            if mode in modes:
+                modes.remove(mode)
+                modes.insert(0, mode)
+            out += sentence("#AMODEW,%s,0" % mode).encode("ascii")
+    return out, rest[-1024:]
 
 
 def dm(deg, lat):
@@ -127,6 +146,7 @@ def main():
     p.add_argument("--bad", choices=["GGA", "GSA", "GSV", "RMC", "ZDA", "GST", "VTG"],
                    help="send this sentence with a wrong checksum")
     p.add_argument("--record", help="append what the program sends to this file")
+    p.add_argument("--app", default="GIS,RTK", help="the receiver's app modes, the current one first")
     args = p.parse_args()
 
     t = datetime.datetime.strptime(args.time, "%Y-%m-%dT%H:%M:%S") if args.time else datetime.datetime.utcnow()
@@ -134,6 +154,8 @@ def main():
     record = open(args.record, "ab") if args.record else None
     sent = 0
     pending = b""
+    lines = b""
+    modes = args.app.split(",")
     next_epoch = time.monotonic()
     while True:
         sending = args.epochs == 0 or sent < args.epochs
@@ -154,6 +176,8 @@ def main():
                 record.write(data)
                 record.flush()
             reply, pending = acks(pending + data)
+            answer, lines = app_modes(lines + data, modes)
+            reply += answer
             if reply:
                 sys.stdout.buffer.write(reply)
                 sys.stdout.buffer.flush()

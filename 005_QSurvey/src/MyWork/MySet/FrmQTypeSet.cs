@@ -90,9 +90,10 @@ namespace QSurvey.MyWork.MySet
         private void InitForm()
         {
 
-            // CodeBase gives the path of the running assembly, so the list files are looked up
-            // next to the executable and not in the working directory.
-            string _strFile = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\Q_Type.txt";
+            // CodeBase (a file: URI on the desktop, taken as a local path) gives the path of the running
+            // assembly, so the list files are looked up next to the executable and not in the working
+            // directory.
+            string _strFile = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + @"\Q_Type.txt";
 
             // A missing file is skipped silently and leaves that list empty. The user can still
             // type a value, because the combo text is free.
@@ -111,7 +112,7 @@ namespace QSurvey.MyWork.MySet
                 }
             }
 
-            string _strFile1 = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\QUADATIA_Type.txt";
+            string _strFile1 = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + @"\QUADATIA_Type.txt";
             if (System.IO.File.Exists(_strFile1))
             {
                 using (StreamReader sr = new StreamReader(_strFile1))
@@ -124,7 +125,7 @@ namespace QSurvey.MyWork.MySet
                     }
                 }
             }
-            string _strFile2 = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\OEM.txt";
+            string _strFile2 = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + @"\OEM.txt";
             if (System.IO.File.Exists(_strFile2))
             {
                 using (StreamReader sr = new StreamReader(_strFile2))
@@ -137,7 +138,7 @@ namespace QSurvey.MyWork.MySet
                     }
                 }
             }
-            string _strFile3 = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\Comm_Type.txt";
+            string _strFile3 = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + @"\Comm_Type.txt";
             if (System.IO.File.Exists(_strFile3))
             {
                 using (StreamReader sr = new StreamReader(_strFile3))
