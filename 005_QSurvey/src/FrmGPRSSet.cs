@@ -114,8 +114,8 @@ namespace QSurvey
 
             CEventFm.sendEvent += new CEventFm.SendMessage(this.EventFm_sendEvent); //订阅定位信息
             CEventFm.upGisData += new CEventFm.UpGISData(this.CEventFm_upGisData); //上报GIS数据
-            // The program's folder (CodeBase, a plain path on the Compact Framework, is a file: URI on the desktop).
-            string prjPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            // The program's folder (CodeBase, a plain path on the Compact Framework, is a file: URI on the desktop, and the assembly may run from a shadow copy).
+            string prjPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
             m_Path = prjPath + "\\DiffSet.xml";
 
             if (File.Exists(m_Path))
@@ -1560,7 +1560,7 @@ namespace QSurvey
                         return false;
                     }
                     receBuilder.Append(Encoding.Default.GetString(bytRece, 0, iLen));
-                    if (receBuilder.ToString().IndexOf("ICY 200 OK") > 0)//发送密码成功，然后发送GGA格式
+                    if (receBuilder.ToString().IndexOf("ICY 200 OK") >= 0)//发送密码成功，然后发送GGA格式
                     {
                         receBuilder.Remove(0, receBuilder.Length);
                         GpsCommon.GpsOperate.Instance.RecevieOrginData -= Instance_RecevieOrginData;
@@ -1568,7 +1568,7 @@ namespace QSurvey
                         bytResponeData = 0;
                         return true;//验证通过
                     }
-                    if (receBuilder.ToString().IndexOf("HTTP/1.0 401 Unauthorized") > 0)//密码验证失败
+                    if (receBuilder.ToString().IndexOf("HTTP/1.0 401 Unauthorized") >= 0)//密码验证失败
                     {
                         break;
                     }
@@ -1911,7 +1911,7 @@ namespace QSurvey
                                 int iBufferLen = receBuilder.ToString().Length;
                                 string bufferCasting = receBuilder.ToString().Substring(m1.Index, m2.Index - m1.Index);
                                 //先把它分为多段数据
-                                Regex regEachNode = new Regex(@"((S)+(\w){3}(;){1})");//
+                                Regex regEachNode = new Regex(@"(STR;)");//每个基准站记录以STR;开头
                                 MatchCollection groupOfNodes = regEachNode.Matches(bufferCasting);
                                 for (int i = 0; i < groupOfNodes.Count; i++)
                                 {
