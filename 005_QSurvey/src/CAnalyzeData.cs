@@ -246,8 +246,14 @@ namespace QSurvey
                     case 0://成功
                         this.AnalyzeResponData(temp);
                         break;
-                    case 6://更新服务器地理空间数据库
-                        this.AnalyzeFileData(temp);
+                    case 6://更新服务器地理空间数据库，或上传文件头的应答
+                        if (!this.AnalyzeUploadAnswer(temp, true))
+                        {
+                            this.AnalyzeFileData(temp);
+                        }
+                        break;
+                    case 7://上传文件数据块的应答
+                        this.AnalyzeUploadAnswer(temp, false);
                         break;
                     case 8://服务器返回的短信请求数据
                         CEventFm.DoResponSMSData(temp);
@@ -270,6 +276,31 @@ namespace QSurvey
                         break;
                 }
             }
+        }
+
+        /// <summary>
+        /// 服务器对FrmUpload上传的应答，格式与本机应答服务器发来的文件相同(SendResponseData)。
+        /// 文件头(6)："1002,"+请求号为收到(QF/QG)，"1002,1002,"+已收到的长度为续传(QF/QJ)，"ERROR,"+请求号为没有收到(QF/QP)；
+        /// 数据块(7)："CORRECT,"(QB/QG)，"ERROR,"(QB/QF)，"CANCEL,"为中断已完成(QK/QG)。不是应答时返回false。
+        /// </summary>
+        private bool AnalyzeUploadAnswer(byte[] bytData, bool bIsHead)
+        {
+            string strAnswer = Encoding.UTF8.GetString(bytData, 0, Math.Min(bytData.Length, 10));
+            if (bIsHead && strAnswer.StartsWith("1002,1002,"))
+                CEventFm.DoAnswerUpGIS("QF", "QJ", bytData);
+            else if (bIsHead && strAnswer.StartsWith("1002,"))
+                CEventFm.DoAnswerUpGIS("QF", "QG", bytData);
+            else if (bIsHead && strAnswer.StartsWith("ERROR,"))
+                CEventFm.DoAnswerUpGIS("QF", "QP", bytData);
+            else if (!bIsHead && strAnswer.StartsWith("CORRECT,"))
+                CEventFm.DoAnswerUpGIS("QB", "QG", bytData);
+            else if (!bIsHead && strAnswer.StartsWith("ERROR,"))
+                CEventFm.DoAnswerUpGIS("QB", "QF", bytData);
+            else if (!bIsHead && strAnswer.StartsWith("CANCEL,"))
+                CEventFm.DoAnswerUpGIS("QK", "QG", bytData);
+            else
+                return false;
+            return true;
         }
 
         private void AnalyzeFileData(byte[] bytData)
@@ -346,7 +377,7 @@ namespace QSurvey
                 {
                     Directory.CreateDirectory(path1);
                 }
-                this.strBlockFileFullPath = path1 + "\\receiveupdate\\" + fileName;
+                this.strBlockFileFullPath = path1 + "\\" + fileName;
             }
 
             try

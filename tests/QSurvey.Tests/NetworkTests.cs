@@ -54,6 +54,8 @@ namespace QSurvey.Tests
 				};
 				yes.Start();
 				MessageBoxes.Settle();
+				if (RasManager.Instance.CheckNetStatus())
+					RasManager.Instance.HangUp();
 				new FrmMainForm();
 				Work = new FrmDiffWork();
 				Work.Show();
@@ -76,6 +78,13 @@ namespace QSurvey.Tests
 			{
 				if (FrmMainForm.gprsSet != null)
 					Reflect.Click(FrmMainForm.gprsSet, "pictureBox_EXIT_Click");
+				// A window closed while still dialling leaves the link up; the project is closed, the
+				// work screen's events go.
+				if (RasManager.Instance.CheckNetStatus())
+					RasManager.Instance.HangUp();
+				if (FrmDiffWork.m_bHaveFile)
+					Reflect.Call(Work, "menuFile_New_Click", Work, EventArgs.Empty);
+				Reflect.Call(Work, "UnregisterNetEvents");
 				yes.Dispose();
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 					f.Dispose();
@@ -141,5 +150,162 @@ namespace QSurvey.Tests
 			}
 		}
 
+		[Fact]
+		public void GisServerLogsInTakesTheProjectAndThePositionsAndItsHeartbeatIsRead()
+		{
+			string store = PtyDevice.TempDir();
+			using (StubServer gis = new StubServer("stubs/gisserver/gis_server.py", "--user 1000000000 --password 123456 --store " + store))
+			using (Network net = new Network("127.0.0.1", gis.Port, "Network RTK", "1000000000", "123456", ""))
+			{
+				Reflect.Call(net.Work, "menuFile_New_Click", net.Work, EventArgs.Empty);
+				Reflect.Click(net.Window, "button_ConnectServe_Click");
+				Assert.Equal(Resources.GPRS_lblUserPassword_OK, net.Text("lblUserPassword"));
+				Assert.True(CGbParas.m_IsUpGISData);
+
+				// The open project goes up first, then the position every 5 s, each answered by a heartbeat.
+				string project = (string)Reflect.Call(net.Work, "PrjFilePath");
+				Assert.True(PtyDevice.Wait(() => File.Exists(Path.Combine(store, Path.GetFileName(project))), 10000), "no project at the server: " + string.Join("|", Lines(Path.Combine(store, "log.txt"))));
+				Assert.Equal(File.ReadAllBytes(project), File.ReadAllBytes(Path.Combine(store, Path.GetFileName(project))));
+				string positions = Path.Combine(store, "positions.txt");
+				Assert.True(PtyDevice.Wait(() => Lines(positions).Length > 0, 15000), "no position at the server");
+				string[] p = Lines(positions)[0].Split(',');
+				Assert.Equal("1000000000", p[0]);
+				Assert.Equal(30.5, double.Parse(p[3]), 6);
+				Assert.Equal(114.25, double.Parse(p[4]), 6);
+				object analyzer = Reflect.Get<object>(net.Window, "analyData");
+				Assert.True(PtyDevice.Wait(() => Reflect.Get<int>(analyzer, "m_iTimeOut") != -1, 5000), "heartbeat not read");
+
+				// Closing the connection logs out.
+				Reflect.Click(net.Window, "button_ConnectServe_Click");
+				Assert.False(CGbParas.m_IsUpGISData);
+				Assert.True(PtyDevice.Wait(() => Lines(Path.Combine(store, "log.txt")).Contains("logout 1000000000"), 5000), "no logout");
+			}
+		}
+
+		[Fact]
+		public void SettingsComeFromDiffSetXmlAreCheckedAndSavedAndExitHangsUp()
+		{
+			using (Network net = new Network("127.0.0.1", 2101, Resources.GPRS_cboNet_Item_SingleUser, "qsurvey", "pass", "RTCM32"))
+			{
+				Assert.Equal("127.0.0.1", net.Text("cboIP"));
+				Assert.Equal("2101", net.Text("cboPort"));
+				Assert.Equal("qsurvey", net.Text("txtUser"));
+				Assert.Equal("RTCM32", net.Window.cboNode.Text);
+				System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+				Func<string, string> saved = name => { doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DiffSet.xml")); return doc.SelectSingleNode("SETTING/" + name).InnerText; };
+
+				// An address that is no IP address is refused and nothing is saved.
+				Reflect.Click(net.Window, "button_Set_Click");
+				Reflect.Get<ComboBox>(net.Window, "cboIP").Text = "127.0.0.300";
+				Reflect.Click(net.Window, "buttonSet_Click");
+				Assert.Contains(Resources.GPRSSet_IP_Check, net.Boxes);
+				Assert.Equal("2101", saved("PORT"));
+
+				// A user name starting with 0 is saved with 50 in place of the 0.
+				Reflect.Get<ComboBox>(net.Window, "cboIP").Text = "127.0.0.1";
+				Reflect.Get<ComboBox>(net.Window, "cboPort").Text = "2102";
+				Reflect.Get<TextBox>(net.Window, "txtUser").Text = "0123";
+				Reflect.Click(net.Window, "buttonSet_Click");
+				Assert.Equal("2102", saved("PORT"));
+				Assert.Equal("50123", saved("USER_NAME"));
+				Assert.Equal("RTCM32", saved("NODE_NAME"));
+
+				// The window dialled the phone book's entry; exit hangs up and switches the modem off.
+				Assert.True(PtyDevice.Wait(() => net.Window.m_isDialUp, 30000), "not dialled: " + net.Text("label_State"));
+				Assert.True(RasManager.Instance.CheckNetStatus());
+				Reflect.Click(net.Window, "pictureBox_EXIT_Click");
+				Assert.Null(FrmMainForm.gprsSet);
+				Assert.False(RasManager.Instance.CheckNetStatus());
+				Assert.False(FrmGPRSSet.GetGPRSPowerState());
+
+				// The next window reads what was saved.
+				Reflect.Click(net.Work, "menuGPRS_Click");
+				Assert.Equal("2102", Reflect.Get<ComboBox>(FrmMainForm.gprsSet, "cboPort").Text);
+				Assert.Equal("50123", Reflect.Get<TextBox>(FrmMainForm.gprsSet, "txtUser").Text);
+			}
+		}
+
+		[Fact]
+		public void FileIsUploadedZippedInBlocksResumedAndCancelledAndDownloadedAndUnzipped()
+		{
+			string store = PtyDevice.TempDir(), src = PtyDevice.TempDir();
+			Random random = new Random(17);
+			byte[] data = new byte[2500];
+			random.NextBytes(data);
+			string file = Path.Combine(src, "survey.dat"), zip = Path.Combine(src, "survey.ZIP");
+			File.WriteAllBytes(file, data);
+			string uploaded = Path.Combine(store, "uploads", "survey.ZIP");
+			using (StubServer gis = new StubServer("stubs/gisserver/gis_server.py", "--user 1000000000 --password 123456 --store " + store + " --files " + Path.Combine(store, "uploads")))
+			using (Network net = new Network("127.0.0.1", gis.Port, "Network RTK", "1000000000", "123456", ""))
+			{
+				Reflect.Click(net.Window, "button_ConnectServe_Click");
+				Assert.True(CGbParas.m_IsUpGISData);
+				FrmUpload upload = new FrmUpload();
+				upload.Show();
+				Reflect.Get<ComboBox>(upload, "comboBox1").Text = "1";
+				Action choose = () =>
+				{
+					Reflect.Set(upload, "m_loadPath", file);
+					Reflect.Get<TextBox>(upload, "textBox_SendFilePath").Text = file;
+				};
+				Func<int> done = () => net.Boxes.Count(b => b == Resources.Upload_File_Ok);
+
+				// Zipped beside the file, sent in blocks of 1 KB less the frame, the zip dropped after.
+				choose();
+				Reflect.Click(upload, "btnUpload_Click");
+				Assert.True(PtyDevice.Wait(() => done() == 1, 20000), "upload not finished: " + string.Join("|", Lines(Path.Combine(store, "log.txt"))) + " boxes " + string.Join("|", net.Boxes));
+				Assert.False(File.Exists(zip));
+				string back = PtyDevice.TempDir();
+				ZipClass.UnZip(uploaded, back);
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(back, "survey.dat")));
+
+				// The server holds the first 1500 bytes: the upload goes on from there.
+				new ZipClass().ZipFiles(new[] { file }, zip, 2048);
+				byte[] whole = File.ReadAllBytes(zip);
+				File.WriteAllBytes(uploaded, whole.Take(1500).ToArray());
+				choose();
+				Reflect.Click(upload, "btnUpload_Click");
+				Assert.True(PtyDevice.Wait(() => done() == 2, 20000), "resumed upload not finished");
+				Assert.Equal(whole, File.ReadAllBytes(uploaded));
+				Assert.Contains(Lines(Path.Combine(store, "log.txt")), l => l.EndsWith("survey.ZIP " + whole.Length + " from 1500"));
+
+				// Cancelled after its first blocks: the server drops the part, the screen is ready again.
+				byte[] big = new byte[300000];
+				random.NextBytes(big);
+				file = Path.Combine(src, "big.dat");
+				File.WriteAllBytes(file, big);
+				string part = Path.Combine(store, "uploads", "big.ZIP");
+				choose();
+				Reflect.Click(upload, "btnUpload_Click");
+				Assert.True(PtyDevice.Wait(() => File.Exists(part) && new FileInfo(part).Length > 0, 10000), "no block arrived");
+				Reflect.Click(upload, "btnCancel_Click");
+				Assert.True(PtyDevice.Wait(() => Reflect.Get<Button>(upload, "btnCancel").Enabled, 20000), "not cancelled");
+				Assert.False(File.Exists(part));
+				Assert.False(Reflect.Get<bool>(upload, "m_bIsUploading"));
+				Assert.False(File.Exists(Path.Combine(src, "big.ZIP")));
+				Reflect.Click(upload, "picClose_Click");
+
+				// Downloaded: the server sends the file asked for in blocks; it is unzipped where it lands.
+				string received = Path.Combine(CGbParas.rootPrjPath, "tempdat");
+				try
+				{
+					FrmDownLoadFiles download = new FrmDownLoadFiles { FilePath = PtyDevice.TempDir() };
+					download.Show();
+					Reflect.Click(download, "btnQuery_Click");
+					Assert.True(PtyDevice.Wait(() => Lines(Path.Combine(store, "log.txt")).Any(l => l.StartsWith("query ")), 5000), "no query");
+					Reflect.Get<ComboBox>(download, "cboName").Text = "survey.ZIP";
+					Reflect.Click(download, "btnDownLoad_Click");
+					string unzipped = Path.Combine(received, "receiveupdate", "survey.dat");
+					Assert.True(PtyDevice.Wait(() => File.Exists(unzipped) && new FileInfo(unzipped).Length == 2500, 15000), "download not received");
+					Assert.Equal(data, File.ReadAllBytes(unzipped));
+					Assert.False(File.Exists(Path.Combine(received, "receiveupdate", "survey.ZIP")));
+					Reflect.Click(download, "picClose_Click");
+				}
+				finally
+				{
+					if (Directory.Exists(received)) Directory.Delete(received, true);
+				}
+			}
+		}
 	}
 }
