@@ -120,6 +120,7 @@ namespace QSurvey.Tests
 			FrmDiffWork.currentFeature = string.Empty;
 			closer.Yes = Resources.DiffWork_Exit;
 			Reflect.Click(work, "picClose_Click");
+			MessageBoxes.Settle();
 		}
 
 		[Fact]
