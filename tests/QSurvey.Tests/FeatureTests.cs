@@ -272,16 +272,22 @@ namespace QSurvey.Tests
 				Assert.NotEqual(0.0, CGbParas.m_dCenterX);
 				Assert.NotEqual(0.0, CGbParas.m_dCenterY);
 
-				// Delete it, after a Yes.
+				// Delete it, after a Yes; not while it is the layer being recorded.
 				closer.Yes = Resources.EditLayer_Remove + "Well" + Resources.EditLayer_Remove2;
 				act = layers =>
 				{
 					layers.lstFeature.Items[0].Focused = layers.lstFeature.Items[0].Selected = true;
 					Reflect.Click(layers, "btnDelete_Click");
+					layers.Close();
 				};
+				FrmDiffWork.currentFeature = "Well";
+				Reflect.Call(work, "picLyr_MouseUp", work, tap);
+				Assert.Single(CGbParas.m_VectorLayer);
+				Assert.Contains("MessageBoxForm: " + Resources.DiffWork_RecFail, closer.Seen);
+				FrmDiffWork.currentFeature = string.Empty;
 				Reflect.Call(work, "picLyr_MouseUp", work, tap);
 				Assert.Empty(CGbParas.m_VectorLayer);
-				Assert.Equal(3, closer.Saw("FrmEditLayer"));
+				Assert.Equal(4, closer.Saw("FrmEditLayer"));
 				closer.Answer = null;
 				Close(closer, work);
 			}
