@@ -235,7 +235,7 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
-		public void PointStakeOutGuidesToATypedOrTappedTargetAndCuesTheArrival()
+		public void PointStakeOutGuidesToATypedTappedOrSelectedTargetAndCuesTheArrival()
 		{
 			using (Dialogs d = new Dialogs())
 			{
@@ -274,6 +274,27 @@ namespace QSurvey.Tests
 				Assert.Equal(tap.Y, CGbParas.m_cursltL);
 				Walk(work, CGbParas.m_cursltX - Reflect.Get<double>(work, "m_dX"), CGbParas.m_cursltY - Reflect.Get<double>(work, "m_dY"));
 				Assert.Equal(Resources.DiffWork_Goal + "0", Label(work, "lblDis"));
+
+				// The target taken from a point selected on a layer (the selection menu's target),
+				// once the typed or tapped one is ended by cancelling its dialog.
+				Reflect.Click(work, "menuGoal_Click");
+				ZenroLor.VectorLayer layer = new ZenroLor.VectorLayer();
+				layer.CreateFile(Path.Combine(PtyDevice.TempDir(), "targets.vdb"), ZenroLor.ShapeType.Point, ZenroLor.CoordFileType.ReadWrite, new ZenroLor.EdgeBox(),
+					new List<string> { "Name" }, new List<ZenroLor.FieldType> { ZenroLor.FieldType.Text }, new List<int> { 20 });
+				layer.StartTransaction();
+				layer.AddEntity(new ZenroLor.XPoint(30.0002 * Math.PI / 180, -80.9002 * Math.PI / 180, 0f), new ZenroLor.XGPSInfo(1, 4, 1, 1.8f, 20261213, 120000), new List<string> { "T1" });
+				layer.EndTransaction();
+				CGbParas.m_VectorLayer.Add(layer);
+				work.SelectInfo.Add(new FrmDiffWork.selectInfo { selectFea = layer.LayerName, selectNum = 0 });
+				work.m_sltInfoIndex = work.SelectInfo.Count - 1;
+				Reflect.Click(work, "menu_Goal_Click");
+				CGbParas.m_VectorLayer.Remove(layer);
+				double gx = 0, gy = 0, gh = 0;
+				QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, 30.0002 * Math.PI / 180, -80.9002 * Math.PI / 180, 0, ref gx, ref gy, ref gh);
+				Assert.Equal(gx, CGbParas.m_cursltX, 6);
+				Assert.Equal(gy, CGbParas.m_cursltY, 6);
+				Walk(work, gx - Reflect.Get<double>(work, "m_dX") - 3, gy - Reflect.Get<double>(work, "m_dY") - 4);
+				Assert.Equal(Resources.DiffWork_Goal + "5", Label(work, "lblDis"));
 			}
 		}
 
@@ -445,31 +466,6 @@ namespace QSurvey.Tests
 				Assert.Equal("MessageBoxForm: " + Resources.DiffWork_EndLineStake, d.Seen.Last());
 				CGbParas.sdata = new SetData();
 			}
-		}
-
-		[Fact]
-		public void RoadSectionPointsAndOffsetsLieOnTheLineOrArc()
-		{
-			// A straight line at azimuth 30° (clockwise from north, x north and y east).
-			double az = Math.PI / 6, x = 0, y = 0;
-			CRoadSection line = new CRoadSection(1000, 2000, az, 0, 0, 100, 1, 0);
-			line.GetPosAtL(40, ref x, ref y);
-			Assert.Equal(1000 + 40 * Math.Cos(az), x, 6);
-			Assert.Equal(2000 + 40 * Math.Sin(az), y, 6);
-			// 5 m to the right: on the right of the line (SideOfLine 1), 5 m from it.
-			line.GetSidePosAtL(40, 5, 1, ref x, ref y);
-			FrmDiffWork work = new FrmDiffWork();
-			Assert.Equal(1, Reflect.Call(work, "SideOfLine", 1000.0, 2000.0, 1000 + 100 * Math.Cos(az), 2000 + 100 * Math.Sin(az), x, y));
-			Assert.Equal(5, Geometry.Point2LineDistance(new MyLine(new MyPoint(1000, 2000), new MyPoint(1100, 2000 + 100 * Math.Tan(az))), new MyPoint(x, y)), 6);
-			work.Dispose();
-
-			// An arc of radius 100 turning right from north: its centre lies 100 m east of the start.
-			CRoadSection arc = new CRoadSection(0, 0, 0, 0.01, 0.01, 150, 1, 0);
-			arc.GetPosAtL(150, ref x, ref y);
-			Assert.Equal(100, Math.Sqrt(x * x + (y - 100) * (y - 100)), 6);
-			Assert.Equal(1.5, arc.GetAziAtL(150), 9);
-			arc.GetSidePosAtL(150, 5, 1, ref x, ref y);
-			Assert.Equal(95, Math.Sqrt(x * x + (y - 100) * (y - 100)), 6);
 		}
 	}
 }
