@@ -18,6 +18,8 @@ namespace QSurvey
         private System.Windows.Forms.PictureBox picOK;
         private System.Windows.Forms.PictureBox picClose;
         private System.Windows.Forms.TextBox txtSplit;
+        private System.Windows.Forms.Panel pnlFirst;
+        private System.Windows.Forms.Panel pnlSecond;
         private System.Windows.Forms.RadioButton rdoGps1;
         private System.Windows.Forms.RadioButton rdoSlt1;
         private System.Windows.Forms.Button btnFirst;
@@ -68,6 +70,8 @@ namespace QSurvey
             this.picOK = new System.Windows.Forms.PictureBox();
             this.picClose = new System.Windows.Forms.PictureBox();
             this.txtSplit = new System.Windows.Forms.TextBox();
+            this.pnlFirst = new System.Windows.Forms.Panel();
+            this.pnlSecond = new System.Windows.Forms.Panel();
             this.rdoGps1 = new System.Windows.Forms.RadioButton();
             this.rdoSlt1 = new System.Windows.Forms.RadioButton();
             this.btnFirst = new System.Windows.Forms.Button();
@@ -112,16 +116,23 @@ namespace QSurvey
             // 
             this.rdoGps1.Checked = true;
             this.rdoGps1.CheckedChanged += new System.EventHandler(this.rdo_CheckedChanged);
-            this.rdoGps1.Location = new System.Drawing.Point(8, 34);
+            this.rdoGps1.Location = new System.Drawing.Point(0, 0);
             this.rdoGps1.Size = new System.Drawing.Size(100, 20);
             this.rdoGps1.Text = "GPS";
             // 
             // rdoSlt1
             // 
             this.rdoSlt1.CheckedChanged += new System.EventHandler(this.rdo_CheckedChanged);
-            this.rdoSlt1.Location = new System.Drawing.Point(110, 34);
+            this.rdoSlt1.Location = new System.Drawing.Point(102, 0);
             this.rdoSlt1.Size = new System.Drawing.Size(120, 20);
             this.rdoSlt1.Text = "Map";
+            // 
+            // pnlFirst: each point's source is a radio group of its own
+            // 
+            this.pnlFirst.Location = new System.Drawing.Point(8, 34);
+            this.pnlFirst.Size = new System.Drawing.Size(224, 20);
+            this.pnlFirst.Controls.Add(this.rdoGps1);
+            this.pnlFirst.Controls.Add(this.rdoSlt1);
             // 
             // btnFirst
             // 
@@ -140,16 +151,23 @@ namespace QSurvey
             // 
             this.rdoGps2.Checked = true;
             this.rdoGps2.CheckedChanged += new System.EventHandler(this.rdo_CheckedChanged);
-            this.rdoGps2.Location = new System.Drawing.Point(8, 112);
+            this.rdoGps2.Location = new System.Drawing.Point(0, 0);
             this.rdoGps2.Size = new System.Drawing.Size(100, 20);
             this.rdoGps2.Text = "GPS";
             // 
             // rdoSlt2
             // 
             this.rdoSlt2.CheckedChanged += new System.EventHandler(this.rdo_CheckedChanged);
-            this.rdoSlt2.Location = new System.Drawing.Point(110, 112);
+            this.rdoSlt2.Location = new System.Drawing.Point(102, 0);
             this.rdoSlt2.Size = new System.Drawing.Size(120, 20);
             this.rdoSlt2.Text = "Map";
+            // 
+            // pnlSecond
+            // 
+            this.pnlSecond.Location = new System.Drawing.Point(8, 112);
+            this.pnlSecond.Size = new System.Drawing.Size(224, 20);
+            this.pnlSecond.Controls.Add(this.rdoGps2);
+            this.pnlSecond.Controls.Add(this.rdoSlt2);
             // 
             // btnSecond
             // 
@@ -202,12 +220,10 @@ namespace QSurvey
             this.Controls.Add(this.lblPara1);
             this.Controls.Add(this.lblSecond);
             this.Controls.Add(this.btnSecond);
-            this.Controls.Add(this.rdoSlt2);
-            this.Controls.Add(this.rdoGps2);
+            this.Controls.Add(this.pnlSecond);
             this.Controls.Add(this.lblFirst);
             this.Controls.Add(this.btnFirst);
-            this.Controls.Add(this.rdoSlt1);
-            this.Controls.Add(this.rdoGps1);
+            this.Controls.Add(this.pnlFirst);
             this.Controls.Add(this.txtSplit);
             this.Controls.Add(this.picClose);
             this.Controls.Add(this.picOK);

@@ -70,10 +70,10 @@ namespace QSurvey.Tests
 		static FrmDiffWork.tempCoor[] TakeTwo(FrmDiffWork work, Dialogs d, string menu, string dialog, Action<Form, double> last)
 		{
 			FrmDiffWork.tempCoor[] refs = null;
-			d.On(dialog, f => Reflect.Click(f, "btnFirst_Click"));
+			d.On(dialog, f => { Reflect.Get<RadioButton>(f, "rdoGps1").Checked = true; Reflect.Click(f, "btnFirst_Click"); });
 			Reflect.Click(work, menu);
 			MoveTo(work, 30.0, 0.6);
-			d.On(dialog, f => Reflect.Click(f, "btnSecond_Click"));
+			d.On(dialog, f => { Reflect.Get<RadioButton>(f, "rdoGps2").Checked = true; Reflect.Click(f, "btnSecond_Click"); });
 			Reflect.Click(work, "picAdd_Click");
 			MoveTo(work, 30.0003, 0.6002);
 			d.On(dialog, f =>
@@ -85,6 +85,20 @@ namespace QSurvey.Tests
 			Assert.True(d.AllDone, string.Join(" | ", d.Seen));
 			Assert.Equal(2, refs.Length);
 			return refs;
+		}
+
+		/// <summary>A point layer shown on the project's map, holding one point at B, L (degrees).</summary>
+		static ZenroLor.VectorLayer PointLayer(double b, double l)
+		{
+			ZenroLor.VectorLayer layer = new ZenroLor.VectorLayer();
+			layer.CreateFile(Path.Combine(PtyDevice.TempDir(), "points.vdb"), ZenroLor.ShapeType.Point, ZenroLor.CoordFileType.ReadWrite, new ZenroLor.EdgeBox(),
+				new List<string> { "Name" }, new List<ZenroLor.FieldType> { ZenroLor.FieldType.Text }, new List<int> { 20 });
+			layer.StartTransaction();
+			layer.AddEntity(new ZenroLor.XPoint(b * Math.PI / 180, l * Math.PI / 180, 0f), new ZenroLor.XGPSInfo(1, 4, 1, 1.8f, 20261213, 120000), new List<string> { "P1" });
+			layer.EndTransaction();
+			layer.Visiable = true;
+			CGbParas.m_VectorLayer.Add(layer);
+			return layer;
 		}
 
 		/// <summary>Types the two parameters (each a number, or times the baseline when scaled) and confirms.</summary>
@@ -128,6 +142,26 @@ namespace QSurvey.Tests
 				p = work.TempCoor.Last();
 				Assert.Equal(25, Dist(p, r[0].tempX, r[0].tempY), 6);
 				Assert.Equal(30, Angle(r[0].tempX, r[0].tempY, r[1].tempX, r[1].tempY, p.tempX, p.tempY), 6);
+
+				// A reference point picked on the map: the selection the dialog starts takes a layer's point.
+				ZenroLor.VectorLayer layer = PointLayer(30.0001, 0.6001);
+				d.On("FrmPJPtDisAng", f => { Reflect.Get<RadioButton>(f, "rdoSlt1").Checked = true; Reflect.Click(f, "btnFirst_Click"); });
+				Reflect.Click(work, "menu_PtDisAng_Click_1");
+				Assert.Equal(MyOperation.SelectEntity, work.m_CurrentOperation);
+				Assert.Equal((byte)0, CGbParas.pt2Type);
+				System.Drawing.Point at = ZenroLor.VectorLayer.ClientToScreen(CGbParas.m_ConvertParams, 30.0001 * Math.PI / 180, 0.6001 * Math.PI / 180);
+				MouseEventArgs pen = new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
+				FrmDiffWork.tempCoor[] picked = null;
+				d.Yes.Add(Resources.Pj_Exit);
+				d.On("FrmPJPtDisAng", f => { picked = work.PJCoors.ToArray(); Reflect.Click(f, "picClose_Click"); });
+				Reflect.Call(work, "picWork_MouseDown", work, pen);
+				Reflect.Call(work, "picWork_MouseUp", work, pen);
+				CGbParas.m_VectorLayer.Remove(layer);
+				double px = 0, py = 0, ph = 0;
+				QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, 30.0001 * Math.PI / 180, 0.6001 * Math.PI / 180, 0, ref px, ref py, ref ph);
+				Assert.Single(picked);
+				Assert.Equal(px, picked[0].tempX, 6);
+				Assert.Equal(py, picked[0].tempY, 6);
 
 				// Interval: the two ends and the points every 10 m between them, on the line.
 				r = TakeTwo(work, d, "menu_PtsDisSpan_Click", "FrmPJPtsInterval", (f, baseline) => { Type(f, "txtInter", "10"); Reflect.Click(f, "picOK_Click"); });
@@ -216,13 +250,7 @@ namespace QSurvey.Tests
 				// The target taken from a point selected on a layer (the selection menu's target),
 				// once the typed or tapped one is ended by cancelling its dialog.
 				Reflect.Click(work, "menuGoal_Click");
-				ZenroLor.VectorLayer layer = new ZenroLor.VectorLayer();
-				layer.CreateFile(Path.Combine(PtyDevice.TempDir(), "targets.vdb"), ZenroLor.ShapeType.Point, ZenroLor.CoordFileType.ReadWrite, new ZenroLor.EdgeBox(),
-					new List<string> { "Name" }, new List<ZenroLor.FieldType> { ZenroLor.FieldType.Text }, new List<int> { 20 });
-				layer.StartTransaction();
-				layer.AddEntity(new ZenroLor.XPoint(30.0002 * Math.PI / 180, -80.9002 * Math.PI / 180, 0f), new ZenroLor.XGPSInfo(1, 4, 1, 1.8f, 20261213, 120000), new List<string> { "T1" });
-				layer.EndTransaction();
-				CGbParas.m_VectorLayer.Add(layer);
+				ZenroLor.VectorLayer layer = PointLayer(30.0002, -80.9002);
 				work.SelectInfo.Add(new FrmDiffWork.selectInfo { selectFea = layer.LayerName, selectNum = 0 });
 				work.m_sltInfoIndex = work.SelectInfo.Count - 1;
 				Reflect.Click(work, "menu_Goal_Click");
