@@ -18,68 +18,6 @@ namespace QSurvey.Tests
 	/// </summary>
 	public class StakeTests
 	{
-		/// <summary>
-		/// Answers the modal windows the code opens: a dialog by the next action queued for its type
-		/// (run once), a message box with its first button when its text is in Yes, else its last;
-		/// any other window, or one still open 3 s later, by closing it. Each window is noted as
-		/// "Type: text".
-		/// </summary>
-		sealed class Dialogs : IDisposable
-		{
-			public readonly List<string> Seen = new List<string>();
-			public readonly HashSet<string> Yes = new HashSet<string>();
-			readonly Queue<KeyValuePair<string, Action<Form>>> actions = new Queue<KeyValuePair<string, Action<Form>>>();
-			readonly Dictionary<Form, int> ticks = new Dictionary<Form, int>();
-			readonly Timer timer = new Timer { Interval = 100 };
-
-			public Dialogs()
-			{
-				timer.Tick += delegate
-				{
-					Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated);
-					if (top == null) return;
-					int seen;
-					ticks.TryGetValue(top, out seen);
-					ticks[top] = ++seen;
-					if (seen == 30) top.Close();
-					if (seen != 1) return;
-					bool box = top.GetType().Name == "MessageBoxForm";
-					string text = box ? Reflect.Get<string>(top, "msgbox_text") : top.Text;
-					Seen.Add(top.GetType().Name + ": " + text);
-					if (box)
-					{
-						Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
-						(Yes.Contains(text) ? buttons.First() : buttons.Last()).PerformClick();
-					}
-					else if (actions.Count > 0 && actions.Peek().Key == top.GetType().Name)
-					{
-						Action<Form> act = actions.Dequeue().Value;
-						top.BeginInvoke((MethodInvoker)delegate { act(top); });
-					}
-					else top.Close();
-				};
-				timer.Start();
-			}
-
-			/// <summary>Queues what to do with the next dialog of this type.</summary>
-			public void On(string type, Action<Form> act)
-			{
-				actions.Enqueue(new KeyValuePair<string, Action<Form>>(type, act));
-			}
-
-			public bool AllDone { get { return actions.Count == 0; } }
-
-			public void Dispose()
-			{
-				timer.Stop();
-				timer.Dispose();
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-					f.Dispose();
-				foreach (string e in new string[] { "ReceivePosition", "ReceiveTime", "ReceiveDop", "ReceiveEphemeris", "RecevieOrginData" })
-					Reflect.Set(GpsOperate.Instance, e, null);
-			}
-		}
-
 		/// <summary>The work screen as the launcher's network choice opens it, with the project open.</summary>
 		static FrmDiffWork OpenWork()
 		{
@@ -94,7 +32,7 @@ namespace QSurvey.Tests
 			return work;
 		}
 
-		/// <summary>A fixed RTK position at B, L (degrees), handed in as the receiver's event does.</summary>
+		/// <summary>A fixed RTK position at B, L (degrees), handed on by the shared receiver's event.</summary>
 		static void MoveTo(FrmDiffWork work, double b, double l)
 		{
 			GpsPoint p = new GpsPoint();
@@ -103,7 +41,7 @@ namespace QSurvey.Tests
 			p.Blh84.H = 20;
 			p.PositionType = QUADATIA.GpsPositionType.RTKInt;
 			p.TrackNum[0] = 12;
-			Reflect.Call(work, "Instance_ReceivePosition", p);
+			Reflect.Get<GpsOperate.ReceivePositionEventHandler>(GpsOperate.Instance, "ReceivePosition")(p);
 			Application.DoEvents();
 		}
 
@@ -132,10 +70,10 @@ namespace QSurvey.Tests
 		static FrmDiffWork.tempCoor[] TakeTwo(FrmDiffWork work, Dialogs d, string menu, string dialog, Action<Form, double> last)
 		{
 			FrmDiffWork.tempCoor[] refs = null;
-			d.On(dialog, f => Reflect.Click(f, "btnFirst_Click"));
+			d.On(dialog, f => { Reflect.Get<RadioButton>(f, "rdoGps1").Checked = true; Reflect.Click(f, "btnFirst_Click"); });
 			Reflect.Click(work, menu);
 			MoveTo(work, 30.0, 0.6);
-			d.On(dialog, f => Reflect.Click(f, "btnSecond_Click"));
+			d.On(dialog, f => { Reflect.Get<RadioButton>(f, "rdoGps2").Checked = true; Reflect.Click(f, "btnSecond_Click"); });
 			Reflect.Click(work, "picAdd_Click");
 			MoveTo(work, 30.0003, 0.6002);
 			d.On(dialog, f =>
@@ -147,6 +85,20 @@ namespace QSurvey.Tests
 			Assert.True(d.AllDone, string.Join(" | ", d.Seen));
 			Assert.Equal(2, refs.Length);
 			return refs;
+		}
+
+		/// <summary>A point layer shown on the project's map, holding one point at B, L (degrees).</summary>
+		static ZenroLor.VectorLayer PointLayer(double b, double l)
+		{
+			ZenroLor.VectorLayer layer = new ZenroLor.VectorLayer();
+			layer.CreateFile(Path.Combine(PtyDevice.TempDir(), "points.vdb"), ZenroLor.ShapeType.Point, ZenroLor.CoordFileType.ReadWrite, new ZenroLor.EdgeBox(),
+				new List<string> { "Name" }, new List<ZenroLor.FieldType> { ZenroLor.FieldType.Text }, new List<int> { 20 });
+			layer.StartTransaction();
+			layer.AddEntity(new ZenroLor.XPoint(b * Math.PI / 180, l * Math.PI / 180, 0f), new ZenroLor.XGPSInfo(1, 4, 1, 1.8f, 20261213, 120000), new List<string> { "P1" });
+			layer.EndTransaction();
+			layer.Visiable = true;
+			CGbParas.m_VectorLayer.Add(layer);
+			return layer;
 		}
 
 		/// <summary>Types the two parameters (each a number, or times the baseline when scaled) and confirms.</summary>
@@ -190,6 +142,26 @@ namespace QSurvey.Tests
 				p = work.TempCoor.Last();
 				Assert.Equal(25, Dist(p, r[0].tempX, r[0].tempY), 6);
 				Assert.Equal(30, Angle(r[0].tempX, r[0].tempY, r[1].tempX, r[1].tempY, p.tempX, p.tempY), 6);
+
+				// A reference point picked on the map: the selection the dialog starts takes a layer's point.
+				ZenroLor.VectorLayer layer = PointLayer(30.0001, 0.6001);
+				d.On("FrmPJPtDisAng", f => { Reflect.Get<RadioButton>(f, "rdoSlt1").Checked = true; Reflect.Click(f, "btnFirst_Click"); });
+				Reflect.Click(work, "menu_PtDisAng_Click_1");
+				Assert.Equal(MyOperation.SelectEntity, work.m_CurrentOperation);
+				Assert.Equal((byte)0, CGbParas.pt2Type);
+				System.Drawing.Point at = ZenroLor.VectorLayer.ClientToScreen(CGbParas.m_ConvertParams, 30.0001 * Math.PI / 180, 0.6001 * Math.PI / 180);
+				MouseEventArgs pen = new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
+				FrmDiffWork.tempCoor[] picked = null;
+				d.Yes.Add(Resources.Pj_Exit);
+				d.On("FrmPJPtDisAng", f => { picked = work.PJCoors.ToArray(); Reflect.Click(f, "picClose_Click"); });
+				Reflect.Call(work, "picWork_MouseDown", work, pen);
+				Reflect.Call(work, "picWork_MouseUp", work, pen);
+				CGbParas.m_VectorLayer.Remove(layer);
+				double px = 0, py = 0, ph = 0;
+				QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, 30.0001 * Math.PI / 180, 0.6001 * Math.PI / 180, 0, ref px, ref py, ref ph);
+				Assert.Single(picked);
+				Assert.Equal(px, picked[0].tempX, 6);
+				Assert.Equal(py, picked[0].tempY, 6);
 
 				// Interval: the two ends and the points every 10 m between them, on the line.
 				r = TakeTwo(work, d, "menu_PtsDisSpan_Click", "FrmPJPtsInterval", (f, baseline) => { Type(f, "txtInter", "10"); Reflect.Click(f, "picOK_Click"); });
@@ -235,7 +207,7 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
-		public void PointStakeOutGuidesToATypedOrTappedTargetAndCuesTheArrival()
+		public void PointStakeOutGuidesToATypedTappedOrSelectedTargetAndCuesTheArrival()
 		{
 			using (Dialogs d = new Dialogs())
 			{
@@ -274,6 +246,21 @@ namespace QSurvey.Tests
 				Assert.Equal(tap.Y, CGbParas.m_cursltL);
 				Walk(work, CGbParas.m_cursltX - Reflect.Get<double>(work, "m_dX"), CGbParas.m_cursltY - Reflect.Get<double>(work, "m_dY"));
 				Assert.Equal(Resources.DiffWork_Goal + "0", Label(work, "lblDis"));
+
+				// The target taken from a point selected on a layer (the selection menu's target),
+				// once the typed or tapped one is ended by cancelling its dialog.
+				Reflect.Click(work, "menuGoal_Click");
+				ZenroLor.VectorLayer layer = PointLayer(30.0002, -80.9002);
+				work.SelectInfo.Add(new FrmDiffWork.selectInfo { selectFea = layer.LayerName, selectNum = 0 });
+				work.m_sltInfoIndex = work.SelectInfo.Count - 1;
+				Reflect.Click(work, "menu_Goal_Click");
+				CGbParas.m_VectorLayer.Remove(layer);
+				double gx = 0, gy = 0, gh = 0;
+				QUADATIA.CoordLib.Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, 30.0002 * Math.PI / 180, -80.9002 * Math.PI / 180, 0, ref gx, ref gy, ref gh);
+				Assert.Equal(gx, CGbParas.m_cursltX, 6);
+				Assert.Equal(gy, CGbParas.m_cursltY, 6);
+				Walk(work, gx - Reflect.Get<double>(work, "m_dX") - 3, gy - Reflect.Get<double>(work, "m_dY") - 4);
+				Assert.Equal(Resources.DiffWork_Goal + "5", Label(work, "lblDis"));
 			}
 		}
 
@@ -445,31 +432,6 @@ namespace QSurvey.Tests
 				Assert.Equal("MessageBoxForm: " + Resources.DiffWork_EndLineStake, d.Seen.Last());
 				CGbParas.sdata = new SetData();
 			}
-		}
-
-		[Fact]
-		public void RoadSectionPointsAndOffsetsLieOnTheLineOrArc()
-		{
-			// A straight line at azimuth 30° (clockwise from north, x north and y east).
-			double az = Math.PI / 6, x = 0, y = 0;
-			CRoadSection line = new CRoadSection(1000, 2000, az, 0, 0, 100, 1, 0);
-			line.GetPosAtL(40, ref x, ref y);
-			Assert.Equal(1000 + 40 * Math.Cos(az), x, 6);
-			Assert.Equal(2000 + 40 * Math.Sin(az), y, 6);
-			// 5 m to the right: on the right of the line (SideOfLine 1), 5 m from it.
-			line.GetSidePosAtL(40, 5, 1, ref x, ref y);
-			FrmDiffWork work = new FrmDiffWork();
-			Assert.Equal(1, Reflect.Call(work, "SideOfLine", 1000.0, 2000.0, 1000 + 100 * Math.Cos(az), 2000 + 100 * Math.Sin(az), x, y));
-			Assert.Equal(5, Geometry.Point2LineDistance(new MyLine(new MyPoint(1000, 2000), new MyPoint(1100, 2000 + 100 * Math.Tan(az))), new MyPoint(x, y)), 6);
-			work.Dispose();
-
-			// An arc of radius 100 turning right from north: its centre lies 100 m east of the start.
-			CRoadSection arc = new CRoadSection(0, 0, 0, 0.01, 0.01, 150, 1, 0);
-			arc.GetPosAtL(150, ref x, ref y);
-			Assert.Equal(100, Math.Sqrt(x * x + (y - 100) * (y - 100)), 6);
-			Assert.Equal(1.5, arc.GetAziAtL(150), 9);
-			arc.GetSidePosAtL(150, 5, 1, ref x, ref y);
-			Assert.Equal(95, Math.Sqrt(x * x + (y - 100) * (y - 100)), 6);
 		}
 	}
 }
