@@ -85,16 +85,6 @@ namespace QSurvey
                     new CEditDicFile(CGbParas.m_dicPath).CreatDicFile();
                 }
                 new CReadDicFile(CGbParas.m_dicPath).ReaFeaAtt();
-                // 专题图层状态：词典中的特征可见、可编辑（与图层管理中新加的特征相同）
-                CGbParas.m_LyrStatus.Clear();
-                foreach (CGbParas.FeaField fea in CGbParas.FeaFieldAll)
-                {
-                    CGbParas.LyrStatus status = default(CGbParas.LyrStatus);
-                    status.bEdt = status.bVis = true;
-                    status.feaName = fea.m_feaName;
-                    status.feaType = fea.m_feaType;
-                    CGbParas.m_LyrStatus.Add(status);
-                }
                 // 点图层的备份数据库：工程目录下，与回退(menu_back_Click)读取的文件同名
                 BackDBManager.OpenDB(CGbParas.m_workPath + QUADATIACrypto.Crypto.E9VEmTJ6Q("2gx+<26^Ig"));
 
