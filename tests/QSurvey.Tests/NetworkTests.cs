@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GpsCommon;
+using ZenroLor;
 using QSurvey.Properties;
 using Xunit;
 
@@ -29,6 +30,7 @@ namespace QSurvey.Tests
 			public readonly FrmDiffWork Work;
 			readonly string diffSet = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DiffSet.xml");
 			readonly byte[] shipped;
+			readonly QType qType = CGbParas.m_QType;
 			readonly StandIn receiver;
 			readonly Timer yes = new Timer { Interval = 100 };
 
@@ -93,6 +95,7 @@ namespace QSurvey.Tests
 				GpsOperate.Instance.CloseGPS();
 				GpsStaticOperate.Instance.Close();
 				File.Delete(GpsOperate.SetPath);
+				CGbParas.m_QType = qType;
 				receiver.Dispose();
 				File.WriteAllBytes(diffSet, shipped);
 			}
@@ -102,7 +105,11 @@ namespace QSurvey.Tests
 		{
 			int n = 0;
 			for (int i = 0; i + pattern.Length <= data.Length; i++)
-				if (data.Skip(i).Take(pattern.Length).SequenceEqual(pattern)) n++;
+			{
+				int j = 0;
+				while (j < pattern.Length && data[i + j] == pattern[j]) j++;
+				if (j == pattern.Length) n++;
+			}
 			return n;
 		}
 
@@ -151,13 +158,25 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
-		public void GisServerLogsInTakesTheProjectAndThePositionsAndItsHeartbeatIsRead()
+		public void GisServerLogsInTakesTheProjectThePositionsAndAFeaturesAttributesAndItsHeartbeatIsRead()
 		{
 			string store = PtyDevice.TempDir();
 			using (StubServer gis = new StubServer("stubs/gisserver/gis_server.py", "--user 1000000000 --password 123456 --store " + store))
-			using (Network net = new Network("127.0.0.1", gis.Port, "Network RTK", "1000000000", "123456", ""))
+			using (Network net = new Network("127.0.0.1", gis.Port, "Network RTK", "1000000000", "654321", ""))
 			{
 				Reflect.Call(net.Work, "menuFile_New_Click", net.Work, EventArgs.Empty);
+				Reflect.Click(net.Window, "button_ConnectServe_Click");
+				Assert.Equal(Resources.GPRS_lblUserPassword_Fail, net.Text("lblUserPassword"));
+				Assert.False(CGbParas.m_IsUpGISData);
+
+				// The server's password has six characters, as the settings ask of it.
+				Reflect.Click(net.Window, "button_Set_Click");
+				TextBox password = Reflect.Get<TextBox>(net.Window, "txtPassWord");
+				password.Text = "12345";
+				Reflect.Click(net.Window, "buttonSet_Click");
+				Assert.Contains(Resources.GPRSSet_PassWord_Six, net.Boxes);
+				password.Text = "123456";
+				Reflect.Click(net.Window, "buttonSet_Click");
 				Reflect.Click(net.Window, "button_ConnectServe_Click");
 				Assert.Equal(Resources.GPRS_lblUserPassword_OK, net.Text("lblUserPassword"));
 				Assert.True(CGbParas.m_IsUpGISData);
@@ -174,6 +193,54 @@ namespace QSurvey.Tests
 				Assert.Equal(114.25, double.Parse(p[4]), 6);
 				object analyzer = Reflect.Get<object>(net.Window, "analyData");
 				Assert.True(PtyDevice.Wait(() => Reflect.Get<int>(analyzer, "m_iTimeOut") != -1, 5000), "heartbeat not read");
+
+				// A line's attributes, edited from the work screen's list of one selected feature (FrmDwList).
+				VectorLayer roads = new VectorLayer();
+				roads.CreateFile(Path.Combine(PtyDevice.TempDir(), "roads.vdb"), ZenroLor.ShapeType.PolyLine, CoordFileType.ReadWrite, new EdgeBox(),
+					new List<string> { "Name" }, new List<FieldType> { FieldType.Text }, new List<int> { 20 });
+				XPart part = new XPart();
+				part.Points.Add(new XCoord(100, 200));
+				part.Points.Add(new XCoord(130, 240));
+				part.GetMBR();
+				XLine road = new XLine();
+				road.Parts.Add(part);
+				roads.AddEntity(road, new List<XGPSInfo> { new XGPSInfo(), new XGPSInfo() }, new List<string> { "Ring road" }, 50);
+				CGbParas.FeaField field = new CGbParas.FeaField { m_feaName = roads.LayerName, m_feaType = "Line",
+					AttributeValue = new List<CGbParas.AttRead> { new CGbParas.AttRead { m_attName = "Name", m_attType = "D", m_attDeafult = "", m_attStep = "", m_attLength = "20", m_attPrecision = "0", m_bView = true, m_vEdit = true, m_vNull = true } } };
+				int features = CGbParas.m_featureNum;
+				CGbParas.FeaFieldAll.Insert(features, field);
+				CGbParas.m_featureNum = features + 1;
+				Timer ok = new Timer { Interval = 100 };
+				Dictionary<Form, int> seen = new Dictionary<Form, int>();
+				ok.Tick += delegate
+				{
+					// OK once the dialog has stood shown for a moment, as a user would press it.
+					foreach (FrmModifyAtt f in Application.OpenForms.OfType<FrmModifyAtt>().Where(f => f.Modal && f.Visible && f.IsHandleCreated).ToArray())
+					{
+						int n;
+						seen.TryGetValue(f, out n);
+						if ((seen[f] = n + 1) == 3)
+							Reflect.Click(f, "picOK_Click");
+					}
+				};
+				ok.Start();
+				try
+				{
+					FrmDwList list = new FrmDwList(net.Work) { _sltLyr = roads, _objInfo = true };
+					FrmDwList._sltRecIndex = 0;
+					list.Show();
+					Reflect.Click(list, "btnUpdateAtt_Click");
+					string records = Path.Combine(store, "features.txt");
+					Assert.True(PtyDevice.Wait(() => Lines(records).Length > 0, 5000), "no attributes at the server");
+					Assert.Equal("11," + features + ",0,Ring road", Lines(records)[0]);
+					list.Close();
+				}
+				finally
+				{
+					ok.Dispose();
+					CGbParas.FeaFieldAll.RemoveAt(features);
+					CGbParas.m_featureNum = features;
+				}
 
 				// Closing the connection logs out.
 				Reflect.Click(net.Window, "button_ConnectServe_Click");
