@@ -101,6 +101,8 @@ namespace QSurvey.Tests
 			string cwd = Directory.GetCurrentDirectory();
 			string setData = new SetData().m_Path.Replace('\\', '/');
 			byte[] kept = File.Exists(setData) ? File.ReadAllBytes(setData) : null;
+			byte[] keptGps = File.Exists(GpsOperate.SetPath) ? File.ReadAllBytes(GpsOperate.SetPath) : null;
+			string trackPath = CGbParas.m_strTrackSavePath, roverPath = GISRoverGPS.GPSSavePath;
 			File.Delete(GpsOperate.SetPath);
 			Directory.SetCurrentDirectory(dir);
 			try
@@ -111,6 +113,7 @@ namespace QSurvey.Tests
 					FrmMainForm main = new FrmMainForm();
 					steps.On("FrmSetPara", f => Reflect.Click(f, "btnGps_Click"))
 						.On("FrmGpsSet", f => { Type(f, "txtAnteH", "1.85"); Type(f, "cboCutoff", "15"); Type(f, "txtAge", "30"); Reflect.Click(f, "picOK_Click"); })
+						// (enabled only for the receiver settings the code lists)
 						.On("FrmSetPara", f => Reflect.Click(f, "btnDiff_Click"))
 						.On("FrmSBASSet", f => Reflect.Click(f, "picOK_Click"))
 						.On("FrmSetPara", f => Reflect.Click(f, "btnSelect_Click"))
@@ -124,14 +127,15 @@ namespace QSurvey.Tests
 						.On("FrmSetPara", f => Reflect.Click(f, "btnLineStk_Click"))
 						.On("FrmLineStake", f => { Reflect.Get<RadioButton>(f, "rbPtnAzi").Checked = true; Type(f, "textBoxL0", "12.5"); Reflect.Click(f, "picOK_Click"); })
 						.On("FrmSetPara", f => Reflect.Click(f, "btnGPSTracker_Click"))
-						.On("FrmGPSTracker", f => Reflect.Click(f, "picClose_Click"))
+						.On("FrmGPSTracker", f => { Type(f, "txtPath", Path.Combine(dir, "track.dat")); Reflect.Click(f, "btnTrack_Click"); })
 						.On("FrmSetPara", f => Reflect.Click(f, "picOK_Click"));
 					int start = receiver.Received.Length;
 					Reflect.Click(main, "btnOption_Click");
 					Assert.Equal(0, steps.Left);
-					Assert.True(PtyDevice.Wait(() => Encoding.ASCII.GetString(receiver.Received.Skip(start).ToArray()).Contains("beaconcut powerup 30"), 3000),
-						Encoding.ASCII.GetString(receiver.Received.Skip(start).ToArray()) + string.Join("|", steps.Boxes));
-					Assert.Contains("beaconcutoff delay=15\r\n", Encoding.ASCII.GetString(receiver.Received.Skip(start).ToArray()));
+					string sent = null;
+					Assert.True(PtyDevice.Wait(() => (sent = Encoding.ASCII.GetString(receiver.Received.Skip(start).ToArray())).Contains("beaconcut powerup 30\r\n"), 3000), sent);
+					Assert.Contains("beaconcutoff delay=15\r\n", sent);
+					Assert.Equal(Path.Combine(dir, "track.dat"), CGbParas.m_strTrackSavePath);
 					GpsOperate.Instance.CloseGPS();
 
 					CGbParas.sdata = new SetData();
@@ -148,8 +152,31 @@ namespace QSurvey.Tests
 				GpsOperate.Instance.CloseGPS();
 				Directory.SetCurrentDirectory(cwd);
 				if (kept != null) File.WriteAllBytes(setData, kept); else File.Delete(setData);
+				if (keptGps != null) File.WriteAllBytes(GpsOperate.SetPath, keptGps);
 				CGbParas.sdata = new SetData();
+				CGbParas.m_strTrackSavePath = trackPath;
+				GISRoverGPS.GPSSavePath = roverPath;
 			}
+		}
+
+		/// <summary>The work screen of network RTK work with its project opened by the file menu's first item.</summary>
+		static FrmDiffWork OpenProject()
+		{
+			FrmDiffWork work = new FrmDiffWork();
+			work.m_RealDiff = true;
+			work.Show();
+			Application.DoEvents();
+			Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
+			return work;
+		}
+
+		/// <summary>Closes the project again and the work screen with its own buttons.</summary>
+		static void Close(Steps steps, FrmDiffWork work)
+		{
+			steps.Yes.Add(QSurvey.Properties.Resources.DiffWork_Exit);
+			Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
+			Reflect.Click(work, "picClose_Click");
+			GpsOperate.Instance.CloseGPS();
 		}
 
 		static void SevenParameters(Form f, string dx)
@@ -165,11 +192,7 @@ namespace QSurvey.Tests
 			using (Steps steps = new Steps())
 			{
 				new FrmMainForm();
-				FrmDiffWork work = new FrmDiffWork();
-				work.m_RealDiff = true;
-				work.Show();
-				Application.DoEvents();
-				Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
+				FrmDiffWork work = OpenProject();
 				string library = CoordSetCE.CoordSetCE.DamPath(Path.GetFileNameWithoutExtension(CGbParas.m_damPath));
 				string renamed = CoordSetCE.CoordSetCE.DamPath("Renamed16");
 				byte[] kept = File.ReadAllBytes(library);
@@ -225,10 +248,7 @@ namespace QSurvey.Tests
 					File.Delete(renamed);
 					File.Delete(CGbParas.m_dtlFile.Replace('\\', '/'));
 					if (File.Exists(CGbParas.m_damPath)) File.Delete(CGbParas.m_damPath);
-					steps.Yes.Add(QSurvey.Properties.Resources.DiffWork_Exit);
-					Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
-					Reflect.Click(work, "picClose_Click");
-					GpsOperate.Instance.CloseGPS();
+					Close(steps, work);
 				}
 			}
 		}
@@ -300,6 +320,57 @@ namespace QSurvey.Tests
 				Directory.SetCurrentDirectory(cwd);
 				if (kept != null) File.WriteAllBytes(GpsOperate.SetPath, kept); else File.Delete(GpsOperate.SetPath);
 				CGbParas.m_QType = CGbParas.ShowQType = qType;
+			}
+		}
+
+		[Fact]
+		public void SettingsRefuseWhatTheirChecksRefuseAndCancelKeepsWhatWasSaved()
+		{
+			string setData = new SetData().m_Path.Replace('\\', '/');
+			byte[] kept = File.Exists(setData) ? File.ReadAllBytes(setData) : null;
+			byte[] keptGps = File.Exists(GpsOperate.SetPath) ? File.ReadAllBytes(GpsOperate.SetPath) : null;
+			using (Steps steps = new Steps())
+			{
+				FrmMainForm main = new FrmMainForm();
+				steps.Boxes.Clear();
+				// A height that is no number and a third SBAS satellite are refused; Cancel saves nothing.
+				steps.On("FrmSetPara", f => Reflect.Click(f, "btnGps_Click"))
+					.On("FrmGpsSet", f => { Type(f, "txtAnteH", "1.8m"); Reflect.Click(f, "picOK_Click"); Assert.Equal(DialogResult.None, f.DialogResult); Reflect.Click(f, "picClose_Click"); })
+					.On("FrmSetPara", f => Reflect.Click(f, "btnDiff_Click"))
+					.On("FrmSBASSet", f =>
+					{
+						Reflect.Get<ComboBox>(f, "cboSBASMode").SelectedIndex = 1;
+						ListView satellites = Reflect.Get<ListView>(f, "listView1");
+						for (int i = 0; i < 3; i++) satellites.Items[i].Checked = true;
+						Reflect.Click(f, "picClose_Click");
+					})
+					.On("FrmSetPara", f => Reflect.Click(f, "btnQTypeSet_Click"))
+					.On("FrmQTypeSet", f => { Type(f, "cboQType", "NoSuchReceiver"); Reflect.Click(f, "picOK_Click"); })
+					.On("FrmSetPara", f => Reflect.Click(f, "picCancel_Click"));
+				Reflect.Click(main, "btnOption_Click");
+				Assert.Equal(0, steps.Left);
+				Assert.Equal(new string[] { QSurvey.Properties.Resources.PJPtDisAng_Paras, QSurvey.Properties.Resources.SBASSet_Two },
+					steps.Boxes.Take(2).ToArray());
+				Assert.Contains("NoSuchReceiver", steps.Boxes[2]);
+				Assert.Equal(3, steps.Boxes.Count);
+				Assert.Equal(kept, File.Exists(setData) ? File.ReadAllBytes(setData) : null);
+				Assert.Equal(keptGps, File.Exists(GpsOperate.SetPath) ? File.ReadAllBytes(GpsOperate.SetPath) : null);
+
+				// Seven parameters left as shown change nothing; one that is no number is refused.
+				FrmDiffWork work = OpenProject();
+				string library = CoordSetCE.CoordSetCE.DamPath(Path.GetFileNameWithoutExtension(CGbParas.m_damPath));
+				string before = File.ReadAllText(library);
+				steps.Boxes.Clear();
+				steps.On("FrmTools", f => Reflect.Click(f, "button_ParCal_Click"))
+					.On("FrmParameterCalculate", f => Reflect.Click(f, "picOK_Click"))
+					.On("FrmTools", f => Reflect.Click(f, "button_ParCal_Click"))
+					.On("FrmParameterCalculate", f => { Type(f, "txtDx", "1OO"); Reflect.Click(f, "picOK_Click"); Assert.Equal(DialogResult.None, f.DialogResult); Reflect.Click(f, "picClose_Click"); })
+					.On("FrmTools", f => Reflect.Click(f, "picClose_Click"));
+				Reflect.Click(work, "menuTool_Click");
+				Assert.Equal(0, steps.Left);
+				Assert.Equal(new string[] { QSurvey.Properties.Resources.GPRS_CheckInputValues }, steps.Boxes.ToArray());
+				Assert.Equal(before, File.ReadAllText(library));
+				Close(steps, work);
 			}
 		}
 	}
