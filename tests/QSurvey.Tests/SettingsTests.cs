@@ -110,8 +110,10 @@ namespace QSurvey.Tests
 				using (PtyDevice receiver = new PtyDevice(Path.Combine(dir, "COM3")))
 				using (Steps steps = new Steps())
 				{
-					FrmMainForm main = new FrmMainForm();
-					steps.On("FrmSetPara", f => Reflect.Click(f, "btnGps_Click"))
+					new FrmMainForm();
+					FrmDiffWork work = OpenProject();
+					CGbParas.road = null;
+					steps.On("FrmSetPara", f => { Assert.True(Reflect.Get<Button>(f, "btnGPSTracker").Enabled); Reflect.Click(f, "btnGps_Click"); })
 						.On("FrmGpsSet", f => { Type(f, "txtAnteH", "1.85"); Type(f, "cboCutoff", "15"); Type(f, "txtAge", "30"); Reflect.Click(f, "picOK_Click"); })
 						// (enabled only for the receiver settings the code lists)
 						.On("FrmSetPara", f => Reflect.Click(f, "btnDiff_Click"))
@@ -130,12 +132,14 @@ namespace QSurvey.Tests
 						.On("FrmGPSTracker", f => { Type(f, "txtPath", Path.Combine(dir, "track.dat")); Reflect.Click(f, "btnTrack_Click"); })
 						.On("FrmSetPara", f => Reflect.Click(f, "picOK_Click"));
 					int start = receiver.Received.Length;
-					Reflect.Click(main, "btnOption_Click");
+					Reflect.Click(work, "menuSetup_Click");
 					Assert.Equal(0, steps.Left);
+					Assert.Equal(12.5, CGbParas.road.L0);
 					string sent = null;
 					Assert.True(PtyDevice.Wait(() => (sent = Encoding.ASCII.GetString(receiver.Received.Skip(start).ToArray())).Contains("beaconcut powerup 30\r\n"), 3000), sent);
 					Assert.Contains("beaconcutoff delay=15\r\n", sent);
 					Assert.Equal(Path.Combine(dir, "track.dat"), CGbParas.m_strTrackSavePath);
+					Close(steps, work);
 					GpsOperate.Instance.CloseGPS();
 
 					CGbParas.sdata = new SetData();
@@ -144,7 +148,7 @@ namespace QSurvey.Tests
 					SetData s = CGbParas.sdata;
 					Assert.Equal(new object[] { 1.85f, 15, 30f, false, 3.5, "P", 0.5f, 12.5 },
 						new object[] { s.m_AnteH, s.m_Cutoff, s.m_Age, s.m_sltLine, s.m_hdop, s.m_DtlPreName, s.m_stakePre, s.m_S });
-					Assert.All(steps.Boxes, b => Assert.Equal(QSurvey.Properties.Resources.MainForm_ReadSettingFile_Wrong, b));
+					Assert.DoesNotContain(steps.Boxes, b => b.Contains("Exception") || b.StartsWith("stuck"));
 				}
 			}
 			finally
