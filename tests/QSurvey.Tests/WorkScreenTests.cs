@@ -99,39 +99,44 @@ namespace QSurvey.Tests
 			}
 		}
 
-		/// <summary>Demo mode from the menu, started at 30.5 N 81.5 W; waits for its first position.</summary>
-		static void Demo(FrmDiffWork work, ModalCloser closer)
+		/// <summary>Demo mode from the menu, started at lat N 81.5 W; waits for its first position.</summary>
+		static void Demo(FrmDiffWork work, ModalCloser closer, double lat = 30.5)
 		{
 			closer.Answer = delegate (Form f)
 			{
 				if (!(f is FrmDemoSet)) return false;
-				Reflect.Get<TextBox>(f, "txtB").Text = "30.5";
+				Reflect.Get<TextBox>(f, "txtB").Text = lat.ToString("R");
 				Reflect.Get<TextBox>(f, "txtL").Text = "-81.5";
 				Reflect.Get<TextBox>(f, "txtH").Text = "20";
 				Reflect.Click(f, "picOK_Click");
 				return true;
 			};
 			Reflect.Click(work, "menu_Demo_Click");
-			Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return work.m_dB != 0; }, 5000), "no demo position");
+			Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return Math.Abs(work.m_dB - lat * Deg) < 1e-9; }, 5000), "no demo position");
 		}
 
 		[Fact]
 		public void DemoModeGivesPositionsFromTheStartPointAndItsEndReconnectsTheReceiver()
 		{
+			string dir = PtyDevice.TempDir();
+			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon -81.5 --height 20 --quality 3 --interval 0.3"))
 			using (ModalCloser closer = new ModalCloser())
-			{
-				FrmDiffWork work = OpenWork();
-				Demo(work, closer);
-				Assert.True(Reflect.Get<MenuItem>(work, "menu_Demo").Checked);
-				Assert.Equal(30.5 * Deg, work.m_dB, 9);
-				Assert.Equal(-81.5 * Deg, work.m_dL, 9);
-				Assert.Equal(Math.Round(work.m_dX, 3).ToString(), work.lblBVa.Text.Substring(2));
+				In(dir, delegate
+				{
+					FrmDiffWork work = OpenWork();
+					Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return work.m_dB != 0; }, 10000), "no position from the receiver");
+					Demo(work, closer, 30.50003);
+					Assert.True(Reflect.Get<MenuItem>(work, "menu_Demo").Checked);
+					Assert.False(GpsOperate.Instance.Gps.IsConnected);
+					Assert.Equal(-81.5 * Deg, work.m_dL, 9);
+					Assert.Equal(Math.Round(work.m_dX, 3).ToString(), work.lblBVa.Text.Substring(2));
 
-				Reflect.Click(work, "menu_Demo_Click");
-				Assert.False(Reflect.Get<MenuItem>(work, "menu_Demo").Checked);
-				Assert.NotEqual(QUADATIA.CommunicationLibrary.QuadatiaGps.ConnectStatus.Demo, GpsOperate.Instance.Gps.Status);
-				Reflect.Click(work, "picClose_Click");
-			}
+					Reflect.Click(work, "menu_Demo_Click");
+					Assert.False(Reflect.Get<MenuItem>(work, "menu_Demo").Checked);
+					Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return Math.Abs(work.m_dB - 30.5 * Deg) < 1e-8; }, 10000), "the receiver did not come back");
+					Assert.True(GpsOperate.Instance.Gps.IsConnected);
+					Reflect.Click(work, "picClose_Click");
+				});
 		}
 
 		static MouseEventArgs At(int x, int y)
@@ -380,7 +385,8 @@ namespace QSurvey.Tests
 						Assert.True(work.m_GPSTracker.BeReviewingRoverGPSTrack);
 						Assert.Equal(2, work.m_GPSTracker.GPSCoordCount);
 						Assert.Equal(QSurvey.Properties.Resources.BtnStop, work.btnSltRec.Text);
-						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return Inked(work, 120, GISRoverGPS.cGPStrackColor) > 0; }, 5000), "the track is not drawn");
+						// Reviewed points are ringed in purple.
+						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return Inked(work, 120, Color.Purple) > 0; }, 5000), "the track is not drawn");
 						Reflect.Click(work, "btnSltRec_Click");
 						Assert.False(work.m_GPSTracker.BeReviewingRoverGPSTrack);
 						Assert.False(CGbParas.m_bTrackQueryVisible);
