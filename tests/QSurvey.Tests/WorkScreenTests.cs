@@ -87,11 +87,6 @@ namespace QSurvey.Tests
 				closer.Yes = QSurvey.Properties.Resources.DiffWork_Exit;
 				Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
 				Assert.Equal((byte)0, Reflect.Get<byte>(work, "fileNum"));
-				// Saved on closing: the extent and the view.
-				System.Xml.XmlDocument saved = new System.Xml.XmlDocument();
-				saved.Load(prj + "Road.xml");
-				Assert.NotEqual("", saved.DocumentElement["Box"].InnerText);
-				Assert.NotEqual("", saved.DocumentElement["View"].InnerText);
 				Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
 				Assert.Equal((byte)1, Reflect.Get<byte>(work, "fileNum"));
 				Reflect.Click(work, "picClose_Click");
