@@ -62,8 +62,9 @@ namespace QSurvey
             }
             try
             {
-                // 新建：工程目录、专题图层目录、坐标系统目录、词典目录、工程文件和空词典
+                // 新建：工程目录、专题图层目录、碎部点目录(FrmDltFile)、坐标系统目录、词典目录、工程文件和空词典
                 Directory.CreateDirectory(CGbParas.m_workPath + "专题图层");
+                Directory.CreateDirectory(CGbParas.m_workPath + "DatLib");
                 Directory.CreateDirectory(Path.GetDirectoryName(CGbParas.m_damPath));
                 Directory.CreateDirectory(Path.GetDirectoryName(CGbParas.m_dicPath));
                 string prjFile = PrjFilePath();

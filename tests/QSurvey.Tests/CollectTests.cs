@@ -26,6 +26,7 @@ namespace QSurvey.Tests
 			public readonly string Dir = PtyDevice.TempDir();
 			readonly string cwd = Directory.GetCurrentDirectory();
 			readonly StandIn receiver;
+			readonly string coor = CoordSetCE.CoordSetCE.DamFolder;
 
 			public Work(bool withReceiver, bool dictionary = false)
 			{
@@ -39,8 +40,12 @@ namespace QSurvey.Tests
 				CGbParas.m_VectorLayer.Clear();
 				CGbParas.m_pjSlt = 30;
 				CGbParas.m_updateType = UpdateCoordType.None;
+				// The project's coordinate system: UTM zone 50N, where the receiver stands.
 				CGbParas.m_workPath = Path.Combine(Dir, "Prj") + Path.DirectorySeparatorChar;
-				CGbParas.m_damPath = Path.Combine(CGbParas.m_workPath + "Coordinate", Path.GetFileName(CGbParas.m_damPath));
+				CGbParas.coorDirecty = CoordSetCE.CoordSetCE.DamFolder = Dir;
+				File.WriteAllText(Path.Combine(Dir, "UTM50N.dam"), "A=6378137\nInvF=298.257223563\nProjModel=0\nL0=117\nFenDai=BuFenDai\nAdd=0\nbAdd=False\n"
+					+ "K0=0.9996\nFalseE=500000\nFalseN=0\nNorth=True\nEath=True\n");
+				CGbParas.m_damPath = Path.Combine(CGbParas.m_workPath + "Coordinate", "UTM50N.dam");
 				CGbParas.m_dicPath = Path.Combine(Dir, "Dictionary.xml");
 				if (dictionary) WriteDictionary();
 				Screen = new FrmDiffWork();
@@ -71,6 +76,7 @@ namespace QSurvey.Tests
 				GpsOperate.Instance.CloseGPS();
 				if (receiver != null) receiver.Dispose();
 				Directory.SetCurrentDirectory(cwd);
+				CGbParas.coorDirecty = CoordSetCE.CoordSetCE.DamFolder = coor;
 			}
 		}
 
@@ -368,6 +374,167 @@ namespace QSurvey.Tests
 				Assert.Equal(1, CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road").EntitesCounts);
 				Assert.Equal(2, work.TempCoor.Count);
 				Assert.Equal(tapped.X, work.TempCoor[1].tempB);
+			}
+		}
+
+		/// <summary>
+		/// A line of Road digitised at three taps, and an entity chosen as a tap in the selection
+		/// mode leaves it (that tap's context menu is the selection's own job).
+		/// </summary>
+		static void SelectRecorded(Work w, string layer)
+		{
+			w.Screen.SelectInfo.Add(new FrmDiffWork.selectInfo { selectFea = layer, selectNum = 0, selectType = QSurvey.Security.AS(layer == "Well" ? "Q" : "R") });
+			Reflect.Set(w.Screen, "m_sltInfoIndex", w.Screen.SelectInfo.Count - 1);
+		}
+
+		static void DigitiseRoad(Work w)
+		{
+			PictureBox map = Reflect.Get<PictureBox>(w.Screen, "picWork");
+			w.Answer("FrmSureAdd", "picOK_Click");
+			Reflect.Call(w.Screen, "picHand_MouseUp", Reflect.Get<PictureBox>(w.Screen, "picHand"), Tap(1, 1));
+			foreach (System.Drawing.Point p in new[] { new System.Drawing.Point(50, 60), new System.Drawing.Point(120, 120), new System.Drawing.Point(190, 70) })
+				Reflect.Call(w.Screen, "picWork_MouseUp", map, Tap(p.X, p.Y));
+			Record(w, 1, att => Field(att, "txt0").Text = "R");
+		}
+
+		[Fact]
+		public void ALineIsExtendedAndAPointSharedFromTheSelection()
+		{
+			using (Work w = new Work(true, true))
+			{
+				FrmDiffWork work = w.Screen;
+				DigitiseRoad(w);
+				ZenroLor.XLine road = (ZenroLor.XLine)CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road").GetCoord(0);
+				SelectRecorded(w, "Road");
+				Reflect.Click(work, "menuItem_ExtentLine_Click");
+				Assert.Equal(road.Parts[0].Points.Select(p => p.X), work.TempCoor.Select(t => t.tempB));
+				// Extended by one more point and recorded again.
+				w.Answer("FrmSureAdd", "picOK_Click");
+				Reflect.Call(work, "picWork_MouseUp", Reflect.Get<PictureBox>(work, "picWork"), Tap(200, 150));
+				Assert.Equal(4, work.TempCoor.Count);
+				w.Closer.Yes = QSurvey.Properties.Resources.DiffWork_Clear;
+				Reflect.Click(work, "picClear_Click");
+
+				// A point of Well, shared: a tap near it in the shared mode takes its own position.
+				Reflect.Click(work, "picAdd_Click");
+				Record(w, 0, att => Field(att, "txt3").Text = "1");
+				ZenroLor.XPoint well = (ZenroLor.XPoint)CGbParas.m_VectorLayer.Single(l => l.LayerName == "Well").GetCoord(0);
+				work.SelectInfo.Clear();
+				SelectRecorded(w, "Well");
+				Reflect.Click(work, "menuShare_Click");
+				Assert.Equal(MyOperation.CollectSamePts, work.m_CurrentOperation);
+				System.Drawing.Point at = ZenroLor.VectorLayer.ClientToScreen(CGbParas.m_ConvertParams, well.Coord.X, well.Coord.Y);
+				Reflect.Call(work, "picWork_MouseUp", Reflect.Get<PictureBox>(work, "picWork"), Tap(at.X + 1, at.Y));
+				Assert.Equal(well.Coord.X, work.TempCoor.Single().tempB);
+				Assert.Equal(well.Coord.Y, work.TempCoor.Single().tempL);
+			}
+		}
+
+		[Fact]
+		public void LengthAndAreaOfTheTempPointsAndSegmentsOfASelectedLine()
+		{
+			using (Work w = new Work(true, true))
+			{
+				FrmDiffWork work = w.Screen;
+				DigitiseRoad(w);
+				PictureBox map = Reflect.Get<PictureBox>(work, "picWork");
+				foreach (System.Drawing.Point p in new[] { new System.Drawing.Point(50, 60), new System.Drawing.Point(150, 60), new System.Drawing.Point(150, 160) })
+					Reflect.Call(work, "picWork_MouseUp", map, Tap(p.X, p.Y));
+				Reflect.Click(work, "menuCalc_Click");
+				Assert.Equal(MyOperation.AdaptArea_Length, work.m_CurrentOperation);
+				Reflect.Click(work, "menuItem_Temp_Click");
+				List<FrmDiffWork.tempCoor> t = work.TempCoor;
+				Func<int, int, double> d = (a, b) => Math.Sqrt(Math.Pow(t[a].tempX - t[b].tempX, 2) + Math.Pow(t[a].tempY - t[b].tempY, 2));
+				string shown = QSurvey.Properties.Resources.DiffWork_Lenth + Math.Round(d(0, 1) + d(1, 2), 3) + QSurvey.Properties.Resources.UnitSet_meter;
+				Assert.Contains(w.Closer.Seen, m => m.StartsWith("MessageBoxForm: " + shown) && m.Contains(QSurvey.Properties.Resources.DiffWork_Area + Math.Round(d(0, 1) * d(1, 2) / 2, 3) + QSurvey.Properties.Resources.DiffWork_Squr));
+
+				// The selected line's segments in FrmQueryDistance.
+				List<string> segments = null;
+				w.Closer.Answer = f =>
+				{
+					if (!(f is FrmQueryDistance)) return false;
+					segments = Reflect.Get<ListBox>(f, "lstSegment").Items.Cast<object>().Select(o => o.ToString()).ToList();
+					f.Close();
+					return true;
+				};
+				SelectRecorded(w, "Road");
+				Reflect.Click(work, "menuQuerySegment_Click");
+				ZenroLor.XLine road = (ZenroLor.XLine)CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road").GetCoord(0);
+				Assert.Equal(new[] { "1: 1-2", "1: 2-3" }, segments.Select(x => x.Substring(0, 6)));
+				Assert.Equal(FrmDiffWork.GetPolylineLength(ref road, CGbParas.m_DatumPar, CGbParas.m_TempPar), segments.Sum(x => double.Parse(x.Substring(6))), 2);
+			}
+		}
+
+		[Fact]
+		public void DetailPointsGoToTheDetailFileBehindTheRegistration()
+		{
+			bool regite = CGbParas.regite;
+			int regiteDay = CGbParas.regiteDay;
+			using (Work w = new Work(true))
+			{
+				FrmDiffWork work = w.Screen;
+				w.Closer.Answer = f =>
+				{
+					if (f.Tag != null) return false;
+					f.Tag = 1;
+					if (f is FrmDltFile)
+					{
+						Reflect.Get<TextBox>(f, "txtNew").Text = "D1";
+						f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "picOK_Click"); });
+					}
+					else if (f is FrmViewDtl)
+					{
+						Reflect.Get<TextBox>(f, "txtPtMark").Text = "fence";
+						f.BeginInvoke((MethodInvoker)delegate { Reflect.Click(f, "picOK_Click"); });
+					}
+					else return false;
+					return true;
+				};
+				Reflect.Click(work, "menuDetails_Click");
+				Assert.Equal(MyOperation.CollectDtlPts, work.m_CurrentOperation);
+				Assert.True(File.Exists(CGbParas.m_dtlFile));
+				string[] head = File.ReadAllLines(CGbParas.m_dtlFile);
+
+				// Not registered: refused.
+				Reflect.Click(work, "picAdd_Click");
+				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.DiffWork_SHOW_PleaseRegister, w.Closer.Seen);
+				Assert.Equal(head.Length, File.ReadAllLines(CGbParas.m_dtlFile).Length);
+				try
+				{
+					// A registered handheld: the point, named and noted in FrmViewDtl, is logged.
+					CGbParas.regite = true;
+					CGbParas.regiteDay = int.MaxValue;
+					Reflect.Click(work, "picAdd_Click");
+					string[] row = File.ReadAllLines(CGbParas.m_dtlFile).Last().Split('\t');
+					Assert.Equal(head.Length + 1, File.ReadAllLines(CGbParas.m_dtlFile).Length);
+					Assert.Equal("fence", row[8]);
+					Assert.Equal(work.m_dtlLyr.m_dwDtl.Single().ptName, row[0]);
+					Assert.Equal(QSurvey.Properties.Resources.STATUS_PSRDif, row[9]);
+					Assert.Empty(work.TempCoor);
+				}
+				finally
+				{
+					CGbParas.regite = regite;
+					CGbParas.regiteDay = regiteDay;
+				}
+			}
+		}
+
+		[Fact]
+		public void WithNoPositionYetNothingIsAddedOrRecorded()
+		{
+			using (Work w = new Work(false, true))
+			{
+				FrmDiffWork work = w.Screen;
+				CGbParas.m_solType = QUADATIA.CoordLib.SOLType.Init;
+				w.Answer("FrmSureAdd", "picOK_Click");
+				Reflect.Click(work, "picAdd_Click");
+				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.DiffWork_NoAdd, w.Closer.Seen);
+				Assert.Empty(work.TempCoor);
+				Assert.False(File.Exists(CGbParas.m_workPath + "Temp.dat"));
+				Reflect.Click(work, "picRec_Click");
+				Assert.Equal(0, w.Closer.Saw("FrmEditFeature"));
+				Assert.Empty(CGbParas.m_VectorLayer);
 			}
 		}
 	}
