@@ -17,7 +17,7 @@ namespace QSurvey.Tests
 		/// <summary>
 		/// The work screen as the launcher opens it, on a new project of its own folder (with its
 		/// own dictionary), the shared receiver (the built-in one, COM3 of the working folder) being
-		/// the stand-in giving an RTK fixed position when receiver is true.
+		/// the stand-in giving a differential position (HDOP 0.9) when withReceiver is true.
 		/// </summary>
 		sealed class Work : IDisposable
 		{
@@ -535,6 +535,33 @@ namespace QSurvey.Tests
 				Reflect.Click(work, "picRec_Click");
 				Assert.Equal(0, w.Closer.Saw("FrmEditFeature"));
 				Assert.Empty(CGbParas.m_VectorLayer);
+			}
+		}
+
+		[Fact]
+		public void AFixOutsideTheLimitsIsAddedOnlyWhenConfirmed()
+		{
+			using (Work w = new Work(true))
+			{
+				FrmDiffWork work = w.Screen;
+				Assert.True(PtyDevice.Wait(() => Reflect.Get<float>(work, "m_hDop") > 0, 3000));
+				CGbParas.sdata.m_useLimit = true;
+				CGbParas.sdata.m_hdop = 0.5;
+				w.Answer("FrmSureAdd", "picOK_Click");
+				// Asked with No as the answer: not added.
+				Reflect.Click(work, "picAdd_Click");
+				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.DiffWork_AddLimit, w.Closer.Seen);
+				Assert.Empty(work.TempCoor);
+				// Confirmed: added; within the limit nothing is asked.
+				w.Closer.Yes = QSurvey.Properties.Resources.DiffWork_AddLimit;
+				Reflect.Click(work, "picAdd_Click");
+				Assert.Single(work.TempCoor);
+				CGbParas.sdata.m_hdop = 2;
+				w.Closer.Seen.Clear();
+				Reflect.Click(work, "picAdd_Click");
+				Assert.Equal(2, work.TempCoor.Count);
+				Assert.DoesNotContain(w.Closer.Seen, m => m.Contains(QSurvey.Properties.Resources.DiffWork_AddLimit));
+				CGbParas.sdata.m_useLimit = false;
 			}
 		}
 	}
