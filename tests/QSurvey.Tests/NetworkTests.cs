@@ -58,6 +58,9 @@ namespace QSurvey.Tests
 				MessageBoxes.Settle();
 				if (RasManager.Instance.CheckNetStatus())
 					RasManager.Instance.HangUp();
+				// Work screens of earlier tests, disposed without their close button, stay subscribed.
+				foreach (System.Reflection.FieldInfo f in typeof(CEventFm).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 				new FrmMainForm();
 				Work = new FrmDiffWork();
 				Work.Show();
