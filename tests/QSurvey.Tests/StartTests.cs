@@ -84,7 +84,7 @@ namespace QSurvey.Tests
 					{ "picSelect", MyOperation.SelectEntity } };
 				MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
 				foreach (string pic in new string[] { "picZIn", "picZOut", "picPan", "picSelect", "picAllScrn", "picCurrent", "picHand",
-					"picLittSat", "picAdd", "picSmooth", "picAuto", "picUndo", "picClear", "picCross", "picRec" })
+					"picLittSat", "picAdd", "picSmooth", "picAuto", "picUndo", "picClear", "picCross", "picRec", "picLyr" })
 				{
 					PictureBox box = Reflect.Get<PictureBox>(work, pic);
 					foreach (string handler in new string[] { "_MouseDown", "_MouseUp", "_Click" })
@@ -93,7 +93,7 @@ namespace QSurvey.Tests
 					if (modes.ContainsKey(pic))
 						Assert.Equal(modes[pic], work.m_CurrentOperation);
 				}
-				foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmSate", "FrmAutoSet", "FrmDltFile" })
+				foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmSate", "FrmAutoSet", "FrmDltFile", "FrmEditLayer" })
 					Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
 
 				FrmGPRSSet network = FrmMainForm.gprsSet;
