@@ -125,10 +125,12 @@ namespace GpsCommon
         }
 
         /// <summary>
-        /// 卫星截止角(度)
+        /// 卫星截止角(度)。没有角度(静态作业开始前FrmStaticWork就问)时不发送，同静态命令不发空的截止角。
         /// </summary>
         public void SetSatelliteAngle(string angle)
         {
+            if (string.IsNullOrEmpty(angle))
+                return;
             _gps.DataAnalyzer.SetEcutoff(int.Parse(angle));
         }
 

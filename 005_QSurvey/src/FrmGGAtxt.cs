@@ -128,14 +128,14 @@ namespace QSurvey
                     if (result == DialogResult.OK)
                     {
                         File.Delete(this.ggaPath);
-                        File.Create(this.ggaPath);
+                        File.Create(this.ggaPath).Close();
                         Win32Wrap.ShowSystemIM(false);
                         base.DialogResult = DialogResult.OK;
                     }
                 }
                 else
                 {
-                    File.Create(this.ggaPath);
+                    File.Create(this.ggaPath).Close();
                     Win32Wrap.ShowSystemIM(false);
                     base.DialogResult = DialogResult.OK;
                 }

@@ -52,6 +52,9 @@ namespace QSurvey
             CGbParas.m_damPath = Path.Combine(Path.Combine(CGbParas.m_workPath, "Coordinate"), dams.Length > 0 ? Path.GetFileName(dams[0]) : "Default.dam");
             #endregion
 
+            // 手簿编号(AE号)：照片、录音的文件名和静态文件头用它
+            CGbParas.m_Number = new CQRegisterData().GetDeviceNumber();
+
             // 共用的接收机：按接收机设置文件建立并打开
             GpsOperate.Instance.InitGPS(ref CGbParas.m_QType);
             CGbParas.ShowQType = CGbParas.m_QType;

@@ -1,0 +1,232 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QSurvey.Tests
+{
+	/// <summary>
+	/// The work screen's satellite view, static survey, camera and sound notes, the tools menu and
+	/// the compass, each from the program's start with the stand-in receiver on COM3.
+	/// </summary>
+	public class ToolsTests
+	{
+		/// <summary>
+		/// Runs body in a fresh folder holding the stand-in receiver, after the launcher has started
+		/// the shared receiver: the built-in one at COM3, or a receiver of the given model at "gps"
+		/// from the receiver settings beside the program.
+		/// </summary>
+		static void WithReceiver(string args, Action<string, ModalCloser> body, GpsCommon.QType? model = null)
+		{
+			string dir = PtyDevice.TempDir();
+			string cwd = Directory.GetCurrentDirectory();
+			string port = Path.Combine(dir, model == null ? "COM3" : "gps");
+			if (model != null)
+				new GpsCommon.GpsSet { QType = model.Value, Port = port }.WriteGpsSet(GpsCommon.GpsOperate.SetPath);
+			Directory.SetCurrentDirectory(dir);
+			try
+			{
+				using (new StandIn(port, "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --interval 0.5 " + args))
+				using (ModalCloser closer = new ModalCloser())
+				{
+					failed = null;
+					new FrmMainForm();
+					body(dir, closer);
+					Check();
+				}
+			}
+			finally
+			{
+				GpsCommon.GpsOperate.Instance.CloseGPS();
+				File.Delete(GpsCommon.GpsOperate.SetPath);
+				CGbParas.m_QType = GpsCommon.QType.EasyP;
+				Directory.SetCurrentDirectory(cwd);
+			}
+		}
+
+		static Exception failed;
+
+		static void Check()
+		{
+			if (failed != null) throw new Exception("in a dialog: " + failed.Message, failed);
+		}
+
+		/// <summary>
+		/// Works a dialog as a user would, from a timer on its own message loop (a wait inside one
+		/// of its handlers would hold up the receiver's calls into it): each step runs when the one
+		/// before it has given true, and a step that stays false for 10 s fails and closes it.
+		/// </summary>
+		static bool Steps(Form form, params Func<bool>[] steps)
+		{
+			int i = 0;
+			Stopwatch since = Stopwatch.StartNew();
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += delegate
+			{
+				timer.Stop();
+				try
+				{
+					for (; i < steps.Length && steps[i](); i++) since.Restart();
+					if (i == steps.Length) { timer.Dispose(); return; }
+					if (since.ElapsedMilliseconds > 10000) throw new TimeoutException(form.GetType().Name + " step " + i);
+					timer.Start();
+				}
+				catch (Exception e)
+				{
+					failed = failed ?? e;
+					timer.Dispose();
+					form.Close();
+				}
+			};
+			timer.Start();
+			return true;
+		}
+
+		[Fact]
+		public void SatelliteViewShowsSatellitesSolutionAndDopAndLogsGgaToANamedFile()
+		{
+			WithReceiver("--quality 4 --sats 3:45:120:48,17:30:200:35,70:5:300:25 --dop 2.1,3.4,1.6", delegate (string dir, ModalCloser closer)
+			{
+				FrmDiffWork work = new FrmDiffWork();
+				work.m_RealDiff = true;
+				work.Show();
+				string ggaPath = null, name = "gga" + Guid.NewGuid().ToString("N").Substring(0, 6);
+				string[] list = null;
+				closer.Answer = delegate (Form f)
+				{
+					if (f is FrmGGAtxt)
+						return Steps(f, delegate
+						{
+							Reflect.Get<TextBox>(f, "txtGGAName").Text = name;
+							Reflect.Click(f, "picOK_Click");
+							return true;
+						});
+					if (!(f is FrmSate)) return false;
+					ListView lst = Reflect.Get<ListView>(f, "lstSate");
+					Label hdop = Reflect.Get<Label>(f, "lblHdop");
+					return Steps(f,
+						// Three satellites tracked, one under the cutoff angle (10°); HDOP over the limit (2) in red.
+						() => Reflect.Get<Label>(f, "lblSatNum").Text == "3",
+						() => hdop.Text == "3.4" && hdop.ForeColor == System.Drawing.Color.Red,
+						() => Reflect.Get<byte>(f, "m_solType") == 7,
+						() => Reflect.Click(f, "btnList_Click") == null,
+						() => lst.Items.Count == 2,
+						delegate
+						{
+							list = lst.Items.Cast<ListViewItem>().Select(i => string.Join(",", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(t => t.Text))).OrderBy(t => t).ToArray();
+							Reflect.Click(f, "pic_Sol_Click");
+							Reflect.Click(f, "picSat_Click");
+							ggaPath = Reflect.Get<string>(f, "txtggaPath");
+							return true;
+						},
+						() => File.Exists(ggaPath) && File.ReadAllLines(ggaPath).Length >= 2,
+						() => Reflect.Click(f, "picClose_Click") == null);
+				};
+				Reflect.Click(work, "picLittSat_Click");
+				Check();
+				Assert.Equal(new[] { "17,30,200,35,0", "3,45,120,48,0" }, list);
+				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.Sate_SolFix, closer.Seen);
+				Assert.EndsWith(name + ".txt", ggaPath);
+				// One GGA sentence a line, as the program builds it (CGbParas.BuildGGA).
+				Assert.All(File.ReadAllLines(ggaPath), l => Assert.StartsWith("GPGGA,", l));
+				File.Delete(ggaPath);
+				Reflect.Click(work, "picClose_Click");
+			});
+		}
+
+		[Fact]
+		public void StaticSurveyMakesItsHd2FileAppendsTheRawBytesAndEndsAndPostProcessedWorkLogsToo()
+		{
+			byte[] data = { 0xAA, 0x44, 0x12, 0x1C, 0x00, 0xFF, 0x0D, 0x0A };
+			// A Q5B receiver: its static raw data comes on COM3.
+			WithReceiver("--quality 4 --time 2024-03-01T08:00:00", delegate (string dir, ModalCloser closer)
+			{
+				using (PtyDevice raw = new PtyDevice(Path.Combine(dir, "COM3")))
+				{
+					FrmMainForm main = new FrmMainForm();
+					string file = null;
+					Func<string, bool> sent = end => Encoding.ASCII.GetString(raw.Received).EndsWith(end);
+					// The program keeps the file open while it logs: its length tells when the bytes are in.
+					long length = 0;
+					Func<string, bool> written = delegate (string path)
+					{
+						length = new FileInfo(path).Length;
+						raw.Write(data);
+						return true;
+					};
+					Func<string, bool> grown = path => new FileInfo(path).Length == length + data.Length;
+					Func<string, bool> endsWithData = delegate (string path)
+					{
+						byte[] b = File.ReadAllBytes(path);
+						return b.Skip(b.Length - data.Length).SequenceEqual(data);
+					};
+					closer.Yes = QSurvey.Properties.Resources.StaticWork_StopFile;
+					closer.Answer = delegate (Form f)
+					{
+						if (f is FrmStaticGetFile)
+							return Steps(f, delegate
+							{
+								Reflect.Get<TextBox>(f, "txtName").Text = "ABCDEF";
+								Reflect.Click(f, "picOK_Click");
+								return true;
+							});
+						if (!(f is FrmStaticWork)) return false;
+						TextBox name = Reflect.Get<TextBox>(f, "txtFileName");
+						return Steps(f,
+							() => Reflect.Get<bool>(f, "m_SolutionType") && Reflect.Get<int>(f, "m_Year") == 2024,
+							() => Reflect.Click(f, "btnNewStatic_Click") == null && name.Text != "",
+							delegate
+							{
+								file = name.Text;
+								Reflect.Get<TextBox>(f, "txtAnte").Text = "1.5";
+								Reflect.Get<ComboBox>(f, "cboInter").Text = "1";
+								Reflect.Get<ComboBox>(f, "cboAngle").Text = "10";
+								Reflect.Click(f, "btnOK_Click");
+								return true;
+							},
+							() => sent("$JBIN,96,1,PORTB\r\n"),
+							() => written(file),
+							() => grown(file),
+							() => Reflect.Click(f, "btnOK_Click") == null,
+							() => sent("$JBIN,96,0,PORTB\r\n"),
+							() => Reflect.Click(f, "picClose_Click") == null);
+					};
+					Reflect.Click(main, "btnStatic_Click");
+					Check();
+					// <the name's first three letters and its last><day of year><first free suffix>.HD2
+					Assert.Equal("ABCF0610.HD2", Path.GetFileName(file.Replace('\\', '/')));
+					Assert.True(endsWithData(file));
+					string head = Encoding.ASCII.GetString(File.ReadAllBytes(file));
+					Assert.StartsWith("[CZH_Gps_Static_File]", head);
+					Assert.Contains("DAT=2024/03/01", head);
+					Assert.Equal("[HDV9SS]", head.Substring(160, 8));
+					Assert.Equal("XZH", head.Substring(179, 3));
+					Assert.Equal(new string('\xFF', 411), Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(file)).Substring(head.Length - data.Length - 411, 411));
+
+					// Post-processed work: once the project is open, the raw data goes to Project/PostDiffData.
+					int start = raw.Received.Length;
+					closer.Yes = QSurvey.Properties.Resources.DiffWork_Exit;
+					closer.Answer = delegate (Form f)
+					{
+						if (!(f is FrmDiffWork)) return false;
+						return Steps(f,
+							() => Reflect.Call(f, "menuFile_New_Click", f, EventArgs.Empty) == null,
+							() => File.Exists(CGbParas.m_postStaticPath) && sent("$JBIN,96,1,PORTB\r\n") && raw.Received.Length > start,
+							() => written(CGbParas.m_postStaticPath),
+							() => grown(CGbParas.m_postStaticPath),
+							() => Reflect.Click(f, "picClose_Click") == null);
+					};
+					Reflect.Click(main, "btnPost_Click");
+					Check();
+					Assert.True(PtyDevice.Wait(() => sent("$JBIN,96,0,PORTB\r\n"), 3000));
+					Assert.True(endsWithData(CGbParas.m_postStaticPath));
+					File.Delete(file);
+					File.Delete(CGbParas.m_postStaticPath);
+				}
+			}, GpsCommon.QType.Q5B);
+		}
+	}
+}
