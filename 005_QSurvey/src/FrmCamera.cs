@@ -288,6 +288,9 @@ namespace QSurvey
                     // example IMGx_0101120000.jpg002.jpg. Counting starts at 002.
                     m_FilePath = m_FileDiretory + "\\" + FileName + i.ToString("000") + ".jpg";
                 }
+                // The picture is drawn and saved by the imaging library, which takes the platform's own
+                // separators.
+                m_FilePath = m_FilePath.Replace('\\', Path.DirectorySeparatorChar);
                 try
                 {
                     if (GetPicture(m_FilePath))

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -227,6 +228,74 @@ namespace QSurvey.Tests
 					File.Delete(CGbParas.m_postStaticPath);
 				}
 			}, GpsCommon.QType.Q5B);
+		}
+
+		[Fact]
+		public void CameraTakesAPhotoStampedWithThePositionBrowsesAndDeletesItAndRecordsAndPlaysSoundNotesAndMusic()
+		{
+			WithReceiver("--quality 4", delegate (string dir, ModalCloser closer)
+			{
+				FrmDiffWork work = new FrmDiffWork();
+				work.Show();
+				string[] photos = null, notes = null;
+				string music = null;
+				closer.Yes = QSurvey.Properties.Resources.Picture_Delete;
+				closer.Answer = delegate (Form f)
+				{
+					if (f is FrmTools) return Steps(f, () => Reflect.Click(f, "button_Amusement_Click_1") == null, () => Reflect.Click(f, "picClose_Click") == null);
+					if (f is FrmAmusement)
+						return Steps(f, () => Reflect.Click(f, "button_Photo_Click") == null, () => Reflect.Click(f, "button_Music_Click") == null,
+							() => Reflect.Click(f, "picClose_Click_1") == null || true);
+					if (f is FrmMusic)
+					{
+						TextBox name = Reflect.Get<TextBox>(f, "txtName");
+						ListBox listed = Reflect.Get<ListBox>(f, "lstFiles");
+						return Steps(f,
+							delegate { name.Text = "note" + Guid.NewGuid().ToString("N").Substring(0, 6); music = Path.Combine(Reflect.Get<string>(f, "AudioPath"), name.Text + ".wav"); return Reflect.Click(f, "btnRecord_Click") == null; },
+							() => Reflect.Click(f, "btnPause_Click") == null && Reflect.Click(f, "btnPause_Click") == null,
+							() => Reflect.Click(f, "btnRecord_Click") == null && listed.Items.Contains(Path.GetFileName(music)),
+							delegate { listed.SelectedItem = Path.GetFileName(music); return Reflect.Click(f, "btnPlay_Click") == null; },
+							() => Reflect.Click(f, "btnStop_Click") == null && Reflect.Click(f, "picClose_Click") == null);
+					}
+					if (!(f is FrmCamera)) return false;
+					ComboBox type = Reflect.Get<ComboBox>(f, "comboBox1");
+					Label state = Reflect.Get<Label>(f, "label_State");
+					List<string> files = Reflect.Get<List<string>>(f, "m_Files");
+					List<string> audio = Reflect.Get<List<string>>(f, "m_AudioFiles");
+					int had = files.Count;
+					return Steps(f,
+						() => Reflect.Get<double>(f, "m_B") != 0,
+						// Two shots: the second restarts the preview first.
+						() => Reflect.Click(f, "button_Shoot_Click") == null && files.Count == had + 1,
+						() => Reflect.Click(f, "button_Shoot_Click") == null && Reflect.Click(f, "button_Shoot_Click") == null,
+						delegate { photos = files.ToArray(); return true; },
+						() => Reflect.Click(f, "pictureBox_Last_Click") == null && state.Text == QSurvey.Properties.Resources.Photo_Last,
+						() => Reflect.Click(f, "pictureBox_Delete_Click") == null && files.Count == photos.Length - 1,
+						delegate { type.Text = QSurvey.Properties.Resources.FileType_Sound; return Reflect.Click(f, "btnRecord_Click") == null; },
+						() => Reflect.Click(f, "btnPause_Click") == null && state.Text == QSurvey.Properties.Resources.MusicStatus_Pause,
+						() => Reflect.Click(f, "btnPause_Click") == null && Reflect.Click(f, "btnRecord_Click") == null,
+						delegate { notes = audio.ToArray(); return Reflect.Click(f, "btnPlay_Click") == null; },
+						() => Reflect.Get<Button>(f, "btnPlay").Text == QSurvey.Properties.Resources.Music_Stop && Reflect.Click(f, "btnPlay_Click") == null,
+						() => Reflect.Click(f, "button_Exit_Click") == null);
+				};
+				Reflect.Click(work, "menuTool_Click");
+				Check();
+				// The last photo was deleted; the one before it carries the position as EXIF GPS tags (the culture is not en-US).
+				Assert.False(File.Exists(photos[photos.Length - 1]));
+				using (System.Drawing.Image photo = System.Drawing.Image.FromFile(photos[photos.Length - 2]))
+				{
+					Assert.Equal("N", Encoding.ASCII.GetString(photo.GetPropertyItem(0x0001).Value).TrimEnd('\0'));
+					byte[] lat = photo.GetPropertyItem(0x0002).Value;
+					Assert.Equal(3000u, BitConverter.ToUInt32(lat, 0));
+					Assert.Equal(3000u, BitConverter.ToUInt32(lat, 8));
+					Assert.Equal("E", Encoding.ASCII.GetString(photo.GetPropertyItem(0x0003).Value).TrimEnd('\0'));
+				}
+				Assert.True(new FileInfo(notes[notes.Length - 1]).Length > 44);
+				Assert.True(new FileInfo(music).Length > 44);
+				foreach (string file in photos.Concat(notes).Concat(new[] { music }))
+					File.Delete(file);
+				Reflect.Click(work, "picClose_Click");
+			});
 		}
 	}
 }
