@@ -113,9 +113,13 @@ namespace QSurvey
         {
             // Strips the file name from the assembly path to find QxGL.exe in the same folder.
             string path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+            // Off Windows CE the code base is a file URI: its local path, with the separators looked
+            // for below; the program is started by the platform's own path.
+            path = new Uri(path).LocalPath.Replace(Path.DirectorySeparatorChar, '\\');
             path = path.Substring(0, path.LastIndexOf("\\"));
 
             path += "\\QxGL.exe";
+            path = path.Replace('\\', Path.DirectorySeparatorChar);
             System.Diagnostics.Process process = new System.Diagnostics.Process();
             process.StartInfo.FileName = path;
             process.StartInfo.UseShellExecute = true; 

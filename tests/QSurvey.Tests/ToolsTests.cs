@@ -297,5 +297,74 @@ namespace QSurvey.Tests
 				Reflect.Click(work, "picClose_Click");
 			});
 		}
+
+		[Fact]
+		public void ToolsMenuOpensEachToolAndItsUpdaterStartsQxGLAndEndsTheProgram()
+		{
+			string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QxGL.log");
+			File.Delete(log);
+			WithReceiver("", delegate (string dir, ModalCloser closer)
+			{
+				FrmDiffWork work = new FrmDiffWork();
+				work.Show();
+				string[] tools = { "btnSerial_Click", "btnDic_Click", "button_ParCal_Click", "btnPointCheck_Click", "btnRangeFinder_Click",
+					"btnUpload_Click", "btnDownLoad_Click", "btnUpdate_Click" };
+				closer.Answer = f => f is FrmTools && Steps(f, tools.Select(t => (Func<bool>)(() => Reflect.Click(f, t) == null)).ToArray());
+				Reflect.Click(work, "menuTool_Click");
+				Check();
+				foreach (string form in new[] { "FrmSerialTool", "FrmShowDic", "FrmParameterCalculate", "FrmPointCheck", "FrmBlueTooth", "FrmUpload", "FrmDownLoadFiles" })
+					Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
+				// The updater runs beside the program, which ends.
+				Assert.True(PtyDevice.Wait(() => File.Exists(log), 10000));
+				Assert.Contains("QxGL started", File.ReadAllText(log));
+				Assert.False(work.Visible);
+				MessageBoxes.Settle();
+			});
+			File.Delete(log);
+		}
+
+		[Fact]
+		public void CompassBarometerAndThermometerShowTheChipsReadings()
+		{
+			Environment.SetEnvironmentVariable("SHC9003", "0,1001.3,23.5");
+			Compass.CPressure pressure = null;
+			Compass.CTemperature temperature = null;
+			try
+			{
+				Assert.True((bool)Reflect.Call(typeof(FrmMainForm).Assembly.GetType("QSurvey.BlueToothApi"), "IsGetCompass"));
+				using (Form host = new Form())
+				{
+					Compass.CCompass compass = new Compass.CCompass();
+					int heading = -1;
+					compass.OnDirectionChange += d => heading = d;
+					pressure = new Compass.CPressure();
+					temperature = new Compass.CTemperature();
+					host.Controls.AddRange(new Control[] { compass, pressure, temperature });
+					host.Show();
+					// The handheld turns to the east.
+					Environment.SetEnvironmentVariable("SHC9003", "90,1001.3,23.5");
+					Assert.True(PtyDevice.Wait(() => heading == 90, 5000));
+					Assert.True(PtyDevice.Wait(() => Reflect.Get<TextBox>(pressure, "txtPressure").Text == "1001.30 hPa", 5000));
+					// The barometric height of 1001.3 hPa in the standard atmosphere.
+					Assert.Equal("100.0 m", Reflect.Get<TextBox>(pressure, "txtHeight").Text);
+					// The widget takes 7 °C off the chip's reading.
+					Assert.True(PtyDevice.Wait(() => Reflect.Get<TextBox>(temperature, "txtTemperature").Text == "16.5", 5000));
+					// While calibrating the chip gives no heading; the widget keeps the last one.
+					Assert.True(compass.StartCompassAdjMode());
+					Environment.SetEnvironmentVariable("SHC9003", "180,1001.3,23.5");
+					PtyDevice.Wait(() => false, 1200);
+					Assert.Equal(90, heading);
+					Assert.True(compass.StopCompassAdjMode());
+					Assert.True(PtyDevice.Wait(() => heading == 180, 5000));
+					compass.Stop();
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("SHC9003", null);
+				if (pressure != null) pressure.Dispose();
+				if (temperature != null) temperature.Dispose();
+			}
+		}
 	}
 }
