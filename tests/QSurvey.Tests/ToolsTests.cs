@@ -366,5 +366,33 @@ namespace QSurvey.Tests
 				if (temperature != null) temperature.Dispose();
 			}
 		}
+
+		[Fact]
+		public void StaticSurveyAndGgaLogRefuseToStartWithoutWhatTheyNeed()
+		{
+			using (FrmStaticWork work = new FrmStaticWork())
+			{
+				// No receiver date yet: no file name can be made.
+				Assert.Equal(new[] { QSurvey.Properties.Resources.StaticWork_Uncomplete }, MessageBoxes.Closed(() => Reflect.Click(work, "btnNewStatic_Click")));
+				// Empty fields, then all filled but no solution better than single: nothing starts.
+				Label state = Reflect.Get<Label>(work, "label_FileState");
+				Reflect.Click(work, "btnOK_Click");
+				Assert.Equal(QSurvey.Properties.Resources.StaticWork_SetEmpty, state.Text);
+				Reflect.Get<TextBox>(work, "txtFileName").Text = "x.HD2";
+				Reflect.Get<TextBox>(work, "txtAnte").Text = "1.5";
+				Reflect.Get<ComboBox>(work, "cboInter").Text = "1";
+				Reflect.Get<ComboBox>(work, "cboAngle").Text = "10";
+				Reflect.Click(work, "btnOK_Click");
+				Assert.Equal(QSurvey.Properties.Resources.StaticWork_Init, state.Text);
+				Assert.False(Reflect.Get<bool>(work, "m_StartCollect"));
+				// Stopping what never started says so.
+				Assert.Equal(new[] { QSurvey.Properties.Resources.StaticWork_StopFileAlready }, MessageBoxes.Closed(() => Reflect.Click(work, "btnCancel_Click")));
+			}
+			using (FrmGGAtxt gga = new FrmGGAtxt())
+			{
+				Assert.Equal(new[] { QSurvey.Properties.Resources.ShowDic_EmptyName }, MessageBoxes.Closed(() => Reflect.Click(gga, "picOK_Click")));
+				Assert.Equal("", gga.ggaPath);
+			}
+		}
 	}
 }
