@@ -370,10 +370,12 @@ namespace QSurvey.Tests
 		[Fact]
 		public void StaticSurveyAndGgaLogRefuseToStartWithoutWhatTheyNeed()
 		{
+			// The closer also drops the screen's receiver subscriptions at the end.
+			using (ModalCloser closer = new ModalCloser())
 			using (FrmStaticWork work = new FrmStaticWork())
 			{
 				// No receiver date yet: no file name can be made.
-				Assert.Equal(new[] { QSurvey.Properties.Resources.StaticWork_Uncomplete }, MessageBoxes.Closed(() => Reflect.Click(work, "btnNewStatic_Click")));
+				Reflect.Click(work, "btnNewStatic_Click");
 				// Empty fields, then all filled but no solution better than single: nothing starts.
 				Label state = Reflect.Get<Label>(work, "label_FileState");
 				Reflect.Click(work, "btnOK_Click");
@@ -386,7 +388,9 @@ namespace QSurvey.Tests
 				Assert.Equal(QSurvey.Properties.Resources.StaticWork_Init, state.Text);
 				Assert.False(Reflect.Get<bool>(work, "m_StartCollect"));
 				// Stopping what never started says so.
-				Assert.Equal(new[] { QSurvey.Properties.Resources.StaticWork_StopFileAlready }, MessageBoxes.Closed(() => Reflect.Click(work, "btnCancel_Click")));
+				Reflect.Click(work, "btnCancel_Click");
+				Assert.Equal(new[] { "MessageBoxForm: " + QSurvey.Properties.Resources.StaticWork_Uncomplete,
+					"MessageBoxForm: " + QSurvey.Properties.Resources.StaticWork_StopFileAlready }, closer.Seen);
 			}
 			using (FrmGGAtxt gga = new FrmGGAtxt())
 			{
