@@ -23,14 +23,17 @@ namespace QSurvey.Tests
 		public string Yes { set { YesTo.Clear(); YesTo.Add(value); } }
 		/// <summary>Answers a dialog itself (true), at each tick while it is open, before the closer does.</summary>
 		public Func<Form, bool> Answer;
+		/// <summary>Answers a window itself when it gives true (asked once, when first seen); the closer then leaves it.</summary>
+		public Func<Form, bool> AnswerOnce;
 		readonly Dictionary<Form, int> ticks = new Dictionary<Form, int>();
+		readonly HashSet<Form> answered = new HashSet<Form>();
 		readonly Timer timer = new Timer { Interval = 200 };
 
 		public ModalCloser()
 		{
 			timer.Tick += delegate
 			{
-				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated);
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated && !answered.Contains(f));
 				if (top == null) return;
 				bool box = top.GetType().Name == "MessageBoxForm";
 				string text = box ? Reflect.Get<string>(top, "msgbox_text") : top.Text;
@@ -38,6 +41,7 @@ namespace QSurvey.Tests
 				ticks.TryGetValue(top, out seen);
 				ticks[top] = ++seen;
 				if (seen == 1) Seen.Add(top.GetType().Name + ": " + text);
+				if (seen == 1 && AnswerOnce != null && AnswerOnce(top)) { answered.Add(top); return; }
 				if (box)
 				{
 					Button[] buttons = top.Controls.OfType<Button>().Where(b => b.Visible).OrderBy(b => b.Left).ToArray();
