@@ -12,7 +12,7 @@ namespace QSurvey.Tests
 	/// FrmDiffWork's collection jobs from the program's start: temp points, recording features with
 	/// their attributes, auto-record, digitising, shared vertices, detail points, length and area.
 	/// </summary>
-	public class CollectTests
+	public class CollectTests : FreshStart
 	{
 		/// <summary>
 		/// The work screen as the launcher opens it, on a new project of its own folder (with its

@@ -16,7 +16,7 @@ namespace QSurvey.Tests
 	/// Selecting features on the work screen, the feature table, the layer manager and the feature
 	/// dictionary, each reached from the work screen as a user reaches it.
 	/// </summary>
-	public class FeatureTests
+	public class FeatureTests : FreshStart
 	{
 		const string Dictionary = "<?xml version=\"1.0\" encoding=\"utf-8\"?><Dictionary><FeatureCollection><Version>1.0</Version>"
 			+ "<Feature><Id>1</Id><Name>Well</Name><Notes /><Type>Pot</Type><Sign>Arial,65,12,255,0,0</Sign><MarkOne /><MarkTwo /><EMARK />"

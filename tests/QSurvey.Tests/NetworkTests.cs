@@ -15,7 +15,7 @@ namespace QSurvey.Tests
 	/// start: NTRIP corrections from the caster of stubs/ntrip, the GIS data server of stubs/gisserver,
 	/// its settings file DiffSet.xml and its exit.
 	/// </summary>
-	public class NetworkTests
+	public class NetworkTests : FreshStart
 	{
 		/// <summary>
 		/// The program started with the stand-in receiver on COM3 (a Q8 on a NovAtel board), the work

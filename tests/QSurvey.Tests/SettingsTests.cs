@@ -13,7 +13,7 @@ namespace QSurvey.Tests
 	/// 005's settings: the settings hub (FrmSetPara) and its dialogs, the receiver's setup
 	/// (FrmAppSet, FrmQTypeSet) and the coordinate system from the work screen.
 	/// </summary>
-	public class SettingsTests
+	public class SettingsTests : FreshStart
 	{
 		/// <summary>
 		/// Works the modal windows the code opens as a user would, in the given order: each step runs

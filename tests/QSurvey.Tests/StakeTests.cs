@@ -16,7 +16,7 @@ namespace QSurvey.Tests
 	/// the selection menu's target) and line stake-out (FrmSetPara's FrmLineStake, FrmPointSampling,
 	/// the stake log); positions come in through the receiver's event handler.
 	/// </summary>
-	public class StakeTests
+	public class StakeTests : FreshStart
 	{
 		/// <summary>The work screen as the launcher's network choice opens it, with the project open.</summary>
 		static FrmDiffWork OpenWork()

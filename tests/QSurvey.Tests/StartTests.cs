@@ -13,7 +13,7 @@ namespace QSurvey.Tests
 	/// 005's start: Program.Main and the launcher FrmMainForm, the screens it opens, FrmDiffWork's
 	/// menus and toolbar, and what the start does with a missing setting or a fatal error.
 	/// </summary>
-	public class StartTests
+	public class StartTests : FreshStart
 	{
 		static string SetDataPath
 		{

@@ -13,7 +13,7 @@ namespace QSurvey.Tests
 	/// The work screen's satellite view, static survey, camera and sound notes, the tools menu and
 	/// the compass, each from the program's start with the stand-in receiver on COM3.
 	/// </summary>
-	public class ToolsTests
+	public class ToolsTests : FreshStart
 	{
 		/// <summary>
 		/// Runs body in a fresh folder holding the stand-in receiver, after the launcher has started

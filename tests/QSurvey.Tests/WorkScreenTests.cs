@@ -16,7 +16,7 @@ namespace QSurvey.Tests
 	/// project, the map, the live position, demo mode, the track, the screenshot, the background
 	/// raster, an extra vector layer and the backup restore.
 	/// </summary>
-	public class WorkScreenTests
+	public class WorkScreenTests : FreshStart
 	{
 		const double Deg = Math.PI / 180;
 
