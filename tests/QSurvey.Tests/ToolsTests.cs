@@ -148,6 +148,9 @@ namespace QSurvey.Tests
 				using (PtyDevice raw = new PtyDevice(Path.Combine(dir, "COM3")))
 				{
 					FrmMainForm main = new FrmMainForm();
+					// The files of earlier runs would take the first suffixes.
+					foreach (string old in Directory.GetFiles(Path.Combine(CGbParas.rootPrjPath, "StaticData"), "ABCF*.HD2"))
+						File.Delete(old);
 					string file = null;
 					Func<string, bool> sent = end => Encoding.ASCII.GetString(raw.Received).EndsWith(end);
 					// The program keeps the file open while it logs: its length tells when the bytes are in.
