@@ -149,7 +149,8 @@ namespace QSurvey.Tests
 				{
 					FrmMainForm main = new FrmMainForm();
 					// The files of earlier runs would take the first suffixes.
-					foreach (string old in Directory.GetFiles(Path.Combine(CGbParas.rootPrjPath, "StaticData"), "ABCF*.HD2"))
+					string staticData = Path.Combine(CGbParas.rootPrjPath, "StaticData");
+					foreach (string old in Directory.Exists(staticData) ? Directory.GetFiles(staticData, "ABCF*.HD2") : new string[0])
 						File.Delete(old);
 					string file = null;
 					Func<string, bool> sent = end => Encoding.ASCII.GetString(raw.Received).EndsWith(end);
