@@ -219,7 +219,8 @@ namespace QSurvey.Tests
 						if (!(f is FrmDiffWork)) return false;
 						return Steps(f,
 							() => Reflect.Call(f, "menuFile_New_Click", f, EventArgs.Empty) == null,
-							() => File.Exists(CGbParas.m_postStaticPath) && sent("$JBIN,96,1,PORTB\r\n") && raw.Received.Length > start,
+							// The header is written on a receiver time message; the data is taken once it is done (m_writeHead).
+							() => File.Exists(CGbParas.m_postStaticPath) && sent("$JBIN,96,1,PORTB\r\n") && raw.Received.Length > start && Reflect.Get<bool>(f, "m_writeHead"),
 							() => written(CGbParas.m_postStaticPath),
 							() => grown(CGbParas.m_postStaticPath),
 							() => Reflect.Click(f, "picClose_Click") == null);
