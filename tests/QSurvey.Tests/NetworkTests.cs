@@ -150,12 +150,14 @@ namespace QSurvey.Tests
 				Assert.True(PtyDevice.Wait(() => Lines(gga).Any(l => l.StartsWith("GPGGA,") && l.Contains(",N,114 15.0")), 15000), "no GGA at the caster");
 
 				// The caster drops the stream after 8 s; after 90 s without data the window connects again.
-				int dropped;
-				do
+				int dropped = -1;
+				System.Diagnostics.Stopwatch since = System.Diagnostics.Stopwatch.StartNew();
+				while (Count(net.Received, rtcm) != dropped)
 				{
+					Assert.True(since.ElapsedMilliseconds < 60000, "the stream was not dropped");
 					dropped = Count(net.Received, rtcm);
 					System.Threading.Thread.Sleep(2000);
-				} while (Count(net.Received, rtcm) != dropped);
+				}
 				Assert.True(PtyDevice.Wait(() => Count(net.Received, rtcm) > dropped, 120000), "no reconnection");
 			}
 		}

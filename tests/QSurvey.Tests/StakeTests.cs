@@ -194,6 +194,7 @@ namespace QSurvey.Tests
 		static void Walk(FrmDiffWork work, double dx, double dy)
 		{
 			int n = (int)Math.Ceiling(Math.Sqrt(dx * dx + dy * dy) / 4);
+			Assert.InRange(n, 0, 100);
 			for (int i = 0; i < n; i++)
 			{
 				double[] next = Beside(work, dx / n, dy / n);
