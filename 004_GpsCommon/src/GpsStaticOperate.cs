@@ -193,9 +193,9 @@ namespace GpsCommon
             _qType = qType;
             // A second call replaces the port object without closing or disposing the previous
             // one.
-            _gpsPort = new SerialPort();
-            // A model in neither list keeps the SerialPort default port name. Settings take effect
-            // on the next Open.
+            // A model in neither list keeps the default port name, COM1 as on the device (Mono's
+            // own default is the machine's first serial port). Settings take effect on the next Open.
+            _gpsPort = new SerialPort("COM1");
             if (_qType == QType.Q5B || _qType == QType.QSeries || _qType == QType.Q6 || _qType == QType.Q8)
             {
                 _gpsPort.PortName = "COM3";

@@ -55,57 +55,69 @@ namespace QSurvey.Tests
 		[Fact]
 		public void EveryMenuItemAndToolbarButtonOfTheWorkScreenOpensItsFormOrSetsItsMode()
 		{
-			using (ModalCloser closer = new ModalCloser())
+			// The network window opens the receiver's correction port, COM1 for this receiver
+			// setting, as a file of the working folder.
+			string cwd = Directory.GetCurrentDirectory(), dir = PtyDevice.TempDir();
+			Directory.SetCurrentDirectory(dir);
+			try
 			{
-				new FrmMainForm();
-				FrmDiffWork work = new FrmDiffWork();
-				work.m_RealDiff = true;
-				work.Show();
-				Application.DoEvents();
-				Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
-				Assert.Equal((byte)1, Reflect.Get<byte>(work, "fileNum"));
-				Assert.True(File.Exists(CGbParas.m_damPath));
-				Assert.NotNull(CGbParas.m_DatumPar);
-
-				foreach (string menu in new string[] { "contextMenu_File", "contextMenu_Menu" })
+				using (new PtyDevice(Path.Combine(dir, "COM1")))
+				using (ModalCloser closer = new ModalCloser())
 				{
-					Stack<MenuItem> items = new Stack<MenuItem>(Reflect.Get<ContextMenu>(work, menu).MenuItems.Cast<MenuItem>());
-					while (items.Count > 0)
+					new FrmMainForm();
+					FrmDiffWork work = new FrmDiffWork();
+					work.m_RealDiff = true;
+					work.Show();
+					Application.DoEvents();
+					Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
+					Assert.Equal((byte)1, Reflect.Get<byte>(work, "fileNum"));
+					Assert.True(File.Exists(CGbParas.m_damPath));
+					Assert.NotNull(CGbParas.m_DatumPar);
+
+					foreach (string menu in new string[] { "contextMenu_File", "contextMenu_Menu" })
 					{
-						MenuItem item = items.Pop();
-						foreach (MenuItem sub in item.MenuItems) items.Push(sub);
-						if (item.MenuItems.Count == 0 && item.Text != "-" && item != Reflect.Get<MenuItem>(work, "menuFile_New"))
-							item.PerformClick();
+						Stack<MenuItem> items = new Stack<MenuItem>(Reflect.Get<ContextMenu>(work, menu).MenuItems.Cast<MenuItem>());
+						while (items.Count > 0)
+						{
+							MenuItem item = items.Pop();
+							foreach (MenuItem sub in item.MenuItems) items.Push(sub);
+							if (item.MenuItems.Count == 0 && item.Text != "-" && item != Reflect.Get<MenuItem>(work, "menuFile_New"))
+								item.PerformClick();
+						}
 					}
+
+					Dictionary<string, MyOperation> modes = new Dictionary<string, MyOperation> {
+						{ "picZIn", MyOperation.ZoomIn }, { "picZOut", MyOperation.ZoomOut }, { "picPan", MyOperation.Pan },
+						{ "picSelect", MyOperation.SelectEntity } };
+					MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
+					foreach (string pic in new string[] { "picZIn", "picZOut", "picPan", "picSelect", "picAllScrn", "picCurrent", "picHand",
+						"picLittSat", "picAdd", "picSmooth", "picAuto", "picUndo", "picClear", "picCross", "picRec", "picLyr" })
+					{
+						PictureBox box = Reflect.Get<PictureBox>(work, pic);
+						foreach (string handler in new string[] { "_MouseDown", "_MouseUp", "_Click" })
+							if (work.GetType().GetMethod(pic + handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance) != null)
+								Reflect.Call(work, pic + handler, box, handler == "_Click" ? EventArgs.Empty : tap);
+						if (modes.ContainsKey(pic))
+							Assert.Equal(modes[pic], work.m_CurrentOperation);
+					}
+					foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmSate", "FrmAutoSet", "FrmDltFile", "FrmEditLayer" })
+						Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
+
+					FrmGPRSSet network = FrmMainForm.gprsSet;
+					Assert.NotNull(network);
+					Reflect.Get<System.Threading.Thread>(network, "m_StartInitThread").Join(60000);
+
+					// The file menu's first item closes the project again, the close button the screen.
+					closer.Yes = QSurvey.Properties.Resources.DiffWork_Exit;
+					Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
+					Assert.Equal((byte)0, Reflect.Get<byte>(work, "fileNum"));
+					Reflect.Click(work, "picClose_Click");
+					Assert.True(work.IsDisposed || !work.Visible);
 				}
-
-				Dictionary<string, MyOperation> modes = new Dictionary<string, MyOperation> {
-					{ "picZIn", MyOperation.ZoomIn }, { "picZOut", MyOperation.ZoomOut }, { "picPan", MyOperation.Pan },
-					{ "picSelect", MyOperation.SelectEntity } };
-				MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
-				foreach (string pic in new string[] { "picZIn", "picZOut", "picPan", "picSelect", "picAllScrn", "picCurrent", "picHand",
-					"picLittSat", "picAdd", "picSmooth", "picAuto", "picUndo", "picClear", "picCross", "picRec", "picLyr" })
-				{
-					PictureBox box = Reflect.Get<PictureBox>(work, pic);
-					foreach (string handler in new string[] { "_MouseDown", "_MouseUp", "_Click" })
-						if (work.GetType().GetMethod(pic + handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance) != null)
-							Reflect.Call(work, pic + handler, box, handler == "_Click" ? EventArgs.Empty : tap);
-					if (modes.ContainsKey(pic))
-						Assert.Equal(modes[pic], work.m_CurrentOperation);
-				}
-				foreach (string form in new string[] { "FrmSetPara", "FrmTools", "FrmStakePoint", "FrmDemoSet", "FrmSate", "FrmAutoSet", "FrmDltFile", "FrmEditLayer" })
-					Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
-
-				FrmGPRSSet network = FrmMainForm.gprsSet;
-				Assert.NotNull(network);
-				Reflect.Get<System.Threading.Thread>(network, "m_StartInitThread").Join(60000);
-
-				// The file menu's first item closes the project again, the close button the screen.
-				closer.Yes = QSurvey.Properties.Resources.DiffWork_Exit;
-				Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
-				Assert.Equal((byte)0, Reflect.Get<byte>(work, "fileNum"));
-				Reflect.Click(work, "picClose_Click");
-				Assert.True(work.IsDisposed || !work.Visible);
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(cwd);
 			}
 		}
 
