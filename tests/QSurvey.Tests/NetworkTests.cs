@@ -188,8 +188,9 @@ namespace QSurvey.Tests
 
 				// The open project goes up first, then the position every 5 s, each answered by a heartbeat.
 				string project = (string)Reflect.Call(net.Work, "PrjFilePath");
-				Assert.True(PtyDevice.Wait(() => File.Exists(Path.Combine(store, Path.GetFileName(project))), 10000), "no project at the server: " + string.Join("|", Lines(Path.Combine(store, "log.txt"))));
-				Assert.Equal(File.ReadAllBytes(project), File.ReadAllBytes(Path.Combine(store, Path.GetFileName(project))));
+				string atServer = Path.Combine(store, Path.GetFileName(project));
+				Assert.True(PtyDevice.Wait(() => File.Exists(atServer) && File.ReadAllBytes(atServer).SequenceEqual(File.ReadAllBytes(project)), 10000),
+					"no project at the server: " + string.Join("|", Lines(Path.Combine(store, "log.txt"))));
 				string positions = Path.Combine(store, "positions.txt");
 				Assert.True(PtyDevice.Wait(() => Lines(positions).Length > 0, 15000), "no position at the server");
 				string[] p = Lines(positions)[0].Split(',');
@@ -326,7 +327,8 @@ namespace QSurvey.Tests
 				choose();
 				Reflect.Click(upload, "btnUpload_Click");
 				Assert.True(PtyDevice.Wait(() => done() == 1, 20000), "upload not finished: " + string.Join("|", Lines(Path.Combine(store, "log.txt"))) + " boxes " + string.Join("|", net.Boxes));
-				Assert.False(File.Exists(zip));
+				// The zip goes once the message box is answered.
+				Assert.True(PtyDevice.Wait(() => !File.Exists(zip), 5000), "the zip was kept");
 				string back = PtyDevice.TempDir();
 				ZipClass.UnZip(uploaded, back);
 				Assert.Equal(data, File.ReadAllBytes(Path.Combine(back, "survey.dat")));
@@ -354,7 +356,7 @@ namespace QSurvey.Tests
 				Assert.True(PtyDevice.Wait(() => Reflect.Get<Button>(upload, "btnCancel").Enabled, 20000), "not cancelled");
 				Assert.False(File.Exists(part));
 				Assert.False(Reflect.Get<bool>(upload, "m_bIsUploading"));
-				Assert.False(File.Exists(Path.Combine(src, "big.ZIP")));
+				Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(src, "big.ZIP")), 5000), "the zip was kept");
 				Reflect.Click(upload, "picClose_Click");
 
 				// Downloaded: the server sends the file asked for in blocks; it is unzipped where it lands.

@@ -320,8 +320,7 @@ namespace QSurvey.Tests
 				foreach (string form in new[] { "FrmSerialTool", "FrmShowDic", "FrmParameterCalculate", "FrmPointCheck", "FrmBlueTooth", "FrmUpload", "FrmDownLoadFiles" })
 					Assert.True(closer.Saw(form) > 0, form + " did not open; seen: " + string.Join(" | ", closer.Seen));
 				// The updater runs beside the program, which ends.
-				Assert.True(PtyDevice.Wait(() => File.Exists(log), 10000));
-				Assert.Contains("QxGL started", File.ReadAllText(log));
+				Assert.True(PtyDevice.Wait(() => File.Exists(log) && File.ReadAllText(log).Contains("QxGL started"), 10000), "QxGL did not start");
 				Assert.False(work.Visible);
 				MessageBoxes.Settle();
 			});
