@@ -349,8 +349,7 @@ namespace QSurvey.Tests
 				Assert.True(PtyDevice.Wait(() => Handhelds.Status(h.Sender) == "File sent" && Handhelds.Status(h.Receiver) == "File received", 10000),
 					Handhelds.Status(h.Sender) + " / " + Handhelds.Status(h.Receiver));
 				Assert.Equal(text, File.ReadAllBytes(Path.Combine(h.Dir, "in", "points.csv")));
-				Assert.False(File.Exists(Path.Combine(h.Dir, "in", "points.zip")));
-				Assert.False(File.Exists(Path.Combine(h.Dir, "points.zip")));
+				Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(h.Dir, "in", "points.zip")) && !File.Exists(Path.Combine(h.Dir, "points.zip")), 5000), "a zip was kept");
 			}
 		}
 

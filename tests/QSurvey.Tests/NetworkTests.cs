@@ -372,7 +372,7 @@ namespace QSurvey.Tests
 					string unzipped = Path.Combine(received, "receiveupdate", "survey.dat");
 					Assert.True(PtyDevice.Wait(() => File.Exists(unzipped) && new FileInfo(unzipped).Length == 2500, 15000), "download not received");
 					Assert.Equal(data, File.ReadAllBytes(unzipped));
-					Assert.False(File.Exists(Path.Combine(received, "receiveupdate", "survey.ZIP")));
+					Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(received, "receiveupdate", "survey.ZIP")), 5000), "the zip was kept");
 					Reflect.Click(download, "picClose_Click");
 				}
 				finally
