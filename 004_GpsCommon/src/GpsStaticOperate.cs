@@ -194,7 +194,8 @@ namespace GpsCommon
             // A second call replaces the port object without closing or disposing the previous
             // one.
             // A model in neither list keeps the default port name, COM1 as on the device (Mono's
-            // own default is the machine's first serial port). Settings take effect on the next Open.
+            // own default is the machine's first serial port). Settings take effect on the next
+            // Open.
             _gpsPort = new SerialPort("COM1");
             if (_qType == QType.Q5B || _qType == QType.QSeries || _qType == QType.Q6 || _qType == QType.Q8)
             {
