@@ -649,13 +649,13 @@ namespace QSurvey
             myTimeString = gpsData.Time.Data.Hour.ToString("00") + gpsData.Time.Data.Minute.ToString("00") + gpsData.Time.Data.Second.ToString("00") + ".00,";
             strNMEA.Append(myTimeString);
             _dms.Radian = gpsData.Position.Data.Blh84.B; //计算纬度信息   
-            strBuffer = _dms.ToString(CDms.StringType.DDMM_MM, true, true); //小数点度          
+            strBuffer = Math.Abs(_dms.d).ToString("00") + (Math.Abs(_dms.m) + Math.Abs(_dms.s) / 60).ToString("00.0000000") + (_dms.Radian < 0 ? "S" : "N"); //NMEA的ddmm.mmmm
             // The DMS string ends with its hemisphere letter. The last character is split off into
             // its own comma-separated field, so the value and the N/S letter land in separate
             // fields.
             strNMEA.Append(strBuffer.Substring(0, strBuffer.Length - 1) + "," + strBuffer[strBuffer.Length - 1] + ",");
             _dms.Radian = gpsData.Position.Data.Blh84.L; //计算经度信息           
-            strBuffer = _dms.ToString(CDms.StringType.DDMM_MM, true, false);//小数点度          
+            strBuffer = Math.Abs(_dms.d).ToString("000") + (Math.Abs(_dms.m) + Math.Abs(_dms.s) / 60).ToString("00.0000000") + (_dms.Radian < 0 ? "W" : "E");//NMEA的dddmm.mmmm
             // Same split as for latitude, here for the E/W letter of the longitude string.
             strNMEA.Append(strBuffer.Substring(0, strBuffer.Length - 1) + "," + strBuffer[strBuffer.Length - 1] + ",");
             // Maps the solution type to the GGA fix-quality digit: 1 autonomous, 2 DGPS or either
@@ -699,7 +699,7 @@ namespace QSurvey
             // The checksum is taken over the whole sentence built so far, including the trailing
             // '*', which the checksum routine skips.
             string strStartDollar = CalcNMEACheckSum(strNMEA.ToString());
-            strNMEA.Append(strStartDollar);//检验码
+            strNMEA.Insert(0, strStartDollar[0]).Append(strStartDollar.Substring(1));//检验码
             return strNMEA.ToString();
 
         }

@@ -33,7 +33,7 @@ namespace QSurvey.Tests
 				File.Delete(GpsOperate.SetPath);
 				Directory.SetCurrentDirectory(Dir);
 				if (withReceiver)
-					receiver = new StandIn(Path.Combine(Dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --quality 3 --dop 1.8,0.9,1.5 --interval 0.3");
+					receiver = new StandIn(Path.Combine(Dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --dop 1.8,0.9,1.5 --interval 0.3");
 				new FrmMainForm();
 				// As at the program's start: no layers open, no offset point or update under way
 				// (earlier tests' screens leave them).
@@ -102,7 +102,7 @@ namespace QSurvey.Tests
 				Assert.Equal(2, w.Closer.Saw("FrmSureAdd"));
 				Assert.Equal(2, work.TempCoor.Count);
 				Assert.Equal(30.5, work.TempCoor[0].tempB * 180 / Math.PI, 6);
-				Assert.Equal((byte)QUADATIA.CoordLib.SOLType.RTD, work.TempCoor[0].tempSolType);
+				Assert.Equal((byte)QUADATIA.CoordLib.SOLType.RTKInt, work.TempCoor[0].tempSolType);
 
 				// The average of two fixes taken in FrmSmooth, confirmed in FrmSureAdd.
 				w.Closer.Answer = f =>
@@ -509,7 +509,7 @@ namespace QSurvey.Tests
 					Assert.Equal(head.Length + 1, File.ReadAllLines(CGbParas.m_dtlFile).Length);
 					Assert.Equal("fence", row[8]);
 					Assert.Equal(work.m_dtlLyr.m_dwDtl.Single().ptName, row[0]);
-					Assert.Equal(QSurvey.Properties.Resources.STATUS_PSRDif, row[9]);
+					Assert.Equal(QSurvey.Properties.Resources.STATUS_RTKInt, row[9]);
 					Assert.Empty(work.TempCoor);
 				}
 				finally

@@ -17,12 +17,12 @@ namespace QSurvey.Tests
 		{
 			// the shipped sample datum, loaded as the work screen loads the project's
 			var set = new CoordSetCE.CoordSetCE();
-			Assert.True(set.LoadDatum("UTM17N"));
-			// CN Tower, 43°38′33.24″N 79°23′13.7″W: UTM zone 17, 630084 m E, 4833438 m N (whole metres)
+			Assert.True(set.LoadDatum("UTM50N"));
+			// 30°30′N 114°30′E, the README's stand-in position: UTM zone 50, 260061 m E, 3376849 m N (whole metres)
 			double x = 0, y = 0, h = 0;
-			Coord.BLHtoxyh(set.datumPar, set.tempPar, Rad(43, 38, 33.24), -Rad(79, 23, 13.7), 100, ref x, ref y, ref h);
-			Assert.Equal(4833438, Math.Floor(x));
-			Assert.Equal(630084, Math.Floor(y));
+			Coord.BLHtoxyh(set.datumPar, set.tempPar, Rad(30, 30, 0), Rad(114, 30, 0), 100, ref x, ref y, ref h);
+			Assert.Equal(3376849, Math.Floor(x));
+			Assert.Equal(260061, Math.Floor(y));
 			Assert.Equal(100, h, 9);
 		}
 
@@ -103,12 +103,12 @@ namespace QSurvey.Tests
 		}
 
 		[Theory]
-		[InlineData(BLHType.DMS, "37:26:31.259N", "120:5:7.500W")]
-		[InlineData(BLHType.DDFF, "37 26.5209833499998N", "120 5.12499998333309W")]
-		[InlineData(BLHType.DD, "37.44201639N", "120.08541667W")]
+		[InlineData(BLHType.DMS, "37:26:31.259N", "81:30:0.000W")]
+		[InlineData(BLHType.DDFF, "37 26.5209833499998N", "81 30.0000000166668W")]
+		[InlineData(BLHType.DD, "37.44201639N", "81.50000000W")]
 		public void AngleTextInEachDisplayFormatFormatsAndParsesBack(BLHType form, string latText, string lonText)
 		{
-			double lat = Rad(37, 26, 31.259), lon = -Rad(120, 5, 7.5);
+			double lat = Rad(37, 26, 31.259), lon = -Rad(81, 30, 0);
 			Dms dms = new Dms(); // the screens' CDms
 			dms.Radian = lat;
 			Assert.Equal(latText, dms.ToString(form, true, true));

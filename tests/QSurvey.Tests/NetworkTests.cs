@@ -147,7 +147,9 @@ namespace QSurvey.Tests
 				Assert.Equal(Resources.GPRS_lblUserPassword_OK, net.Text("lblUserPassword"));
 				byte[] rtcm = { 0xD3, 0x00, 0x13, 0x3E, 0xD1 };
 				Assert.True(PtyDevice.Wait(() => Count(net.Received, rtcm) >= 2, 10000), "no corrections at the receiver");
-				Assert.True(PtyDevice.Wait(() => Lines(gga).Any(l => l.StartsWith("GPGGA,") && l.Contains(",N,114 15.0")), 15000), "no GGA at the caster");
+				// NMEA GGA of the stand-in's RTK fixed position (quality 4), with a checksum that checks.
+				Assert.True(PtyDevice.Wait(() => Lines(gga).Any(l => l.StartsWith("$GPGGA,") && l.Contains(".00,3030.0000000,N,11415.0000000,E,4,")
+					&& ReceiverTests.Nmea(l.Substring(1, l.IndexOf('*') - 1)).TrimEnd() == l), 15000), "no GGA at the caster: " + string.Join(" ", Lines(gga)));
 
 				// The caster drops the stream after 8 s; after 90 s without data the window connects again.
 				int dropped = -1;

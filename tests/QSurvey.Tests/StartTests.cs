@@ -33,12 +33,16 @@ namespace QSurvey.Tests
 
 			Type notice = typeof(FrmMainForm).Assembly.GetType("Notifications.StartupNotice");
 			Reflect.Set(notice, "shown", false);
+			// The test host runs a shadow copy of the program: the shipped settings file goes beside it.
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SetData.xml"), SetDataPath, true);
 			using (ModalCloser closer = new ModalCloser())
 			{
 				FrmMainForm main = new FrmMainForm();
 				main.Show();
 				Assert.True(PtyDevice.Wait(() => closer.Seen.Any(s => s.EndsWith("32806")), 5000), "no start-up notice");
 				Assert.True(Reflect.Get<bool>(notice, "shown"));
+				// The shipped settings file is read: no settings error on the first start.
+				Assert.DoesNotContain(closer.Seen, s => s.Contains(QSurvey.Properties.Resources.MainForm_ReadSettingFile_Wrong) || s.Contains(QSurvey.Properties.Resources.SetPara_ReadFile_Wrong));
 
 				Reflect.Click(main, "btnNet_Click");
 				Assert.Equal(1, closer.Saw("FrmDiffWork"));

@@ -112,7 +112,7 @@ namespace QSurvey.Tests
 						// Three satellites tracked, one under the cutoff angle (10°); HDOP over the limit (2) in red.
 						() => Reflect.Get<Label>(f, "lblSatNum").Text == "3",
 						() => hdop.Text == "3.4" && hdop.ForeColor == System.Drawing.Color.Red,
-						() => Reflect.Get<byte>(f, "m_solType") == 7,
+						() => Reflect.Get<byte>(f, "m_solType") == 4,
 						() => Reflect.Click(f, "btnList_Click") == null,
 						() => lst.Items.Count == 2,
 						delegate
@@ -129,10 +129,10 @@ namespace QSurvey.Tests
 				Reflect.Click(work, "picLittSat_Click");
 				Check();
 				Assert.Equal(new[] { "17,30,200,35,0", "3,45,120,48,0" }, list);
-				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.Sate_SolFix, closer.Seen);
+				Assert.Contains("MessageBoxForm: " + QSurvey.Properties.Resources.Sate_SolRTKint, closer.Seen);
 				Assert.EndsWith(name + ".txt", ggaPath);
 				// One GGA sentence a line, as the program builds it (CGbParas.BuildGGA).
-				Assert.All(File.ReadAllLines(ggaPath), l => Assert.StartsWith("GPGGA,", l));
+				Assert.All(File.ReadAllLines(ggaPath), l => Assert.StartsWith("$GPGGA,", l));
 				File.Delete(ggaPath);
 				Reflect.Click(work, "picClose_Click");
 			});

@@ -101,7 +101,7 @@ namespace QSurvey.Tests
 			{
 				if (!(f is FrmDemoSet)) return false;
 				Reflect.Get<TextBox>(f, "txtB").Text = lat.ToString("R");
-				Reflect.Get<TextBox>(f, "txtL").Text = "-81.5";
+				Reflect.Get<TextBox>(f, "txtL").Text = "114.5";
 				Reflect.Get<TextBox>(f, "txtH").Text = "20";
 				Reflect.Click(f, "picOK_Click");
 				return true;
@@ -114,7 +114,7 @@ namespace QSurvey.Tests
 		public void DemoModeGivesPositionsFromTheStartPointAndItsEndReconnectsTheReceiver()
 		{
 			string dir = PtyDevice.TempDir();
-			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon -81.5 --height 20 --quality 3 --interval 0.3"))
+			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --interval 0.3"))
 			using (ModalCloser closer = new ModalCloser())
 				In(dir, delegate
 				{
@@ -123,7 +123,7 @@ namespace QSurvey.Tests
 					Demo(work, closer, 30.50003);
 					Assert.True(Reflect.Get<MenuItem>(work, "menu_Demo").Checked);
 					Assert.False(GpsOperate.Instance.Gps.IsConnected);
-					Assert.Equal(-81.5 * Deg, work.m_dL, 9);
+					Assert.Equal(114.5 * Deg, work.m_dL, 9);
 					Assert.Equal(Math.Round(work.m_dX, 3).ToString(), work.lblBVa.Text.Substring(2));
 
 					Reflect.Click(work, "menu_Demo_Click");
@@ -235,7 +235,7 @@ namespace QSurvey.Tests
 		public void LivePositionFromTheReceiverFillsTheLabelsAndIsKeptInPosdata()
 		{
 			string dir = PtyDevice.TempDir();
-			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon -81.5 --height 20 --quality 3 --age 3.5 --dop 2.4,1.6,1.8 --interval 0.3"))
+			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --age 3.5 --dop 2.4,1.6,1.8 --interval 0.3"))
 			using (ModalCloser closer = new ModalCloser())
 				In(dir, delegate
 				{
@@ -243,7 +243,13 @@ namespace QSurvey.Tests
 					Func<bool> fix = () => { Application.DoEvents(); return work.m_dB != 0 && Reflect.Get<Label>(work, "lblHdop").Text != "" && Reflect.Get<Label>(work, "lblAge").Text != ""; };
 					Assert.True(PtyDevice.Wait(fix, 10000), "no position from the receiver");
 					Assert.Equal(30.5 * Deg, work.m_dB, 7);
-					Assert.Equal(SOLType.RTD, CGbParas.m_solType);
+					// The stand-in's GGA quality 4: RTK fixed, drawn and kept as a rover's position.
+					Assert.Equal(SOLType.RTKInt, CGbParas.m_solType);
+					// The project's copy of the shipped system, UTM zone 50N, gives the grid values.
+					Assert.Equal(3376849, Math.Floor(work.m_dX));
+					Assert.Equal(260061, Math.Floor(work.m_dY));
+					Reflect.Call(work, "picCurrent_MouseUp", work, At(1, 1));
+					Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return Inked(work, 8) > 0; }, 5000), "the position is not drawn");
 					Assert.Equal("1.6", Reflect.Get<Label>(work, "lblHdop").Text);
 					Assert.Equal("3.5", Reflect.Get<Label>(work, "lblAge").Text);
 					Assert.Equal(Math.Round(work.m_dX, 3).ToString(), work.lblBVa.Text.Substring(2));
@@ -340,13 +346,13 @@ namespace QSurvey.Tests
 			CGbParas.m_strTrackSavePath = dir + "/";
 			try
 			{
-				using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon -81.5 --height 20 --quality 3 --interval 0.3"))
+				using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --interval 0.3"))
 				using (ModalCloser closer = new ModalCloser())
 					In(dir, delegate
 					{
 						FrmDiffWork work = OpenWork(NewProject("Tracks"));
 						// The epoch point layer, editable, switches the track on.
-						closer.Answer = Pick(work, "ofdVector", LineLayer(Path.Combine(dir, QSurvey.Properties.Resources.epochPntMark + ".vecf"), 0.5, -1.4, 0.6, -1.3));
+						closer.Answer = Pick(work, "ofdVector", LineLayer(Path.Combine(dir, QSurvey.Properties.Resources.epochPntMark + ".vecf"), 0.5, 1.9, 0.6, 2.1));
 						Reflect.Click(work, "menu_OpenFile_Click");
 						Assert.True(PtyDevice.Wait(() => { Application.DoEvents(); return work.m_GPSTracker.GPSCoordCount == 1; }, 10000), "no track point");
 						string label = work.lblBVa.Text;
@@ -357,7 +363,7 @@ namespace QSurvey.Tests
 						{
 							if (!(f is FrmDemoSet)) return false;
 							Reflect.Get<TextBox>(f, "txtB").Text = (30.5 + 0.009).ToString("R");
-							Reflect.Get<TextBox>(f, "txtL").Text = "-81.5";
+							Reflect.Get<TextBox>(f, "txtL").Text = "114.5";
 							Reflect.Click(f, "picOK_Click");
 							return true;
 						};

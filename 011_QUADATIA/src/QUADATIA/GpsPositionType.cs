@@ -49,8 +49,8 @@ namespace QUADATIA
         // The receiver protocols (010) and the forms (005) name the same states in other words.
         // Each such name stands for the member it is set to; the switches over this type in 005
         // (FrmDiffWork.3, CGbParas.BuildGGA) keep one name per state.
-        Fix = FixPos, Fixed = FixPos, 基准站 = FixPos,
-        Int = RTKInt, RTK = RTKInt, RTKFIXED = RTKInt, RTKFix = RTKInt, RtkFix = RTKInt, RtFixedSolution = RTKInt, 固定解 = RTKInt,
+        Fix = FixPos, 基准站 = FixPos,
+        Int = RTKInt, Fixed = RTKInt, RTK = RTKInt, RTKFIXED = RTKInt, RTKFix = RTKInt, RtkFix = RTKInt, RtFixedSolution = RTKInt, 固定解 = RTKInt,
         FloatRTK = RTKFloat, RTKFLOAT = RTKFloat, RtkFloat = RTKFloat, RtFloatSolution = RTKFloat, 浮点解 = RTKFloat,
         DGPS = RTD, RtDgps = RTD, Beacon = RTD, 伪距差分 = RTD,
         SBAS = WAAS, Sbas = WAAS, WideArea = WAAS,

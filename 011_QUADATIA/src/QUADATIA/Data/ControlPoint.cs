@@ -34,17 +34,17 @@ namespace QUADATIA.Data
                 radian = value;
                 if (radian != 0)
                 {
-                    // The 1e-6 degree nudge keeps a value just under a whole minute from
-                    // truncating one minute short. For example, 30.5° gives d=30, m=30 and s≈0
-                    // rather than m=29, s≈60. The same amount is taken back out of s before
-                    // converting.
-                    double temp = radian * 180.0 / Math.PI + 1e-6;
+                    // The 1e-6 degree nudge, with the angle's sign, keeps a value just under a
+                    // whole minute from truncating one minute short. For example, 30.5° gives
+                    // d=30, m=30 and s≈0 rather than m=29, s≈60. The same amount is taken back
+                    // out of s before converting.
+                    double temp = radian * 180.0 / Math.PI + Math.Sign(radian) * 1e-6;
                     // The int casts truncate toward zero, so for a negative angle d, m and s all
                     // come out negative together. Formatting code takes Math.Abs of each part and
                     // adds the sign or hemisphere letter separately.
                     this.d = (int)temp; 
                     this.m = (int)((temp - this.d) * 60);
-                    this.s = (temp - d - m / 60.0 - 1e-6) * 3600.0+1e-6;
+                    this.s = (temp - d - m / 60.0 - Math.Sign(radian) * 1e-6) * 3600.0+1e-6;
                 }
                 else
                 {
