@@ -118,11 +118,17 @@ namespace QSurvey
             }
             this.txtName.ReadOnly = this.isView;
             this.coordSetCE1.ReadOnly = this.isView;
-            this.btnSave.Visible = !this.isView;
+            // Read-only, the button is the view's way out, as a Windows CE title bar's OK.
+            this.btnSave.Text = this.isView ? "OK" : "Save";
         }
 
         private void btnSave_Click(object sender, EventArgs e)
         {
+            if (this.isView)
+            {
+                this.DialogResult = DialogResult.OK;
+                return;
+            }
             string name = this.txtName.Text.Trim();
             if (name.Length == 0)
             {

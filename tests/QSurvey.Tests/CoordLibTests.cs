@@ -85,7 +85,8 @@ namespace QSurvey.Tests
 				Assert.True(Reflect.Get<TextBox>(css, "txtName").ReadOnly);
 				Assert.True(Reflect.Get<TextBox>(css.coordSetCE1, "txtL0").ReadOnly);
 				Assert.Equal("117.5", Reflect.Get<TextBox>(css.coordSetCE1, "txtL0").Text);
-				Assert.False(Reflect.Get<Button>(css, "btnSave").Visible);
+				Reflect.Click(css, "btnSave_Click");
+				Assert.Equal(DialogResult.OK, css.DialogResult);
 				css.Close();
 
 				// a name with no file: nothing is loaded, and the dialog says so
