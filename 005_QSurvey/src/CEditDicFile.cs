@@ -8,8 +8,9 @@ namespace QSurvey
     /// The file is the one CReadDicFile reads: /Dictionary/FeatureCollection, whose first child is
     /// no feature; each feature holds Id, Name, Notes, Type, Sign, MarkOne, MarkTwo, EMARK and, as
     /// its last child, its attributes, each holding name, type, default, step, length, precision,
-    /// a reserved item, view and edit in that order. A feature's Id is its position (1, 2, ...),
-    /// which GetFeaIndexbyFeaName hands back.
+    /// a reserved item, view and edit in that order; view and edit are "True", which the reader
+    /// takes as shown and editable. A feature's Id is its position (1, 2, ...), which
+    /// GetFeaIndexbyFeaName hands back.
     /// </summary>
     class CEditDicFile : IDisposable
     {
@@ -59,13 +60,15 @@ namespace QSurvey
         }
 
         /// <summary>
-        /// 给第feaIndex个特征（从0起）增加属性；已有同名属性时修改其值
+        /// 给第feaIndex个特征（从0起）增加属性；已有同名属性时修改其值。The last two values (the
+        /// editor hands in its data and file type names) are not kept: the attribute is shown and
+        /// editable.
         /// </summary>
-        public void WriteAlterDictAtt(int feaIndex, string name, string type, string defau, string step, string length, string precision, string reserve, string view, string edit)
+        public void WriteAlterDictAtt(int feaIndex, string name, string type, string defau, string step, string length, string precision, string reserve, string data, string file)
         {
             XmlDocument xmlDoc = Load();
             XmlNode atts = FeatureCollection(xmlDoc).ChildNodes[feaIndex + 1].LastChild;
-            string[] values = { name, type, defau, step, length, precision, reserve, view, edit };
+            string[] values = { name, type, defau, step, length, precision, reserve, "True", "True" };
             XmlNode att = null;
             foreach (XmlNode one in atts.ChildNodes)
             {

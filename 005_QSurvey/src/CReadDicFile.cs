@@ -90,8 +90,9 @@ namespace QSurvey
                 CGbParas.m_feaField.m_feaMT = root2.ChildNodes[6].InnerText;
                 CGbParas.m_feaField.m_FeaSignSpit = new CGbParas.FeaSign();
                 // The sign string is comma separated, and its layout depends on the type. A Pot
-                // sign is "font,char,size,R,G,B", for example "Arial,A,12,255,0,0" gives size 12
-                // and red.
+                // sign is "font,index,size,R,G,B", the index being the character code of the
+                // glyph the map draws (CEDrawLayer), for example "Arial,65,12,255,0,0" gives a
+                // red A of size 12.
                 string[] result = CGbParas.m_feaField.m_feaSign.Split(new char[] { ',' });
                 // Types other than Pot, Line and Region keep an empty FeaSign.
                 if (CGbParas.m_feaField.m_feaType == "Pot")

@@ -7,8 +7,8 @@ using QUADATIA.StaticMethod;
 namespace QSurvey
 {
     /// <summary>
-    /// 编码库特征（码）的新建与修改：名称、说明、类型（点POINT、线LINE、面POLYGON）和符号（Sign，以';'分隔：
-    /// 点为形状;序号;大小;R;G;B，线为线型;线宽;R;G;B，面为线型;线宽;R;G;B;填充;R;G;B）。FrmDicMain opens it
+    /// 编码库特征（码）的新建与修改：名称、说明、类型（点Pot、线Line、面Region）和符号（Sign，以','分隔：
+    /// 点为形状,序号,大小,R,G,B，线为线型,线宽,R,G,B，面为线型,线宽,R,G,B,填充,R,G,B）。FrmDicMain opens it
     /// modally to add a feature (NewFeature: OK with feaName set) or modelessly to alter one (AlterData
     /// fills the controls and the _ fields after Show); OK writes the dictionary and reloads the owner.
     /// </summary>
@@ -554,34 +554,34 @@ namespace QSurvey
 
         private static string Rgb(Color color)
         {
-            return color.R.ToString() + ";" + color.G.ToString() + ";" + color.B.ToString();
+            return color.R.ToString() + "," + color.G.ToString() + "," + color.B.ToString();
         }
 
         /// <summary>
-        /// The type and symbol as the dictionary stores them (FrmDicMain.AlterData reads them).
+        /// The type and symbol as the dictionary stores them (CReadDicFile and FrmDicMain.AlterData read them).
         /// </summary>
         private void GetTypeSign(out string type, out string sign)
         {
             if (this.radioButton2.Checked)
             {
-                type = "LINE";
-                sign = Math.Max(0, this.comboBox_LineType.SelectedIndex).ToString() + ";" + PenWidth(this.comboBox_LineWidth).ToString() + ";" + Rgb(_Color);
+                type = "Line";
+                sign = Math.Max(0, this.comboBox_LineType.SelectedIndex).ToString() + "," + PenWidth(this.comboBox_LineWidth).ToString() + "," + Rgb(_Color);
             }
             else if (this.radioButton3.Checked)
             {
-                type = "POLYGON";
-                sign = Math.Max(0, this.comboBox_AreaType.SelectedIndex).ToString() + ";" + PenWidth(this.comboBox_AreaWidth).ToString() + ";" + Rgb(_Color)
-                    + ";" + (this.comboBox_FillType.Text == string.Empty ? "0" : this.comboBox_FillType.Text) + ";" + Rgb(_FillColor);
+                type = "Region";
+                sign = Math.Max(0, this.comboBox_AreaType.SelectedIndex).ToString() + "," + PenWidth(this.comboBox_AreaWidth).ToString() + "," + Rgb(_Color)
+                    + "," + (this.comboBox_FillType.Text == string.Empty ? "0" : this.comboBox_FillType.Text) + "," + Rgb(_FillColor);
             }
             else
             {
-                type = "POINT";
+                type = "Pot";
                 int size;
                 if (!int.TryParse(this.comboBox_PointSize.Text, out size))
                 {
                     size = _Size;
                 }
-                sign = _PointType + ";" + _PointIndex.ToString() + ";" + size.ToString() + ";" + Rgb(_Color);
+                sign = _PointType + "," + _PointIndex.ToString() + "," + size.ToString() + "," + Rgb(_Color);
             }
         }
 

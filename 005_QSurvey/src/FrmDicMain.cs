@@ -146,15 +146,15 @@ namespace QSurvey
                 strFeaName = rdDic.FeaInnerTxtByIndex(i, "Name");
                 strFeaType = rdDic.FeaInnerTxtByIndex(i, "Type");
                 treeView1.Nodes.Add(strFeaName);
-                if (strFeaType == "POINT")
+                if (strFeaType == "Pot")
                 {
                     treeView1.Nodes[i].ImageIndex = 0;
                 }
-                else if (strFeaType == "LINE")
+                else if (strFeaType == "Line")
                 {
                     treeView1.Nodes[i].ImageIndex = 1;
                 }
-                else if (strFeaType == "POLYGON")
+                else if (strFeaType == "Region")
                 {
                     treeView1.Nodes[i].ImageIndex = 2;
                 }
@@ -591,11 +591,11 @@ namespace QSurvey
                 _MarkTwo = rdDic.FeaInnerTxtByIndex(_Alterindex, "MarkTwo");
                 frmAlter.txtFeaName.Text = _Name;
                 frmAlter.txtFeaNote.Text = _Notes;       
-                // Sign is a ';' list. For a point it is shape;index;size;r;g;b, for example
-                // "Circle;0;6;255;0;0" gives a red size-6 circle. For a line it is
-                // type;width;r;g;b. For a polygon it is type;width;r;g;b;fill;r;g;b.
-                string[] sps = _Sign.Split(new char[] { ';' });
-                if (_Type == "POINT")
+                // Sign is a ',' list. For a point it is shape,index,size,r,g,b, for example
+                // "Circle,0,6,255,0,0" gives a red size-6 circle. For a line it is
+                // type,width,r,g,b. For a polygon it is type,width,r,g,b,fill,r,g,b.
+                string[] sps = _Sign.Split(new char[] { ',' });
+                if (_Type == "Pot")
                 {
                     frmAlter.radioButton1.Checked = true;
                     // _AlterInSign stays true only while the point controls are being filled from
@@ -633,7 +633,7 @@ namespace QSurvey
                     frmAlter._AlterInSign = false;
 
                 }
-                else if (_Type == "LINE")
+                else if (_Type == "Line")
                 {
                     frmAlter.radioButton2.Checked = true;
 
@@ -651,7 +651,7 @@ namespace QSurvey
                     frmAlter._DrawOrNot = true;
                     frmAlter.panel_PreLine.Invalidate();
                 }
-                else if (_Type == "POLYGON")
+                else if (_Type == "Region")
                 {
                     frmAlter.radioButton3.Checked = true;
                     if (sps[0] == "0")

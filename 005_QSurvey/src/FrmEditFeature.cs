@@ -70,8 +70,8 @@ namespace QSurvey
                     itemSelType = i;
                 }
 
-                // In List view the image stands for the type column, so the name goes in as a
-                // subitem after it.
+                // In Details view the image stands for the type column, so the name goes in as a
+                // subitem after it, under the Feature header.
                 item.SubItems.Add(CGbParas.FeaFieldAll[i].m_feaName);
                 this.lstFeature.Items.Add(item);
             }

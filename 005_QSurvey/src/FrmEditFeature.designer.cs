@@ -70,7 +70,7 @@ namespace QSurvey
             this.lstFeature.FullRowSelect = true;
             this.lstFeature.Name = "lstFeature";
             this.lstFeature.SmallImageList = this.imgType;
-            this.lstFeature.View = System.Windows.Forms.View.List;
+            this.lstFeature.View = System.Windows.Forms.View.Details;
             // 
             // clhType
             // 

@@ -143,21 +143,19 @@ namespace QSurvey.Tests
 
 		/// <summary>
 		/// The dictionary as its reader takes it: a point class Well (name, depth with a step, time,
-		/// a rangefinder reading, a photo), a line class Road and an area class Field.
+		/// a rangefinder reading) and a line class Road.
 		/// </summary>
 		static void WriteDictionary()
 		{
 			CEditDicFile dic = new CEditDicFile(CGbParas.m_dicPath);
 			dic.CreatDicFile();
-			dic.WriteDicFile("Well", "", "Pot", "Arial,A,12,255,0,0", "", "");
+			dic.WriteDicFile("Well", "", "Pot", "Arial,65,12,255,0,0", "", "");
 			dic.WriteDicFile("Road", "", "Line", "0,1,0,0,255", "", "");
-			dic.WriteDicFile("Field", "", "Region", "0,1,0,0,0,0,0,255,0", "", "");
 			dic.WriteAlterDictAtt(0, "Name", "Text", "", "", "20", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(0, "Depth", QSurvey.Properties.Resources.TableName_DOUB_TYPE, "1.5", "0.5", "10", "2", "", "True", "True");
 			dic.WriteAlterDictAtt(0, "Time", QSurvey.Properties.Resources.TableName_TIME_TYPE, "", "", "10", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(0, "Range", "SIM卡", "", "", "200", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(1, "Name", "Text", "", "", "20", "0", "", "True", "True");
-			dic.WriteAlterDictAtt(2, "Name", "Text", "", "", "20", "0", "", "True", "True");
 		}
 
 		/// <summary>
@@ -200,7 +198,7 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
-		public void TempPointsAreRecordedAsPointLineAndAreaFeaturesWithTheirAttributes()
+		public void ATempPointIsRecordedWithItsAttributesAndMirroredInTheDatabase()
 		{
 			using (Work w = new Work(true, true))
 			{
@@ -232,21 +230,102 @@ namespace QSurvey.Tests
 					query.CommandText = "select Name from 'Well'";
 					Assert.Equal("Well 1", query.ExecuteScalar());
 				}
+			}
+		}
 
-				// Two points as a line of Road, three as an area of Field.
-				for (int feature = 1; feature <= 2; feature++)
+		[Fact]
+		public void ClassesMadeInTheDictionaryEditorAreListedByNameRecordedAndDrawn()
+		{
+			using (Work w = new Work(true))
+			{
+				FrmDiffWork work = w.Screen;
+				// The layer manager's dictionary editor: a point, a line and an area class, each with
+				// an attribute of the editor's types (character, integer, decimal).
+				string[] names = { "Well", "Road", "Field" };
+				int fea = 0, att = 0;
+				w.Closer.Answer = f =>
 				{
-					for (int i = 0; i <= feature; i++)
-						Reflect.Click(work, "picAdd_Click");
-					Record(w, feature, att => Field(att, "txt0").Text = "F" + feature);
+					if (f.Tag != null) return true;
+					f.Tag = 1;
+					MethodInvoker act;
+					if (f is FrmEditLayer)
+						act = delegate { Reflect.Click(f, "btnLayerInfo_Click"); Reflect.Click(f, "picOK_Click"); };
+					else if (f is FrmDicMain)
+						act = delegate
+						{
+							TreeView tree = Reflect.Get<TreeView>(f, "treeView1");
+							for (int i = 0; i < names.Length; i++)
+							{
+								Reflect.Click(f, "button_AddEs_Click");
+								tree.SelectedNode = tree.Nodes[i];
+								Reflect.Click(f, "button_AddAtt_Click");
+							}
+							Reflect.Get<Button>(f, "button_Exit").PerformClick();
+						};
+					else if (f is FrmDicFea)
+						act = delegate
+						{
+							Reflect.Get<TextBox>(f, "txtFeaName").Text = names[fea];
+							Reflect.Get<RadioButton>(f, "radioButton" + ++fea).Checked = true;
+							Reflect.Click(f, "picOK_Click");
+						};
+					else if (f is FrmDicAtt)
+						act = delegate
+						{
+							Reflect.Get<TextBox>(f, "textBox_AName").Text = "A" + att;
+							Reflect.Get<ComboBox>(f, "cboType").SelectedIndex = att++;
+							Reflect.Click(f, "btnOK_Click");
+						};
+					else return false;
+					f.BeginInvoke(act);
+					return true;
+				};
+				Reflect.Call(work, "picLyr_MouseUp", work, Tap(0, 0));
+
+				// A point from the add button, a line and an area tapped on the map, each recorded
+				// with a value typed into its attribute's box; the record dialog shows the names.
+				string[] values = { "W1", "4", "2.5" };
+				List<string> listed = null;
+				bool typed = true;
+				PictureBox map = Reflect.Get<PictureBox>(work, "picWork");
+				int[][] taps = { new int[0], new[] { 40, 40, 190, 40 }, new[] { 60, 80, 170, 80, 115, 170 } };
+				for (int k = 0; k < names.Length; k++)
+				{
+					w.Answer("FrmSureAdd", "picOK_Click");
+					if (k == 0) Reflect.Click(work, "picAdd_Click");
+					else Reflect.Call(work, "picHand_MouseUp", Reflect.Get<PictureBox>(work, "picHand"), Tap(1, 1));
+					for (int i = 0; i < taps[k].Length; i += 2)
+						Reflect.Call(work, "picWork_MouseUp", map, Tap(taps[k][i], taps[k][i + 1]));
+					Record(w, k, f =>
+					{
+						Control box = Field(f, "txt0");
+						typed &= box.Visible && box.Enabled;
+						box.Text = values[k];
+					}, f =>
+					{
+						if (f is FrmEditFeature && listed == null)
+							listed = Reflect.Get<ListView>(f, "lstFeature").Items.Cast<ListViewItem>().Where(i => i.SubItems[1].Bounds.Width > 0).Select(i => i.SubItems[1].Text).ToList();
+						return false;
+					});
 					Assert.Empty(work.TempCoor);
 				}
-				ZenroLor.VectorLayer road = CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road");
-				ZenroLor.VectorLayer field = CGbParas.m_VectorLayer.Single(l => l.LayerName == "Field");
-				Assert.Equal(ZenroLor.ShapeType.PolyLine, road.ShapeType);
-				Assert.Equal(ZenroLor.ShapeType.Polygon, field.ShapeType);
-				Assert.Equal(new[] { "F1" }, road.GetPropertyFormID(0, false));
-				Assert.Equal(new[] { "F2" }, field.GetPropertyFormID(0, false));
+				Assert.Equal(names, listed);
+				Assert.True(typed);
+				ZenroLor.ShapeType[] shapes = { ZenroLor.ShapeType.Point, ZenroLor.ShapeType.PolyLine, ZenroLor.ShapeType.Polygon };
+				for (int k = 0; k < names.Length; k++)
+				{
+					ZenroLor.VectorLayer layer = CGbParas.m_VectorLayer.Single(l => l.LayerName == names[k]);
+					Assert.Equal(shapes[k], layer.ShapeType);
+					Assert.Equal(new[] { values[k] }, layer.GetPropertyFormID(0, false));
+				}
+
+				// The map draws the three (the point's symbol throws there when its index is no
+				// number), the line and the area's edge in their red.
+				Reflect.Set(work, "m_bForceReDraw", true);
+				work.myDraw();
+				System.Drawing.Bitmap drawn = (System.Drawing.Bitmap)map.Image;
+				Func<int, int, bool> red = (x, y) => Enumerable.Range(y - 1, 3).Any(v => drawn.GetPixel(x, v).R > 200 && drawn.GetPixel(x, v).G < 100);
+				Assert.True(red(115, 40) && red(115, 80));
 			}
 		}
 

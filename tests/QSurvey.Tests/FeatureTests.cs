@@ -355,7 +355,7 @@ namespace QSurvey.Tests
 				Assert.Contains("MessageBoxForm: " + Resources.Dic_WrongAttName, closer.Seen);
 				CGbParas.FeaField road = CGbParas.FeaFieldAll.Single(fea => fea.m_feaName == "Road");
 				Assert.Equal("asphalt", road.m_feaNote);
-				Assert.Equal("LINE", road.m_feaType);
+				Assert.Equal("Line", road.m_feaType);
 				Assert.Equal(new[] { "Lanes" }, road.AttributeValue.Select(a => a.m_attName));
 				Assert.Contains(CGbParas.m_LyrStatus, s => s.feaName == "Road" && s.bVis && s.bEdt);
 				Assert.Contains("<Name>Road</Name>", File.ReadAllText(CGbParas.m_dicPath));

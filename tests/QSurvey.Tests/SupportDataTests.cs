@@ -18,9 +18,9 @@ namespace QSurvey.Tests
 			var ed = new CEditDicFile(dic);
 			ed.CreatDicFile();
 			ed.WriteDicFile("Road", "main road", "Line", "0,2,255,0,0", "", "");
-			ed.WriteDicFile("Well", "", "Pot", "Arial,W,12,0,0,255", "", "");
+			ed.WriteDicFile("Well", "", "Pot", "Arial,87,12,0,0,255", "", "");
 			ed.WriteAlterDictAtt(0, "Width", "Decimal", "5", "", "8", "2", "", "True", "True");
-			ed.WriteAlterDictAtt(0, "Lanes", "Integer", "2", "1", "2", "0", "", "True", "False");
+			ed.WriteAlterDictAtt(0, "Lanes", "Integer", "2", "1", "2", "0", "", "True", "True");
 			ed.WriteAlterDictAtt(1, "Depth", "Decimal", "", "", "8", "2", "", "True", "True");
 			// the same name again alters the attribute
 			ed.WriteAlterDictAtt(0, "Width", "Decimal", "6", "", "8", "2", "", "True", "True");
@@ -36,7 +36,6 @@ namespace QSurvey.Tests
 			Assert.Equal(2, CGbParas.FeaFieldAll[0].m_FeaSignSpit.weight);
 			Assert.Equal(255, CGbParas.FeaFieldAll[0].m_FeaSignSpit.fl.R);
 			Assert.Equal(12f, CGbParas.FeaFieldAll[1].m_FeaSignSpit.size);
-			Assert.False(CGbParas.FeaFieldAll[0].AttributeValue[1].m_vEdit);
 			Assert.Equal("Depth", CGbParas.FeaFieldAll[1].AttributeValue[0].m_attName);
 
 			// the reader alters a value in place
