@@ -22,14 +22,7 @@ namespace QSurvey.Tests
 		static FrmDiffWork OpenWork()
 		{
 			MessageBoxes.Settle();
-			new FrmMainForm();
-			FrmDiffWork work = new FrmDiffWork();
-			work.m_RealDiff = true;
-			work.Show();
-			Application.DoEvents();
-			Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
-			Assert.Equal((byte)1, Reflect.Get<byte>(work, "fileNum"));
-			return work;
+			return WorkScreenTests.OpenWork();
 		}
 
 		/// <summary>A fixed RTK position at B, L (degrees), handed on by the shared receiver's event.</summary>

@@ -68,13 +68,7 @@ namespace QSurvey.Tests
 				using (new PtyDevice(Path.Combine(dir, "COM1")))
 				using (ModalCloser closer = new ModalCloser())
 				{
-					new FrmMainForm();
-					FrmDiffWork work = new FrmDiffWork();
-					work.m_RealDiff = true;
-					work.Show();
-					Application.DoEvents();
-					Reflect.Call(work, "menuFile_New_Click", work, EventArgs.Empty);
-					Assert.Equal((byte)1, Reflect.Get<byte>(work, "fileNum"));
+					FrmDiffWork work = WorkScreenTests.OpenWork();
 					Assert.True(File.Exists(CGbParas.m_damPath));
 					Assert.NotNull(CGbParas.m_DatumPar);
 

@@ -24,7 +24,7 @@ namespace QSurvey.Tests
 		/// The launcher, then the network-RTK work screen shown with its project opened; in prj when
 		/// given (its own dictionary and coordinate system), else in the launcher's default project.
 		/// </summary>
-		static FrmDiffWork OpenWork(string prj = null)
+		internal static FrmDiffWork OpenWork(string prj = null)
 		{
 			new FrmMainForm();
 			if (prj != null)
@@ -240,7 +240,7 @@ namespace QSurvey.Tests
 				In(dir, delegate
 				{
 					FrmDiffWork work = OpenWork();
-					Func<bool> fix = () => { Application.DoEvents(); return work.m_dB != 0 && Reflect.Get<Label>(work, "lblHdop").Text != "" && Reflect.Get<Label>(work, "lblAge").Text != ""; };
+					Func<bool> fix = () => { Application.DoEvents(); return work.m_dB != 0 && work.m_dX != 0 && Reflect.Get<Label>(work, "lblHdop").Text != "" && Reflect.Get<Label>(work, "lblAge").Text != ""; };
 					Assert.True(PtyDevice.Wait(fix, 10000), "no position from the receiver");
 					Assert.Equal(30.5 * Deg, work.m_dB, 7);
 					// The stand-in's GGA quality 4: RTK fixed, drawn and kept as a rover's position.
