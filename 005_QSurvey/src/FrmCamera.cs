@@ -128,9 +128,10 @@ namespace QSurvey
                 }
             }
 
-            // The handler is removed in button_Exit_Click; closing the form any other way leaves
-            // the subscription in place.
+            // The handlers are removed in button_Exit_Click; closing the form any other way leaves
+            // the subscriptions in place.
             GpsOperate.Instance.ReceivePosition += new GpsOperate.ReceivePositionEventHandler(Instance_ReceivePosition);
+            GpsOperate.Instance.ReceiveTime += new GpsOperate.ReceiveTimeEventHandler(Instance_ReceiveTime);
 
             CHotKey hotKey = new CHotKey(this, true);
             hotKey.HotKeyMap.Add(Keys.Escape, new EventHandler(button_Exit_Click));
@@ -240,6 +241,11 @@ namespace QSurvey
             }
         }
 
+        private void Instance_ReceiveTime(DateTime m)
+        {
+            CGbParas.LocalDateTime = m.ToLocalTime();
+        }
+
         private void button_Exit_Click(object sender, EventArgs e)
         {
             // The preview is stopped only when it is running, but the camera is closed on every
@@ -250,6 +256,7 @@ namespace QSurvey
 
             CGbParas.DisposeImage(_currentBitmap);
             GpsOperate.Instance.ReceivePosition -= Instance_ReceivePosition;
+            GpsOperate.Instance.ReceiveTime -= Instance_ReceiveTime;
             Close();
         }
 

@@ -331,6 +331,7 @@ namespace QSurvey
                 // gives m_date 20240315 and m_time 120509.
                 m_date = m.Year * 10000 + m.Month * 100 + m.Day;
                 m_time = m.Hour * 10000 + m.Minute * 100 + m.Second;
+                CGbParas.LocalDateTime = m.ToLocalTime();
                 this.m_strTime = m.Year.ToString(Ln.EditPrj.L("bEQ=")) + Ln.EditPrj.L("OiICOE8=") + m.Month.ToString(Ln.EditPrj.L("KkZQ")) + Ln.EditPrj.L("OiICOE8=") + m.Day.ToString(Ln.EditPrj.L("XRBL")) + Ln.EditPrj.L("OiICOE8=") + m.Hour.ToString(Ln.EditPrj.L("fBc=")) + Ln.EditPrj.L("OjpQ") + m.Minute.ToString(Ln.EditPrj.L("WR8=")) + Ln.EditPrj.L("OjpQ") + m.Second.ToString(Ln.EditPrj.L("byw="));
 
                 // The system clock is set at most once per run, and only from a plausible year.

@@ -290,6 +290,7 @@ namespace QSurvey
         void Instance_ReceiveTime(DateTime m)
         {
             curDateTime = m;
+            CGbParas.LocalDateTime = m.ToLocalTime();
             if (CGbParas.m_IsUpGISData)
             {
                 CGbParas.analyGGA.AnalyzeGpsTimeData(m);

@@ -89,7 +89,7 @@ namespace QSurvey.Tests
 		[Fact]
 		public void SatelliteViewShowsSatellitesSolutionAndDopAndLogsGgaToANamedFile()
 		{
-			WithReceiver("--quality 4 --sats 3:45:120:48,17:30:200:35,70:5:300:25 --dop 2.1,3.4,1.6", delegate (string dir, ModalCloser closer)
+			WithReceiver("--quality 4 --sats 3:45:120:48,17:30:200:35,70:5:300:25 --dop 2.1,3.4,1.6 --time 2025-06-01T08:00:00", delegate (string dir, ModalCloser closer)
 			{
 				FrmDiffWork work = new FrmDiffWork();
 				work.m_RealDiff = true;
@@ -113,6 +113,8 @@ namespace QSurvey.Tests
 						() => Reflect.Get<Label>(f, "lblSatNum").Text == "3",
 						() => hdop.Text == "3.4" && hdop.ForeColor == System.Drawing.Color.Red,
 						() => Reflect.Get<byte>(f, "m_solType") == 4,
+						// The receiver's time, as local time.
+						() => Reflect.Get<Label>(f, "labTime").Text.StartsWith(new DateTime(2025, 6, 1, 8, 0, 0, DateTimeKind.Utc).ToLocalTime().ToShortDateString()),
 						() => Reflect.Click(f, "btnList_Click") == null,
 						() => lst.Items.Count == 2,
 						delegate
@@ -238,7 +240,7 @@ namespace QSurvey.Tests
 		[Fact]
 		public void CameraTakesAPhotoStampedWithThePositionBrowsesAndDeletesItAndRecordsAndPlaysSoundNotesAndMusic()
 		{
-			WithReceiver("--quality 4", delegate (string dir, ModalCloser closer)
+			WithReceiver("--quality 4 --time 2024-03-01T08:00:00", delegate (string dir, ModalCloser closer)
 			{
 				FrmDiffWork work = new FrmDiffWork();
 				work.Show();
@@ -269,9 +271,11 @@ namespace QSurvey.Tests
 					List<string> audio = Reflect.Get<List<string>>(f, "m_AudioFiles");
 					int had = files.Count;
 					return Steps(f,
-						() => Reflect.Get<double>(f, "m_B") != 0,
+						() => Reflect.Get<double>(f, "m_B") != 0 && CGbParas.LocalDateTime.Year == 2024,
 						// Two shots: the second restarts the preview first.
 						() => Reflect.Click(f, "button_Shoot_Click") == null && files.Count == had + 1,
+						// The next shot comes a receiver second later.
+						() => !files[had].EndsWith(CGbParas.LocalDateTime.ToString("_MMddHHmmss") + ".jpg"),
 						() => Reflect.Click(f, "button_Shoot_Click") == null && Reflect.Click(f, "button_Shoot_Click") == null,
 						delegate { photos = files.ToArray(); return true; },
 						() => Reflect.Click(f, "pictureBox_Last_Click") == null && state.Text == QSurvey.Properties.Resources.Photo_Last,
@@ -285,6 +289,10 @@ namespace QSurvey.Tests
 				};
 				Reflect.Click(work, "menuTool_Click");
 				Check();
+				// Each photo is named by the receiver's time, given as local time.
+				string hour = new DateTime(2024, 3, 1, 8, 0, 0, DateTimeKind.Utc).ToLocalTime().ToString("_MMddHH");
+				Assert.All(photos.Skip(photos.Length - 2), p => Assert.Matches(hour + @"\d{4}\.jpg$", p));
+				Assert.NotEqual(photos[photos.Length - 2], photos[photos.Length - 1]);
 				// The last photo was deleted; the one before it carries the position as EXIF GPS tags (the culture is not en-US).
 				Assert.False(File.Exists(photos[photos.Length - 1]));
 				using (System.Drawing.Image photo = System.Drawing.Image.FromFile(photos[photos.Length - 2]))

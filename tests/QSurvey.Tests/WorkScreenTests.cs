@@ -235,7 +235,7 @@ namespace QSurvey.Tests
 		public void LivePositionFromTheReceiverFillsTheLabelsAndIsKeptInPosdata()
 		{
 			string dir = PtyDevice.TempDir();
-			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --age 3.5 --dop 2.4,1.6,1.8 --interval 0.3"))
+			using (new StandIn(Path.Combine(dir, "COM3"), "stubs/receiver/nmea_receiver.py", "--lat 30.5 --lon 114.5 --height 20 --age 3.5 --dop 2.4,1.6,1.8 --interval 0.3 --time 2023-07-09T10:00:00"))
 			using (ModalCloser closer = new ModalCloser())
 				In(dir, delegate
 				{
@@ -243,6 +243,8 @@ namespace QSurvey.Tests
 					Func<bool> fix = () => { Application.DoEvents(); return work.m_dB != 0 && work.m_dX != 0 && Reflect.Get<Label>(work, "lblHdop").Text != "" && Reflect.Get<Label>(work, "lblAge").Text != ""; };
 					Assert.True(PtyDevice.Wait(fix, 10000), "no position from the receiver");
 					Assert.Equal(30.5 * Deg, work.m_dB, 7);
+					// The receiver's time, as local time, for the attribute screens' and the camera's dates.
+					Assert.True(PtyDevice.Wait(() => CGbParas.LocalDateTime.Date == new DateTime(2023, 7, 9, 10, 0, 0, DateTimeKind.Utc).ToLocalTime().Date, 5000), "no receiver time");
 					// The stand-in's GGA quality 4: RTK fixed, drawn and kept as a rover's position.
 					Assert.Equal(SOLType.RTKInt, CGbParas.m_solType);
 					// The project's copy of the shipped system, UTM zone 50N, gives the grid values.
