@@ -356,6 +356,18 @@ namespace QSurvey
                 double a = Geometry.GetAzimuth(m_X, m_Y, m_X2, m_Y2);
                 m_A = a;
             }
+            else
+            {
+                try
+                {
+                    m_A = Double.Parse(this.tbAzi.Text);
+                }
+                catch
+                {
+                    MessageBox.Show(QSurvey.Properties.Resources.Demo_WrongValue);
+                    return;
+                }
+            }
 
             // The mode is stored only after the path and point checks pass, so an early return
             // leaves the caller's earlier value.

@@ -127,7 +127,7 @@ namespace QSurvey.Tests
 						.On("FrmSetPara", f => Reflect.Click(f, "btnStake_Click"))
 						.On("FrmSetStake", f => { Type(f, "txtPre", "0.5"); Reflect.Click(f, "picOK_Click"); })
 						.On("FrmSetPara", f => Reflect.Click(f, "btnLineStk_Click"))
-						.On("FrmLineStake", f => { Reflect.Get<RadioButton>(f, "rbPtnAzi").Checked = true; Type(f, "textBoxL0", "12.5"); Reflect.Click(f, "picOK_Click"); })
+						.On("FrmLineStake", f => { Reflect.Get<RadioButton>(f, "rbPtnAzi").Checked = true; Type(f, "tbAzi", "0.75"); Type(f, "textBoxL0", "12.5"); Reflect.Click(f, "picOK_Click"); })
 						.On("FrmSetPara", f => Reflect.Click(f, "btnGPSTracker_Click"))
 						.On("FrmGPSTracker", f => { Type(f, "txtPath", Path.Combine(dir, "track.dat")); Reflect.Click(f, "btnTrack_Click"); })
 						.On("FrmSetPara", f => Reflect.Click(f, "picOK_Click"));
@@ -135,6 +135,7 @@ namespace QSurvey.Tests
 					Reflect.Click(work, "menuSetup_Click");
 					Assert.Equal(0, steps.Left);
 					Assert.Equal(12.5, CGbParas.road.L0);
+					Assert.Equal(0.75, CGbParas.road.aA);
 					string sent = null;
 					Assert.True(PtyDevice.Wait(() => (sent = Encoding.ASCII.GetString(receiver.Received.Skip(start).ToArray())).Contains("beaconcut powerup 30\r\n"), 3000), sent);
 					Assert.Contains("beaconcutoff delay=15\r\n", sent);
