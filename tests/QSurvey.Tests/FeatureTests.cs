@@ -170,6 +170,7 @@ namespace QSurvey.Tests
 				VectorLayer wells = CGbParas.m_VectorLayer[0];
 				Reflect.Call(work, "picSelect_MouseUp", work, Mouse(Point.Empty));
 				Pen(work, At(3), At(3));
+				bool lastShows = false;
 
 				closer.Answer = f =>
 				{
@@ -186,7 +187,10 @@ namespace QSurvey.Tests
 						f.BeginInvoke((MethodInvoker)delegate
 						{
 							// The value boxes are Txt0, Txt1, ... beside their labels txt0, txt1, ...
-							Reflect.Get<Panel>(f, "panControl").Controls.Cast<Control>().First(c => c.Name == "Txt1").Text = "9.5";
+							Panel panel = Reflect.Get<Panel>(f, "panControl");
+							panel.Controls.Cast<Control>().First(c => c.Name == "Txt1").Text = "9.5";
+							Control last = panel.Controls.Cast<Control>().Last(c => c.Name.StartsWith("Txt"));
+							lastShows = last.Bottom <= panel.ClientSize.Height;
 							Reflect.Click(f, "picOK_Click");
 						});
 					else
@@ -201,6 +205,7 @@ namespace QSurvey.Tests
 					Assert.Equal(UpdateCoordType.Point, CGbParas.m_updateType);
 					Assert.Equal("Well", FrmDiffWork.currentFeature);
 					Assert.Equal(1, closer.Saw("FrmModifyAtt"));
+					Assert.True(lastShows);
 
 					// The feature tree (which nothing opens) shows the selected feature's attributes.
 					FrmSltDwData details = new FrmSltDwData(ref work) { fmLayer = 1, sltIndex = 0 };
