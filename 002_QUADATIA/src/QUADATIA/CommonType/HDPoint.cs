@@ -102,8 +102,8 @@ namespace  QUADATIA.CommonType
 		}
 
 		/// <summary>
-		/// Expects name,X,Y,H,milestone,exact,staked. The boolean fields must be full "True" or
-		/// "False" for bool.Parse. The pattern's [tf] only admits one letter there, so a line
+		/// Expects name,X,Y,H,milestone,exact,staked. A boolean field counts as true when it starts
+		/// with 't' or 'T'. The pattern's [tf] only admits one letter there, so a line
 		/// written by ToString matches only through an earlier substring.
 		/// </summary>
 		public static new bool TryParse(string line, out StakePoint newHDPoint)
@@ -119,8 +119,8 @@ namespace  QUADATIA.CommonType
                 newHDPoint.Xyh.PlanarY = double.Parse(ResultModelParas[2]);
                 newHDPoint.Xyh.Height = double.Parse(ResultModelParas[3]);
                 newHDPoint.Milestone = double.Parse(ResultModelParas[4]);
-                newHDPoint.ExactlyHeight = bool.Parse(ResultModelParas[5]);
-                newHDPoint.IsStakedout = bool.Parse(ResultModelParas[6]);
+                newHDPoint.ExactlyHeight = ResultModelParas[5].Trim().StartsWith("t", StringComparison.OrdinalIgnoreCase);
+                newHDPoint.IsStakedout = ResultModelParas[6].Trim().StartsWith("t", StringComparison.OrdinalIgnoreCase);
 				return true;
 			}
 			else
@@ -195,7 +195,7 @@ namespace  QUADATIA.CommonType
 			Dms dmsL = new Dms ();
 			dmsL.Radian = Blh84.Longitude ;
 
-			return string.Format ("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9}-{10}-{11} {12}:{13}:{14}|{15}-{16}-{17} {18}:{19}:{20},{21}"
+			return string.Format ("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9} {10}|{11} {12},{13}"
                 , base.ToString(), dmsB.ToString(Dms.StringType.DD_MM_SS, false, false), dmsL.ToString(Dms.StringType.DD_MM_SS, false, false), Blh84.Height, AntHeight.ToString(),
              Prms, Hrms, Solution, AdjustGroup, StoreTime[0].ToShortDateString(),
 			  StoreTime[0].ToLongTimeString(),StoreTime[1].ToShortDateString(),
@@ -203,8 +203,8 @@ namespace  QUADATIA.CommonType
 		}
 
 		/// <summary>
-		/// Field 12 holds the first time as "date|time" and field 13 the second. A description
-		/// containing ',' is cut at that comma, because only field 14 is read.
+		/// Field 12 holds both times as "date time|date time". A description
+		/// containing ',' is cut at that comma, because only field 13 is read.
 		/// </summary>
 		public static new bool TryParse(string line, out StorePoint newHDPoint)
 		{
@@ -235,14 +235,15 @@ namespace  QUADATIA.CommonType
                 string[] ms = new string[3] ;
                 string[] hs = new string[3] ;
                 ds = ResultModelParas[12] .Split(new char[]{'|'}) ;
-                ms = ds[0].Split(new char[]{'-'});
-                hs = ds[1].Split(new char[] { ':' });
+                string[] dt = ds[0].Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                ms = dt[0].Split(new char[]{'-'});
+                hs = dt[1].Split(new char[] { ':' });
                 newHDPoint.StoreTime[0] = new DateTime(int.Parse(ms[0]), int.Parse(ms[1]), int.Parse(ms[2]), int.Parse(hs[0]), int.Parse(hs[1]), int.Parse(hs[2]));
-                ds = ResultModelParas[13] .Split(new char[]{'|'}) ;
-                ms = ds[0].Split(new char[]{'-'});
-                hs = ds[1].Split(new char[] { ':' });
+                dt = ds[1].Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                ms = dt[0].Split(new char[]{'-'});
+                hs = dt[1].Split(new char[] { ':' });
                 newHDPoint.StoreTime [1] = new DateTime (int.Parse (ms[0]),int.Parse (ms[1]),int.Parse (ms[2]),int.Parse(hs[0]),int.Parse (hs[1]),int.Parse(hs[2]));
-                newHDPoint.Description = ResultModelParas[14];
+                newHDPoint.Description = ResultModelParas[13];
 				return true;
 			}
 			else
@@ -254,9 +255,8 @@ namespace  QUADATIA.CommonType
 		#region 序列成 byte[]
 
 		/// <summary>
-		/// Layout is name, X/Y/H, 50-char description, B/L/H, six ints of date and time, antenna
-		/// height, Prms, Hrms, Solution, AdjustGroup. The name takes as many bytes as its chars
-		/// encode to, not a fixed 50.
+		/// Layout is 50-char name, X/Y/H, 50-char description, B/L/H, six ints of date and time for
+		/// each of the two times, antenna height, Prms, Hrms, Solution, AdjustGroup.
 		/// </summary>
 		public byte[] ToBinary()
 		{
@@ -266,7 +266,7 @@ namespace  QUADATIA.CommonType
 			
 			Array.Clear(charList,0,50);
 			
-			charList = this.PointName .ToCharArray();
+			charList = this.PointName .PadRight(50, '\0').ToCharArray();
 			byte[] byBuff = Encoding.Default.GetBytes(charList );
 			byteList.AddRange(byBuff);
 			byteList.AddRange (BitConverter.GetBytes(Xyh.PlanarX));
@@ -282,17 +282,20 @@ namespace  QUADATIA.CommonType
             string[] dates = new string[3];
             string[] times = new string[3];
 			
-			// Splitting on '-' assumes the short date pattern uses '-' separators. A culture with
-			// '/' gives one part, and int.Parse then throws.
-			dates = StoreTime[0].ToShortDateString().Split (new char[]{'-'});
-			times= StoreTime[1].ToLongTimeString().Split (new char[]{':'});
+			// Each time is written as six ints, taken from invariant text so the split does not
+			// depend on the culture's date pattern.
+			for (int i = 0; i < 2; i++)
+			{
+				dates = StoreTime[i].ToString("yyyy-M-d", System.Globalization.CultureInfo.InvariantCulture).Split (new char[]{'-'});
+				times= StoreTime[i].ToString("H:m:s", System.Globalization.CultureInfo.InvariantCulture).Split (new char[]{':'});
 
-            byteList.AddRange(BitConverter.GetBytes(int.Parse(dates[0])));
-            byteList.AddRange(BitConverter.GetBytes(int.Parse(dates[1])));
-            byteList.AddRange(BitConverter.GetBytes(int.Parse(dates[2])));
-            byteList.AddRange(BitConverter.GetBytes(int.Parse(times[0])));
-            byteList.AddRange(BitConverter.GetBytes(int.Parse(times[1])));
-            byteList.AddRange(BitConverter.GetBytes(int.Parse(times[2])));
+                byteList.AddRange(BitConverter.GetBytes(int.Parse(dates[0])));
+                byteList.AddRange(BitConverter.GetBytes(int.Parse(dates[1])));
+                byteList.AddRange(BitConverter.GetBytes(int.Parse(dates[2])));
+                byteList.AddRange(BitConverter.GetBytes(int.Parse(times[0])));
+                byteList.AddRange(BitConverter.GetBytes(int.Parse(times[1])));
+                byteList.AddRange(BitConverter.GetBytes(int.Parse(times[2])));
+			}
 
 			byteList.AddRange (BitConverter.GetBytes(AntHeight));
 			byteList.AddRange (BitConverter.GetBytes(Prms));
@@ -322,7 +325,7 @@ namespace  QUADATIA.CommonType
 			newPoint = new StorePoint();
 			int index = 0;
 			// Index advances by fixed widths: 50 for each text block, 8 per double and 4 per int.
-			newPoint.PointName = BitConverter.ToString(listBuffer,index,50);
+			newPoint.PointName = Encoding.Default.GetString(listBuffer,index,50);
 			index+= 50;
 			
 			newPoint.Xyh.PlanarX = BitConverter.ToDouble(listBuffer,index);
@@ -334,7 +337,7 @@ namespace  QUADATIA.CommonType
 			newPoint.Xyh.Height = BitConverter.ToDouble(listBuffer,index);
 			index+=8;
 			
-			newPoint.Description =BitConverter.ToString(listBuffer,index,50);
+			newPoint.Description =Encoding.Default.GetString(listBuffer,index,50);
 			index+= 50;
 			
 			newPoint.Blh84.Latitude= BitConverter.ToDouble(listBuffer,index);
@@ -702,7 +705,7 @@ namespace  QUADATIA.CommonType
 						string[] strs =src.Split(new char[]{':'});
 						Degrees= double.Parse(strs[0]);
 						Minutes = double.Parse(strs[1]);
-						Seconds= double.Parse(strs[2]);
+						Seconds= double.Parse(strs[2].TrimEnd(new char[]{'N','n','S','s','E','e','W','w'}));
 						break;
 					case StringType.DDMM_MM: 
 						if (isLat)
