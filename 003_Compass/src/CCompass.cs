@@ -229,6 +229,10 @@ namespace Compass
             {
                 components.Dispose();
             }
+            if (disposing && shc != null)
+            {
+                shc.Dispose();
+            }
             base.Dispose(disposing);
         }
         #endregion
