@@ -89,24 +89,24 @@ namespace Compass
             {
                 try
                 {
-                    // Both reads and both text updates run inside one Invoke on the UI thread. A
-                    // failing Invoke is swallowed and the loop continues after 500 ms.
-                    this.Invoke(new EventHandler(delegate
+                    // Both reads run on this thread; both text updates run inside one Invoke on the
+                    // UI thread. A failing Invoke is swallowed and the loop continues after 500 ms.
+                    if (shc != null)
                     {
-                        if (shc != null)
+                        // Pressure comes in hundredths of a hPa: raw 101325 shows as 1013.25
+                        // hPa.
+                        pressure = (float)(shc.GetAirPressure() / 100d);
+                        // Together with the 100 ms wait inside GetHeight, this puts 200 ms
+                        // between the pressure read and the height read.
+                        System.Threading.Thread.Sleep(100);
+                        // Height comes in tenths of a metre: raw 1234 shows as 123.4 m.
+                        height = (float)(shc.GetHeight() / 10d);
+                        this.Invoke(new EventHandler(delegate
                         {
-                            // Pressure comes in hundredths of a hPa: raw 101325 shows as 1013.25
-                            // hPa.
-                            pressure = (float)(shc.GetAirPressure() / 100d);
                             txtPressure.Text = pressure.ToString("F2") + " hPa";
-                            // Together with the 100 ms wait inside GetHeight, this puts 200 ms
-                            // between the pressure read and the height read.
-                            System.Threading.Thread.Sleep(100);
-                            // Height comes in tenths of a metre: raw 1234 shows as 123.4 m.
-                            height = (float)(shc.GetHeight() / 10d);
                             txtHeight.Text = height.ToString("F1") + " m";
-                        }
-                    }));
+                        }));
+                    }
                 }
                 catch { }
                 Thread.Sleep(500);
@@ -158,6 +158,24 @@ namespace Compass
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                if (th != null)
+                {
+                    try
+                    {
+                        th.Abort();
+                        th.Join();
+                        th = null;
+                    }
+                    catch { }
+                }
+                if (shc != null)
+                {
+                    shc.Dispose();
+                    shc = null;
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
