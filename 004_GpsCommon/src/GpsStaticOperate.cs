@@ -159,7 +159,7 @@ namespace GpsCommon
             }
             else if (_qType == QType.Q8 || _qType == QType.Q8H)
             {
-                _gpsPort.WriteLine("\r\nUNLOG COM2,AVPOSB");
+                _gpsPort.WriteLine("\r\nUNLOG COM2,RAWALMB");
                 _gpsPort.WriteLine("\r\nUNLOG COM2,RANGECMPB");
                 _gpsPort.WriteLine("\r\nUNLOG COM2,IONUTCB");
                 _gpsPort.WriteLine("\r\nUNLOG COM2,RAWEPHEMB");
