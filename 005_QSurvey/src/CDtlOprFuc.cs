@@ -61,7 +61,7 @@ namespace QSurvey
                                               QSurvey.Properties.Resources.DltFile_Lat + "," +
                                               QSurvey.Properties.Resources.DltFile_Longi + "," +
                                               QSurvey.Properties.Resources.DltFile_Height + "," +
-                                              BunifNorth + "," + BunifEath + "," +
+                                              BunifNorth.TrimStart(',') + BunifEath + "," +
                                               QSurvey.Properties.Resources.DltFile_Mark + "," +
                                               "反算结果" + "," +
                                               "解类型" + "," +
