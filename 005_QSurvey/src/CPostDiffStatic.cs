@@ -164,7 +164,8 @@ namespace QSurvey
     /// </summary>
     private void WritHeadByte()
     {
-      FileStream fs = new FileStream(CGbParas.m_postStaticPath, System.IO.FileMode.Append, System.IO.FileAccess.Write);
+      FileStream fs = new FileStream(CGbParas.m_postStaticPath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+      fs.Seek(0, SeekOrigin.End);
       int i = 0;
       if (CGbParas.m_QType == GpsCommon.QType.V20H ||
           CGbParas.m_QType == GpsCommon.QType.V20H_X ||
