@@ -370,9 +370,9 @@ namespace QSurvey
 
         public double GetY(double x)
         {
-            // P1 and P2 are set only by the point constructors, so other lines with K = 0 throw
-            // here.
-            if (this.K == 0.0)
+            // P1 and P2 are set only by the point constructors, so other lines with K = 0 use
+            // the intercept D.
+            if ((this.K == 0.0) && (this.P1 != null) && (this.P2 != null))
             {
                 return ((this.P1.Y + this.P2.Y) / 2.0);
             }
