@@ -157,10 +157,10 @@ namespace QSurvey
             // extensions are skipped. The first existing file with any other extension stops the
             // loop and drops the entries after it.
             string[] fileNames = strFileName.Split(';');
-            // m_MaxNum is set to the number of entries, not the number of photos kept. The
-            // navigation handlers rely on it, and Start and Last recount it.
-            m_MaxNum = fileNames.Length;
-            for (int i = 0; i < m_MaxNum; i++)
+            // m_MaxNum follows the number of photos kept. The navigation handlers rely on it,
+            // and Start and Last recount it.
+            m_MaxNum = 0;
+            for (int i = 0; i < fileNames.Length; i++)
             {
                 if (File.Exists(fileNames[i]))
                 {
@@ -168,6 +168,7 @@ namespace QSurvey
                     if (sTemp == ".jpg")
                     {
                         m_Files.Add(fileNames[i]);
+                        m_MaxNum = m_Files.Count;
                     }
                     else if (sTemp == ".wav")
                     {
@@ -1104,9 +1105,8 @@ namespace QSurvey
             GPSLatitudeLongitude GPSLatitude = new GPSLatitudeLongitude(ExifTag.GPSLatitude, new ExifLibrary.MathEx.UFraction32[] { new ExifLibrary.MathEx.UFraction32(lat0, 100), new ExifLibrary.MathEx.UFraction32(lat1, 100), new ExifLibrary.MathEx.UFraction32(lat2, 100) });
             ExifEnumProperty<GPSLongitudeRef> eepLog = new ExifEnumProperty<GPSLongitudeRef>(ExifTag.GPSLongitudeRef, longituderef);
             GPSLatitudeLongitude GPSLongitude = new GPSLatitudeLongitude(ExifTag.GPSLongitude, new ExifLibrary.MathEx.UFraction32[] { new ExifLibrary.MathEx.UFraction32(lon0, 100), new ExifLibrary.MathEx.UFraction32(lon1, 100), new ExifLibrary.MathEx.UFraction32(lon2, 100) });
-            // The time is written with the "hh" pattern, which is the 12-hour clock, so afternoon
-            // times are stored without a marker that tells them from morning times.
-            ExifAscii GPSTime = new ExifAscii(ExifTag.EXIFDateTimeOriginal, time.ToString("yyyy:MM:dd hh:mm:ss"));
+            // The time is written with the "HH" pattern, which is the 24-hour clock.
+            ExifAscii GPSTime = new ExifAscii(ExifTag.EXIFDateTimeOriginal, time.ToString("yyyy:MM:dd HH:mm:ss"));
 
             // The properties are added to the file's collection and the image is then saved over
             // the same path it was read from.
@@ -1170,11 +1170,19 @@ namespace QSurvey
                 }
                 catch(Exception)
                 {
+                    if (File.Exists(strTempFilepath))
+                    {
+                        if (File.Exists(strFilePath))
+                        {
+                            File.Delete(strFilePath);
+                        }
+                        File.Move(strTempFilepath, strFilePath);
+                    }
                 }
                 finally
                 {
-                    // The temp file is always deleted here. If the image failed to load, it has
-                    // already been moved back under the original name.
+                    // The temp file is always deleted here. If the image failed to load or to
+                    // save, it has already been moved back under the original name.
                     image.Dispose();
                     drawBrush.Dispose();
                     drawFont.Dispose();
