@@ -24,6 +24,7 @@ namespace QSurvey
         public String _AlterMarkName;
         private bool _MenuAddOrAlter = true;	//菜单属性增加或者修改状态：true增加，false修改
         private string _MarkOne = "";	//当前标记的唯一属性
+        private bool _InMenuDefault = false;	//正在改写菜单默认项
         public int attIndexofFeaIndex = -1;	//修改属性时属性所在层FeaIndex下的属性索引值
 
         private FrmDicMain m_Parent;	//编码库主窗体
@@ -311,6 +312,11 @@ namespace QSurvey
                 if (_AName != null && _AName != "")
                 {
                     _AName = this.textBox_AName.Text;
+                    if (CGbParas.MatchFileName(_AName) == false)
+                    {
+                        MessageBox.Show(Resources.Dic_WrongAttName);
+                        return;
+                    }
                     // A new attribute must not reuse any name in m_Parent.AttName. On a match the
                     // dialog stays open.
                     for (int i = 0; i < m_Parent.AttName.Count; i++)
@@ -411,12 +417,13 @@ namespace QSurvey
         /// </summary>
         private void listBox1_SelectedIndexChanged_1(object sender, EventArgs e)
         {
-            if (listBox1.SelectedIndex != -1)
+            if (listBox1.SelectedIndex != -1 && !_InMenuDefault)
             {
                 this.textBox_menuInput.Text = (string)listBox1.SelectedItem;
 
                 if (checkBox_menuDefault.Checked)
                 {
+                    _InMenuDefault = true;
                     for (int i = 0; i < listBox1.Items.Count; i++)
                     {
                         string str = (string)listBox1.Items[i];
@@ -428,6 +435,7 @@ namespace QSurvey
                         }
                     }
                     listBox1.Items[listBox1.SelectedIndex] = (string)listBox1.SelectedItem + " " + Resources.DicAttributeForm_Default + " ";
+                    _InMenuDefault = false;
                 }
                 
             }
