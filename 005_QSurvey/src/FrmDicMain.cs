@@ -722,9 +722,9 @@ namespace QSurvey
                 string value6 = rdDic.valueInAttofFea(feaIndexbyAtt, _Alterindex, 5);
               
 
-                // The mark box is ticked when the attribute name equals the feature class's first
-                // or second mark field.
-                if (rdDic.FeaInnerTxtByIndex(feaIndexbyAtt, Resources.DicMainForm_FeaMarkOne) == value1 || rdDic.FeaInnerTxtByIndex(feaIndexbyAtt, Resources.DicMainForm_FeaMarkTwo) == value1)
+                // The mark box is ticked when the attribute name equals the feature class's mark
+                // field EMARK, which FrmDicAtt.WriteEMark keeps or clears by the box on OK.
+                if (rdDic.FeaInnerTxtByIndex(feaIndexbyAtt, "EMARK") == value1)
                 {
                     frmAlter.checkBox_Mark.Checked = true;
 
