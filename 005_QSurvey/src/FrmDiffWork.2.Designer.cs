@@ -52,8 +52,7 @@ namespace QSurvey
                             System.IO.FileStream fs = new System.IO.FileStream(_TempSecondPath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
                             System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs, System.Text.Encoding.Default);
                             bw.BaseStream.Position = (PJCount - 1) * 38;
-                            byte[] _tempArr = new byte[38];
-                            bw.Write(_tempArr);
+                            bw.BaseStream.SetLength(bw.BaseStream.Position);
 
                             bw.Close();
                             fs.Close();
@@ -78,8 +77,7 @@ namespace QSurvey
                                 System.IO.FileStream fs = new System.IO.FileStream(_TempPath, System.IO.FileMode.Open, System.IO.FileAccess.Write);
                                 System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs, System.Text.Encoding.Default);
                                 bw.BaseStream.Position = (TracksCount - 1) * 38;
-                                byte[] _tempArr = new byte[38];
-                                bw.Write(_tempArr);
+                                bw.BaseStream.SetLength(bw.BaseStream.Position);
 
                                 bw.Close();
                                 fs.Close();
@@ -373,7 +371,7 @@ namespace QSurvey
                 //time
                 System.Array.Copy(_source, 34 + ii * 38, _arr, 0, 4);
                 _temp.tempTime = System.BitConverter.ToInt32(_arr, 0);
-                // 撤销的点在文件中写为0
+                // Older temp files hold an undone point as a zeroed record.
                 if (_temp.tempB == 0 && _temp.tempL == 0)
                     continue;
                 double height = 0;
