@@ -121,6 +121,9 @@ namespace QSurvey
                                         // ignored.
                                         double dis = (x1 - x2) * (x1 - x2) + (y1 - y2) * (y1 - y2);
                                         m_GPSTrackDistance += Math.Sqrt(dis);
+                                        m_GPSLastPoint.X = m.Blh84.B;
+                                        m_GPSLastPoint.Y = m.Blh84.L;
+                                        m_GPSLastPoint.H = Convert.ToSingle(m.Blh84.H) - CGbParas.sdata.m_AnteH;
                                         // After a log the accumulator and the reference point are
                                         // reset, so the next segment is measured from the logged
                                         // point.
