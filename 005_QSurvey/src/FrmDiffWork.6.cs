@@ -147,7 +147,7 @@ namespace QSurvey
                      myDtl.dtlx + "," + //大地坐标
                      myDtl.dtly + "," +//大地坐标
                      myDtl.dtlz + "," +//大地坐标
-                     CGbParas.sdata.m_DtlPtMark + "," +//备注
+                     myDtl.ptNote + "," +//备注
                      myDtl.solType + "," +
                      myDtl.hdop;
 
@@ -280,12 +280,12 @@ namespace QSurvey
             closeDemo();
 
             // GPS events are unregistered while the satellite view is open and registered again
-            // only on OK with the port still open; a Cancel leaves them unregistered.
+            // when it closes with the port still open.
             if (((Receive<ProtocolGps, GpsData>)GpsOperate.Instance.Gps).Comm.IsOpen)
                 UnregisterGpsEvents();
             FrmSate fs = new FrmSate();
-            if (fs.ShowDialog() == DialogResult.OK
-                && ((Receive<ProtocolGps, GpsData>)GpsOperate.Instance.Gps).Comm.IsOpen)//恢复数据状态
+            fs.ShowDialog();
+            if (((Receive<ProtocolGps, GpsData>)GpsOperate.Instance.Gps).Comm.IsOpen)//恢复数据状态
             {
                 RegisterGpsEvents();
             }
