@@ -222,9 +222,9 @@ namespace QSurvey
                         return false;
                 }
             }
-            // Latitude or longitude below 0.01 rad is treated as no position yet. The unset value
-            // is zero.
-            if ((this.m_dB < 0.01) || (this.m_dL < 0.01))
+            // Latitude or longitude with a magnitude below 0.01 rad is treated as no position yet.
+            // The unset value is zero.
+            if ((Math.Abs(this.m_dB) < 0.01) || (Math.Abs(this.m_dL) < 0.01))
             {
                 MessageBox.Show(QSurvey.Properties.Resources.DiffWork_NoAdd, QSurvey.Properties.Resources.Base_Tip, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 return false;
@@ -730,11 +730,24 @@ namespace QSurvey
                                     this.picAuto.Image = QSurvey.Properties.Resources.Auto_Stop_Normal;
                                     this.autoDis = true;
                                 }
+                                else
+                                {
+                                    this._autoRec = false;
+                                    this.picAuto.Image = QSurvey.Properties.Resources.Auto_Start_Normal;
+                                }
                             }
-                            else if ((this.autoType == AutoType.autoTime) && this.gpsAddTemp(1))
+                            else if (this.autoType == AutoType.autoTime)
                             {
-                                this.picAuto.Image = QSurvey.Properties.Resources.Auto_Stop_Normal;
-                                this.m_timeRec = 0;
+                                if (this.gpsAddTemp(1))
+                                {
+                                    this.picAuto.Image = QSurvey.Properties.Resources.Auto_Stop_Normal;
+                                    this.m_timeRec = 0;
+                                }
+                                else
+                                {
+                                    this._autoRec = false;
+                                    this.picAuto.Image = QSurvey.Properties.Resources.Auto_Start_Normal;
+                                }
                             }
                         }
                         else
