@@ -108,6 +108,10 @@ namespace QSurvey
                         this.CrossTempCoor.TrimExcess();
                         picCross.Image = Resources.Cross_Normal;
                     }
+                    else
+                    {
+                        m_cross = true;
+                    }
                 }
             }
         }
