@@ -193,6 +193,8 @@ namespace QSurvey
                 {
                     return;
                 }
+                byte[] bytCancel = this.GetCancelCommand();
+                CEventFm.DoUpGISData("中断文件下载", bytCancel);
                 this.m_isDownLoad = false;
             }
             //事件释放
@@ -223,6 +225,7 @@ namespace QSurvey
             {
                 // The answer handler is subscribed before the request is sent, so an answer that
                 // comes back quickly is not missed.
+                CEventFm.answerUpGis -= new CEventFm.AnswerUpGIS(CEventFm_answerUpGis);
                 CEventFm.answerUpGis += new CEventFm.AnswerUpGIS(CEventFm_answerUpGis);
                 byte[] bytData = this.GetFileNameBytes();
                 CEventFm.DoUpGISData("查询配合文件名字", bytData);
@@ -304,7 +307,7 @@ namespace QSurvey
                 }
                 else if (objType == "文件数据请求")
                 {
-                    if (!(answer == "失败"))
+                    if (answer == "失败")
                     {
                         MessageBox.Show("文件数据请求应答异常，请重新下载！");
                     }
