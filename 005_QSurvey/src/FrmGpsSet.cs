@@ -124,9 +124,14 @@ namespace QSurvey
             }
 
             this._autoCenter = this.chkAutoCenter.Checked;
-            // Not guarded like the fields above; non-numeric or empty interval text throws here
-            // before DialogResult is set, so the dialog stays open.
-            this.m_iTrackInterval = int.Parse(cboInterval.Text);
+            // Non-numeric or empty interval text keeps the interval already held.
+            try
+            {
+                this.m_iTrackInterval = int.Parse(cboInterval.Text);
+            }
+            catch
+            {
+            }
             // Port and baud are kept as text; empty boxes become "COM7" and "460800".
             this.m_strComm = this.cboPort.Text == "" ? "COM7" : this.cboPort.Text;
             this.m_strBaud = this.cboBaud.Text == "" ? "460800" : this.cboBaud.Text;
