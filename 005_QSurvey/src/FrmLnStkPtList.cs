@@ -267,7 +267,10 @@ namespace QSurvey
 							{
 								'\t'
 							});
-							this.PtInfo.Add(value);
+							if (value.Length >= 8)
+							{
+								this.PtInfo.Add(value);
+							}
 						}
 					}
 				}
