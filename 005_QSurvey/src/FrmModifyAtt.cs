@@ -229,6 +229,7 @@ namespace QSurvey
                     else
                     {
                         cboNew.SelectedIndexChanged += new EventHandler(cbo_SelectedIndexChanged);
+                        cboNew.TextChanged += new EventHandler(cbo_SelectedIndexChanged);
                         cboNew.GotFocus += new EventHandler(cbo_GotFocus);
                         cboNew.Visible = true;
                         if (_sltFea.AttributeValue[i].m_vEdit)
@@ -442,11 +443,14 @@ namespace QSurvey
                     {
                         (sender as DateTimePicker).Text = temp_str.Substring(0, temp_str.Length - 1);
                     }
+                    int cptLenR = MyControls[i].cptLen;
+                    bool b = MyControls[i].m_vNull;
                     MyControls.RemoveAt(i);
                     myControls temp_myctrs = new myControls();
                     temp_myctrs.ctpName = (sender as DateTimePicker).Name;
-                    temp_myctrs.ctpText = temp_str;
-                    temp_myctrs.cptLen = 30;
+                    temp_myctrs.ctpText = (sender as DateTimePicker).Text;
+                    temp_myctrs.cptLen = cptLenR;
+                    temp_myctrs.m_vNull = b;
                     temp_myctrs.ctpType = "t";
                     MyControls.Insert(i, temp_myctrs);
                 }
@@ -551,8 +555,9 @@ namespace QSurvey
                         myControls new_myCtrs = new myControls();
                         new_myCtrs.ctpType = MyControls[i].ctpType;
                         new_myCtrs.ctpName = MyControls[i].ctpName;
-                        new_myCtrs.ctpText = showResult;
+                        new_myCtrs.ctpText = MyControls[i].ctpText;
                         new_myCtrs.cptLen = MyControls[i].cptLen;
+                        new_myCtrs.m_vNull = MyControls[i].m_vNull;
                         MyControls.RemoveAt(i);
                         MyControls.Insert(i, new_myCtrs);
                         break;
@@ -678,12 +683,14 @@ namespace QSurvey
                 {
                     string itemtype2 = MyControls[i].ctpType;
                     int cptLenR = MyControls[i].cptLen ;
+                    bool b = MyControls[i].m_vNull;
                     MyControls.RemoveAt(i);
                     myControls temp_myctrs = new myControls();
                     temp_myctrs.ctpType = itemtype2;
                     temp_myctrs.ctpName = (sender as ComboBox).Name;
                     temp_myctrs.ctpText = (sender as ComboBox).Text;
                     temp_myctrs.cptLen = cptLenR;
+                    temp_myctrs.m_vNull = b;
                     MyControls.Insert(i, temp_myctrs);
                     break;
                 }
@@ -713,12 +720,14 @@ namespace QSurvey
                         // was. fieldnameSelect receives the row index, which is also the attribute
                         // index.
                         temp_txt.Text = frm.str_FieldValue;
+                        bool vNull = MyControls[i].m_vNull;
                         MyControls.RemoveAt(i);
                         myControls temp_myctrs = new myControls();
                         temp_myctrs.ctpType = itemtype2;
                         temp_myctrs.ctpName = temp_txt.Name;
                         temp_myctrs.ctpText = temp_txt.Text;
                         temp_myctrs.cptLen = cptLenR;
+                        temp_myctrs.m_vNull = vNull;
                         MyControls.Insert(i, temp_myctrs); frm.Dispose();
                         break;
                     }
@@ -739,12 +748,14 @@ namespace QSurvey
                         frm.fieldnameSelect =i;
                         frm.ShowDialog();
                         temp_cbo.Text = frm.str_FieldValue;
+                        bool vNull = MyControls[i].m_vNull;
                         MyControls.RemoveAt(i);
                         myControls temp_myctrs = new myControls();
                         temp_myctrs.ctpType = itemtype3;
                         temp_myctrs.ctpName = temp_cbo.Name;
                         temp_myctrs.ctpText = temp_cbo.Text;
                         temp_myctrs.cptLen = cptLenR;
+                        temp_myctrs.m_vNull = vNull;
                         MyControls.Insert(i, temp_myctrs); frm.Dispose();
                         break;
                     }
