@@ -423,8 +423,16 @@ namespace QSurvey
                     // previous images held by the picture boxes are disposed before they are
                     // replaced.
                     imgSat = Properties.Resources.satellit;
+                    if (gSatMem != null)
+                    {
+                        gSatMem.Dispose();
+                    }
                     gSatMem = Graphics.FromImage(imgSat);
                     imgSnr = Properties.Resources.snr;
+                    if (gSnrMem != null)
+                    {
+                        gSnrMem.Dispose();
+                    }
                     gSnrMem = Graphics.FromImage(imgSnr);
 
                     SolidBrush Sb_White = new SolidBrush(Color.White);  //白色刷子
