@@ -288,12 +288,11 @@ namespace QSurvey
 
                 if (e.Node.Text == Properties.Resources.SltDwData_Coord)
                 {
-                    // For points the placeholder stays under the coordinate category, so the
-                    // point's values appear one level lower, via the item branch below.
-                    if (strType != "Point")
+                    // A point gets a single item here, so its values appear one level lower,
+                    // via the item branch below.
                     {
                         TreeNode node2 = this.treeDwData.Nodes[selLayerIndex].Nodes[iDwDataType];
-                        node2.Nodes[0].Remove();
+                        node2.Nodes.Clear();
                         for (int j = 0; j < dwptsNum; j++)
                         {
                             node2.Nodes.Add(j.ToString());
