@@ -90,6 +90,7 @@ namespace QSurvey
         }
         private void lstValues_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (this.lstValues.SelectedIndex < 0) return;
             m_sltValueIndex = this.lstValues.SelectedIndex;
             string KeyValue = this.lstValues.Items[m_sltValueIndex] + " ";
             sqlTemp.Add(KeyValue);
@@ -136,11 +137,11 @@ namespace QSurvey
                 }
             }
             string anysingle = this.btnAnySingle.Text;
-            sqlTemp.Add(anysingle);
             if (isLike)
             {
                 anysingle += "' ";
             }
+            sqlTemp.Add(anysingle);
             this.txtQuery.Text += anysingle;
         }
 
@@ -210,11 +211,11 @@ namespace QSurvey
                 }
             }
             string multichars = this.btnMultiChars.Text;
-            sqlTemp.Add(multichars);
             if (isLike)
             {
                 multichars += "' ";
             }
+            sqlTemp.Add(multichars);
             this.txtQuery.Text += multichars;
         }
 
