@@ -774,8 +774,7 @@ namespace QSurvey
 
                 }
                 m_WhriteBinFile = null;
-                // The GPS event handlers are removed only while the port is open.
-                if (GpsOperate.Instance.Gps.Comm.IsOpen == true)
+                // The GPS event handlers are removed whether or not the port is open.
                 {
                     GpsOperate.Instance.ReceiveTime -= new GpsOperate.ReceiveTimeEventHandler(Instance_ReceiveTime);
                     GpsOperate.Instance.ReceivePosition -= new GpsOperate.ReceivePositionEventHandler(Instance_ReceivePosition);
@@ -816,6 +815,8 @@ namespace QSurvey
                     txtFileName.Text = "";
                     cboAngle.Text = "";
                     cboInter.Text = "";
+                    btnOK.Text = Properties.Resources.StaticWork_Start;
+                    btnNewStatic.Enabled = true;
                 }
             }
             else
@@ -894,6 +895,7 @@ namespace QSurvey
                         else
                         {
                             MessageBox.Show(Properties.Resources.StaticWork_SameName);
+                            return;
                         }
                     }
 
