@@ -599,14 +599,27 @@ namespace QSurvey
 				m_BlockNum = 0;
 				lstBytes.Clear();
 				lstBytes.TrimExcess();
+				// On a restart the previous reader and stream are closed before the file is
+				// rebuilt or reopened, so the file is never held open twice.
+				if (fs != null)
+				{
+					br.Close();
+					fs.Close();
+					br = null;
+					fs = null;
+				}
 				if (isCompressFiles)
 				{
-					m_TemporaryFilePath = System.IO.Path.GetDirectoryName(m_loadPath) +
-								"\\" +
+					m_TemporaryFilePath = CGbParas.rootPath +
+								"\\Temp\\" +
 								System.IO.Path.GetFileNameWithoutExtension(m_loadPath) +
 								".ZIP";
-					// An existing ZIP beside the source file is reused as it is and is not
-					// compressed again.
+					// The ZIP is built afresh in the program's temp folder on every upload.
+					Directory.CreateDirectory(CGbParas.rootPath + "\\Temp");
+					if (File.Exists(m_TemporaryFilePath))
+					{
+						File.Delete(m_TemporaryFilePath);
+					}
 					if (!File.Exists(m_TemporaryFilePath))
 					{
 						btnUpload.Text = Resources.Upload_Compressing;
@@ -622,7 +635,7 @@ namespace QSurvey
 				//文件名包含后缀
 				string fileName = System.IO.Path.GetFileName(m_TemporaryFilePath);
 				//项目名
-				string projectName = System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(m_TemporaryFilePath)))));
+				string projectName = System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(m_loadPath)))));
 				string workPrjPath = CGbParas.m_workPath;
 				string workPrjName = string.Empty;
 				if (CGbParas.m_workPath != null && CGbParas.m_workPath != "")
@@ -630,15 +643,6 @@ namespace QSurvey
 					workPrjName = System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetDirectoryName(workPrjPath));//获取当前作业的名称
 				}
 
-				// On a restart the previous reader and stream are closed before the file is
-				// reopened, so the file is never held open twice.
-				if (fs != null)
-				{
-					br.Close();
-					fs.Close();
-					br = null;
-					fs = null;
-				}
 				fs = new FileStream(m_TemporaryFilePath, FileMode.Open);
 				br = new BinaryReader(fs);
 				int fileSize = (int)fs.Length;
