@@ -23,10 +23,10 @@ namespace QSurvey
                 return (float)(dX >= 0 ? 0 : Math.PI);
             }
 
-            // Example: dX=1, dY=1 gives atan PI/4, so the result is 7PI/4, about 5.50.
+            // Example: dX=1, dY=1 gives atan PI/4, so the result is PI/4, about 0.79.
             if (dX > 0 && dY > 0)
             {
-                return (float)(Math.PI * 1.5 + f_atan);
+                return f_atan;
             }
             if (dX < 0 && dY > 0)
             {
@@ -38,8 +38,8 @@ namespace QSurvey
                 return (float)(Math.PI + f_atan);
             }
 
-            // dX>0 with dY<0 falls through to the plain arctangent, in (0, PI/2).
-            return f_atan;
+            // dX>0 with dY<0 falls through to 2PI minus the arctangent, in (3PI/2, 2PI).
+            return (float)(Math.PI * 2 - f_atan);
         }
 
 
