@@ -322,6 +322,7 @@ namespace QSurvey
                         for (int j = 0; j < island.InRings.Count; j++)
                         {
                             ZenroLor.XPart xpart = island.InRings[j];
+                            EBConvert2Radian(datumPar, tempPar, ref xpart.MBR, IsBLH, fendaiStyle);
                             for (int k = 0; k < xpart.Points.Count; k++)
                             {
                                 ZenroLor.XCoord xcoord = xpart.Points[k];
@@ -422,10 +423,7 @@ namespace QSurvey
                             coord2.X,
                             coord2.Y,
                             coord2.H, ref x, ref y, ref h);
-                            coord2.X = (x / Math.PI * 180);
-                            coord2.Y = (y / Math.PI * 180);
-                            coord2.H = (float)(h);
-                            xpart.Points.Add(coord2);
+                            xpart.Points.Add(new ZenroLor.XCoord(x / Math.PI * 180, y / Math.PI * 180, (float)(h)));
                         }
                         xline.Parts.Add(xpart);
 
