@@ -32,10 +32,10 @@ namespace QSurvey
 
             if (x12 > 0 && y12 > 0)
             {
-                // The quadrant offsets do not match a plain atan2. With x12>0 and y12>0 the result
-                // lands between 3π/2 and 2π. When x12>0 and y12<0 the code falls through and
-                // returns tanA, which is between 0 and π/2.
-                return (float)((3 * Math.PI / 2) + tanA);
+                // The quadrant offsets match a plain atan2 mapped to 0..2π. With x12>0 and y12>0
+                // the result is tanA, between 0 and π/2. When x12>0 and y12<0 the code falls
+                // through and returns 2π minus tanA.
+                return (float)tanA;
             }
 
             if (x12 < 0 && y12 > 0)
@@ -48,7 +48,7 @@ namespace QSurvey
                 return (float)((Math.PI) + tanA);
             }
 
-            return tanA;
+            return (float)(2 * Math.PI - tanA);
         }
 
         /// <summary>
@@ -76,9 +76,9 @@ namespace QSurvey
 
             if (x12 <= 0 && y12 <= 0)
             {
-                // With x12<=0 and y12<=0 this gives between 5π/2 and 3π, so the result can go past
-                // 2π. If both are zero, length is 0 and the divisions give NaN.
-                retn = (3 * Math.PI) - Math.Acos(Math.Abs(y12) / length);
+                // With x12<=0 and y12<=0 this gives between π and 3π/2.
+                // If both are zero, length is 0 and the divisions give NaN.
+                retn = (3 * Math.PI / 2) - Math.Acos(Math.Abs(y12) / length);
             }
 
             if (x12 > 0 && y12 < 0)
@@ -129,8 +129,8 @@ namespace QSurvey
         public static int FindSuitByteInOrder(ref List<byte> raw_data, byte targetByte, int startPos)
         {
             // A startPos of 0 means start from the end, so index 0 cannot be chosen as a start.
-            // The returned value is one less than the matched index, because j is post-decremented
-            // before return. A match at index 0 returns -1, the same as not found.
+            // The returned value is the matched index; j is post-decremented, so one is added
+            // back before return.
             int j = raw_data.Count - 1;
             if (startPos != 0)
             {
@@ -140,7 +140,7 @@ namespace QSurvey
             {
                 if (raw_data[j--] == targetByte)
                 {
-                    return j;
+                    return j + 1;
                 }
             }
             return -1;
@@ -202,8 +202,7 @@ namespace QSurvey
         public static int FindSuitByteArrayInOrder(ref List<byte> raw_data, byte[] targetBytes, int rawEnd)
         {
             // Compares backwards ending at rawEnd. Reaching rawEnd 0 returns 0 before index 0 is
-            // compared. A mismatch returns the target index just below the mismatched one, which
-            // is -1 when the mismatch is at target index 0.
+            // compared. A mismatch returns the 1-based position of the mismatched target byte.
             int i = targetBytes.Length - 1;
             while (i >= 0)
             {
@@ -213,7 +212,7 @@ namespace QSurvey
                 }
                 if (targetBytes[i--] != raw_data[rawEnd--])
                 {
-                    return i;
+                    return i + 2;
                 }
             }
             return 0;
