@@ -399,6 +399,11 @@ namespace QSurvey
 
             if (status != SUCCESS)
             {
+                if (rasSession != 0)
+                {
+                    RasHangUp(rasSession);
+                    rasSession = 0;
+                }
                 result = 3;
                 return result;
             }
@@ -682,6 +687,12 @@ namespace QSurvey
             catch (Exception e)
             {
                 throw e;
+            }
+            if (entryCount < entries.Length)
+            {
+                RASENTRYNAME[] trimmed = new RASENTRYNAME[entryCount];
+                Array.Copy(entries, trimmed, entryCount);
+                entries = trimmed;
             }
             return entries;
         }
