@@ -64,10 +64,9 @@ namespace QSurvey
             this.C = iC;
             // Law of cosines gives the side opposite C.
             this.c = Math.Sqrt(((this.a * this.a) + (this.b * this.b)) - (((2.0 * this.a) * this.b) * Math.Cos(this.C)));
-            // Asin only returns angles up to pi/2, so an obtuse angle opposite a or b comes out as
-            // its supplement.
-            this.A = Math.Asin((this.a * Math.Sin(this.C)) / this.c);
-            this.B = Math.Asin((this.b * Math.Sin(this.C)) / this.c);
+            // Atan2 returns angles up to pi, so an obtuse angle opposite a or b is kept as it is.
+            this.A = Math.Atan2(this.a * Math.Sin(this.C), this.b - (this.a * Math.Cos(this.C)));
+            this.B = Math.Atan2(this.b * Math.Sin(this.C), this.a - (this.b * Math.Cos(this.C)));
             if (!this.Check())
             {
                 MessageBox.Show(Properties.Resources.CCOGO_Triangle);
