@@ -7,7 +7,7 @@ namespace QSurvey
 {
     /// <summary>
     /// Packs files into zip archives and unpacks archives into a folder. Every zipping method
-    /// recreates its target with File.Create, except ZipFile, which opens an existing target.
+    /// recreates its target with File.Create.
     /// </summary>
     public class ZipClass
     {
@@ -26,13 +26,13 @@ namespace QSurvey
                 ZipEntry theEntry;
                 while ((theEntry = s.GetNextEntry()) != null)
                 {
-                    string directoryName = Path.GetDirectoryName(unZipPath);
                     string fileName = Path.GetFileName(theEntry.Name);
-                    Directory.CreateDirectory(directoryName);
                     // Directory entries such as "docs/" have an empty file name and are skipped.
                     // Only written files end up in the returned list, in archive order.
                     if (fileName != String.Empty && IsEntryWithinFolder(theEntry.Name))
                     {
+                        string directoryName = Path.GetDirectoryName(unZipPath + @"\" + theEntry.Name);
+                        Directory.CreateDirectory(directoryName);
                         string[] pathName = theEntry.Name.Split('/');
                         _unzipList.Add(unZipPath + @"\" + theEntry.Name);
                         FileStream fls = File.Create(unZipPath + @"\" + theEntry.Name);
@@ -98,6 +98,8 @@ namespace QSurvey
         /// <param name="BlockSize">每次写入大小</param>
         public void ZipFile(string FileToZip, string ZipedFile, int CompressionLevel, int BlockSize)
         {
+            FileStream StreamToZip = null;
+            FileStream ZipFile = null;
             try
             {
                 //如果文件没有找到，则报错
@@ -108,11 +110,10 @@ namespace QSurvey
                     throw new FileNotFoundException("The specified file " + FileToZip + " could not be found. Zipping aborderd");
                 }
 
-                FileStream StreamToZip = new FileStream(FileToZip, FileMode.Open, FileAccess.Read);
-                FileStream ZipFile;
+                StreamToZip = new FileStream(FileToZip, FileMode.Open, FileAccess.Read);
                 if (File.Exists(ZipedFile))//存在的情况下，则打开
                 {
-                    ZipFile = File.OpenWrite(ZipedFile);//追加
+                    ZipFile = File.Create(ZipedFile);
                 }
                 else
                 {
@@ -133,7 +134,6 @@ namespace QSurvey
                 // reach the source length. With BlockSize 4096 and a 10000-byte file the reads are
                 // 4096, 4096, 1808.
                 int sizeRead = StreamToZip.Read(buffer, 0, buffer.Length);
-                ZipStream.Position = ZipFile.Length;
                 ZipStream.Write(buffer, 0, sizeRead);
 
 
@@ -160,6 +160,13 @@ namespace QSurvey
             catch (Exception)
             {
 
+            }
+            finally
+            {
+                if (StreamToZip != null)
+                    StreamToZip.Close();
+                if (ZipFile != null)
+                    ZipFile.Close();
             }
         }
 
