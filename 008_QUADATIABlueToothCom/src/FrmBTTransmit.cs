@@ -215,6 +215,8 @@ namespace QUADATIA.BlueToothCom
                         ZipClass zip = new ZipClass();
                         zip.ZipFiles(new string[] { m_strFilePath }, m_strZipTempPath, 2048);
                     }
+                    else
+                        m_strZipTempPath = String.Empty;
                 }
 
                 lblTranStatus.Text = Properties.Resources.BlueTooth_Tran_Transmiting;
@@ -691,6 +693,8 @@ namespace QUADATIA.BlueToothCom
             if (FileName == null || FileName.Length == 0 || FileName == "." || FileName == "..")
                 return false;
 
+            if (File.Exists(m_strFilePath) == true)
+                m_strFilePath = Path.GetDirectoryName(m_strFilePath);
             if (m_strFilePath.EndsWith("\\") == true)
                 m_strFilePath += FileName;
             else
@@ -823,7 +827,8 @@ namespace QUADATIA.BlueToothCom
                         if (RecieveFileHead(m_ReceivedBuffers) == true)
                         {
                             m_BlockNum = 0;
-                            this.BeginInvoke(m_UpdateProcessStatus, new object[] { (m_BlockNum + 1) * 100 / m_BlockSum });
+                            if (m_UpdateProcessStatus != null && m_BlockSum != 0)
+                                this.BeginInvoke(m_UpdateProcessStatus, new object[] { (m_BlockNum + 1) * 100 / m_BlockSum });
                             m_ReceivedBuffers.Clear();
                             m_mySerialPort.WriteLine("%%RecFhSuccess\r\n");
                             m_bHaveRecFHead = true;
@@ -842,7 +847,8 @@ namespace QUADATIA.BlueToothCom
                         {
                             //发送一个文件块完成
                             m_BlockNum++;
-                            this.BeginInvoke(m_UpdateProcessStatus, new object[] { (m_BlockNum + 1) * 100 / m_BlockSum });
+                            if (m_UpdateProcessStatus != null && m_BlockSum != 0)
+                                this.BeginInvoke(m_UpdateProcessStatus, new object[] { (m_BlockNum + 1) * 100 / m_BlockSum });
                             m_ReceivedBuffers.Clear();
                             m_mySerialPort.WriteLine(m_BlockNum + 1 >= m_BlockSum ? "%%COMPLETETRAN_\r\n" : "%%RecFbSuccess\r\n");
 
