@@ -511,6 +511,7 @@ namespace QUADATIA.BlueToothCom
                 cmbComSet.SelectedIndex = 0;  
             }
             
+            RangeType initialRangeType = m_RangeType;
             if (cmbDataModel.Items.Count <= 0)
             {
                 // The order of items sets the indices that both the switch below and
@@ -533,7 +534,7 @@ namespace QUADATIA.BlueToothCom
          
             // Restores a type given through BTRangeType before Load. Unknown has no case and stays
             // at index 0.
-            switch (m_RangeType)
+            switch (initialRangeType)
             {                                                                                             
                 case RangeType.i5000:
                     cmbDataModel.SelectedIndex = 1;
