@@ -70,6 +70,7 @@ namespace QUADATIA.BlueToothCom
                         // The returned path is built without the "/" that the written file gets,
                         // so on this platform both point to the same file.
                         FilePathList.Add(unZipPath + theEntry.Name);
+                        Directory.CreateDirectory(Path.GetDirectoryName(unZipPath + "/" + theEntry.Name));
                         FileStream streamWriter = File.Create(unZipPath + "/" + theEntry.Name);
                         //解压文件到指定的目录  
                         int size = 2048;
@@ -138,7 +139,7 @@ namespace QUADATIA.BlueToothCom
             FileStream ZipFile;
             if (File.Exists(ZipedFile))
             {
-                ZipFile = File.OpenWrite(ZipedFile);
+                ZipFile = File.Create(ZipedFile);
             }
             else
             {
@@ -153,8 +154,6 @@ namespace QUADATIA.BlueToothCom
             ZipStream.SetLevel(CompressionLevel);
             byte[] buffer = new byte[BlockSize];
             int SizeRead = StreamToZip.Read(buffer, 0, buffer.Length);
-            // Places the zip output position at the current length of the target file.
-            ZipStream.Position = ZipFile.Length;
             ZipStream.Write(buffer, 0, SizeRead);
 
             try
