@@ -481,35 +481,44 @@ namespace App.Spatial
             }
 
 
-            // An empty quadrant is not kept. Its area is merged into a neighbour so the node boxes
-            // still cover the parent's area, and on a tie the second neighbour takes it.
+            // An empty quadrant is not kept. Its area is merged into a non-empty neighbour, or the
+            // opposite quadrant when both neighbours are empty, so the node boxes still cover the
+            // parent's area, and on a tie the second neighbour takes it.
             if (edge1.mapCount == 0)
             {
-                if (edge2.mapCount < edge3.mapCount)
+                if (edge2.mapCount != 0 && (edge2.mapCount < edge3.mapCount || edge3.mapCount == 0))
                     edge2.edgeBox = edge2.edgeBox.GetLargeMBR(edge1.edgeBox);
-                else
+                else if (edge3.mapCount != 0)
                     edge3.edgeBox = edge3.edgeBox.GetLargeMBR(edge1.edgeBox);
+                else
+                    edge4.edgeBox = edge4.edgeBox.GetLargeMBR(edge1.edgeBox);
             }
             if (edge2.mapCount == 0)
             {
-                if (edge1.mapCount < edge4.mapCount)
+                if (edge1.mapCount != 0 && (edge1.mapCount < edge4.mapCount || edge4.mapCount == 0))
                     edge1.edgeBox = edge1.edgeBox.GetLargeMBR(edge2.edgeBox);
-                else
+                else if (edge4.mapCount != 0)
                     edge4.edgeBox = edge4.edgeBox.GetLargeMBR(edge2.edgeBox);
+                else
+                    edge3.edgeBox = edge3.edgeBox.GetLargeMBR(edge2.edgeBox);
             }
             if (edge3.mapCount == 0)
             {
-                if (edge1.mapCount < edge4.mapCount)
+                if (edge1.mapCount != 0 && (edge1.mapCount < edge4.mapCount || edge4.mapCount == 0))
                     edge1.edgeBox = edge1.edgeBox.GetLargeMBR(edge3.edgeBox);
-                else
+                else if (edge4.mapCount != 0)
                     edge4.edgeBox = edge4.edgeBox.GetLargeMBR(edge3.edgeBox);
+                else
+                    edge2.edgeBox = edge2.edgeBox.GetLargeMBR(edge3.edgeBox);
             }
             if (edge4.mapCount == 0)
             {
-                if (edge2.mapCount < edge3.mapCount)
+                if (edge2.mapCount != 0 && (edge2.mapCount < edge3.mapCount || edge3.mapCount == 0))
                     edge2.edgeBox = edge2.edgeBox.GetLargeMBR(edge4.edgeBox);
-                else
+                else if (edge3.mapCount != 0)
                     edge3.edgeBox = edge3.edgeBox.GetLargeMBR(edge4.edgeBox);
+                else
+                    edge1.edgeBox = edge1.edgeBox.GetLargeMBR(edge4.edgeBox);
             }
 
             // Each Insert at the same index pushes the earlier ones down, so the children end up
@@ -676,10 +685,12 @@ namespace App.Spatial
 
                             pthWriter.Write(objBuffer);
                             ChangePos_in_FeaturePosition(obj.entityID, obj.dataPos);
+                            buffer[obj.entityID] = 1;
                         }
                     }
                 }
             }
+            pthWriter.Close();
         }
         private void ChangePos_in_FeaturePosition(int entityID, uint pos)
         {
@@ -687,6 +698,11 @@ namespace App.Spatial
             {
                 if (treeEdges[i].map.Count == 0)
                     treeEdges[i].LoadMap(this.shapeType, idxReader);
+                foreach (IndexedShape re in treeEdges[i].map)
+                {
+                    if (re.entityID == entityID)
+                        re.dataPos = pos;
+                }
             }
         }
         #endregion
