@@ -111,6 +111,10 @@ internal class SpatialIndexFile
                     {
                         contained = true;
                     }
+                    if (this.nodes[i].Entries.Count == 0)
+                    {
+                        this.nodes[i].ReadIndex(this.shapeType, this.entryReader);
+                    }
                     foreach (ShapeRecord record in this.nodes[i].Entries)
                     {
                         if (contained || !box.IsBeyond(record.Bounds))
@@ -707,7 +711,7 @@ internal class SpatialIndexFile
         }
         if (lowerRight.RecordCount == 0)
         {
-            if (lowerLeft.RecordCount < upperRight.RecordCount)
+            if (lowerLeft.RecordCount > upperRight.RecordCount)
             {
                 lowerLeft.Region = lowerLeft.Region.GetLargeMBR(lowerRight.Region);
             }
@@ -718,7 +722,7 @@ internal class SpatialIndexFile
         }
         if (lowerLeft.RecordCount == 0)
         {
-            if (lowerRight.RecordCount < upperLeft.RecordCount)
+            if (lowerRight.RecordCount > upperLeft.RecordCount)
             {
                 lowerRight.Region = lowerRight.Region.GetLargeMBR(lowerLeft.Region);
             }
@@ -730,7 +734,7 @@ internal class SpatialIndexFile
         }
         if (upperRight.RecordCount == 0)
         {
-            if (lowerRight.RecordCount < upperLeft.RecordCount)
+            if (lowerRight.RecordCount > upperLeft.RecordCount)
             {
                 lowerRight.Region = lowerRight.Region.GetLargeMBR(upperRight.Region);
             }
@@ -743,7 +747,7 @@ internal class SpatialIndexFile
 
         if (upperLeft.RecordCount == 0)
         {
-            if (lowerLeft.RecordCount < upperRight.RecordCount)
+            if (lowerLeft.RecordCount > upperRight.RecordCount)
             {
                 lowerLeft.Region = lowerLeft.Region.GetLargeMBR(upperLeft.Region);
             }
@@ -856,12 +860,15 @@ internal class SpatialIndexFile
 
                         writer.Write(data);
                         UpdateDataOffset(record.EntityId, record.DataOffset);
+                        copied[record.EntityId] = 1;
                     }
                 }
             }
 
 
         }
+        writer.Flush();
+        writer.Close();
     }
     private void UpdateDataOffset(int entityId, uint dataOffset)
     {
@@ -870,6 +877,13 @@ internal class SpatialIndexFile
             if (this.nodes[i].Entries.Count == 0)
             {
                 this.nodes[i].ReadIndex(this.shapeType, this.entryReader);
+            }
+            foreach (ShapeRecord entry in this.nodes[i].Entries)
+            {
+                if (entry.EntityId == entityId)
+                {
+                    entry.DataOffset = dataOffset;
+                }
             }
         }
     }
