@@ -200,7 +200,7 @@ namespace ZenroLor{
     }
 
     /// <summary>
-    /// Writes the layer only in ReadOnly query mode. Errors are swallowed.
+    /// Writes the layer only in ReadOnly query mode. Errors are passed on to the caller.
     /// </summary>
     public void Flush(){
       try{
@@ -208,6 +208,7 @@ namespace ZenroLor{
           this.WriteLayer();
       }
       catch{
+        throw;
       }
     }
 
