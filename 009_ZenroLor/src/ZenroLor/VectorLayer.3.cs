@@ -829,7 +829,7 @@ namespace ZenroLor
                 {
                     // UNION removes duplicates, so each FID appears once across all attribute
                     // tables.
-                    sql = "SELECT " + tableName + " as FID ";
+                    sql = "SELECT " + tableName + " as FID from " + fieldNames[0];
                     foreach (string str in fieldNames)
                     {
                         sql += " UNION select " + tableName + " from " + str;
@@ -838,10 +838,10 @@ namespace ZenroLor
                 }
                 else//不带ID和ShowGeo属性
                 {
-                    foreach (string str in fieldNames) sql += " UNION select " + tableName + " from " + str;
-                    sql += " order by FID";
-                    // The inner query starts with a bare UNION, so it depends on being wrapped in
-                    // this outer SELECT.
+                    foreach (string str in fieldNames) sql += (sql.Length == 0 ? "" : " UNION ") + "select ShowGeo, " + tableName + " from " + str;
+                    sql += " order by " + tableName;
+                    // The inner query joins all attribute tables and is wrapped in this outer
+                    // SELECT.
                     sql = "SELECT DISTINCT ShowGeo, " + tableName + " from (" + sql + ")";
 
                 }
