@@ -36,17 +36,18 @@ namespace ZenroLor
                 if (withID && withAL != false)
                 {
                     if (!isASC)
-                        sAdd = "order by id desc ";
+                        sAdd = "select * from al order by id desc ";
                     else
-                        sAdd = "order by id asc ";
+                        sAdd = "select * from al order by id asc ";
                 }
                 else if(withID)
                 {
 
 
-                    sAdd = "order by ";
+                    sAdd = "select al.id";
                     foreach (string fn in this.fieldNames)
                         sAdd = sAdd + "," + tableName + fn;
+                    sAdd += " from al order by al.id";
 
 
                     if (isASC)
@@ -59,7 +60,7 @@ namespace ZenroLor
                     foreach (string fn in this.fieldNames)
                         sAdd = sAdd + "," + tableName + fn;
 
-                    sAdd += " order by al.id ";
+                    sAdd = "select " + sAdd.TrimStart(',') + " from al order by al.id ";
                     if (isASC)
                         sAdd += " asc";
                     else
@@ -159,7 +160,7 @@ namespace ZenroLor
 
 
 
-                strSql = "PRAGMA table_info(al);";
+                strSql = "select sql from sqlite_master where type='table' and name like 'al';";
 
                 dbCommand.CommandText = strSql;
                 dbReader = dbCommand.ExecuteReader();
@@ -505,8 +506,8 @@ CREATE UNIQUE INDEX [AL_INDEX] ON [AL]([ID] ASC);";
                     strSql = strSql + "," + "'" + TruncateToBytes(values[i],fieldLengths[i]) + "'";
             }
 
-            strSql = strSql + "," + Length;
-            strSql = strSql + "," + Area;
+            strSql = strSql + "," + Length.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            strSql = strSql + "," + Area.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 
             strSql = strSql + ")";
@@ -521,7 +522,7 @@ CREATE UNIQUE INDEX [AL_INDEX] ON [AL]([ID] ASC);";
     
         private string TruncateToBytes(string val,int len)
         {
-            string val1 = val.Replace("'", "''");
+            string val1 = val;
             if (Encoding.Default.GetByteCount(val) > len)
             {
                 val = val1;
@@ -535,7 +536,7 @@ CREATE UNIQUE INDEX [AL_INDEX] ON [AL]([ID] ASC);";
                     else val1 = val1 + val[i];
                 }
             }
-            return val1;
+            return val1.Replace("'", "''");
         }
 
         /// <summary>
