@@ -233,6 +233,7 @@ namespace ZenroLor {
             long attributeEnd = attributeStream.Position;
             uint num2 = (uint)dataWriter.BaseStream.Position - num;
             // 写入空间索引
+            indexStream.Seek(0L, SeekOrigin.End);
             indexWriter.Write(num2);
             dataWriter.Flush();
             indexWriter.Flush();
