@@ -501,12 +501,14 @@ namespace ZenroLor
                 {
                     // A vertical or horizontal line has a zero-width MBR, which the IsInBox test
                     // may miss. Such a line matches when the cursor is within allowError of that
-                    // coordinate. These checks return before the per-part test.
+                    // coordinate and of the line's extent. These checks return before the per-part test.
                     if (Math.Abs(xLine[i].MBR.Xmin - xLine[i].MBR.Xmax) <= 1e-10
-                        && Math.Abs(searchPoint.X - xLine[i].MBR.Xmax) <= allowError)
+                        && Math.Abs(searchPoint.X - xLine[i].MBR.Xmax) <= allowError
+                        && searchPoint.Y >= xLine[i].MBR.Ymin - allowError && searchPoint.Y <= xLine[i].MBR.Ymax + allowError)
                         return xLine[i];
                     if (Math.Abs(xLine[i].MBR.Ymin - xLine[i].MBR.Ymax) <= 1e-10
-                        && Math.Abs(searchPoint.Y - xLine[i].MBR.Ymax) <= allowError)
+                        && Math.Abs(searchPoint.Y - xLine[i].MBR.Ymax) <= allowError
+                        && searchPoint.X >= xLine[i].MBR.Xmin - allowError && searchPoint.X <= xLine[i].MBR.Xmax + allowError)
                         return xLine[i];
                     if (xLine[i].MBR.IsInBox(searchPoint))
                     {
@@ -545,7 +547,8 @@ namespace ZenroLor
             }
             else if (shapeKind == ShapeType.Text)
             {
-                // This branch has no null check on currentTiles.
+                if (currentTiles == null)
+                    return null;
                 List<XText> xText = (List<XText>)currentTiles;
                 if (Math.Abs(allowError - 0.0) <= 1e-10) allowError = 1e-10;
                 for (int i = 0; i < xText.Count; i++)
@@ -628,10 +631,12 @@ namespace ZenroLor
                         // The else-if chain, and the break below, add each line entry at most
                         // once.
                         if (Math.Abs(xLine[i].MBR.Xmin - xLine[i].MBR.Xmax) <= 1e-10
-                            && Math.Abs(searchPoint.X - xLine[i].MBR.Xmax) <= allowError)
+                            && Math.Abs(searchPoint.X - xLine[i].MBR.Xmax) <= allowError
+                            && searchPoint.Y >= xLine[i].MBR.Ymin - allowError && searchPoint.Y <= xLine[i].MBR.Ymax + allowError)
                             sIds.Add(xLine[i].EntityID);
                         else if (Math.Abs(xLine[i].MBR.Ymin - xLine[i].MBR.Ymax) <= 1e-10
-                            && Math.Abs(searchPoint.Y - xLine[i].MBR.Ymax) <= allowError)
+                            && Math.Abs(searchPoint.Y - xLine[i].MBR.Ymax) <= allowError
+                            && searchPoint.X >= xLine[i].MBR.Xmin - allowError && searchPoint.X <= xLine[i].MBR.Xmax + allowError)
                             sIds.Add(xLine[i].EntityID);
                         else if (xLine[i].MBR.IsInBox(searchPoint))
                         {
