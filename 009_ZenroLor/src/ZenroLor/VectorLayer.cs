@@ -821,9 +821,15 @@ namespace ZenroLor
                             break;
                         }
             }
-            // An entity that was not loaded is appended to currentTiles, even for point layers.
+            // An entity that was not loaded is appended to pointEntities for point layers and to
+            // currentTiles otherwise.
             if (!oldEntityInMemery)//以前数据不在内存里面，则添加到当前实体列表
-                currentTiles.Add(newEntityCoord);
+            {
+                if (shapeKind == ShapeType.Point)
+                    pointEntities.Add((XPoint)newEntityCoord);
+                else
+                    currentTiles.Add(newEntityCoord);
+            }
 
             // bufferedChanges is kept sorted by ascending Index with one entry per ID. The lookups
             // below rely on that order to binary-search it.
@@ -1126,9 +1132,9 @@ namespace ZenroLor
                 screenCutThread.Abort();
                 cancelScreenCut = false;
             }
-            // The loop bound is currentTiles.Count, even though point layers then read from
-            // pointEntities.
-            if (screenCutCursor < currentTiles.Count)
+            // The loop bound is pointEntities.Count for point layers and currentTiles.Count
+            // otherwise.
+            if (screenCutCursor < (shapeKind == ShapeType.Point ? pointEntities.Count : currentTiles.Count))
             {
                 if (shapeKind == ShapeType.Point)
                 {
