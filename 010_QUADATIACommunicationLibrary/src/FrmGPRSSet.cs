@@ -463,7 +463,7 @@ namespace QUADATIA.CommunicationLibrary
 
                         for (int i = 0; i < back.Count; i++)
                         {
-                            if (back.Count - i < 6)
+                            if (back.Count - i < 7)
                             {
                                 break;
                             }
@@ -529,7 +529,7 @@ namespace QUADATIA.CommunicationLibrary
 
                         for (int i = 0; i < back.Count; i++)
                         {
-                            if (back.Count - i < 6)
+                            if (back.Count - i < 7)
                             {
                                 break;
                             }
