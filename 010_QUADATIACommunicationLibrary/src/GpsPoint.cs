@@ -104,6 +104,7 @@ namespace QUADATIA.CommunicationLibrary
             np.TrackNum[1] = this.TrackNum[1];
             np.undulation = this.undulation;
             np.UseGlonass = this.UseGlonass;
+            np.IsVerified = this.IsVerified;
 
             return np;
         }
