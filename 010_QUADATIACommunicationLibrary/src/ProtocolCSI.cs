@@ -298,7 +298,7 @@ namespace QUADATIA.CommunicationLibrary
 
                 // The altitude field is read here, and the separation is added further down, after
                 // it has been parsed.
-                this.Msg.Position.Data.Blh84.H = (strs[9] == string.Empty ? 0.0 : double.Parse(strs[9]));
+                this.Msg.Position.Data.Blh84.H = (strs[9] == string.Empty ? 0.0 : MyParse(strs[9]));
 
 
                 // Each quality code maps to a position type. Codes 0, 1 and 7 count as single, 2
