@@ -145,6 +145,9 @@ namespace QUADATIA.CommunicationLibrary
                         case DataLinKMode.OuterDataLink:
                             _dat[0] = 1;
                             break;
+                        case DataLinKMode.InnerUHF:
+                            _dat[0] = 7;
+                            break;
                     }
                     break;
                 case WorkMode.RoverStation:
@@ -727,7 +730,7 @@ namespace QUADATIA.CommunicationLibrary
                 // Trailing padding characters are trimmed from the fixed 8-byte name.
                 filename = (new string(fileName)).TrimEnd(a.OaHTUSncIvcos5nuMl.TCr9I5C55(4494).ToCharArray()).TrimEnd(a.OaHTUSncIvcos5nuMl.TCr9I5C55(4500).ToCharArray());
                 is_recording = ack[14] == 1;
-                file_size = (uint)(ack[18] + ack[17] * 255 + ack[16] * 255 * 255 + ack[15] * 255 * 255 * 255);
+                file_size = (uint)(ack[18] + ack[17] * 256 + ack[16] * 256 * 256 + ack[15] * 256 * 256 * 256);
 
                 ushort time = 0;
                 ushort date = 0;
@@ -738,7 +741,7 @@ namespace QUADATIA.CommunicationLibrary
                 date = BitConverter.ToUInt16(_ts, 0);
                 _ts[0] = ack[22]; _ts[1] = ack[21];
                 time = BitConverter.ToUInt16(_ts, 0);
-                record_seconds = (uint)(ack[26] + ack[25] * 255 + ack[24] * 255 * 255 + ack[23] * 255 * 255 * 255);
+                record_seconds = (uint)(ack[26] + ack[25] * 256 + ack[24] * 256 * 256 + (uint)ack[23] * 256 * 256 * 256);
 
                 int day = (date & 0x1F);
                 int month = (date & 0x1E0) >> 5;
