@@ -80,7 +80,10 @@ namespace QUADATIA.CommunicationLibrary
                             // retries from the same header.
                             break;
                         }
-                    }else break;
+                    }
+                    else if (!predic && buf.Count >= SP.Head.Length)
+                        ++i;
+                    else break;
                 }
                 else
                     ++i;
