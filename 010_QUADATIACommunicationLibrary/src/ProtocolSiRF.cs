@@ -123,6 +123,7 @@ namespace QUADATIA.CommunicationLibrary
                         // Removes the whole frame, including the 8 overhead bytes. Frames with any
                         // other message ID are removed and dropped as well.
                         buf.RemoveRange(i, len + 8);
+                        i--;
                     }
                 }
             }
@@ -749,8 +750,8 @@ namespace QUADATIA.CommunicationLibrary
         /// <param name="b">原始数据</param>
         private void SendNmeaCmd(string b)
         {
-            // The checksum leaves out the first character of b.
-            WriteLine(b + " 校验和 " + Xor(b.Substring(1)));
+            // The checksum covers every character of b.
+            WriteLine("$" + b + "*" + Xor(b));
         }
 
         /// <summary>
