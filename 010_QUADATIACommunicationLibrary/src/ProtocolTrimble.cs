@@ -199,8 +199,9 @@ namespace QUADATIA.CommunicationLibrary
                         check %= 256;
                         if (check != buf[index + lenAll + 4])
                         {
-                            // 数据错误，退出解析
-                            break;
+                            // 数据错误，移除该记录
+                            buf.RemoveRange(index, lenAll + 6);
+                            continue;
                         }
 
                         byte[] bufLoad = new byte[lenAll - 3];
@@ -223,6 +224,7 @@ namespace QUADATIA.CommunicationLibrary
                             msgPageID = msgPage;
                             msgPageCurIndex = msgPageCurIdx;
                             msgPageCount = msgPageTotalNum;
+                            this.m_bz40h_All.Clear();
                             this.m_bz40h_All.AddRange(bufLoad);
                             if (msgPageCurIndex == msgPageCount)
                             {
@@ -699,8 +701,13 @@ namespace QUADATIA.CommunicationLibrary
                     if (com[0] == 0x02)
                     {
                         byte len = com[3];
-                        if (com[2] != 0x07 || len < 19 || com.Count < len + 6 || com[len + 5] != 0x03)
+                        if (com.Count < len + 6)
                             break;
+                        if (com[2] != 0x07 || len < 19 || com[len + 5] != 0x03)
+                        {
+                            com.RemoveAt(0);
+                            continue;
+                        }
 
                         char[] sn = new char[8];
                         int c;
@@ -1005,8 +1012,13 @@ namespace QUADATIA.CommunicationLibrary
                         }
                         else
                         {
-                            if (com[2] != 0x07 || len < 19 || com.Count < len + 6 || com[len + 5] != 0x03)
+                            if (com.Count < len + 6)
                                 break;
+                            if (com[2] != 0x07 || len < 19 || com[len + 5] != 0x03)
+                            {
+                                com.RemoveAt(0);
+                                continue;
+                            }
 
                             char[] sn = new char[8];
                             for (int c = 0; c < 8; c++)
@@ -1316,9 +1328,13 @@ namespace QUADATIA.CommunicationLibrary
                     break;
             }
             l8.port = Port;
+            l19.port = Port;
+            l27.port = Port;
+            l34.port = Port;
             config.Add(l8);
             config.Add(l19);
             config.Add(l27);
+            config.Add(l34);
             byte[] applicationFile = Trimble.CreateApplicationFile(config);
             byte[] s = Trimble.GetAppFileCommand(applicationFile);
             Write(s, 0, s.Length);
