@@ -79,8 +79,9 @@ namespace QUADATIA.CommunicationLibrary
             try
             {
                 serial.Open();
-                // The handler is attached on every successful Open, so reopening the same instance
-                // adds another subscription.
+                // The handler is detached before being attached on every successful Open, so reopening
+                // the same instance keeps a single subscription.
+                serial.DataReceived -= new QUADATIA.CommunicationLibrary.Win32Serial.Port.CommEvent(serial_DataReceived);
                 serial.DataReceived += new QUADATIA.CommunicationLibrary.Win32Serial.Port.CommEvent(serial_DataReceived);
             }
             catch
