@@ -133,6 +133,7 @@ namespace QUADATIA.CommunicationLibrary
                 _port.Open();
                 // The handler is attached only after a successful open, so a failed open leaves no
                 // subscription.
+                _port.DataReceived -= _port_DataReceived;
                 _port.DataReceived += _port_DataReceived;
             }
             catch
@@ -146,8 +147,9 @@ namespace QUADATIA.CommunicationLibrary
 
         void _port_DataReceived()
         {
-            // This throws if no one has subscribed to DataReceived.
-            _dataReceived(this, _port.BytesToRead);
+            // Nothing is raised if no one has subscribed to DataReceived.
+            DataReceiveEventHandler handler = _dataReceived;
+            if (handler != null) handler(this, _port.BytesToRead);
         }
 
         /// <summary>
