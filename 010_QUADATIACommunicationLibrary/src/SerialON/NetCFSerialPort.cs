@@ -89,6 +89,7 @@ namespace QUADATIA.CommunicationLibrary.SerialON
             try
             {
                 serial.Open();
+                serial.DataReceived -= new OpenNETCF.IO.Serial.Port.CommEvent(serial_DataReceived);
                 serial.DataReceived += new OpenNETCF.IO.Serial.Port.CommEvent(serial_DataReceived);
             }
             catch
@@ -193,9 +194,9 @@ namespace QUADATIA.CommunicationLibrary.SerialON
             strSend += NewLine;
             for (int i = 0; i < strSend.Length; i++)
             {
-                // BitConverter.GetBytes(char) gives two little-endian UTF-16 bytes per character,
-                // and each character is sent in a separate Output write.
-                byte[] bytes = BitConverter.GetBytes(strSend[i]);
+                // Each character is encoded as ASCII, and each character is sent in a separate
+                // Output write.
+                byte[] bytes = Encoding.ASCII.GetBytes(strSend[i].ToString());
                 Write(bytes, 0, bytes.Length);
             }
         }
@@ -206,8 +207,8 @@ namespace QUADATIA.CommunicationLibrary.SerialON
         /// <param name="strSend"></param>
         public void WriteLine(string strSend)
         {
-            if (!strSend.EndsWith(NewLine))
-                strSend += NewLine;
+            if (strSend.EndsWith(NewLine))
+                strSend = strSend.Substring(0, strSend.Length - NewLine.Length);
             Write(strSend);
         }
 
