@@ -364,12 +364,12 @@ namespace QUADATIA.CommunicationLibrary
 
         public void SaveConfig(string path)
         {
-            m_Socket.Serial(path);
+            DeviceSetting.Serial(path);
         }
 
         public void LoadConfig(string path)
         {
-            m_Socket = path.Deserial<Socket>();
+            DeviceSetting = path.Deserial<string>();
         }
 
         #endregion
@@ -523,9 +523,17 @@ namespace QUADATIA.CommunicationLibrary
         private bool isconnect()
         {
             IPAddress ipad;
-            if (m_str_IpAddress.ToUpper().StartsWith("WWW."))
+            if (!IPAddress.TryParse(m_str_IpAddress, out ipad))
             {
-                IPHostEntry entry = Dns.GetHostEntry(m_str_IpAddress);
+                IPHostEntry entry;
+                try
+                {
+                    entry = Dns.GetHostEntry(m_str_IpAddress);
+                }
+                catch (SocketException)
+                {
+                    return false;
+                }
                 if (entry.AddressList.Length > 0)
                     ipad = entry.AddressList[0];
                 else
@@ -686,7 +694,11 @@ namespace QUADATIA.CommunicationLibrary
         {
             try
             {
-                m_Socket.Shutdown(SocketShutdown.Both);
+                try
+                {
+                    m_Socket.Shutdown(SocketShutdown.Both);
+                }
+                catch (SocketException) { }
                 m_Socket.Close();
                 m_Socket = null;
 
