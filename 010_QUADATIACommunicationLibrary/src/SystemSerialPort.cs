@@ -144,6 +144,7 @@ namespace QUADATIA.CommunicationLibrary
             {
                 // The failed instance is replaced. Only the port name and baud rate are restored;
                 // the other settings keep the defaults of a new SerialPort.
+                serialPort.Dispose();
                 serialPort = new SerialPort();
                 DeviceSetting = tempDeviceSetting;
             }
@@ -162,6 +163,7 @@ namespace QUADATIA.CommunicationLibrary
 
         public bool Close()
         {
+            serialPort.DataReceived -= new SerialDataReceivedEventHandler(serialPort_DataReceived);
             serialPort.Close();
 
             return !serialPort.IsOpen;
