@@ -796,7 +796,7 @@ namespace QUADATIA.CommunicationLibrary
                             // Index 2 exists only when two optional items are present; with the
                             // inner receiver first, it is serial if there is one, else network.
                             case 2:
-                                if (ZCore.Instance.GetIsHaveSerial())
+                                if (ZCore.Instance.GetIsHaveInnerGPS() && ZCore.Instance.GetIsHaveSerial())
                                 {
                                     this.commType = GpsCfg.CommType.Serial;
                                     this.cmbPort.Items.Add(QUADATIA.CommunicationLibrary.t.M("QZBwqyPLlLt7eEbqWA=="));
