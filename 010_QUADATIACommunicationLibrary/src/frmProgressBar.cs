@@ -459,31 +459,39 @@ namespace QUADATIA.CommunicationLibrary
 			// stay in the port for the next event.
 			if (!postDataEvent.WaitOne(500, false))
 				return ;
-			// The buffer is dropped whole past 3500 bytes, losing any partial message, so it stays
-			// below MAXBLOCK.
-			if (_bzBuffer.Count > 3500)
+			try
 			{
-				_bzBuffer.Clear() ;
+				CTS.Status = CommTransStatus.RunStatus.Reading ;
+				// The buffer is dropped whole past 3500 bytes, losing any partial message, so it stays
+				// below MAXBLOCK.
+				if (_bzBuffer.Count > 3500)
+				{
+					_bzBuffer.Clear() ;
+				}
+				// Drains the port until it is empty, pausing 30 ms per pass so more bytes can arrive
+				// and be taken in the same cycle before the window is told to parse.
+				while (Comm.IsOpen && Comm.BytesToRead > 0 && CTS.Mode == CommTransStatus.RunMode.Data)
+				{
+					int length = Comm.BytesToRead ;
+					byte[] commData = new byte[length] ;
+					Comm.Read(commData, 0, length) ;
+
+					RaiseEventOnData(commData) ;
+					_bzBuffer.AddRange(commData) ;
+					System.Threading.Thread.Sleep(30) ;
+				}
+
+				// Message 1280 tells the window at nMessageHandle that data is buffered; that window
+				// is expected to call Dispatch, which parses on its own thread.
+				QUADATIA.Win32.Win32API.PostMessage(nMessageHandle, 1280, 0, 0) ;
 			}
-			// Drains the port until it is empty, pausing 30 ms per pass so more bytes can arrive
-			// and be taken in the same cycle before the window is told to parse.
-			while (Comm.IsOpen && Comm.BytesToRead > 0)
+			finally
 			{
-				int length = Comm.BytesToRead ;
-				byte[] commData = new byte[length] ;
-				Comm.Read(commData, 0, length) ;
-
-				RaiseEventOnData(commData) ;
-				_bzBuffer.AddRange(commData) ;
-				System.Threading.Thread.Sleep(30) ;
+				CTS.Status = CommTransStatus.RunStatus.Idle ;
+				// Reopens the gate taken above; leaving it unset would make every later read and
+				// Dispatch time out.
+				postDataEvent.Set() ;
 			}
-
-			// Message 1280 tells the window at nMessageHandle that data is buffered; that window
-			// is expected to call Dispatch, which parses on its own thread.
-			QUADATIA.Win32.Win32API.PostMessage(nMessageHandle, 1280, 0, 0) ;
-			// Reopens the gate taken above; leaving it unset would make every later read and
-			// Dispatch time out.
-			postDataEvent.Set() ;
 		}
 		public void Dispatch()
 		{
@@ -493,9 +501,15 @@ namespace QUADATIA.CommunicationLibrary
 			// it is released again after Analyze.
 			if (postDataEvent.WaitOne(500, false))
 			{
-				DataAnalyzer.SearchOne(_bzBuffer) ;
-				DataAnalyzer.Analyze() ;
-				postDataEvent.Set() ;
+				try
+				{
+					DataAnalyzer.SearchOne(_bzBuffer) ;
+					DataAnalyzer.Analyze() ;
+				}
+				finally
+				{
+					postDataEvent.Set() ;
+				}
 			}
 		}
 		/// <summary>
@@ -740,6 +754,13 @@ namespace QUADATIA.CommunicationLibrary
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message) ;
+				try
+				{
+					Close() ;
+				}
+				catch
+				{
+				}
 				// After a failed open, the link is replaced by a new serial-port instance, so a
 				// subscriber holding the old Comm object no longer sees this receiver's link.
 				m_comm = CommLibGlobal.CreateSerialPortInstance() ;
