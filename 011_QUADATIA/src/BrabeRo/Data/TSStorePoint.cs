@@ -49,6 +49,8 @@ namespace BrabeRo.Data
             copy.Code = this.Code;
             copy.Order = this.Order;
             copy.PrismH = this.PrismH;
+            copy.Station = this.Station;
+            copy.Relative = this.Relative;
             copy.CtlCode = this.CtlCode;
             copy.Code2 = this.Code2;
             copy.Order2 = this.Order2;
@@ -73,10 +75,14 @@ namespace BrabeRo.Data
                     return PointName + kEA9MqQTs(4464) + Xyh.x.ToString(kEA9MqQTs(4470)) + kEA9MqQTs(4478) + Xyh.y.ToString(kEA9MqQTs(4484)) + kEA9MqQTs(4492) +
                                        Xyh.h.ToString(kEA9MqQTs(4498)) + kEA9MqQTs(4506) + Code + kEA9MqQTs(4512) + Order;
             }
-            return SurType.ToString() + kEA9MqQTs(4518) + PointName + kEA9MqQTs(4524) + _RawData.HR.ToString(kEA9MqQTs(4530)) + kEA9MqQTs(4538) + _RawData.V.ToString(kEA9MqQTs(4544)) + kEA9MqQTs(4552) +
-                   _RawData.SlopeDist.ToString(kEA9MqQTs(4558)) + kEA9MqQTs(4566) + PrismH.ToString(kEA9MqQTs(4572)) + kEA9MqQTs(4580) + Xyh.x.ToString(kEA9MqQTs(4586)) + kEA9MqQTs(4594) + Xyh.y.ToString(kEA9MqQTs(4600)) + kEA9MqQTs(4608) +
+            return SurType.ToString() + kEA9MqQTs(4518) + PointName + kEA9MqQTs(4524) + _RawData?.HR.ToString(kEA9MqQTs(4530)) + kEA9MqQTs(4538) + _RawData?.V.ToString(kEA9MqQTs(4544)) + kEA9MqQTs(4552) +
+                   _RawData?.SlopeDist.ToString(kEA9MqQTs(4558)) + kEA9MqQTs(4566) + PrismH.ToString(kEA9MqQTs(4572)) + kEA9MqQTs(4580) + Xyh.x.ToString(kEA9MqQTs(4586)) + kEA9MqQTs(4594) + Xyh.y.ToString(kEA9MqQTs(4600)) + kEA9MqQTs(4608) +
                     Xyh.h.ToString(kEA9MqQTs(4614)) + kEA9MqQTs(4622) + Code + kEA9MqQTs(4628) + Order + kEA9MqQTs(4634) + (SurType == ObsType.SS_HV || SurType == ObsType.SS_SD ? CtlCode + kEA9MqQTs(4650) + Code2 + kEA9MqQTs(4656) + Order2 + kEA9MqQTs(4662) : kEA9MqQTs(4640)) + Description + kEA9MqQTs(4668) +
                     (Relative ? RefPtName[0] + kEA9MqQTs(4674) + RefPtName[1] : string.Empty);
+        }
+        private static byte[] CapField(byte[] b)
+        {
+            return b.Length > 255 ? b.Take(255).ToArray() : b;
         }
         public byte[] ToBytes(bool asRaw)
         {
@@ -86,9 +92,9 @@ namespace BrabeRo.Data
 
             List<byte[]> byteList = new List<byte[]>();
             //必须要有的数据
-            byte[] ptName = Encoding.Default.GetBytes(this.PointName);
-            byte[] code = Encoding.Default.GetBytes(this.Code);
-            byte[] order = Encoding.Default.GetBytes(this.Order);
+            byte[] ptName = CapField(Encoding.Default.GetBytes(this.PointName));
+            byte[] code = CapField(Encoding.Default.GetBytes(this.Code));
+            byte[] order = CapField(Encoding.Default.GetBytes(this.Order));
             byte[] refName0 = null, refName1 = null;            
             // Reference names are encoded only for relative SS points. Every later use of refName0
             // and refName1 sits behind the same test.
@@ -96,8 +102,8 @@ namespace BrabeRo.Data
             {
                 if (Relative)
                 {
-                    refName0 = Encoding.Default.GetBytes(this.RefPtName[0]);
-                    refName1 = Encoding.Default.GetBytes(this.RefPtName[1]);
+                    refName0 = CapField(Encoding.Default.GetBytes(this.RefPtName[0]));
+                    refName1 = CapField(Encoding.Default.GetBytes(this.RefPtName[1]));
                 }
             }
             if (!asRaw)
@@ -132,10 +138,10 @@ namespace BrabeRo.Data
                 // The object's field is changed too.
                 if (this.Description.Length > 255)
                     Description = Description.Substring(0, 255);
-                byte[] ctlCode = Encoding.Default.GetBytes(CtlCode);
-                byte[] code2 = Encoding.Default.GetBytes(Code2);
-                byte[] order2 = Encoding.Default.GetBytes(Order2);
-                byte[] desc = Encoding.Default.GetBytes(Description);
+                byte[] ctlCode = CapField(Encoding.Default.GetBytes(CtlCode));
+                byte[] code2 = CapField(Encoding.Default.GetBytes(Code2));
+                byte[] order2 = CapField(Encoding.Default.GetBytes(Order2));
+                byte[] desc = CapField(Encoding.Default.GetBytes(Description));
 
                 // Raw layout: type, optional station id, name, prism height, three code pairs,
                 // optional raw readings, coordinates, optional relative block, description.
