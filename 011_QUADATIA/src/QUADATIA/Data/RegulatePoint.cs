@@ -71,18 +71,17 @@ namespace QUADATIA.Data
 
         public override string ToString()
         {
-            // Placeholders are out of order: {7} is the usage flag, which is the first argument.
-            // Every other index is one higher than the argument it names, so {0} prints SB, {6}
-            // prints TH, {8} prints dl, and so on. The db value (argument 7) is never printed.
+            // Each placeholder index matches the position of the argument it names, starting with
+            // the usage flag at {0}.
             // TryParse reads cells by position, so any change here must keep the two in step.
-            string strFormat = "是否使用:{7}";
-            strFormat += ",SB:{0}";
-            strFormat += ",SL:{1}";
-            strFormat += ",SH:{2}";
-            strFormat += ",TB:{3}";
-            strFormat += ",TL:{4}";
-            strFormat += ",TH:{5}";
-            strFormat += ",db:{6}";
+            string strFormat = "是否使用:{0}";
+            strFormat += ",SB:{1}";
+            strFormat += ",SL:{2}";
+            strFormat += ",SH:{3}";
+            strFormat += ",TB:{4}";
+            strFormat += ",TL:{5}";
+            strFormat += ",TH:{6}";
+            strFormat += ",db:{7}";
             strFormat += ",dl:{8}";
             strFormat += ",dh:{9}";
             strFormat += ",name:{10}";
