@@ -434,11 +434,10 @@ namespace QUADATIA.Data
                         Dms.FromString(words[5], Dms.StringType.DD_MM_SS, true, out newHDPoint.Blh84.L);
                         newHDPoint.Blh84.H = double.Parse(words[6]);
                         newHDPoint.AntHeight = double.Parse(words[7]);
-                        // Format 4 passes these values through byte, so the RMS values and PDOP
-                        // lose their fractions and the station is limited to 0 to 255.
-                        newHDPoint.Xrms = (byte)double.Parse(words[8]);
-                        newHDPoint.Yrms = (byte)double.Parse(words[9]);
-                        newHDPoint.Hrms = (byte)double.Parse(words[10]);
+                        // Format 4 passes the station through byte, so it is limited to 0 to 255.
+                        newHDPoint.Xrms = double.Parse(words[8]);
+                        newHDPoint.Yrms = double.Parse(words[9]);
+                        newHDPoint.Hrms = double.Parse(words[10]);
                         newHDPoint.Solution = (byte)Info.ExplainationToType(words[11]);
                         newHDPoint.StoreTime[0] = words[12];
                         newHDPoint.StoreTime[1] = words[13];
@@ -446,7 +445,7 @@ namespace QUADATIA.Data
                         newHDPoint.Station = (byte)double.Parse(words[15]);
                         newHDPoint.DiffAge = (byte)double.Parse(words[16]);
                         newHDPoint.Svs = (byte)double.Parse(words[17]);
-                        newHDPoint.Pdop = (byte)double.Parse(words[18]);
+                        newHDPoint.Pdop = double.Parse(words[18]);
                         // Trailing columns are optional in format 4. Missing averaging gives 1,
                         // missing shared SVs gives 0, and missing offset gives 1.
                         newHDPoint.AverageTimes = int.Parse(words.Length > 19 ? words[19] : "1");
@@ -466,12 +465,16 @@ namespace QUADATIA.Data
         {
             // Names and descriptions longer than 255 characters are cut before encoding, and the
             // point's own fields are changed in the process. The length prefix is a single byte
-            // counting encoded bytes, so text that encodes to more than 255 bytes still gets a
-            // wrapped length. The two times are not cut at all.
+            // counting encoded bytes, so they are then shortened further until they encode to
+            // no more than 255 bytes. The two times are not cut at all.
             if (this.PointName.Length > 0xFF)
                 this.PointName = this.PointName.Substring(0, 0xFF);
+            while (System.Text.Encoding.Default.GetByteCount(this.PointName) > 0xFF)
+                this.PointName = this.PointName.Substring(0, this.PointName.Length - 1);
             if (this.Description.Length > 0xFF)
                 this.Description = this.Description.Substring(0, 0xFF);
+            while (System.Text.Encoding.Default.GetByteCount(this.Description) > 0xFF)
+                this.Description = this.Description.Substring(0, this.Description.Length - 1);
             
             List<byte[]> bs = new List<byte[]>();
 
