@@ -471,9 +471,9 @@ namespace QUADATIA.Data
         {
             FileStream fs = File.Open(FileFullPath, FileMode.Create);
             string b = this.fileIDString + "版本:" + version.ToString() + " For CSV";
-            // ASCII encoding turns each non-ASCII header character into '?'. The header regex in
-            // LoadFile must still match this text for the file to be accepted.
-            byte[] bs = System.Text.Encoding.ASCII.GetBytes(b);
+            // The header is written as UTF-8, the encoding LoadFile reads it with. The header
+            // regex in LoadFile must still match this text for the file to be accepted.
+            byte[] bs = System.Text.Encoding.UTF8.GetBytes(b);
             fs.Write(bs, 0, bs.Length);
 
             foreach (TSPPoint p in this)
