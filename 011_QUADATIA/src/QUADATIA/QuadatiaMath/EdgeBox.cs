@@ -62,13 +62,9 @@ namespace ZenroLor
         //判断是否两个框面积交叉
         public bool IsXor(EdgeBox newEdge)
         {
-            // The boxes overlap when the sum of their areas exceeds the area of the bounding box
-            // around both. For edge-aligned neighbours the sums are equal, so this returns false.
-            double S1 = (Xmax - Xmin) * (Ymax - Ymin);
-            double S2 = (newEdge.Xmax - newEdge.Xmin) * (newEdge.Ymax - newEdge.Ymin);
-            double S3 = (Math.Max(Xmax, newEdge.Xmax) - Math.Min(Xmin, newEdge.Xmin))
-                * (Math.Max(Ymax, newEdge.Ymax) - Math.Min(Ymin, newEdge.Ymin));
-            if (S1 + S2 > S3)
+            // The boxes overlap when their X ranges and their Y ranges both overlap.
+            // For edge-aligned neighbours the ranges only touch, so this returns false.
+            if (Xmin < newEdge.Xmax && newEdge.Xmin < Xmax && Ymin < newEdge.Ymax && newEdge.Ymin < Ymax)
                 return true;
             return false;
         }
