@@ -85,10 +85,10 @@ namespace QUADATIA.UI.Drawing
             GetShadeColors(baseColor, ShadeMode.Contrast, out c, out d);
             Pen pen1 = new Pen(drawOuterBorder ? c : d);
             Pen pen2 = new Pen(drawOuterBorder ? d : c);
-            g.DrawLine(pen1, point.X + 1, point.Y + 1, size.Width - 2, point.Y + 1);
-            g.DrawLine(pen1, point.X + 1, point.Y + 1, point.X + 1, size.Height - 2);
-            g.DrawLine(pen2, size.Width - 1, point.Y + 1, size.Width - 1, size.Height - 1);
-            g.DrawLine(pen2, point.X + 1, size.Height - 1, size.Width - 1, size.Height - 1);
+            g.DrawLine(pen1, point.X + 1, point.Y + 1, point.X + size.Width - 2, point.Y + 1);
+            g.DrawLine(pen1, point.X + 1, point.Y + 1, point.X + 1, point.Y + size.Height - 2);
+            g.DrawLine(pen2, point.X + size.Width - 1, point.Y + 1, point.X + size.Width - 1, point.Y + size.Height - 1);
+            g.DrawLine(pen2, point.X + 1, point.Y + size.Height - 1, point.X + size.Width - 1, point.Y + size.Height - 1);
         }
 
 
