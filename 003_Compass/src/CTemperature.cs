@@ -144,6 +144,24 @@ namespace Compass
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                if (th != null)
+                {
+                    try
+                    {
+                        th.Abort();
+                        th.Join();
+                        th = null;
+                    }
+                    catch { }
+                }
+                if (shc != null)
+                {
+                    shc.Dispose();
+                    shc = null;
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
