@@ -135,19 +135,32 @@ namespace QUADATIA.Data
         {
             #region 检验长度
             // Each string is written with a one-byte length prefix. For that reason the strings
-            // are cut to 255 characters here, and the cut modifies the point itself.
+            // are cut to 255 characters here, then further until they encode to no more than 255
+            // bytes, and the cut modifies the point itself.
             if (this.PointName.Length > 255)
             {
                 this.PointName = this.PointName.Substring(0, 255);
+            }
+            while (System.Text.Encoding.Default.GetByteCount(this.PointName) > 255)
+            {
+                this.PointName = this.PointName.Substring(0, this.PointName.Length - 1);
             }
             if (this.Description.Length > 255)
             {
                 this.Description = this.Description.Substring(0, 255);
             }
+            while (System.Text.Encoding.Default.GetByteCount(this.Description) > 255)
+            {
+                this.Description = this.Description.Substring(0, this.Description.Length - 1);
+            }
             //固定解点独有
             if (this.TspIndexName.Length > 255)
             {
                 this.TspIndexName = this.TspIndexName.Substring(0, 255);
+            }
+            while (System.Text.Encoding.Default.GetByteCount(this.TspIndexName) > 255)
+            {
+                this.TspIndexName = this.TspIndexName.Substring(0, this.TspIndexName.Length - 1);
             }
             #endregion
 
