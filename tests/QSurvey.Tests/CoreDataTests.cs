@@ -137,6 +137,8 @@ namespace QSurvey.Tests
 			Assert.Equal(Lon, points[1].Blh84.L, 8);
 			Assert.Equal((int)GpsPositionType.RTKInt, points[1].Solution);
 			Assert.Equal("kerb", points[1].Description);
+			// version 4 keeps the fractions of the RMS values and of PDOP
+			Assert.Equal(new[] { 0.012, 0.015, 0.031, 1.5 }, new[] { points[1].Xrms, points[1].Yrms, points[1].Hrms, points[1].Pdop }.Select(v => Math.Round(v, 6)));
 
 			string outCsv = Path.Combine(dir, "out.csv");
 			Assert.True(points.ExportCsvFile(outCsv));
