@@ -225,6 +225,11 @@ namespace QSurvey.Tests
 					Assert.True(PtyDevice.Wait(() => Text(device, 0).EndsWith("rangecmpb ontime 5\r\n"), 3000));
 					Assert.Equal("\r\nCOM COM2 19200\r\n\r\ninterfacemode com2 novatel novatel off\r\n\r\nlog com2 ionutcb onchanged\r\n"
 						+ "\r\nlog com2 rawalmb onchanged\r\n\r\nlog com2 rawephemb onchanged\r\n\r\nlog com2 rangecmpb ontime 5\r\n", Text(device, 0));
+					// Stopping unlogs each of the four logs it started.
+					int start = device.Received.Length;
+					GpsOperate.Instance.EndStaticSurvey();
+					Assert.True(PtyDevice.Wait(() => Text(device, start).EndsWith("RAWEPHEMB\r\n"), 3000));
+					Assert.Equal("\r\nUNLOG COM2,RAWALMB\r\n\r\nUNLOG COM2,RANGECMPB\r\n\r\nUNLOG COM2,IONUTCB\r\n\r\nUNLOG COM2,RAWEPHEMB\r\n", Text(device, start));
 					logger.Dispose();
 				}
 			}
