@@ -77,7 +77,7 @@ namespace App.Spatial
         public List<int> QueryIds(EdgeBox eb, ZenroLor.ShapeType t)
         {
             List<int> map = new List<int>();
-            // Polygon and line queries use only entries already loaded in memory. A node lying
+            // Polygon and line queries load a node's entries when none are in memory. A node lying
             // wholly inside the query box takes all its entries without testing each box.
             if (t == ZenroLor.ShapeType.Polygon || t == ZenroLor.ShapeType.PolyLine)
             {
@@ -88,6 +88,8 @@ namespace App.Spatial
                         bool isinclude = false;
                         if (eb.IsContain(treeEdges[i].edgeBox))
                             isinclude = true;
+                        if (treeEdges[i].map.Count == 0)
+                            treeEdges[i].LoadMap(shapeType, this.idxReader);
                         foreach (IndexedShape pts in treeEdges[i].map)
                         {
                             if (isinclude || (!eb.IsBeyond(pts.edgeBox)))
