@@ -104,6 +104,23 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
+		public void ReadWritePointLayerKeepsPointsAddedAfterItsCellSplits()
+		{
+			VectorLayer layer = new VectorLayer();
+			layer.CreateFile(Path.Combine(LayerDir(), "stations.vdb"), ZenroLor.ShapeType.Point, CoordFileType.ReadWrite, new EdgeBox(),
+				null, null, null);
+			layer.StartTransaction();
+			// The 100th point splits the cell at that coordinate; the point beside it must still be stored.
+			for (int i = 0; i < 100; i++)
+				layer.AddEntity(new XPoint(500, 500, 1f), new XGPSInfo(), null);
+			layer.AddEntity(new XPoint(400, 600, 2f), new XGPSInfo(), null);
+			layer.EndTransaction();
+			XPoint back = (XPoint)layer.GetCoord(100);
+			Assert.Equal(new[] { 400.0, 600 }, new[] { back.Coord.X, back.Coord.Y });
+			layer.Close();
+		}
+
+		[Fact]
 		public void ReadWriteLineAndAreaLayersKeepPartsRingsLengthAndArea()
 		{
 			string dir = LayerDir();
@@ -132,6 +149,10 @@ namespace QSurvey.Tests
 			roads.DeleteEntity(1);
 			Assert.Null(roads.GetCoord(1));
 			Assert.Empty(roads.SearchByRect(new EdgeBox(400, 400, 700, 700), true));
+			// A straight north line is not hit far beyond its end.
+			roads.AddEntity(Line(10, 200, 10, 300), null, null, 100);
+			Assert.Null(roads.SearchByLocation(new XCoord(10, 900), 0.5));
+			Assert.Empty(roads.SearchIDsByLocation(new XCoord(10, 900), 0.5));
 			roads.Close();
 
 			VectorLayer parcels = new VectorLayer();
@@ -153,6 +174,22 @@ namespace QSurvey.Tests
 			parcels.GetArea_Length(0, ref area, ref length);
 			Assert.Equal(9600, area);
 			Assert.Equal(480, length);
+
+			// A comma-decimal culture, and a name cut at its field length next to an apostrophe.
+			System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				parcels.AddEntity(parcel, null, L(new string('a', 29) + "'s farm"), 12.25, 14.5);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+			parcels.GetArea_Length(1, ref area, ref length);
+			Assert.Equal(12.25, area);
+			Assert.Equal(14.5, length);
+			Assert.Equal(new string('a', 29) + "'", parcels.GetPropertyFormID(1, false)[0]);
 			parcels.Close();
 		}
 
