@@ -64,6 +64,8 @@ namespace QSurvey.Tests
 			Assert.Equal(2, lines.Length);
 			string[] row = lines[1].Split(',');
 			Assert.Equal(11, row.Length);
+			// the header (not en-US: with N and E) has a name for each column
+			Assert.Equal(11, lines[0].Split(',').Length);
 			Assert.Equal("Pts1", row[0]);
 			Assert.Equal((0.5 * 180 / Math.PI).ToString("f6"), row[2]);
 			Assert.Equal(3000.25, double.Parse(row[5]));
@@ -133,6 +135,24 @@ namespace QSurvey.Tests
 			Assert.Equal(0xFF, f[671]);
 			Assert.Equal(0xB5, f[672]);
 			Assert.Equal(61, st.YearDay(2024, 3, 1));
+
+			// a V10H's text lines run past byte 70: the fixed fields still start there
+			CGbParas.m_QType = GpsCommon.QType.V10H;
+			try
+			{
+				st.NewStaticFile(1, 3, 2024, 0.5, 2.0, 10f, 1.523f);
+				st.OverFile();
+			}
+			finally
+			{
+				CGbParas.m_QType = kept;
+			}
+			f = File.ReadAllBytes(CGbParas.m_postStaticPath);
+			Assert.Equal(672, f.Length);
+			Assert.StartsWith("93024004140010000001QUADATIA", Encoding.ASCII.GetString(f, 0, 28));
+			Assert.Equal(2024, BitConverter.ToInt16(f, 72));
+			Assert.Equal(1523, BitConverter.ToInt16(f, 130));
+			Assert.Equal("[HDV9SS]", Encoding.ASCII.GetString(f, 160, 8));
 		}
 
 		[Fact]
