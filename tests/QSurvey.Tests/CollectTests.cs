@@ -125,6 +125,11 @@ namespace QSurvey.Tests
 				w.Closer.Yes = QSurvey.Properties.Resources.DiffWork_Undo;
 				Reflect.Click(work, "picUndo_Click");
 				Assert.Equal(2, work.TempCoor.Count);
+				// A point added after the undo and undone in turn stays undone too.
+				w.Answer("FrmSureAdd", "picOK_Click");
+				Reflect.Click(work, "picAdd_Click");
+				Reflect.Click(work, "picUndo_Click");
+				Assert.Equal(2, work.TempCoor.Count);
 
 				// The program ends with the points pending; they are there at the next start.
 				work.Dispose();
