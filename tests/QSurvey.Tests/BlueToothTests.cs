@@ -350,6 +350,15 @@ namespace QSurvey.Tests
 					Handhelds.Status(h.Sender) + " / " + Handhelds.Status(h.Receiver));
 				Assert.Equal(text, File.ReadAllBytes(Path.Combine(h.Dir, "in", "points.csv")));
 				Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(h.Dir, "in", "points.zip")) && !File.Exists(Path.Combine(h.Dir, "points.zip")), 5000), "a zip was kept");
+
+				// A file that is an archive already goes as it is, and the sender keeps it.
+				string archive = Path.Combine(h.Dir, "survey.zip");
+				new ZipClass().ZipFiles(new[] { file }, archive, 2048);
+				h.Send(archive, true);
+				Assert.True(PtyDevice.Wait(() => Handhelds.Status(h.Sender) == "File sent" && Handhelds.Status(h.Receiver) == "File received", 10000),
+					Handhelds.Status(h.Sender) + " / " + Handhelds.Status(h.Receiver));
+				Assert.Equal(plain, File.ReadAllBytes(Path.Combine(h.Dir, "in", "survey.dat")));
+				Assert.True(File.Exists(archive));
 			}
 		}
 
