@@ -307,8 +307,11 @@ namespace QSurvey.Tests
 			Random random = new Random(17);
 			byte[] data = new byte[2500];
 			random.NextBytes(data);
-			string file = Path.Combine(src, "survey.dat"), zip = Path.Combine(src, "survey.ZIP");
+			string file = Path.Combine(src, "survey.dat"), zip = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "survey.ZIP");
 			File.WriteAllBytes(file, data);
+			// A zip of the user's own beside the file is neither sent nor deleted.
+			string mine = Path.Combine(src, "survey.ZIP");
+			File.WriteAllBytes(mine, new byte[] { 1, 2, 3 });
 			string uploaded = Path.Combine(store, "uploads", "survey.ZIP");
 			using (StubServer gis = new StubServer("stubs/gisserver/gis_server.py", "--user 1000000000 --password 123456 --store " + store + " --files " + Path.Combine(store, "uploads")))
 			using (Network net = new Network("127.0.0.1", gis.Port, "Network RTK", "1000000000", "123456", ""))
@@ -325,7 +328,7 @@ namespace QSurvey.Tests
 				};
 				Func<int> done = () => net.Boxes.Count(b => b == Resources.Upload_File_Ok);
 
-				// Zipped beside the file, sent in blocks of 1 KB less the frame, the zip dropped after.
+				// Zipped in the program's Temp folder, sent in blocks of 1 KB less the frame, the zip dropped after.
 				choose();
 				Reflect.Click(upload, "btnUpload_Click");
 				Assert.True(PtyDevice.Wait(() => done() == 1, 20000), "upload not finished: " + string.Join("|", Lines(Path.Combine(store, "log.txt"))) + " boxes " + string.Join("|", net.Boxes));
@@ -334,6 +337,7 @@ namespace QSurvey.Tests
 				string back = PtyDevice.TempDir();
 				ZipClass.UnZip(uploaded, back);
 				Assert.Equal(data, File.ReadAllBytes(Path.Combine(back, "survey.dat")));
+				Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(mine));
 
 				// The server holds the first 1500 bytes: the upload goes on from there.
 				new ZipClass().ZipFiles(new[] { file }, zip, 2048);
@@ -342,7 +346,9 @@ namespace QSurvey.Tests
 				choose();
 				Reflect.Click(upload, "btnUpload_Click");
 				Assert.True(PtyDevice.Wait(() => done() == 2, 20000), "resumed upload not finished");
-				Assert.Equal(whole, File.ReadAllBytes(uploaded));
+				Assert.Equal(whole.Length, new FileInfo(uploaded).Length);
+				ZipClass.UnZip(uploaded, back = PtyDevice.TempDir());
+				Assert.Equal(data, File.ReadAllBytes(Path.Combine(back, "survey.dat")));
 				Assert.Contains(Lines(Path.Combine(store, "log.txt")), l => l.EndsWith("survey.ZIP " + whole.Length + " from 1500"));
 
 				// Cancelled after its first blocks: the server drops the part, the screen is ready again.
@@ -358,7 +364,7 @@ namespace QSurvey.Tests
 				Assert.True(PtyDevice.Wait(() => Reflect.Get<Button>(upload, "btnCancel").Enabled, 20000), "not cancelled");
 				Assert.False(File.Exists(part));
 				Assert.False(Reflect.Get<bool>(upload, "m_bIsUploading"));
-				Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(src, "big.ZIP")), 5000), "the zip was kept");
+				Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(Path.GetDirectoryName(zip), "big.ZIP")), 5000), "the zip was kept");
 				Reflect.Click(upload, "picClose_Click");
 
 				// Downloaded: the server sends the file asked for in blocks; it is unzipped where it lands.
