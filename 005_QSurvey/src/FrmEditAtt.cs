@@ -648,6 +648,7 @@ namespace QSurvey
                         mycontrols.ctpName = MyControls[i].ctpName;
                         mycontrols.ctpText = GetBlueToothData;
                         mycontrols.cptLen = MyControls[i].cptLen;
+                        mycontrols.m_vNull = MyControls[i].m_vNull;
                         // List<myControls> hands back a copy of the struct, so setting a member on
                         // MyControls[i] would be lost. The record is rebuilt, and RemoveAt plus
                         // Insert at the same index keeps the field order.
@@ -882,12 +883,14 @@ namespace QSurvey
                 {
                     string attType = MyControls[j].ctpType;
                     int attLen = MyControls[j].cptLen;
+                    bool attNull = MyControls[j].m_vNull;
                     MyControls.RemoveAt(j);
                     myControls mycontrols = new myControls();
                     mycontrols.ctpType = attType;
                     mycontrols.ctpName = (sender as ComboBox).Name;
                     mycontrols.ctpText = (sender as ComboBox).Text;
                     mycontrols.cptLen = attLen;
+                    mycontrols.m_vNull = attNull;
                     MyControls.Insert(j, mycontrols);
                     return;
                 }
@@ -1114,6 +1117,7 @@ namespace QSurvey
                 {
                     String attType = MyControls[i].ctpType;
                     int attLen = MyControls[i].cptLen;
+                    bool attNull = MyControls[i].m_vNull;
                     if (MyControls[i].ctpName == temp_txt.Name)
                     {
                         FrmEditEasy frmEditEasy = new FrmEditEasy();
@@ -1132,6 +1136,7 @@ namespace QSurvey
                         mycontrols.ctpName = temp_txt.Name;
                         mycontrols.ctpText = temp_txt.Text;
                         mycontrols.cptLen = attLen;
+                        mycontrols.m_vNull = attNull;
                         MyControls.Insert(i, mycontrols);
                         frmEditEasy.Dispose();
                         return;
@@ -1145,6 +1150,7 @@ namespace QSurvey
                 {
                     String attType = MyControls[i].ctpType;
                     int attLen = MyControls[i].cptLen;
+                    bool attNull = MyControls[i].m_vNull;
                     if (MyControls[i].ctpName == temp_cbo.Name)
                     {
                         FrmEditEasy frmEditEasy = new FrmEditEasy();
@@ -1159,6 +1165,7 @@ namespace QSurvey
                         mycontrols.ctpName = temp_cbo.Name;
                         mycontrols.ctpText = temp_cbo.Text;
                         mycontrols.cptLen = attLen;
+                        mycontrols.m_vNull = attNull;
                         MyControls.Insert(i, mycontrols);
                         frmEditEasy.Dispose();
                         return;
