@@ -110,6 +110,10 @@ namespace QSurvey.Tests
 			Assert.Equal(2, files.Length);
 			Assert.Equal(data, File.ReadAllBytes(Path.Combine(dst, "a.bin")));
 			Assert.Equal("Q", File.ReadAllText(Path.Combine(dst, "b.txt")));
+			// an entry in a subfolder lands in that subfolder of the target
+			new ZipClass().ZipFiles(new[] { new ZipClass.ZipFileName(Path.Combine(src, "b.txt"), "sub/b.txt") }, zip, 2048);
+			Assert.Single(ZipClass.UnZip(zip, dst));
+			Assert.Equal("Q", File.ReadAllText(Path.Combine(dst, "sub", "b.txt")));
 			// a damaged archive gives null rather than an exception
 			File.WriteAllText(zip, "not a zip");
 			Assert.Null(ZipClass.UnZip(zip, dst));
