@@ -1004,7 +1004,8 @@ namespace QSurvey
         //为空的头字节
         private void WritHeadByte()
         {
-            FileStream fs = new FileStream(m_Path, FileMode.Append, FileAccess.Write);
+            FileStream fs = new FileStream(m_Path, FileMode.OpenOrCreate, FileAccess.Write);
+            fs.Seek(0, SeekOrigin.End);
             int i = 0;
             if (CGbParas.m_QType == QType.CZH800F ||
                 CGbParas.m_QType == QType.CZH800S ||
@@ -1047,7 +1048,6 @@ namespace QSurvey
                 {
                     fs.WriteByte((byte)0);
                 }
-                // This seek has no effect because the padding loop has already ended at offset 70.
                 fs.Seek(70, SeekOrigin.Begin);
                 fs.WriteByte(Convert.ToByte(m_Day));
                 fs.WriteByte(Convert.ToByte(m_Month));
