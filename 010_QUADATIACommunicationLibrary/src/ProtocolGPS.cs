@@ -565,7 +565,7 @@ namespace QUADATIA.CommunicationLibrary
                 #endregion
                 // Field 9 is antenna height above mean sea level. The undulation added below turns
                 // it into ellipsoidal height.
-                Msg.Position.Data.Blh84.H = strs[9] == string.Empty ? 0 : double.Parse(strs[9]);
+                Msg.Position.Data.Blh84.H = strs[9] == string.Empty ? 0 : MyParse(strs[9]);
                 #region type
                 string type = strs[6];
                 // GGA fix quality 4 is an RTK fixed solution and 5 is RTK float. 6 is dead
