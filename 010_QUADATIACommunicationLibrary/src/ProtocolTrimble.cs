@@ -433,7 +433,7 @@ namespace QUADATIA.CommunicationLibrary
                     if (str_br[5] == Trimble.NmeaWest || str_br[5] == Trimble.NmeaWestAlt)
                         Msg.Position.Data.Blh84.L *= -1;
                 }
-                Msg.Position.Data.Blh84.H = (str_br[9] == string.Empty ? 0 : double.Parse(str_br[9]));
+                Msg.Position.Data.Blh84.H = (str_br[9] == string.Empty ? 0 : MyParse(str_br[9]));
                 switch (str_br[6])
                 {
                     case "":
