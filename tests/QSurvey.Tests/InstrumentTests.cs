@@ -162,6 +162,10 @@ namespace QSurvey.Tests
 					device.Write("80056900\r\nDT000000000000E\r\n");
 					Assert.True(PtyDevice.Wait(() => { lock (depths) return depths.Count == 3; }, 3000));
 					Assert.Equal(new[] { "12.34/12.5/True", "56.78/56.9/True", "0/0/False" }, depths);
+					// A lone 'D' that starts no header is passed over, and the next frame is read.
+					device.Write("D\r\nDT0010000020000\r\n");
+					Assert.True(PtyDevice.Wait(() => { lock (depths) return depths.Count == 4; }, 3000));
+					Assert.Equal("10/20/True", depths[3]);
 				}
 				finally
 				{

@@ -204,6 +204,10 @@ namespace QSurvey.Tests
 				try
 				{
 					GpsData msg = gps.DataAnalyzer.Msg;
+					// A packet with a wrong checksum is dropped, and the good one after it is read.
+					byte[] bad = packet.ToArray();
+					bad[bad.Length - 2]++;
+					device.Write(bad);
 					device.Write(packet.ToArray());
 					Assert.True(PtyDevice.Wait(() => msg.Ephemeris.GetNew && msg.Rms.GetNew, 5000));
 					Assert.Equal(30.5 * Deg, msg.Position.Data.Blh84.B, 12);
