@@ -209,6 +209,13 @@ namespace QSurvey.Tests
 						// stand-in decryptor gives it (4458).
 						Assert.True(receiver.Static_SetStatic(5, 10));
 						Assert.True(Contains(File.ReadAllBytes(sent), Frame("4458", 5, 10)));
+						// A base on the inner UHF radio goes out as mode 7, the code the receiver reports
+						// for it, not as a network base (0).
+						receiver.Setting.HardwareVersion = 5;
+						receiver.Setting.WorkMode = WorkMode.BaseStation;
+						receiver.Setting.DateLink = DataLinKMode.InnerUHF;
+						Assert.True(receiver.SetSetting());
+						Assert.True(Contains(File.ReadAllBytes(sent), Frame("4248", 7)));
 						Assert.Equal(CommTransStatus.RunMode.Data, gps.CTS.Mode);
 					}
 					finally
