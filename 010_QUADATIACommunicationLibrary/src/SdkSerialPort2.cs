@@ -139,6 +139,7 @@ namespace QUADATIA.CommunicationLibrary
             catch
             {
                 // A fresh port replaces the one whose open failed; Open then returns false.
+                _port.Close();
                 _port = new MySerialPort(_port.PortName, (int)_port.BaudRate);
                 this.DeviceSetting = oldSettings;
             }
