@@ -88,6 +88,7 @@ namespace QUADATIA.CommunicationLibrary
             {
                 // Open failures are swallowed: the port is rebuilt with the same name and the
                 // caller only sees false.
+                serial.Close();
                 serial = new QUADATIA.CommunicationLibrary.Win32Serial.Port(serial.PortName);
                 DeviceSetting = str;
             }
