@@ -96,6 +96,7 @@ namespace QUADATIA.CommunicationLibrary.SerialON
             {
                 // After a failure the port is rebuilt as COM1 and the saved name and baud are
                 // reapplied through DeviceSetting.
+                serial.Close();
                 serial = new OpenNETCF.IO.Serial.Port("COM1");
                 DeviceSetting = str;
             }
