@@ -774,8 +774,7 @@ namespace QSurvey
 
                 }
                 m_WhriteBinFile = null;
-                // The GPS event handlers are removed only while the port is open.
-                if (GpsOperate.Instance.Gps.Comm.IsOpen == true)
+                // The GPS event handlers are removed whether or not the port is open.
                 {
                     GpsOperate.Instance.ReceiveTime -= new GpsOperate.ReceiveTimeEventHandler(Instance_ReceiveTime);
                     GpsOperate.Instance.ReceivePosition -= new GpsOperate.ReceivePositionEventHandler(Instance_ReceivePosition);
@@ -816,6 +815,8 @@ namespace QSurvey
                     txtFileName.Text = "";
                     cboAngle.Text = "";
                     cboInter.Text = "";
+                    btnOK.Text = Properties.Resources.StaticWork_Start;
+                    btnNewStatic.Enabled = true;
                 }
             }
             else
@@ -894,6 +895,7 @@ namespace QSurvey
                         else
                         {
                             MessageBox.Show(Properties.Resources.StaticWork_SameName);
+                            return;
                         }
                     }
 
@@ -1002,7 +1004,8 @@ namespace QSurvey
         //为空的头字节
         private void WritHeadByte()
         {
-            FileStream fs = new FileStream(m_Path, FileMode.Append, FileAccess.Write);
+            FileStream fs = new FileStream(m_Path, FileMode.OpenOrCreate, FileAccess.Write);
+            fs.Seek(0, SeekOrigin.End);
             int i = 0;
             if (CGbParas.m_QType == QType.CZH800F ||
                 CGbParas.m_QType == QType.CZH800S ||
@@ -1045,7 +1048,6 @@ namespace QSurvey
                 {
                     fs.WriteByte((byte)0);
                 }
-                // This seek has no effect because the padding loop has already ended at offset 70.
                 fs.Seek(70, SeekOrigin.Begin);
                 fs.WriteByte(Convert.ToByte(m_Day));
                 fs.WriteByte(Convert.ToByte(m_Month));

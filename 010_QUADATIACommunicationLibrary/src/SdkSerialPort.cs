@@ -79,14 +79,16 @@ namespace QUADATIA.CommunicationLibrary
             try
             {
                 serial.Open();
-                // The handler is attached on every successful Open, so reopening the same instance
-                // adds another subscription.
+                // The handler is detached before being attached on every successful Open, so reopening
+                // the same instance keeps a single subscription.
+                serial.DataReceived -= new QUADATIA.CommunicationLibrary.Win32Serial.Port.CommEvent(serial_DataReceived);
                 serial.DataReceived += new QUADATIA.CommunicationLibrary.Win32Serial.Port.CommEvent(serial_DataReceived);
             }
             catch
             {
                 // Open failures are swallowed: the port is rebuilt with the same name and the
                 // caller only sees false.
+                serial.Close();
                 serial = new QUADATIA.CommunicationLibrary.Win32Serial.Port(serial.PortName);
                 DeviceSetting = str;
             }

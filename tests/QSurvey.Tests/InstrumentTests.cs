@@ -162,6 +162,10 @@ namespace QSurvey.Tests
 					device.Write("80056900\r\nDT000000000000E\r\n");
 					Assert.True(PtyDevice.Wait(() => { lock (depths) return depths.Count == 3; }, 3000));
 					Assert.Equal(new[] { "12.34/12.5/True", "56.78/56.9/True", "0/0/False" }, depths);
+					// A lone 'D' that starts no header is passed over, and the next frame is read.
+					device.Write("D\r\nDT0010000020000\r\n");
+					Assert.True(PtyDevice.Wait(() => { lock (depths) return depths.Count == 4; }, 3000));
+					Assert.Equal("10/20/True", depths[3]);
 				}
 				finally
 				{
@@ -205,6 +209,13 @@ namespace QSurvey.Tests
 						// stand-in decryptor gives it (4458).
 						Assert.True(receiver.Static_SetStatic(5, 10));
 						Assert.True(Contains(File.ReadAllBytes(sent), Frame("4458", 5, 10)));
+						// A base on the inner UHF radio goes out as mode 7, the code the receiver reports
+						// for it, not as a network base (0).
+						receiver.Setting.HardwareVersion = 5;
+						receiver.Setting.WorkMode = WorkMode.BaseStation;
+						receiver.Setting.DateLink = DataLinKMode.InnerUHF;
+						Assert.True(receiver.SetSetting());
+						Assert.True(Contains(File.ReadAllBytes(sent), Frame("4248", 7)));
 						Assert.Equal(CommTransStatus.RunMode.Data, gps.CTS.Mode);
 					}
 					finally

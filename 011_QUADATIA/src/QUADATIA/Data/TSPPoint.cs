@@ -135,19 +135,32 @@ namespace QUADATIA.Data
         {
             #region 检验长度
             // Each string is written with a one-byte length prefix. For that reason the strings
-            // are cut to 255 characters here, and the cut modifies the point itself.
+            // are cut to 255 characters here, then further until they encode to no more than 255
+            // bytes, and the cut modifies the point itself.
             if (this.PointName.Length > 255)
             {
                 this.PointName = this.PointName.Substring(0, 255);
+            }
+            while (System.Text.Encoding.Default.GetByteCount(this.PointName) > 255)
+            {
+                this.PointName = this.PointName.Substring(0, this.PointName.Length - 1);
             }
             if (this.Description.Length > 255)
             {
                 this.Description = this.Description.Substring(0, 255);
             }
+            while (System.Text.Encoding.Default.GetByteCount(this.Description) > 255)
+            {
+                this.Description = this.Description.Substring(0, this.Description.Length - 1);
+            }
             //固定解点独有
             if (this.TspIndexName.Length > 255)
             {
                 this.TspIndexName = this.TspIndexName.Substring(0, 255);
+            }
+            while (System.Text.Encoding.Default.GetByteCount(this.TspIndexName) > 255)
+            {
+                this.TspIndexName = this.TspIndexName.Substring(0, this.TspIndexName.Length - 1);
             }
             #endregion
 
@@ -471,9 +484,9 @@ namespace QUADATIA.Data
         {
             FileStream fs = File.Open(FileFullPath, FileMode.Create);
             string b = this.fileIDString + "版本:" + version.ToString() + " For CSV";
-            // ASCII encoding turns each non-ASCII header character into '?'. The header regex in
-            // LoadFile must still match this text for the file to be accepted.
-            byte[] bs = System.Text.Encoding.ASCII.GetBytes(b);
+            // The header is written as UTF-8, the encoding LoadFile reads it with. The header
+            // regex in LoadFile must still match this text for the file to be accepted.
+            byte[] bs = System.Text.Encoding.UTF8.GetBytes(b);
             fs.Write(bs, 0, bs.Length);
 
             foreach (TSPPoint p in this)
