@@ -38,23 +38,6 @@ namespace ZenroLor
         private int[] pixelSizes = { 8, 32, 128 };
         private int[] scaleThresholds = { 8, 32, 128 };
 
-        // 图层类型字段在各部分中的其他名字
-        private CoordFileType queryCoord
-        {
-            get { return myLayerType; }
-        }
-
-        private CoordFileType Q80ZDernyc
-        {
-            get { return myLayerType; }
-            set { myLayerType = value; }
-        }
-
-        private CoordFileType coordFileType
-        {
-            get { return myLayerType; }
-        }
-
         /// <summary>
         /// 按图层类型新建实体列表（其他部分把它转换为List&lt;XArea&gt;等）
         /// </summary>
@@ -83,7 +66,7 @@ namespace ZenroLor
         /// 只读图层的预读线程：把当前显示范围在相邻两级的要素先读入，
         /// RefreshView换级时直接使用（细一级放spareTiles，粗一级放cachedTiles）
         /// </summary>
-        private void TXxZlfgSCN()
+        private void PreloadAdjacentLevels()
         {
             isBusy = true;
             try

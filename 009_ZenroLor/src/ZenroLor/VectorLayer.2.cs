@@ -3,9 +3,9 @@ namespace ZenroLor{
     public object GetCoord(int entityID){
       if (!this.isOpened) return null;
       object re=new object();
-      if (this.queryCoord == CoordFileType.ReadOnly)
+      if (this.myLayerType == CoordFileType.ReadOnly)
         re = this.GetShape(entityID);
-      else if (this.queryCoord == CoordFileType.ReadWrite)
+      else if (this.myLayerType == CoordFileType.ReadWrite)
         re = this.ReadShape(entityID);
       return re;
     }
@@ -13,9 +13,9 @@ namespace ZenroLor{
     public object GetCoord(int entityID, EdgeBox showBox){
       if (!this.isOpened) return null;
       object re =new object();
-      if (this.queryCoord == CoordFileType.ReadOnly)
+      if (this.myLayerType == CoordFileType.ReadOnly)
         re = this.GetShape(entityID);
-      else if (this.queryCoord == CoordFileType.ReadWrite)
+      else if (this.myLayerType == CoordFileType.ReadWrite)
         re = this.ReadShape(entityID);
       return re;
     }
@@ -23,9 +23,9 @@ namespace ZenroLor{
     public object GetCoord(int entityID, EdgeBox showBox, System.Drawing.Rectangle screenRect){
       if (!this.isOpened) return null;
       object re =new object();
-      if (this.queryCoord == CoordFileType.ReadOnly)
+      if (this.myLayerType == CoordFileType.ReadOnly)
         re = this.GetShape(entityID);
-      else if (this.queryCoord == CoordFileType.ReadWrite)
+      else if (this.myLayerType == CoordFileType.ReadWrite)
         re = this.ReadShapeAtScale(entityID, showBox, screenRect);
       return re;
     }
@@ -36,7 +36,7 @@ namespace ZenroLor{
     /// </summary>
     public void GetNextExistEntityCoord(ref object entityCoord){
       while (this.screenCutCursor < this.entityCount2)    {
-        if (this.queryCoord == CoordFileType.ReadWrite)
+        if (this.myLayerType == CoordFileType.ReadWrite)
           entityCoord = this.ReadShape(this.screenCutCursor++);
         else
           entityCoord = this.GetShape(this.screenCutCursor++);
@@ -161,7 +161,7 @@ namespace ZenroLor{
     /// </summary>
     public bool GetEntityInfo(int entityID, ref uint entityAddress, ref uint entityLen, ref EdgeBox mbr){
       if (!this.isOpened) return false;
-      if (this.queryCoord == CoordFileType.ReadWrite) return this.TryGetShapeBounds(entityID, ref entityAddress, ref entityLen, ref mbr);
+      if (this.myLayerType == CoordFileType.ReadWrite) return this.TryGetShapeBounds(entityID, ref entityAddress, ref entityLen, ref mbr);
         return false;
     }
 
@@ -204,7 +204,7 @@ namespace ZenroLor{
     /// </summary>
     public void Flush(){
       try{
-        if (this.queryCoord == CoordFileType.ReadOnly)
+        if (this.myLayerType == CoordFileType.ReadOnly)
           this.WriteLayer();
       }
       catch{

@@ -739,7 +739,7 @@ namespace ZenroLor
                 // then stays true.
                 this.sqlTransaction.Commit();
                 this.dbConnection.Close();
-                if (this.Q80ZDernyc == CoordFileType.ReadWrite)
+                if (this.myLayerType == CoordFileType.ReadWrite)
                     this.WriteHeaderBounds();
                  this.inTransaction = false;
             }

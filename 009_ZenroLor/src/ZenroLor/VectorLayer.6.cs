@@ -734,7 +734,7 @@ namespace ZenroLor {
         public void DeleteEntity(int entityID) {
             // Checks run from cheapest to most specific; each early return leaves counts and files
             // untouched.
-            if (coordFileType == CoordFileType.ReadOnly) return;
+            if (myLayerType == CoordFileType.ReadOnly) return;
             if (entityID > entityCount2) return;
             if (!EntityExists(entityID)) return;
             dirtyFlag = true;

@@ -772,7 +772,7 @@ namespace ZenroLor
 		{
 			// Read-only layers give an empty list, while a line or polygon with no GPS records
 			// gives null. Callers must handle both.
-			if (this.coordFileType == CoordFileType.ReadOnly)
+			if (this.myLayerType == CoordFileType.ReadOnly)
 			{
 				return new List<XGPSInfo>();
 			}

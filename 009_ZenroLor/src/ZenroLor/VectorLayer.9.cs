@@ -465,7 +465,7 @@ namespace ZenroLor
                                 // In ReadOnly files one entity can appear as several list entries.
                                 // All islands of entries sharing the EntityID are gathered into a
                                 // new XArea. The island objects are shared, not copied.
-                                if (coordFileType == CoordFileType.ReadOnly)
+                                if (myLayerType == CoordFileType.ReadOnly)
                                 {
                                     XArea tempArea = new XArea();
                                     tempArea.Islands = new List<XIsland>();
@@ -518,7 +518,7 @@ namespace ZenroLor
                             {
                                 // As with areas, the parts of every entry sharing the EntityID are
                                 // merged into a new XLine in ReadOnly mode.
-                                if (coordFileType == CoordFileType.ReadOnly)
+                                if (myLayerType == CoordFileType.ReadOnly)
                                 {
                                     XLine tempLine = new XLine();
                                     tempLine.Parts = new List<XPart>();

@@ -444,7 +444,7 @@ namespace ZenroLor
             // The index is kept in the file that has the .dbf extension, next to the data file.
             // Opening the layer without it fails before any stream is created.
             if (System.IO.File.Exists(dbfpath) == false) throw new Exception("属性数据不存在！");
-            Q80ZDernyc = CoordFileType.ReadOnly;
+            myLayerType = CoordFileType.ReadOnly;
             // The value 255 matches no real detail level, so the first RefreshView always treats
             // the level as changed and loads the index.
             boundHeader.Flags = 255;
@@ -655,7 +655,7 @@ namespace ZenroLor
         }
         private void StartLoadThread()
         {
-            loadThread2 = new System.Threading.Thread(new System.Threading.ThreadStart(TXxZlfgSCN));
+            loadThread2 = new System.Threading.Thread(new System.Threading.ThreadStart(PreloadAdjacentLevels));
             loadThread2.Start();
         }
         /// <summary>
