@@ -20,22 +20,22 @@ namespace ZenroLor
         //********私有方法*******
 
         //读取shapefile规格的空间数据文件，根据矢量要素ID和范围参数，从文件中截选要素
-        //showIDs：需要取出的矢量要素ID列表，h：传入的取图范围，
-        //x：要素的存储列表；y：【ID、起始位置、字节长度】列表
-        void ReadShapes(List<int> showIDs, EdgeBox h, ref IList x, PartIndexData y)
+        //showIDs：需要取出的矢量要素ID列表，showBox：传入的取图范围，
+        //shapes：要素的存储列表；level：【ID、起始位置、字节长度】列表
+        void ReadShapes(List<int> showIDs, EdgeBox showBox, ref IList shapes, PartIndexData level)
         {
             // Each triple gives a record range: Id is the byte offset where reading starts, Row is
             // the first feature ID there and Column is the last feature ID that belongs to that
             // range.
-            List<IndexTriple> allKeyIDPositions = BuildAddressRanges(showIDs, y.Indices);
+            List<IndexTriple> allKeyIDPositions = BuildAddressRanges(showIDs, level.Indices);
             IList needList = NewMyType();
             
             try
             {
                 byte[] zb = new byte[4];
                 // One flag byte per indexed feature, set to 1 for the requested IDs. Every ID in
-                // showIDs must be below y.Indices.Count or the write throws.
-                byte[] allrecords = new byte[y.Indices.Count];
+                // showIDs must be below level.Indices.Count or the write throws.
+                byte[] allrecords = new byte[level.Indices.Count];
                 
                 int keyIndex = 0;
                 int i = 0;
@@ -43,9 +43,9 @@ namespace ZenroLor
                 for (i = 0; i < showIDs.Count; i++) allrecords[showIDs[i]] = 1;
 
                 int id = showIDs[0];
-                // y.Id is the total number of bytes still to read, counted from startPosition.
+                // level.Id is the total number of bytes still to read, counted from startPosition.
                 // Each read takes at most bufferLength bytes of it.
-                int needReadLength = y.Id;
+                int needReadLength = level.Id;
                 int startPosition = allKeyIDPositions[0].Id;
                 int eachIndex = 0;
                 bool finished = false;
@@ -103,17 +103,17 @@ namespace ZenroLor
                                 {
                                     case ZenroLor.ShapeType.Polygon:
                                         ReadPolygon(zb, id,
-                                            ref eachIndex, h, ref needList);
+                                            ref eachIndex, showBox, ref needList);
                                         break;
                                     case ZenroLor.ShapeType.PolyLine:
                                         ReadPolyLine(zb, id,
-                                            ref eachIndex, h, ref needList);
+                                            ref eachIndex, showBox, ref needList);
                                         break;
                                 } 
                                 // Reading restarts at a new position, so the remaining byte count
                                 // is taken from the actual stream position and not from the
                                 // buffer.
-                                needReadLength = (int)(y.Id - (dataStream.Position - startPosition));
+                                needReadLength = (int)(level.Id - (dataStream.Position - startPosition));
                                 // After a spilled record the rest of this range is dropped and the
                                 // loop moves to the next address range.
                                 break;                                                            
@@ -130,10 +130,10 @@ namespace ZenroLor
                             bool inRange;
                             if (this.shapeKind == ZenroLor.ShapeType.Polygon)
                                 inRange = ReadPolygon(zb, id - 1,
-                                    ref eachIndex, h, ref needList);
+                                    ref eachIndex, showBox, ref needList);
                             else
                                 inRange = ReadPolyLine(zb, id - 1,
-                                    ref eachIndex, h, ref needList);
+                                    ref eachIndex, showBox, ref needList);
                             // An out-of-view record stops parsing right after its bounding box.
                             // Skipping by recordLength keeps the buffer aligned with the next
                             // record.
@@ -166,73 +166,73 @@ namespace ZenroLor
                             finished = true;
                             break;
                         }
-                        needReadLength = (int)(y.Id - (dataStream.Position - startPosition));
+                        needReadLength = (int)(level.Id - (dataStream.Position - startPosition));
 
                     } /*while(..)*/
                 } /*for(int n=0...)*/
 
-                foreach (object obj in needList) x.Add(obj);
+                foreach (object obj in needList) shapes.Add(obj);
             }
             catch (System.Exception)
             {
                 // On any failure the features parsed so far are still handed back, so the caller
                 // gets a partial result and no exception.
                 if (needList != null)
-                    foreach (object obj in needList) x.Add(obj);
+                    foreach (object obj in needList) shapes.Add(obj);
             }
         }
 
         //针对点要素，提取出需要的坐标对象
-        bool ReadPoint(byte[] h, ref int x, ref IList y)
+        bool ReadPoint(byte[] data, ref int offset, ref IList shapes)
         {
             XPoint p = new XPoint();
-            p.EntityID = BitConverter.ToInt32(h, x);
-            x += 4;
-            double dou1 = BitConverter.ToDouble(h, x);
-            x += 8;
-            double dou2 = BitConverter.ToDouble(h, x);
-            x += 8;
-            float f1 = BitConverter.ToSingle(h, x);
-            x += 4;
+            p.EntityID = BitConverter.ToInt32(data, offset);
+            offset += 4;
+            double dou1 = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            double dou2 = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            float f1 = BitConverter.ToSingle(data, offset);
+            offset += 4;
             p.Coord = new XCoord(dou1, dou2, f1);
-            y.Add(p);
+            shapes.Add(p);
 
             return true;
         }
 
         //针对面要素，提取出需要的坐标对象
-        bool ReadPolygon(byte[] h, int x, ref int y, EdgeBox z, ref IList w)
+        bool ReadPolygon(byte[] data, int pid, ref int offset, EdgeBox showBox, ref IList shapes)
         {
-            int EntityID = BitConverter.ToInt32(h, y);
-            y += 4;
+            int EntityID = BitConverter.ToInt32(data, offset);
+            offset += 4;
             XArea q = new XArea();
             q.Islands = new List<XIsland>();
             q.EntityID = EntityID;
-            q.PID = x;
+            q.PID = pid;
             XIsland xIsland = new XIsland();
-            q.MBR.Xmin = BitConverter.ToDouble(h, y);
-            y += 8;
-            q.MBR.Ymin = BitConverter.ToDouble(h, y);
-            y += 8;
-            q.MBR.Xmax = BitConverter.ToDouble(h, y);
-            y += 8;
-            q.MBR.Ymax = BitConverter.ToDouble(h, y);
-            y += 8;
-            if (z.IsBeyond(q.MBR)) return false;
+            q.MBR.Xmin = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            q.MBR.Ymin = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            q.MBR.Xmax = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            q.MBR.Ymax = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            if (showBox.IsBeyond(q.MBR)) return false;
             // Offsets are measured from the center of the bounding box, not from the first point.
             double xm=(q.MBR.Xmax+q.MBR.Xmin)/2;
             double ym=(q.MBR.Ymax+q.MBR.Ymin)/2;
             byte bti=0;
             int keyLoseL=0,keyLoseN=0;
             xIsland.MBR = q.MBR;
-            int pNum = BitConverter.ToInt16(h, y);
-            y += 2;
+            int pNum = BitConverter.ToInt16(data, offset);
+            offset += 2;
             //多岛要素的外环
             for (int n = 0; n < pNum; n++)
             {
                 XCoord pCoo = new XCoord();
-                bti = h[y];
-                y += 1;
+                bti = data[offset];
+                offset += 1;
                 // Bits 3–4 of the flag byte select the X encoding and bits 1–2 select the Y
                 // encoding. A value of 0 means an Int16 offset, 1 means an Int32 offset, and 2 or
                 // 3 means an absolute double.
@@ -242,100 +242,100 @@ namespace ZenroLor
                 {
                     // The offset is scaled by 1e-10. Example: an Int16 value of 12345 gives center
                     // + 0.0000012345.
-                    pCoo.X = BitConverter.ToInt16(h, y) / 10000000000d + xm;
-                    y += 2;
+                    pCoo.X = BitConverter.ToInt16(data, offset) / 10000000000d + xm;
+                    offset += 2;
                 }
                 else if (keyLoseL == 1)
                 {
-                    pCoo.X = BitConverter.ToInt32(h, y) / 10000000000d + xm;
-                    y += 4;
+                    pCoo.X = BitConverter.ToInt32(data, offset) / 10000000000d + xm;
+                    offset += 4;
                 }
                 else
                 {
-                    pCoo.X = BitConverter.ToDouble(h, y);
-                    y += 8;
+                    pCoo.X = BitConverter.ToDouble(data, offset);
+                    offset += 8;
                 }
 
                 if (keyLoseN == 0)
                 {
-                    pCoo.Y = BitConverter.ToInt16(h, y) / 10000000000d + ym;
-                    y += 2;
+                    pCoo.Y = BitConverter.ToInt16(data, offset) / 10000000000d + ym;
+                    offset += 2;
                 }
                 else if (keyLoseN == 1)
                 {
-                    pCoo.Y = BitConverter.ToInt32(h, y) / 10000000000d + ym;
-                    y += 4;
+                    pCoo.Y = BitConverter.ToInt32(data, offset) / 10000000000d + ym;
+                    offset += 4;
                 }
                 else
                 {
-                    pCoo.Y = BitConverter.ToDouble(h, y);
-                    y += 8;
+                    pCoo.Y = BitConverter.ToDouble(data, offset);
+                    offset += 8;
                 }
 
                 xIsland.OutRing.Add(pCoo);
             }
             // The inner-ring count is read right after the last outer point, so the outer points
             // must be consumed exactly.
-            int iPNum= BitConverter.ToInt16(h, y);
-            y += 2;
+            int iPNum= BitConverter.ToInt16(data, offset);
+            offset += 2;
             for (int m = 0; m < iPNum; m++)
             {
                 XPart xpart = new XPart();
-                xpart.MBR.Xmin = BitConverter.ToDouble(h, y);
-                y += 8;
-                xpart.MBR.Ymin = BitConverter.ToDouble(h, y);
-                y += 8;
-                xpart.MBR.Xmax = BitConverter.ToDouble(h, y);
-                y += 8;
-                xpart.MBR.Ymax = BitConverter.ToDouble(h, y);
-                y += 8;
+                xpart.MBR.Xmin = BitConverter.ToDouble(data, offset);
+                offset += 8;
+                xpart.MBR.Ymin = BitConverter.ToDouble(data, offset);
+                offset += 8;
+                xpart.MBR.Xmax = BitConverter.ToDouble(data, offset);
+                offset += 8;
+                xpart.MBR.Ymax = BitConverter.ToDouble(data, offset);
+                offset += 8;
                  // Inner-ring offsets use the center of that ring's own box, so xm and ym are
                  // replaced for each ring.
                  xm=(xpart.MBR.Xmax+xpart.MBR.Xmin)/2;
                  ym=(xpart.MBR.Ymax+xpart.MBR.Ymin)/2;
-                pNum = BitConverter.ToInt16(h, y);
-                y += 2;
+                pNum = BitConverter.ToInt16(data, offset);
+                offset += 2;
 
                 //内环
                 for (int n = 0; n < pNum; n++)
                 {
                    
                     XCoord pCoo = new XCoord();
-                    bti = h[y];
-                    y += 1; 
+                    bti = data[offset];
+                    offset += 1; 
 
                     keyLoseL = (bti & 0x18) >> 3;
                     keyLoseN = (bti & 0x06) >> 1;
                     if (keyLoseL == 0)
                     {
-                        pCoo.X = BitConverter.ToInt16(h, y) / 10000000000d + xm;
-                        y += 2;
+                        pCoo.X = BitConverter.ToInt16(data, offset) / 10000000000d + xm;
+                        offset += 2;
                     }
                     else if (keyLoseL == 1)
                     {
-                        pCoo.X = BitConverter.ToInt32(h, y) / 10000000000d + xm;
-                        y += 4;
+                        pCoo.X = BitConverter.ToInt32(data, offset) / 10000000000d + xm;
+                        offset += 4;
                     }
                     else
                     {
-                        pCoo.X = BitConverter.ToDouble(h, y);
-                        y += 8;
+                        pCoo.X = BitConverter.ToDouble(data, offset);
+                        offset += 8;
                     }
 
                     if (keyLoseN == 0)
                     {
-                        pCoo.Y = BitConverter.ToInt16(h, y) / 10000000000d + ym;
-                        y += 2;
+                        pCoo.Y = BitConverter.ToInt16(data, offset) / 10000000000d + ym;
+                        offset += 2;
                     }
                     else if (keyLoseN == 1)
                     {
-                        pCoo.Y = BitConverter.ToInt32(h, y) / 10000000000d + ym;
-                        y += 4;
+                        pCoo.Y = BitConverter.ToInt32(data, offset) / 10000000000d + ym;
+                        offset += 4;
                     }
                     else
                     {
-                        pCoo.Y = BitConverter.ToDouble(h, y);
-                        y += 8;
+                        pCoo.Y = BitConverter.ToDouble(data, offset);
+                        offset += 8;
                     } 
 
                     xpart.Points.Add(pCoo);
@@ -346,94 +346,94 @@ namespace ZenroLor
             
             // All rings go into a single island.
             q.Islands.Add(xIsland);
-            w.Add(q);
+            shapes.Add(q);
             return true;
         }
         //计算保存增量坐标信息的区域Xy值（因为矢量文件上保存的坐标压缩过，不是精确存储，第一个坐标位置是绝对坐标，后面的数据存储的是距离第一个坐标偏移值），根据第一坐标值和压缩保存的数据，还原实际坐标
-        private void ReadCompressedDouble(byte[] h, ref int x, ref double y, ref double z)
+        private void ReadCompressedDouble(byte[] data, ref int offset, ref double value, ref double previous)
         {
-            byte fzd = h[x++];  //取出坐标相对值字节
+            byte fzd = data[offset++];  //取出坐标相对值字节
 
             if (fzd == 0xff)
-                y = 0d;
+                value = 0d;
             else if (fzd >= 6)
             {
-                y = BitConverter.ToInt16(h, x);
-                x += 2;
-                y = y / 100000000000d;
+                value = BitConverter.ToInt16(data, offset);
+                offset += 2;
+                value = value / 100000000000d;
             }
             else if (fzd >= 2)
             {
-                y = BitConverter.ToInt32(h, x);
-                x += 4;
-                y = y / 100000000000d;
+                value = BitConverter.ToInt32(data, offset);
+                offset += 4;
+                value = value / 100000000000d;
             }
             else
             {
-                y = BitConverter.ToDouble(h, x);
-                x += 8;
+                value = BitConverter.ToDouble(data, offset);
+                offset += 8;
             }
-            y = y + z;
-            z = y;
+            value = value + previous;
+            previous = value;
         }
-        private void ReadCompressedSingle(byte[] h, ref int x, ref float y, ref float z)
+        private void ReadCompressedSingle(byte[] data, ref int offset, ref float value, ref float previous)
         {
-            byte fzd = h[x++];  //取出坐标相对值字节
+            byte fzd = data[offset++];  //取出坐标相对值字节
 
             if (fzd == 0x00)
-                y = 0F;
+                value = 0F;
             else if (fzd == 0x01)
             {
-                y = BitConverter.ToInt16(h, x);
-                x += 2;
-                y = y / 100000000000F;
+                value = BitConverter.ToInt16(data, offset);
+                offset += 2;
+                value = value / 100000000000F;
             }
             else if (fzd == 0x02)
             {
-                y = BitConverter.ToInt32(h, x);
-                x += 4;
-                y = y / 100000000000F;
+                value = BitConverter.ToInt32(data, offset);
+                offset += 4;
+                value = value / 100000000000F;
             }
             else
             {
-                y = (float)BitConverter.ToDouble(h, x);
-                x += 8;
+                value = (float)BitConverter.ToDouble(data, offset);
+                offset += 8;
             }
-            y = y + z;
-            z = y;
+            value = value + previous;
+            previous = value;
         }
-        bool ReadPolyLine(byte[] h, int x, ref int y, EdgeBox z, ref IList w)
+        bool ReadPolyLine(byte[] data, int pid, ref int offset, EdgeBox showBox, ref IList shapes)
         {
-            int EntityID = BitConverter.ToInt32(h, y);
-            y += 4;            
+            int EntityID = BitConverter.ToInt32(data, offset);
+            offset += 4;            
             XLine p = new XLine();
             p.Parts = new List<XPart>();
             p.EntityID = EntityID;
-            p.PID = x;
+            p.PID = pid;
             int xm=0,ym=0;//xm,ym保存坐标的存储方式标记
             double xmStart=0d, ymStart=0d;//xmStart,ymStart保存外框中心的坐标值
             byte byt=0;
             XPart q = new XPart();
-            p.MBR.Xmin = BitConverter.ToDouble(h, y);
-            y += 8;
-            p.MBR.Ymin = BitConverter.ToDouble(h, y);
-            y += 8;
-            p.MBR.Xmax = BitConverter.ToDouble(h, y);
-            y += 8;
-            p.MBR.Ymax = BitConverter.ToDouble(h, y);
-            y += 8;
-            if (z.IsBeyond(p.MBR)) return false;
+            p.MBR.Xmin = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            p.MBR.Ymin = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            p.MBR.Xmax = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            p.MBR.Ymax = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            if (showBox.IsBeyond(p.MBR)) return false;
             xmStart = (p.MBR.Xmax + p.MBR.Xmin) / 2;
             ymStart = (p.MBR.Ymax + p.MBR.Ymin) / 2;
             q.MBR = p.MBR;
-            int numOfP = BitConverter.ToUInt16(h, y);
-            y += 2;
+            int numOfP = BitConverter.ToUInt16(data, offset);
+            offset += 2;
             //循环开始
 
             for (int n = 0; n < numOfP; n++)
             {
-                byt = h[y];
-                y += 1;
+                byt = data[offset];
+                offset += 1;
 
                 xm = (byt & 0x18) >> 3;
                 ym = (byt & 0x06) >> 1;
@@ -441,34 +441,34 @@ namespace ZenroLor
                
                 if (xm == 0)
                 {
-                    tmpCoord.X = BitConverter.ToInt16(h, y) / 10000000000d + xmStart;
-                    y += 2;
+                    tmpCoord.X = BitConverter.ToInt16(data, offset) / 10000000000d + xmStart;
+                    offset += 2;
                 }
                 else if (xm == 1)
                 {
-                    tmpCoord.X = BitConverter.ToInt32(h, y) / 10000000000d + xmStart;
-                    y += 4;
+                    tmpCoord.X = BitConverter.ToInt32(data, offset) / 10000000000d + xmStart;
+                    offset += 4;
                 }
                 else
                 {
-                    tmpCoord.X = BitConverter.ToDouble(h, y);
-                    y += 8;
+                    tmpCoord.X = BitConverter.ToDouble(data, offset);
+                    offset += 8;
                 }
 
                 if (ym == 0)
                 {
-                    tmpCoord.Y = BitConverter.ToInt16(h, y) / 10000000000d + ymStart;
-                    y += 2;
+                    tmpCoord.Y = BitConverter.ToInt16(data, offset) / 10000000000d + ymStart;
+                    offset += 2;
                 }
                 else if (ym == 1)
                 {
-                    tmpCoord.Y = BitConverter.ToInt32(h, y) / 10000000000d + ymStart;
-                    y += 4;
+                    tmpCoord.Y = BitConverter.ToInt32(data, offset) / 10000000000d + ymStart;
+                    offset += 4;
                 }
                 else
                 {
-                    tmpCoord.Y = BitConverter.ToDouble(h, y);
-                    y += 8;
+                    tmpCoord.Y = BitConverter.ToDouble(data, offset);
+                    offset += 8;
                 }
                 q.Points.Add(tmpCoord);
             }
@@ -477,45 +477,45 @@ namespace ZenroLor
             p.Parts.Add(q);
             // The part's box equals the record box, so this keeps the feature's bounding box.
             p.MBR = q.MBR;
-            w.Add(p);
+            shapes.Add(p);
             return true;
         }
 
         //针对带高程的点要素，提取出需要的坐标对象
-        bool ReadPointWithHeight(byte[] h, ref int x, EdgeBox y, ref IList w)
+        bool ReadPointWithHeight(byte[] data, ref int offset, EdgeBox showBox, ref IList shapes)
         {
             XPoint p = new XPoint();
-            p.EntityID = BitConverter.ToInt32(h, x);
-            x += 4;
-            p.Coord.X = BitConverter.ToDouble(h, x);
-            x += 8;
-            p.Coord.Y = BitConverter.ToDouble(h, x);
-            x += 8;
-            p.Coord.H = BitConverter.ToSingle(h, x);
-            x += 4;
-            w.Add(p);
+            p.EntityID = BitConverter.ToInt32(data, offset);
+            offset += 4;
+            p.Coord.X = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            p.Coord.Y = BitConverter.ToDouble(data, offset);
+            offset += 8;
+            p.Coord.H = BitConverter.ToSingle(data, offset);
+            offset += 4;
+            shapes.Add(p);
 
             return true;
         }
 
         //计算图幅框（和所属的公里网对应），为了统一数据库图廓框坐标和屏幕接收图廓坐标
-        private byte GetDetailLevel(EdgeBox h, Rectangle x)
+        private byte GetDetailLevel(EdgeBox showBox, Rectangle screenRect)
         {
             //屏幕长宽比
-            double hw_bi = x.Width * 1.0 / x.Height;
+            double hw_bi = screenRect.Width * 1.0 / screenRect.Height;
             double oneP2mm = 0;
             double maxLength = 0;
             // Compares the view's aspect ratio with the screen's to decide which screen dimension
             // limits the scale. The extent of cachedBox in the other axis is then measured in
             // pixels.
-            if ((h.Ymax - h.Ymin) / (h.Xmax - h.Xmin) > hw_bi)
+            if ((showBox.Ymax - showBox.Ymin) / (showBox.Xmax - showBox.Xmin) > hw_bi)
             {
-                oneP2mm = (h.Ymax - h.Ymin) / x.Width;//保存每个像素代表的m数
+                oneP2mm = (showBox.Ymax - showBox.Ymin) / screenRect.Width;//保存每个像素代表的m数
                 maxLength = cachedBox.Xmax - cachedBox.Xmin;
             }
             else
             {
-                oneP2mm = (h.Xmax - h.Xmin) / x.Height;//保存每个像素代表的m数
+                oneP2mm = (showBox.Xmax - showBox.Xmin) / screenRect.Height;//保存每个像素代表的m数
                 maxLength = cachedBox.Ymax - cachedBox.Ymin;
             }
 
