@@ -847,45 +847,45 @@ namespace ZenroLor
         }
 
         /// <summary>
-        /// Finds the first vertex near the start and near the end. flag3 ends up true when the
+        /// Finds the first vertex near the start and near the end. forward ends up true when the
         /// start was met first (walk forward) and false when the end was met first (walk backward).
         /// Returns null unless both were found. Both at the same vertex return that single vertex.
         /// </summary>
         private static List<XGPSCoord> GetPolylineCoordsBetween(ref List<XCoord> coordList, ref XCoord coordStart, ref XCoord coordEnd, PointD onePixelD, List<XGPSInfo> gps)
         {
-            int index1 = 0;
-            int index2 = 0;
-            bool flag1 = false;
-            bool flag2 = false;
-            bool flag3 = false;
+            int startIndex = 0;
+            int endIndex = 0;
+            bool startFound = false;
+            bool endFound = false;
+            bool forward = false;
             EdgeBox bBox = new EdgeBox(coordStart.X - onePixelD.X, coordStart.Y - onePixelD.Y, coordStart.X + onePixelD.X, coordStart.Y + onePixelD.Y);
             EdgeBox edgeBox = new EdgeBox(coordEnd.X - onePixelD.X, coordEnd.Y - onePixelD.Y, coordEnd.X + onePixelD.X, coordEnd.Y + onePixelD.Y);
             for (int index4 = 0; index4 < coordList.Count; ++index4)
             {
-                if (!flag1 && bBox.IsInBox(coordList[index4]))
+                if (!startFound && bBox.IsInBox(coordList[index4]))
                 {
-                    index1 = index4;
-                    flag1 = true;
-                    if (flag2)
+                    startIndex = index4;
+                    startFound = true;
+                    if (endFound)
                         break;
-                    flag3 = true;
+                    forward = true;
                 }
-                if (!flag2 && edgeBox.IsInBox(coordList[index4]))
+                if (!endFound && edgeBox.IsInBox(coordList[index4]))
                 {
-                    index2 = index4;
-                    flag2 = true;
-                    if (flag1)
+                    endIndex = index4;
+                    endFound = true;
+                    if (startFound)
                         break;
-                    flag3 = false;
+                    forward = false;
                 }
             }
-            if (!flag1 || !flag2)
+            if (!startFound || !endFound)
                 return (List<XGPSCoord>)null;
-            if (flag3)
+            if (forward)
             {
-                List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(index2 - index1);
-                int index4 = index1;
-                while (index4 <= index2)
+                List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(endIndex - startIndex);
+                int index4 = startIndex;
+                while (index4 <= endIndex)
                 {
                     XGPSCoord xgpsCoord = new XGPSCoord();
                     xgpsCoord.X = coordList[index4].X;
@@ -898,9 +898,9 @@ namespace ZenroLor
                 }
                 return xgpsCoordList;
             }
-            List<XGPSCoord> xgpsCoordList1 = new List<XGPSCoord>(index1 - index2);
-            int index5 = index1;
-            while (index5 >= index2)
+            List<XGPSCoord> xgpsCoordList1 = new List<XGPSCoord>(startIndex - endIndex);
+            int index5 = startIndex;
+            while (index5 >= endIndex)
             {
                 XGPSCoord xgpsCoord = new XGPSCoord();
                 xgpsCoord.X = coordList[index5].X;
