@@ -619,11 +619,11 @@ namespace ZenroLor
                 xgpsInfoList = new List<XGPSInfo>(theGPS.Count);
                 xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)theGPS);
             }
-            int index1 = 0;
-            int index2 = 0;
-            bool flag1 = false;
-            bool flag2 = false;
-            bool flag3 = false;
+            int startIndex = 0;
+            int endIndex = 0;
+            bool startFound = false;
+            bool dirFound = false;
+            bool endFound = false;
             // Records in what order the start (1), direction (2) and end (3) vertices were first
             // met along the ring. This order decides the walking direction below.
             List<byte> byteList = new List<byte>(3);
@@ -636,22 +636,22 @@ namespace ZenroLor
                 bBox2 = new EdgeBox(coordEnd.X - onePixelD.X, coordEnd.Y - onePixelD.Y, coordEnd.X + onePixelD.X, coordEnd.Y + onePixelD.Y);
             for (int index4 = 0; index4 < xcoordList.Count; ++index4)
             {
-                if (!flag1 && bBox.IsInBox(xcoordList[index4]))
+                if (!startFound && bBox.IsInBox(xcoordList[index4]))
                 {
-                    index1 = index4;
+                    startIndex = index4;
                     byteList.Add((byte)1);
-                    flag1 = true;
+                    startFound = true;
                 }
-                if (coordDir != null && !flag2 && edgeBox.IsInBox(xcoordList[index4]))
+                if (coordDir != null && !dirFound && edgeBox.IsInBox(xcoordList[index4]))
                 {
                     byteList.Add((byte)2);
-                    flag2 = true;
+                    dirFound = true;
                 }
-                if (!flag3 && bBox2.IsInBox(xcoordList[index4]))
+                if (!endFound && bBox2.IsInBox(xcoordList[index4]))
                 {
-                    index2 = index4;
+                    endIndex = index4;
                     byteList.Add((byte)3);
-                    flag3 = true;
+                    endFound = true;
                 }
             }
             // Without a direction: with no end, only the start vertex is returned. When start and
@@ -664,21 +664,21 @@ namespace ZenroLor
                 if (coordEnd == null)
                 {
                     if (xgpsInfoList != null && xgpsInfoList.Count != 0)
-                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[index1], xgpsInfoList[index1]));
+                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[startIndex], xgpsInfoList[startIndex]));
                     else
-                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[index1], new XGPSInfo()));
+                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[startIndex], new XGPSInfo()));
                 }
-                else if (Math.Abs(index2 - index1) == 1 || Math.Abs(index2 - index1) == xcoordList.Count - 1)
+                else if (Math.Abs(endIndex - startIndex) == 1 || Math.Abs(endIndex - startIndex) == xcoordList.Count - 1)
                 {
                     if (xgpsInfoList != null && xgpsInfoList.Count != 0)
                     {
-                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[index1], xgpsInfoList[index1]));
-                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[index2], xgpsInfoList[index2]));
+                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[startIndex], xgpsInfoList[startIndex]));
+                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[endIndex], xgpsInfoList[endIndex]));
                     }
                     else
                     {
-                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[index1], new XGPSInfo()));
-                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[index2], new XGPSInfo()));
+                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[startIndex], new XGPSInfo()));
+                        xgpsCoordList1.Add(new XGPSCoord(xcoordList[endIndex], new XGPSInfo()));
                     }
                 }
                 else
@@ -686,9 +686,9 @@ namespace ZenroLor
                     // When the end lies before the start, the list is doubled and the end moved by
                     // Count so the forward walk can cross the ring seam. Example: Count 5, start
                     // 3, end 1 gives end 6, so the walk visits 3, 4, 0, 1.
-                    if (index1 > index2)
+                    if (startIndex > endIndex)
                     {
-                        index2 += xcoordList.Count;
+                        endIndex += xcoordList.Count;
                         xcoordList.Capacity = xcoordList.Count * 2;
                         xcoordList.AddRange((IEnumerable<XCoord>)xcoordList);
                         if (xgpsInfoList != null)
@@ -696,9 +696,9 @@ namespace ZenroLor
                             xgpsInfoList.Capacity = xgpsInfoList.Count * 2;
                             xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)xgpsInfoList);
                         }
-                        List<XGPSCoord> xgpsCoordList2 = new List<XGPSCoord>(index2 - index1);
-                        int index4 = index1;
-                        while (index4 <= index2)
+                        List<XGPSCoord> xgpsCoordList2 = new List<XGPSCoord>(endIndex - startIndex);
+                        int index4 = startIndex;
+                        while (index4 <= endIndex)
                         {
                             XGPSCoord xgpsCoord = new XGPSCoord();
                             xgpsCoord.X = xcoordList[index4].X;
@@ -711,8 +711,8 @@ namespace ZenroLor
                         }
                         return xgpsCoordList2;
                     }
-                    int index5 = index1;
-                    while (index5 <= index2)
+                    int index5 = startIndex;
+                    while (index5 <= endIndex)
                     {
                         if (xgpsInfoList != null && xgpsInfoList.Count != 0)
                             xgpsCoordList1.Add(new XGPSCoord(xcoordList[index5], xgpsInfoList[index5]));
@@ -725,7 +725,7 @@ namespace ZenroLor
             }
             // A direction pick not found is treated as met last, so only a missing start or end
             // can leave fewer than three codes. That case yields null.
-            if (!flag2)
+            if (!dirFound)
                 byteList.Add((byte)2);
             if (byteList.Count != 3)
                 return (List<XGPSCoord>)null;
@@ -740,9 +740,9 @@ namespace ZenroLor
             {
                 if (str == ResourceStrings.StringTable.GetString(5020))
                 {
-                    List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(index2 - index1);
-                    int index4 = index1;
-                    while (index4 <= index2)
+                    List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(endIndex - startIndex);
+                    int index4 = startIndex;
+                    while (index4 <= endIndex)
                     {
                         XGPSCoord xgpsCoord = new XGPSCoord();
                         xgpsCoord.X = xcoordList[index4].X;
@@ -755,7 +755,7 @@ namespace ZenroLor
                     }
                     return xgpsCoordList;
                 }
-                index2 += xcoordList.Count;
+                endIndex += xcoordList.Count;
                 xcoordList.Capacity = xcoordList.Count * 2;
                 xcoordList.AddRange((IEnumerable<XCoord>)xcoordList);
                 if (xgpsInfoList != null)
@@ -763,9 +763,9 @@ namespace ZenroLor
                     xgpsInfoList.Capacity = xgpsInfoList.Count * 2;
                     xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)xgpsInfoList);
                 }
-                List<XGPSCoord> xgpsCoordList3 = new List<XGPSCoord>(index2 - index1);
-                int index6 = index1;
-                while (index6 <= index2)
+                List<XGPSCoord> xgpsCoordList3 = new List<XGPSCoord>(endIndex - startIndex);
+                int index6 = startIndex;
+                while (index6 <= endIndex)
                 {
                     XGPSCoord xgpsCoord = new XGPSCoord();
                     xgpsCoord.X = xcoordList[index6].X;
@@ -780,9 +780,9 @@ namespace ZenroLor
             }
             if (str == ResourceStrings.StringTable.GetString(5030))
             {
-                List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(index1 - index2);
-                int index4 = index1;
-                while (index4 >= index2)
+                List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(startIndex - endIndex);
+                int index4 = startIndex;
+                while (index4 >= endIndex)
                 {
                     XGPSCoord xgpsCoord = new XGPSCoord();
                     xgpsCoord.X = xcoordList[index4].X;
@@ -797,7 +797,7 @@ namespace ZenroLor
             }
             // For a backward walk across the seam, the start moves up by Count on the doubled list
             // and the walk descends to the end.
-            index1 += xcoordList.Count;
+            startIndex += xcoordList.Count;
             xcoordList.Capacity = xcoordList.Count * 2;
             xcoordList.AddRange((IEnumerable<XCoord>)xcoordList);
             if (xgpsInfoList != null)
@@ -805,9 +805,9 @@ namespace ZenroLor
                 xgpsInfoList.Capacity = xgpsInfoList.Count * 2;
                 xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)xgpsInfoList);
             }
-            List<XGPSCoord> xgpsCoordList4 = new List<XGPSCoord>(index1 - index2);
-            int index7 = index1;
-            while (index7 >= index2)
+            List<XGPSCoord> xgpsCoordList4 = new List<XGPSCoord>(startIndex - endIndex);
+            int index7 = startIndex;
+            while (index7 >= endIndex)
             {
                 XGPSCoord xgpsCoord = new XGPSCoord();
                 xgpsCoord.X = xcoordList[index7].X;
