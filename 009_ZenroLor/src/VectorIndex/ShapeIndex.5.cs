@@ -16,12 +16,12 @@ namespace VectorIndex {
 
             // Bytes after the removed record up to the table end; for the last record this is zero
             // and nothing moves.
-            int remaining = (int)(DataEndOffset - ((Records.ShapeRecord)Entries[index]).RecordOffset) - 44;
+            int remaining = (int)(DataEndOffset - ((Records.ShapeRecord)Entries[index]).RecordOffset) - RecordSize;
 
             //如果这一段记录后有其它记录
             if (remaining != 0) {
                 //转到这一段记录的结束处
-                dataStream.Seek(((Records.ShapeRecord)Entries[index]).RecordOffset + 44, System.IO.SeekOrigin.Begin);
+                dataStream.Seek(((Records.ShapeRecord)Entries[index]).RecordOffset + RecordSize, System.IO.SeekOrigin.Begin);
                 byte[] tail = dataReader.ReadBytes(remaining);
 
                 //写到这一段记录的起始处
@@ -30,7 +30,7 @@ namespace VectorIndex {
                 dataWriter.Write(tail);
             }
             // The table end shrinks by exactly one 44-byte record.
-            DataEndOffset -= 44;
+            DataEndOffset -= RecordSize;
 
             //清空这一个坐标对的链表
             if (Entries.Count != 0) {
@@ -45,7 +45,7 @@ namespace VectorIndex {
             bool isFirst = true;
             for (int i = 0; i < Entries.Count; i++) {
                 //改变记录的偏移量
-                ((Records.ShapeRecord)Entries[i]).RecordOffset = (uint)(IndexOffset + 44 * i);
+                ((Records.ShapeRecord)Entries[i]).RecordOffset = (uint)(IndexOffset + RecordSize * i);
                 if (isFirst) {
                     isFirst = false;
                     // The first remaining record seeds the box; with no records left the box stays

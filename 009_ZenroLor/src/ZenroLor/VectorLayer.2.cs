@@ -254,7 +254,7 @@ namespace ZenroLor{
       this.rawBlocks.Add(new byte[256]);
       this.rawBlocks.Add(new byte[256]);
       this.rawBlocks.Add(new byte[256]);
-      this.edgeBoxes = new System.Collections.Generic.List<EdgeBox>(5);
+      this.edgeBoxes = new System.Collections.Generic.List<EdgeBox>(BoundSlotCount);
       // The level 0 box is the layer box. The other levels start empty and grow as shapes are
       // added.
       this.edgeBoxes.Add(this.cachedBox);

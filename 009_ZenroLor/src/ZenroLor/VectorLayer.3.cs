@@ -647,7 +647,7 @@ namespace ZenroLor
             // Loads one EdgeBox per row of serachindex, the table WriteLayer fills in the layer's
             // .prop database. Columns 0–3 are read as Xmin, Ymin, Xmax, Ymax and must hold
             // floating-point values for the double casts to succeed.
-            this.edgeBoxes = new List<EdgeBox>(5);
+            this.edgeBoxes = new List<EdgeBox>(BoundSlotCount);
             if(this.dbCommand == null) this.dbCommand = new SQLiteCommand();
            
             if (this.dbConnection == null)
