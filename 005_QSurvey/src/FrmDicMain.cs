@@ -451,7 +451,7 @@ namespace QSurvey
                     listBox_Detail.Items.Add(str1);
                     str1 = Resources.DicMainForm_AttType_Step + strAutoStepLength;
                     listBox_Detail.Items.Add(str1);
-                    str1 = str1 = Resources.DicMainForm_UsefulLen + strLength;
+                    str1 = Resources.DicMainForm_UsefulLen + strLength;
                     listBox_Detail.Items.Add(str1);
                     str1 = Resources.DicMainForm_UsefulDecimal + strAP;
                     listBox_Detail.Items.Add(str1);

@@ -24,18 +24,16 @@ namespace ZenroLor
                 // same place a seek from Begin would reach.
                 dataStream.Seek(offset - dataStream.Position, SeekOrigin.Current);
                 byte[] numArray = dataReader.ReadBytes((int)length);
-                int index1 = 0;
                 int num1 = 0;
                 int num2 = 0;
                 double num3 = 0.0;
                 double num4 = 0.0;
-                XArea xarea = new XArea();
-                xarea.PID = pid;
-                xarea.MBR = mbr;
-                xarea.EntityID = entityID;
-                XArea theArea = xarea;
-                int int16_1 = (int)BitConverter.ToInt16(numArray, index1);
-                int index2 = index1 + 2;
+                XArea theArea = new XArea();
+                theArea.PID = pid;
+                theArea.MBR = mbr;
+                theArea.EntityID = entityID;
+                int int16_1 = BitConverter.ToInt16(numArray, 0);
+                int index2 = 2;
                 for (int index3 = 0; index3 < int16_1; ++index3)
                 {
                     XIsland xisland = new XIsland();
@@ -60,7 +58,7 @@ namespace ZenroLor
                     // centre of 150.
                     num3 = (xisland.MBR.Xmax + xisland.MBR.Xmin) / 2.0;
                     num4 = (xisland.MBR.Ymax + xisland.MBR.Ymin) / 2.0;
-                    int int16_2 = (int)BitConverter.ToInt16(numArray, index2);
+                    int int16_2 = BitConverter.ToInt16(numArray, index2);
                     index2 += 2;
                     xisland.OutRing = new List<XCoord>(int16_2);
                     for (int index4 = 0; index4 < int16_2; ++index4)
@@ -127,7 +125,7 @@ namespace ZenroLor
                     // Inner rings always carry their own four-double box, even when there is only
                     // one inner ring. The shared centre variables are overwritten for each inner
                     // ring.
-                    int int16_3 = (int)BitConverter.ToInt16(numArray, index2);
+                    int int16_3 = BitConverter.ToInt16(numArray, index2);
                     index2 += 2;
                     for (int index5 = 0; index5 < int16_3; ++index5)
                     {
@@ -142,7 +140,7 @@ namespace ZenroLor
                         index2 += 8;
                         num3 = (xpart.MBR.Xmax + xpart.MBR.Xmin) / 2.0;
                         num4 = (xpart.MBR.Ymax + xpart.MBR.Ymin) / 2.0;
-                        int16_2 = (int)BitConverter.ToInt16(numArray, index2);
+                        int16_2 = BitConverter.ToInt16(numArray, index2);
                         index2 += 2;
                         xpart.Points = new List<XCoord>(int16_2);
                         for (int index4 = 0; index4 < int16_2; ++index4)
@@ -220,17 +218,15 @@ namespace ZenroLor
             {
                 dataStream.Seek(offset - dataStream.Position, SeekOrigin.Current);
                 byte[] numArray = dataReader.ReadBytes((int)length);
-                int index1 = 0;
                 int num1 = 0;
                 int num2 = 0;
                 double num3 = 0.0;
                 double num4 = 0.0;
-                XLine xline =  new XLine();
-                xline.MBR = mbr;
-                xline.EntityID = entityID;
-                XLine theLine = xline;
-                int int16_1 = (int)BitConverter.ToInt16(numArray, index1);
-                int index2 = index1 + 2;
+                XLine theLine =  new XLine();
+                theLine.MBR = mbr;
+                theLine.EntityID = entityID;
+                int int16_1 = BitConverter.ToInt16(numArray, 0);
+                int index2 = 2;
                 for (int index3 = 0; index3 < int16_1; ++index3)
                 {
                     XPart xpart = new XPart();
@@ -249,7 +245,7 @@ namespace ZenroLor
                         xpart.MBR = mbr;
                     num3 = (xpart.MBR.Xmax + xpart.MBR.Xmin) / 2.0;
                     num4 = (xpart.MBR.Ymax + xpart.MBR.Ymin) / 2.0;
-                    int int16_2 = (int)BitConverter.ToInt16(numArray, index2);
+                    int int16_2 = BitConverter.ToInt16(numArray, index2);
                     index2 += 2;
                     xpart.Points = new List<XCoord>(int16_2);
                     byte num5 = 0;
@@ -396,12 +392,12 @@ namespace ZenroLor
                 else if (this.shapeKind == ZenroLor.ShapeType.Polygon)
                 {
                     XArea theArea = (XArea)bufferCoords.SyncRoot;
-                    this.UpdateEntityCoord(ref theArea, (List<XGPSInfo>)null, bufferCoords.Width, bufferCoords.Height);
+                    this.UpdateEntityCoord(ref theArea, null, bufferCoords.Width, bufferCoords.Height);
                 }
                 else if (this.shapeKind == ZenroLor.ShapeType.PolyLine)
                 {
                     XLine theLine = (XLine)bufferCoords.SyncRoot;
-                    this.UpdateEntityCoord(ref theLine, (List<XGPSInfo>)null, bufferCoords.Height);
+                    this.UpdateEntityCoord(ref theLine, null, bufferCoords.Height);
                 }
             }
         }
@@ -412,9 +408,9 @@ namespace ZenroLor
         public List<XPoint> GetTheSameCoordPoint(XCoord tCoord, VectorLayer theVL)
         {
             if (theVL.ShapeType != ZenroLor.ShapeType.Point || theVL.LayerType != CoordFileType.ReadWrite)
-                return (List<XPoint>)null;
+                return null;
             this.shapeIndex.FindPointsAt(tCoord, theVL);
-            return (List<XPoint>)null;
+            return null;
         }
 
         /// <summary>
@@ -456,7 +452,7 @@ namespace ZenroLor
                     }
                 }
             }
-            return (XGPSCoord)null;
+            return null;
         }
 
         /// <summary>
@@ -483,7 +479,7 @@ namespace ZenroLor
                     ++index1;
                 }
             }
-            return (XGPSCoord)null;
+            return null;
         }
 
         /// <summary>
@@ -498,7 +494,7 @@ namespace ZenroLor
             EdgeBox bBox = new EdgeBox(cursorPos.X - pointD.X, cursorPos.Y - pointD.Y, cursorPos.X + pointD.X, cursorPos.Y + pointD.Y);
             if (bBox.IsInBox(thePoint.Coord))
                 return new XGPSCoord(thePoint.Coord, gpsInfo);
-            return (XGPSCoord)null;
+            return null;
         }
 
         /// <summary>
@@ -509,7 +505,7 @@ namespace ZenroLor
         {
             object coord = theVL.GetCoord(entityID);
             if (coord == null)
-                return (XGPSCoord)null;
+                return null;
             List<XGPSInfo> gpsInfos = new List<XGPSInfo>();
             if (theVL.ShapeType == ZenroLor.ShapeType.Point)
             {
@@ -542,7 +538,7 @@ namespace ZenroLor
         {
             object coord = theVL.GetCoord(entityID);
             if (coord == null)
-                return (List<XGPSCoord>)null;
+                return null;
             List<XGPSInfo> gpsInfor = theVL.GetGPSInfor(entityID);
             if (theVL.ShapeType == ZenroLor.ShapeType.Polygon)
             {
@@ -550,7 +546,7 @@ namespace ZenroLor
                 return ZenroLor.VectorLayer.GetCoordsFromPolygonBySelectOrder(ref theArea, ref coordStart, ref coordDir, ref coordEnd, ref gpsInfor, currentCParams);
             }
             if (theVL.ShapeType != ZenroLor.ShapeType.PolyLine)
-                return (List<XGPSCoord>)null;
+                return null;
             XLine theLine = (XLine)coord;
             return ZenroLor.VectorLayer.GetCoordsFormPolylineBySelectOrder(ref theLine, ref coordStart, ref coordEnd, ref gpsInfor, currentCParams);
         }
@@ -565,7 +561,7 @@ namespace ZenroLor
         public static List<XGPSCoord> GetCoordsFromPolygonBySelectOrder(ref XArea theArea, ref XCoord coordStart, ref XCoord coordDir, ref XCoord coordEnd, ref List<XGPSInfo> gps, CoordConvertParams currentCParams)
         {
             if (theArea == null)
-                return (List<XGPSCoord>)null;
+                return null;
             int index1 = 0;
             PointD onePixelDistance = ZenroLor.VectorLayer.OnePixelDistance(currentCParams);
             List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>();
@@ -577,7 +573,7 @@ namespace ZenroLor
                     if (gps != null && gps.Count > 0)
                         xgpsCoordList1 = ZenroLor.VectorLayer.GetRingCoordsBetween(ref island.OutRing, ref coordStart, ref coordDir, ref coordEnd, onePixelDistance, gps.GetRange(index1, island.OutRing.Count - 1));
                     else
-                        xgpsCoordList1 = ZenroLor.VectorLayer.GetRingCoordsBetween(ref island.OutRing, ref coordStart, ref coordDir, ref coordEnd, onePixelDistance, (List<XGPSInfo>)null);
+                        xgpsCoordList1 = ZenroLor.VectorLayer.GetRingCoordsBetween(ref island.OutRing, ref coordStart, ref coordDir, ref coordEnd, onePixelDistance, null);
                     if (xgpsCoordList1 != null)
                         return xgpsCoordList1;
                     index1 += island.OutRing.Count - 1;
@@ -589,14 +585,14 @@ namespace ZenroLor
                             if (gps != null && gps.Count > 0)
                                 xgpsCoordList2 = ZenroLor.VectorLayer.GetRingCoordsBetween(ref inRing.Points, ref coordStart, ref coordDir, ref coordEnd, onePixelDistance, gps.GetRange(index1, inRing.Points.Count - 1));
                             else
-                                xgpsCoordList2 = ZenroLor.VectorLayer.GetRingCoordsBetween(ref inRing.Points, ref coordStart, ref coordDir, ref coordEnd, onePixelDistance, (List<XGPSInfo>)null);
+                                xgpsCoordList2 = ZenroLor.VectorLayer.GetRingCoordsBetween(ref inRing.Points, ref coordStart, ref coordDir, ref coordEnd, onePixelDistance, null);
                             if (xgpsCoordList2 != null)
                                 return xgpsCoordList2;
                             index1 += inRing.Points.Count - 1;
                         }
                     }
                 }
-                return (List<XGPSCoord>)null;
+                return null;
             }
             catch (Exception ex)
             {
@@ -611,13 +607,13 @@ namespace ZenroLor
         private static List<XGPSCoord> GetRingCoordsBetween(ref List<XCoord> coordList, ref XCoord coordStart, ref XCoord coordDir, ref XCoord coordEnd, PointD onePixelD, List<XGPSInfo> theGPS)
         {
             List<XCoord> xcoordList = new List<XCoord>(coordList.Count);
-            xcoordList.AddRange((IEnumerable<XCoord>)coordList);
+            xcoordList.AddRange(coordList);
             xcoordList.RemoveAt(coordList.Count - 1);
-            List<XGPSInfo> xgpsInfoList = (List<XGPSInfo>)null;
+            List<XGPSInfo> xgpsInfoList = null;
             if (theGPS != null)
             {
                 xgpsInfoList = new List<XGPSInfo>(theGPS.Count);
-                xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)theGPS);
+                xgpsInfoList.AddRange(theGPS);
             }
             int startIndex = 0;
             int endIndex = 0;
@@ -639,18 +635,18 @@ namespace ZenroLor
                 if (!startFound && bBox.IsInBox(xcoordList[index4]))
                 {
                     startIndex = index4;
-                    byteList.Add((byte)1);
+                    byteList.Add(1);
                     startFound = true;
                 }
                 if (coordDir != null && !dirFound && edgeBox.IsInBox(xcoordList[index4]))
                 {
-                    byteList.Add((byte)2);
+                    byteList.Add(2);
                     dirFound = true;
                 }
                 if (!endFound && bBox2.IsInBox(xcoordList[index4]))
                 {
                     endIndex = index4;
-                    byteList.Add((byte)3);
+                    byteList.Add(3);
                     endFound = true;
                 }
             }
@@ -690,11 +686,11 @@ namespace ZenroLor
                     {
                         endIndex += xcoordList.Count;
                         xcoordList.Capacity = xcoordList.Count * 2;
-                        xcoordList.AddRange((IEnumerable<XCoord>)xcoordList);
+                        xcoordList.AddRange(xcoordList);
                         if (xgpsInfoList != null)
                         {
                             xgpsInfoList.Capacity = xgpsInfoList.Count * 2;
-                            xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)xgpsInfoList);
+                            xgpsInfoList.AddRange(xgpsInfoList);
                         }
                         List<XGPSCoord> xgpsCoordList2 = new List<XGPSCoord>(endIndex - startIndex);
                         int index4 = startIndex;
@@ -703,7 +699,7 @@ namespace ZenroLor
                             XGPSCoord xgpsCoord = new XGPSCoord();
                             xgpsCoord.X = xcoordList[index4].X;
                             xgpsCoord.Y = xcoordList[index4].Y;
-                            xgpsCoord.H = (double)xcoordList[index4].H;
+                            xgpsCoord.H = xcoordList[index4].H;
                             if (xgpsInfoList != null)
                                 xgpsCoord.gpsInfo = xgpsInfoList[index4];
                             xgpsCoordList2.Add(xgpsCoord);
@@ -726,13 +722,13 @@ namespace ZenroLor
             // A direction pick not found is treated as met last, so only a missing start or end
             // can leave fewer than three codes. That case yields null.
             if (!dirFound)
-                byteList.Add((byte)2);
+                byteList.Add(2);
             if (byteList.Count != 3)
-                return (List<XGPSCoord>)null;
+                return null;
             // The three codes are joined into a string such as "123" and compared with
             // resource-table entries. The first group selects a forward walk, plain or across the
             // seam. The rest select a backward walk.
-            string str = byteList[0].ToString() + (object)byteList[1] + (object)byteList[2];
+            string str = byteList[0].ToString() + byteList[1] + byteList[2];
             bool flag5 = false;
             if (str == ResourceStrings.StringTable.GetString(4990) || str == ResourceStrings.StringTable.GetString(5000) || str == ResourceStrings.StringTable.GetString(5010))
                 flag5 = true;
@@ -747,7 +743,7 @@ namespace ZenroLor
                         XGPSCoord xgpsCoord = new XGPSCoord();
                         xgpsCoord.X = xcoordList[index4].X;
                         xgpsCoord.Y = xcoordList[index4].Y;
-                        xgpsCoord.H = (double)xcoordList[index4].H;
+                        xgpsCoord.H = xcoordList[index4].H;
                         if (xgpsInfoList != null)
                             xgpsCoord.gpsInfo = xgpsInfoList[index4];
                         xgpsCoordList.Add(xgpsCoord);
@@ -757,11 +753,11 @@ namespace ZenroLor
                 }
                 endIndex += xcoordList.Count;
                 xcoordList.Capacity = xcoordList.Count * 2;
-                xcoordList.AddRange((IEnumerable<XCoord>)xcoordList);
+                xcoordList.AddRange(xcoordList);
                 if (xgpsInfoList != null)
                 {
                     xgpsInfoList.Capacity = xgpsInfoList.Count * 2;
-                    xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)xgpsInfoList);
+                    xgpsInfoList.AddRange(xgpsInfoList);
                 }
                 List<XGPSCoord> xgpsCoordList3 = new List<XGPSCoord>(endIndex - startIndex);
                 int index6 = startIndex;
@@ -770,7 +766,7 @@ namespace ZenroLor
                     XGPSCoord xgpsCoord = new XGPSCoord();
                     xgpsCoord.X = xcoordList[index6].X;
                     xgpsCoord.Y = xcoordList[index6].Y;
-                    xgpsCoord.H = (double)xcoordList[index6].H;
+                    xgpsCoord.H = xcoordList[index6].H;
                     if (xgpsInfoList != null)
                         xgpsCoord.gpsInfo = xgpsInfoList[index6];
                     xgpsCoordList3.Add(xgpsCoord);
@@ -787,7 +783,7 @@ namespace ZenroLor
                     XGPSCoord xgpsCoord = new XGPSCoord();
                     xgpsCoord.X = xcoordList[index4].X;
                     xgpsCoord.Y = xcoordList[index4].Y;
-                    xgpsCoord.H = (double)xcoordList[index4].H;
+                    xgpsCoord.H = xcoordList[index4].H;
                     if (xgpsInfoList != null)
                         xgpsCoord.gpsInfo = xgpsInfoList[index4];
                     xgpsCoordList.Add(xgpsCoord);
@@ -799,11 +795,11 @@ namespace ZenroLor
             // and the walk descends to the end.
             startIndex += xcoordList.Count;
             xcoordList.Capacity = xcoordList.Count * 2;
-            xcoordList.AddRange((IEnumerable<XCoord>)xcoordList);
+            xcoordList.AddRange(xcoordList);
             if (xgpsInfoList != null)
             {
                 xgpsInfoList.Capacity = xgpsInfoList.Count * 2;
-                xgpsInfoList.AddRange((IEnumerable<XGPSInfo>)xgpsInfoList);
+                xgpsInfoList.AddRange(xgpsInfoList);
             }
             List<XGPSCoord> xgpsCoordList4 = new List<XGPSCoord>(startIndex - endIndex);
             int index7 = startIndex;
@@ -812,7 +808,7 @@ namespace ZenroLor
                 XGPSCoord xgpsCoord = new XGPSCoord();
                 xgpsCoord.X = xcoordList[index7].X;
                 xgpsCoord.Y = xcoordList[index7].Y;
-                xgpsCoord.H = (double)xcoordList[index7].H;
+                xgpsCoord.H = xcoordList[index7].H;
                 if (xgpsInfoList != null)
                     xgpsCoord.gpsInfo = xgpsInfoList[index7];
                 xgpsCoordList4.Add(xgpsCoord);
@@ -828,7 +824,7 @@ namespace ZenroLor
         public static List<XGPSCoord> GetCoordsFormPolylineBySelectOrder(ref XLine theLine, ref XCoord coordStart, ref XCoord coordEnd, ref List<XGPSInfo> gps, CoordConvertParams currentCParams)
         {
             if (theLine == null)
-                return (List<XGPSCoord>)null;
+                return null;
             int index1 = 0;
             PointD onePixelDistance = ZenroLor.VectorLayer.OnePixelDistance(currentCParams);
             List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>();
@@ -838,12 +834,12 @@ namespace ZenroLor
                 if (gps != null && gps.Count > 0)
                     xgpsCoordList1 = ZenroLor.VectorLayer.GetPolylineCoordsBetween(ref part.Points, ref coordStart, ref coordEnd, onePixelDistance, gps.GetRange(index1, part.Points.Count));
                 else
-                    xgpsCoordList1 = ZenroLor.VectorLayer.GetPolylineCoordsBetween(ref part.Points, ref coordStart, ref coordEnd, onePixelDistance, (List<XGPSInfo>)null);
+                    xgpsCoordList1 = ZenroLor.VectorLayer.GetPolylineCoordsBetween(ref part.Points, ref coordStart, ref coordEnd, onePixelDistance, null);
                 if (xgpsCoordList1 != null)
                     return xgpsCoordList1;
                 index1 += part.Points.Count;
             }
-            return (List<XGPSCoord>)null;
+            return null;
         }
 
         /// <summary>
@@ -880,7 +876,7 @@ namespace ZenroLor
                 }
             }
             if (!startFound || !endFound)
-                return (List<XGPSCoord>)null;
+                return null;
             if (forward)
             {
                 List<XGPSCoord> xgpsCoordList = new List<XGPSCoord>(endIndex - startIndex);
@@ -890,7 +886,7 @@ namespace ZenroLor
                     XGPSCoord xgpsCoord = new XGPSCoord();
                     xgpsCoord.X = coordList[index4].X;
                     xgpsCoord.Y = coordList[index4].Y;
-                    xgpsCoord.H = (double)coordList[index4].H;
+                    xgpsCoord.H = coordList[index4].H;
                     if (gps != null)
                         xgpsCoord.gpsInfo = gps[index4];
                     xgpsCoordList.Add(xgpsCoord);
@@ -905,7 +901,7 @@ namespace ZenroLor
                 XGPSCoord xgpsCoord = new XGPSCoord();
                 xgpsCoord.X = coordList[index5].X;
                 xgpsCoord.Y = coordList[index5].Y;
-                xgpsCoord.H = (double)coordList[index5].H;
+                xgpsCoord.H = coordList[index5].H;
                 if (gps != null)
                     xgpsCoord.gpsInfo = gps[index5];
                 xgpsCoordList1.Add(xgpsCoord);
