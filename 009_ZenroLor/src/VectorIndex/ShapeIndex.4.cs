@@ -9,7 +9,7 @@ namespace VectorIndex {
         /// 将064头信息写入064文件
         /// </summary>
         public void WriteHeader(long offset, System.IO.BinaryWriter binaryWriter) {
-            // The header is 4+4+4+4 bytes of counts and offsets plus eight doubles, 80 bytes in
+            // The header is 2+4+4+4 bytes of counts and offsets plus eight doubles, 78 bytes in
             // all, written in this fixed order.
             binaryWriter.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 

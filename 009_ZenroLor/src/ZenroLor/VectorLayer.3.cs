@@ -81,7 +81,7 @@ namespace ZenroLor
                         if (this.shapeKind == ZenroLor.ShapeType.Polygon || this.shapeKind == ZenroLor.ShapeType.PolyLine)
                         {
                             // Polygon and polyline records start with a 4-byte unsigned length.
-                            // The length does not include the prefix itself.
+                            // The length includes the prefix itself.
                             recordLength = BitConverter.ToUInt32(zb, eachIndex);
 
                             //说明内容长度跨越了缓存读取范围，即要素数据有部分在当前读取缓存内，又有部分在下一次缓存当中。
