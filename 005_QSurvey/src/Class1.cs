@@ -47,7 +47,7 @@ namespace QSurvey
                 direction = 0;
             }
             double azimuth = GetAzimuth(0.0, 0.0, X3, Y3);
-            if (azimuth > 3.1415926535897931)
+            if (azimuth > Math.PI)
             {
                 // Reflex angles are folded back so the angle is always at most pi.
                 azimuth = 6.2831853071795862 - azimuth;

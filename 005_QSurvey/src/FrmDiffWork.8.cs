@@ -40,8 +40,8 @@ namespace QSurvey
             // and discarded.
             Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_startX, CGbParas.m_startY, 0.0, ref num6, ref num8, ref num12);
             Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_mostX, CGbParas.m_mostY, 0.0, ref num7, ref num9, ref num12);
-            double num10 = -1.5707963267948966; double num11 = -3.1415926535897931;
-            double num13 = 1.5707963267948966; double num14 = 3.1415926535897931;
+            double num10 = -1.5707963267948966; double num11 = -Math.PI;
+            double num13 = 1.5707963267948966; double num14 = Math.PI;
             // The converted corners are clamped to a latitude of ±π/2 and a longitude of ±π, so
             // the box never leaves valid radian ranges before it becomes the screen transform.
             CGbParas.m_edgeBox.Xmin = Math.Max(num10, num6);
@@ -310,9 +310,9 @@ namespace QSurvey
                                 }
                                 else if (CGbParas.sdata._blhtype == QUADATIA.CoordLib.BLHType.DD)
                                 {
-                                    double num2 = (w.dtlB * 180.0) / 3.1415926535897931;
+                                    double num2 = (w.dtlB * 180.0) / Math.PI;
                                     dtl.txtB.Text = num2.ToString("0.00000000");
-                                    double num3 = (w.dtlL * 180.0) / 3.1415926535897931;
+                                    double num3 = (w.dtlL * 180.0) / Math.PI;
                                     dtl.txtL.Text = num3.ToString("0.00000000");
                                 }
                                 dtl.txtH.Text = w.dtlH.ToString();
@@ -368,9 +368,9 @@ namespace QSurvey
                                     }
                                     else if (CGbParas.sdata._blhtype == QUADATIA.CoordLib.BLHType.DD)
                                     {
-                                        double num5 = (w.dtlB * 180.0) / 3.1415926535897931;
+                                        double num5 = (w.dtlB * 180.0) / Math.PI;
                                         str = num5.ToString("0.00000000");
-                                        double num6 = (w.dtlL * 180.0) / 3.1415926535897931;
+                                        double num6 = (w.dtlL * 180.0) / Math.PI;
                                         str2 = num6.ToString("0.00000000");
                                     }
                                 }

@@ -261,9 +261,9 @@ namespace QSurvey
                 }
 
                 double xmin = -1.5707963267948966;
-                double ymin = -3.141592653589793;
+                double ymin = -Math.PI;
                 double xmax = 1.5707963267948966;
-                double ymax = 3.141592653589793;
+                double ymax = Math.PI;
                 double hMin = 0d;
                 double hMax = 0d;
                 findMinMax(ref xmin, ref ymin, ref xmax, ref ymax);
@@ -285,9 +285,9 @@ namespace QSurvey
                     QUADATIA.CoordLib.Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_startX, CGbParas.m_startY, 0d, ref bStart, ref lStart, ref height);
                     QUADATIA.CoordLib.Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_mostX, CGbParas.m_mostY, 0d, ref bMost, ref lMost, ref height);
                     double bLimitMin = -1.5707963267948966;
-                    double lLimitMin = -3.141592653589793;
+                    double lLimitMin = -Math.PI;
                     double bLimitMax = 1.5707963267948966;
-                    double lLimitMax = 3.141592653589793;
+                    double lLimitMax = Math.PI;
                     CGbParas.m_edgeBox.Xmin = Math.Max(bLimitMin, bStart);
                     if (bMost > bLimitMax)
                     {
@@ -399,9 +399,9 @@ namespace QSurvey
                     QUADATIA.CoordLib.Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_startX, CGbParas.m_startY, 0d, ref bStart, ref lStart, ref height);
                     QUADATIA.CoordLib.Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_mostX, CGbParas.m_mostY, 0d, ref bMost, ref lMost, ref height);
                     double bLimitMin = -1.5707963267948966;
-                    double lLimitMin = -3.141592653589793;
+                    double lLimitMin = -Math.PI;
                     double bLimitMax = 1.5707963267948966;
-                    double lLimitMax = 3.141592653589793;
+                    double lLimitMax = Math.PI;
                     CGbParas.m_edgeBox.Xmin = Math.Max(bLimitMin, bStart);
                     if (bMost > bLimitMax)
                     {

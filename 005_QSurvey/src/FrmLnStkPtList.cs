@@ -408,7 +408,7 @@ namespace QSurvey
 								{
 									// Converts decimal degrees to radians. For example, 30 gives
 									// about 0.5236. A field that does not parse becomes 0.
-									radB = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[2]) * 3.1415926535897931 / 180.0;
+									radB = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[2]) * Math.PI / 180.0;
 								}
 								catch
 								{
@@ -416,7 +416,7 @@ namespace QSurvey
 								}
 								try
 								{
-									radL = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[3]) * 3.1415926535897931 / 180.0;
+									radL = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[3]) * Math.PI / 180.0;
 								}
 								catch
 								{
@@ -460,7 +460,7 @@ namespace QSurvey
 							{
 								try
 								{
-									radB2 = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[2]) * 3.1415926535897931 / 180.0;
+									radB2 = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[2]) * Math.PI / 180.0;
 								}
 								catch
 								{
@@ -468,7 +468,7 @@ namespace QSurvey
 								}
 								try
 								{
-									radL2 = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[3]) * 3.1415926535897931 / 180.0;
+									radL2 = double.Parse(((string[])this.PtInfo[(int)this.ptIndex[0]])[3]) * Math.PI / 180.0;
 								}
 								catch
 								{
