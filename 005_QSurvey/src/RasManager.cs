@@ -573,14 +573,14 @@ namespace QSurvey
             bool result;
             // Error 632 (ERROR_INVALID_SIZE) means the dwSize value was rejected. Here it is
             // reported as no active link instead of an error.
-            if (rasResult == 632u)
+            if (rasResult == ERROR_INVALID_SIZE)
             {
                 result = false;
                 return result;
             }
             // Error 603 (ERROR_BUFFER_TOO_SMALL) with a nonzero size means more than one
             // connection exists. A second call is made with a buffer large enough for all of them.
-            if (rasResult == 603u && bufferSize != 0)
+            if (rasResult == ERROR_BUFFER_TOO_SMALL && bufferSize != 0)
             {
                 // The second call gets an array sized from the byte count reported by the first
                 // call, using whole RASCONN structures. For example, a 48-byte reply with a
@@ -591,7 +591,7 @@ namespace QSurvey
                 rasResult = RasManager.RasEnumConnections(connections, ref bufferSize, out connectionCount);
             }
             // This covers errors from either call. Only a result of 0 lets the array be read.
-            if (rasResult != 0u)
+            if (rasResult != SUCCESS)
             {
                 result = false;
                 return result;
@@ -622,11 +622,11 @@ namespace QSurvey
             int bufferSize = probe[0].dwSize;
             int connectionCount = 0;
             uint rasResult = RasManager.RasEnumConnections(probe, ref bufferSize, out connectionCount);
-            if (rasResult == 632u)
+            if (rasResult == ERROR_INVALID_SIZE)
             {
                 throw new Exception("The dwSize member of the RASCON structure passed to the function is incorrectly initialized.");
             }
-            if (rasResult == 603u && bufferSize != 0)
+            if (rasResult == ERROR_BUFFER_TOO_SMALL && bufferSize != 0)
             {
                 // The array is rebuilt to hold the byte count the first call asked for, divided by
                 // the size of one RASCONN. The probe is copied into slot 0 so that the dwSize
@@ -635,7 +635,7 @@ namespace QSurvey
                 connections[0] = probe[0];
                 rasResult = RasManager.RasEnumConnections(connections, ref bufferSize, out connectionCount);
             }
-            if (rasResult != 0u)
+            if (rasResult != SUCCESS)
             {
                 throw new Exception("RasEnumConnections failed with Ras error: " + rasResult);
             }
@@ -665,7 +665,7 @@ namespace QSurvey
                 uint rasResult = RasManager.RasEnumEntries(null, null, entries, ref bufferSize, out entryCount);
                 // Any nonzero result, not only a too-small buffer, leads to one retry with a
                 // larger array. If the retry also fails, an exception is thrown.
-                if (rasResult != 0u)
+                if (rasResult != SUCCESS)
                 {
                     RASENTRYNAME template = RASENTRYNAME.CreateStruct();
                     // The first call reports the buffer size it needs in bufferSize. The array is
@@ -678,7 +678,7 @@ namespace QSurvey
                     // give 300.
                     bufferSize = Convert.ToInt32(Marshal.SizeOf(template) * entries.Length);
                     rasResult = RasManager.RasEnumEntries(null, null, entries, ref bufferSize, out entryCount);
-                    if (rasResult != 0u)
+                    if (rasResult != SUCCESS)
                     {
                         throw new Exception(string.Format("RasEnumEntries returned errorcode {0}", rasResult));
                     }
