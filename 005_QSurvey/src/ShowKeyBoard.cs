@@ -107,22 +107,21 @@ namespace QSurvey
  
             if (fullscreen)
             {
-                // 0 is SW_HIDE. The work area is then widened to the full screen bounds so windows
+                // The work area is then widened to the full screen bounds so windows
                 // can cover the hidden taskbar.
-                ShowWindow(hwnd, 0); 
+                ShowWindow(hwnd, Program.SW_HIDE); 
                
                 Rectangle rectFull = Screen.PrimaryScreen.Bounds;
                 // The old work area is read into rectOld before it is overwritten. The restore
                 // branch writes rectOld back, so the caller must pass the same variable to both
                 // calls.
-                SystemParametersInfo(SPI_GETWORKAREA, 0, ref rectOld, 1);
-                SystemParametersInfo(SPI_SETWORKAREA, 0, ref rectFull, 1);
+                SystemParametersInfo(SPI_GETWORKAREA, 0, ref rectOld, Program.SPIF_UPDATEINIFILE);
+                SystemParametersInfo(SPI_SETWORKAREA, 0, ref rectFull, Program.SPIF_UPDATEINIFILE);
             }
             else
             {
-                // 5 is SW_SHOW.
-                ShowWindow(hwnd, 5); 
-                SystemParametersInfo(SPI_SETWORKAREA, 0, ref rectOld, 1);
+                ShowWindow(hwnd, Program.SW_SHOW); 
+                SystemParametersInfo(SPI_SETWORKAREA, 0, ref rectOld, Program.SPIF_UPDATEINIFILE);
             }
             return true;
         }
