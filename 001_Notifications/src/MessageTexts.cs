@@ -1,5 +1,5 @@
 // Stand-in for the obfuscator's hidden-string table that StartupNotice reads its text from
-// (shared/PLAN.md, README "Stand-ins"). It decodes nothing: it hands back the number as text.
+// (README "Stand-ins"). It decodes nothing: it hands back the number as text.
 namespace Notifications
 {
 	internal static class MessageTexts

@@ -1,5 +1,5 @@
-// Stand-ins for the obfuscator's hidden-string decryptors that 005's files call (shared/PLAN.md,
-// README "Stand-ins"). They decode nothing: each hands back its argument as text, so a name built
+// Stand-ins for the obfuscator's hidden-string decryptors that 005's files call (README
+// "Stand-ins"). They decode nothing: each hands back its argument as text, so a name built
 // from one is the same wherever it is built, but a job that needs the hidden text itself (SQL,
 // file patterns, upload codes, selection kinds) is limited (README).
 namespace SuE2vCbawhOowkovDA

@@ -1,5 +1,5 @@
 // Stand-in for the obfuscator's string decryptor that ctlConnectSet reads its model and port
-// names, file names, patterns and control names from (shared/PLAN.md, README "Stand-ins"). It
+// names, file names, patterns and control names from (README "Stand-ins"). It
 // decodes nothing: it hands back the text it is given.
 namespace QUADATIA.CommunicationLibrary
 {

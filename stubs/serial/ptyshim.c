@@ -1,4 +1,4 @@
-/* Stand-in for a real serial port's modem lines, loaded with LD_PRELOAD (shared/PLAN.md).
+/* Stand-in for a real serial port's modem lines, loaded with LD_PRELOAD.
  * Mono's SerialPort.Open sets DTR and RTS with TIOCMGET/TIOCMSET, which a pseudo-terminal
  * refuses with ENOTTY. This ioctl calls the real one and reports success for the modem-control
  * requests only when they fail that way, so a socat pseudo-terminal can stand for a COM port. */

@@ -1,4 +1,4 @@
-/* Stand-in for ZCore.dll, the handheld's hardware library (010 ZCore, shared/PLAN.md): the entry
+/* Stand-in for ZCore.dll, the handheld's hardware library (010 ZCore): the entry
  * points the program calls outside its own Windows CE checks. The Bluetooth and GPRS modems are
  * power switches kept here; the handheld model check is not offered (on other platforms ZCore
  * reports the model as unknown without calling it). Built by the build as libzcore.so and mapped

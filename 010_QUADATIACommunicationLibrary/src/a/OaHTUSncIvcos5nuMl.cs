@@ -1,6 +1,6 @@
 // Stand-in for the obfuscator's string table that the communication library reads its resource
 // keys (Properties/Resources.cs) and receiver command texts (ProtocolQuadatiaGps) from
-// (shared/PLAN.md, README "Stand-ins"). It decodes nothing: it hands back the number it is given,
+// (README "Stand-ins"). It decodes nothing: it hands back the number it is given,
 // as text.
 namespace a
 {
