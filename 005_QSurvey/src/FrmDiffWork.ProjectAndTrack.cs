@@ -19,7 +19,7 @@ namespace QSurvey
     {
         #region 工程
         /// <summary>
-        /// 新建或打开工程；已打开时关闭它（FrmMain.static.cs 的回退先关闭再重新打开）
+        /// 新建或打开工程；已打开时关闭它（FrmDiffWork.DemoAndBackup.cs 的回退先关闭再重新打开）
         /// </summary>
         private void menuFile_New_Click(object sender, EventArgs e)
         {

@@ -18,7 +18,7 @@ namespace QUADATIACrypto
 {
     internal static class Crypto
     {
-        // FrmMain.static.cs: the backup database's names, queries and the screenshot folder.
+        // FrmDiffWork.DemoAndBackup.cs: the backup database's names, queries and the screenshot folder.
         internal static string E9VEmTJ6Q(string text)
         {
             return text;
@@ -30,7 +30,7 @@ namespace Ln
 {
     internal static class EditPrj
     {
-        // FrmDiffWork.2.cs: the GIS upload's object and answer codes and date formats.
+        // FrmDiffWork.ReceiverEvents.cs: the GIS upload's object and answer codes and date formats.
         internal static string L(string text)
         {
             return text;
@@ -42,7 +42,7 @@ namespace CSharpAlgorithmLib
 {
     internal static class _CSharpClass
     {
-        // FrmDiffWork.2.Designer.cs: selection kinds, sign separators and messages.
+        // FrmDiffWork.RecordMenus.cs: selection kinds, sign separators and messages.
         internal static string FormEncription(int id, bool flag)
         {
             return id.ToString();
@@ -54,7 +54,7 @@ namespace QSurvey
 {
     internal static class Security
     {
-        // FrmDiffWork.4.cs: the selection kinds and the detail file's name marks.
+        // FrmDiffWork.MapMouse.cs: the selection kinds and the detail file's name marks.
         internal static string AS(string text)
         {
             return text;

@@ -82,7 +82,7 @@ namespace QSurvey
     }
 
     /// <summary>
-    /// 选中对象的类型（selectInfo.selectType）：点图层或码图点，with the names FrmDiffWork.7 draws
+    /// 选中对象的类型（selectInfo.selectType）：点图层或码图点，with the names FrmDiffWork.Drawing draws
     /// the selection by
     /// </summary>
     public static class PointOrDtl

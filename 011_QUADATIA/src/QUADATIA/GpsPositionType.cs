@@ -48,7 +48,7 @@ namespace QUADATIA
 
         // The receiver protocols (010) and the forms (005) name the same states in other words.
         // Each such name stands for the member it is set to; the switches over this type in 005
-        // (FrmDiffWork.3, CGbParas.BuildGGA) keep one name per state.
+        // (FrmDiffWork.PositionDisplay, CGbParas.BuildGGA) keep one name per state.
         Fix = FixPos, 基准站 = FixPos,
         Int = RTKInt, Fixed = RTKInt, RTK = RTKInt, RTKFIXED = RTKInt, RTKFix = RTKInt, RtkFix = RTKInt, RtFixedSolution = RTKInt, 固定解 = RTKInt,
         FloatRTK = RTKFloat, RTKFLOAT = RTKFloat, RtkFloat = RTKFloat, RtFloatSolution = RTKFloat, 浮点解 = RTKFloat,

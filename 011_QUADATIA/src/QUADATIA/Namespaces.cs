@@ -9,7 +9,7 @@ namespace QUADATIA.DataGeometry
 }
 
 // Namespaces that 005's files import beside QUADATIA.CoordLib (CDtlOprFuc and
-// MyRecordGPSCoordInfo: CoordLib; FrmDiffWork.6: QUADATIA.CoordLib.Locations) and use none of the
+// MyRecordGPSCoordInfo: CoordLib; FrmDiffWork.SelectionMenus: QUADATIA.CoordLib.Locations) and use none of the
 // types of.
 namespace CoordLib
 {
