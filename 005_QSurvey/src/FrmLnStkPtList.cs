@@ -185,26 +185,26 @@ namespace QSurvey
 			// geographic names depending on the datum projection flags.
 			if (CultureInfo.CurrentCulture.CompareInfo.Name != "zh-CN")
 			{
-				string text = string.Empty;
-				string text2 = string.Empty;
+				string northTitle = string.Empty;
+				string eastTitle = string.Empty;
 				if (CGbParas.m_TempPar == null || CGbParas.m_DatumPar.PPs.North)
 				{
-					text = "Northing";
+					northTitle = "Northing";
 				}
 				else
 				{
-					text = "Latitude";
+					northTitle = "Latitude";
 				}
 				if (CGbParas.m_TempPar == null || CGbParas.m_DatumPar.PPs.Eath)
 				{
-					text2 = "Easting";
+					eastTitle = "Easting";
 				}
 				else
 				{
-					text2 = "Longitude";
+					eastTitle = "Longitude";
 				}
-				this.lstCoorLib.Columns[4].Text = text;
-				this.lstCoorLib.Columns[5].Text = text2;
+				this.lstCoorLib.Columns[4].Text = northTitle;
+				this.lstCoorLib.Columns[5].Text = eastTitle;
 				this.lstCoorLib.Columns[6].Text = "Height";
 			}
 		}
@@ -220,29 +220,29 @@ namespace QSurvey
 				this.label1.Text = QSurvey.Properties.Resources.Stake_Note;
 				return;
 			}
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string northTitle = string.Empty;
+			string eastTitle = string.Empty;
 			if (CGbParas.m_TempPar == null || CGbParas.m_DatumPar.PPs.North)
 			{
-				text = "Northing";
+				northTitle = "Northing";
 			}
 			else
 			{
-				text = "Latitude";
+				northTitle = "Latitude";
 			}
 			if (CGbParas.m_TempPar == null || CGbParas.m_DatumPar.PPs.Eath)
 			{
-				text2 = "Easting";
+				eastTitle = "Easting";
 			}
 			else
 			{
-				text2 = "Longitude";
+				eastTitle = "Longitude";
 			}
 			this.label1.Text = string.Concat(new string[]
 			{
 				"Note: The data in format as \"Name B L H ",
-				text,
-				text2,
+				northTitle,
+				eastTitle,
 				" Height\" is available in any text file. Column split by \"Tab\"."
 			});
 		}
