@@ -28,12 +28,12 @@ namespace QSurvey
             X3 -= X2;
             Y3 -= Y2;
             // Negative azimuth undoes the line's rotation.
-            double num = -GetAzimuth(X1, Y1, X2, Y2);
-            double num2 = X3;
-            double num3 = Math.Cos(num);
-            double num4 = Math.Sin(num);
-            X3 = (num2 * num3) - (Y3 * num4);
-            Y3 = (num2 * num4) + (Y3 * num3);
+            double rotation = -GetAzimuth(X1, Y1, X2, Y2);
+            double oldX = X3;
+            double cos = Math.Cos(rotation);
+            double sin = Math.Sin(rotation);
+            X3 = (oldX * cos) - (Y3 * sin);
+            Y3 = (oldX * sin) + (Y3 * cos);
             if (Y3 > 0.0001)
             {
                 direction = 1;
@@ -64,26 +64,26 @@ namespace QSurvey
             double x = X2 - X1;
             double y = Y2 - Y1;
             double d = Math.Pow(((x * x) + (y * y)), 0.5);
-            double num = 0.0;
+            double azimuth = 0.0;
             // The quadrant tests overlap on the axes; later blocks overwrite earlier ones, so
             // order matters on boundaries.
             if ((x > 0.0) && (y > 0.0))
             {
-                num = Math.Asin(y / d);
+                azimuth = Math.Asin(y / d);
             }
             if ((x <= 0.0) && (y >= 0.0))
             {
-                num = 1.5707963267948966 + Math.Acos(y / d);
+                azimuth = 1.5707963267948966 + Math.Acos(y / d);
             }
             if ((x <= 0.0) && (y <= 0.0))
             {
-                num = 4.71238898038469 - Math.Acos(Math.Abs(y) / d);
+                azimuth = 4.71238898038469 - Math.Acos(Math.Abs(y) / d);
             }
             if ((x > 0.0) && (y < 0.0))
             {
-                num = 4.71238898038469 + Math.Asin(x / d);
+                azimuth = 4.71238898038469 + Math.Asin(x / d);
             }
-            return num;
+            return azimuth;
         }
 
         public static double LineAngle(MyLine L1, MyLine L2)
@@ -96,27 +96,27 @@ namespace QSurvey
         public static MyPoint LineIntersect(MyLine L1, MyLine L2)
         {
             MyPoint point = new MyPoint();
-            double num = (L1.A * L2.B) - (L2.A * L1.B);
+            double determinant = (L1.A * L2.B) - (L2.A * L1.B);
             // For parallel lines the returned point stays at (0,0) rather than signalling failure.
-            if (Math.Abs(num) >= 1E-13)
+            if (Math.Abs(determinant) >= 1E-13)
             {
-                point.X = ((L2.C * L1.B) - (L1.C * L2.B)) / num;
-                point.Y = ((L2.A * L1.C) - (L1.A * L2.C)) / num;
+                point.X = ((L2.C * L1.B) - (L1.C * L2.B)) / determinant;
+                point.Y = ((L2.A * L1.C) - (L1.A * L2.C)) / determinant;
             }
             return point;
         }
 
         public static bool LineIntersect(MyLine L1, MyLine L2, ref MyPoint point)
         {
-            double num = (L1.A * L2.B) - (L2.A * L1.B);
+            double determinant = (L1.A * L2.B) - (L2.A * L1.B);
             // This overload reports parallel lines as false and uses a looser 1E-10 threshold than
             // the one above.
-            if (Math.Abs(num) < 1E-10)
+            if (Math.Abs(determinant) < 1E-10)
             {
                 return false;
             }
-            point.X = ((L2.C * L1.B) - (L1.C * L2.B)) / num;
-            point.Y = ((L2.A * L1.C) - (L1.A * L2.C)) / num;
+            point.X = ((L2.C * L1.B) - (L1.C * L2.B)) / determinant;
+            point.Y = ((L2.A * L1.C) - (L1.A * L2.C)) / determinant;
             return true;
         }
 
@@ -133,11 +133,11 @@ namespace QSurvey
             X = Dist * Math.Cos(Angel);
             Y = Dist * Math.Sin(Angel);
             double azimuth = GetAzimuth(X1, Y1, X2, Y2);
-            double num2 = X;
-            double num3 = Math.Cos(azimuth);
-            double num4 = Math.Sin(azimuth);
-            X = (num2 * num3) - (Y * num4);
-            Y = (num2 * num4) + (Y * num3);
+            double oldX = X;
+            double cos = Math.Cos(azimuth);
+            double sin = Math.Sin(azimuth);
+            X = (oldX * cos) - (Y * sin);
+            Y = (oldX * sin) + (Y * cos);
             X += X2;
             Y += Y2;
         }
@@ -154,11 +154,11 @@ namespace QSurvey
             X = Dist * Math.Cos(Angel);
             Y = Dist * Math.Sin(Angel);
             double azimuth = GetAzimuth(X1, Y1, X2, Y2);
-            double num2 = X;
-            double num3 = Math.Cos(azimuth);
-            double num4 = Math.Sin(azimuth);
-            X = (num2 * num3) - (Y * num4);
-            Y = (num2 * num4) + (Y * num3);
+            double oldX = X;
+            double cos = Math.Cos(azimuth);
+            double sin = Math.Sin(azimuth);
+            X = (oldX * cos) - (Y * sin);
+            Y = (oldX * sin) + (Y * cos);
             X += X3;
             Y += Y3;
         }
@@ -207,7 +207,7 @@ namespace QSurvey
 
         public static double PolygonArea(MyPoint[] Points)
         {
-            double num = 0.0;
+            double sum = 0.0;
             // Fewer than three vertices returns 0 after showing a message.
             int length = Points.GetLength(0);
             if (length < 3)
@@ -219,9 +219,9 @@ namespace QSurvey
             {
                 // Shoelace sum, where the modulo closes the ring back to the first vertex. The
                 // unit square gives 2, halved to an area of 1.
-                num += (Points[i].X * Points[(i + 1) % length].Y) - (Points[(i + 1) % length].X * Points[i].Y);
+                sum += (Points[i].X * Points[(i + 1) % length].Y) - (Points[(i + 1) % length].X * Points[i].Y);
             }
-            return Math.Abs((double) (num / 2.0));
+            return Math.Abs(sum / 2.0);
         }
     }
 
@@ -298,12 +298,12 @@ namespace QSurvey
 
         public MyLine(MyPoint P, double k)
         {
-            double num = P.Y - (k * P.X);
+            double intercept = P.Y - (k * P.X);
             this._K = k;
-            this._D = num;
+            this._D = intercept;
             this._A = k;
             this._B = -1.0;
-            this._C = num;
+            this._C = intercept;
         }
 
         public MyLine(double x1, double y1, double x2, double y2)
