@@ -15,40 +15,37 @@ namespace QSurvey
     {
         private void extendBox()
         {
-            double num5 = CGbParas.m_dScale;
             // 0.00022222222222222223 is 1/4500, the inverse of the 4500 factor zoom() uses to
             // derive m_dScale, so both functions agree on scale.
-            double num4 = 0.00022222222222222223;
-            double num3 = 0.5;
             // Half the ground span per pixel. With m_dScale 4500 this is 4500 * (1/4500) * 0.5 =
             // 0.5, so a 320-pixel-wide picture box spans 160 units either side of the centre.
-            double num = (num5 * num4) * num3;
+            double halfSpanPerPixel = (CGbParas.m_dScale * 0.00022222222222222223) * 0.5;
             // X is paired with the picture height and Y with the width, so X runs vertically on
             // screen and Y horizontally. zoom() keeps the same pairing.
-            CGbParas.m_startX = CGbParas.m_dCenterX - (num * this.picWork.Height);
-            CGbParas.m_startY = CGbParas.m_dCenterY - (num * this.picWork.Width);
+            CGbParas.m_startX = CGbParas.m_dCenterX - (halfSpanPerPixel * this.picWork.Height);
+            CGbParas.m_startY = CGbParas.m_dCenterY - (halfSpanPerPixel * this.picWork.Width);
             // Mirroring the start about the centre keeps the centre exactly in the middle of the
             // box.
             CGbParas.m_mostX = (2.0 * CGbParas.m_dCenterX) - CGbParas.m_startX;
             CGbParas.m_mostY = (2.0 * CGbParas.m_dCenterY) - CGbParas.m_startY;
-            double num6 = 0.0;
-            double num7 = 0.0;
-            double num8 = 0.0;
-            double num9 = 0.0;
-            double num12 = 0.0;
+            double startB = 0.0;
+            double mostB = 0.0;
+            double startL = 0.0;
+            double mostL = 0.0;
+            double height = 0.0;
             // Only the latitude and longitude outputs are used. The height output is written twice
             // and discarded.
-            Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_startX, CGbParas.m_startY, 0.0, ref num6, ref num8, ref num12);
-            Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_mostX, CGbParas.m_mostY, 0.0, ref num7, ref num9, ref num12);
-            double num10 = -1.5707963267948966; double num11 = -Math.PI;
-            double num13 = 1.5707963267948966; double num14 = Math.PI;
+            Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_startX, CGbParas.m_startY, 0.0, ref startB, ref startL, ref height);
+            Coord.xyhtoBLH(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_mostX, CGbParas.m_mostY, 0.0, ref mostB, ref mostL, ref height);
+            double minB = -1.5707963267948966; double minL = -Math.PI;
+            double maxB = 1.5707963267948966; double maxL = Math.PI;
             // The converted corners are clamped to a latitude of ±π/2 and a longitude of ±π, so
             // the box never leaves valid radian ranges before it becomes the screen transform.
-            CGbParas.m_edgeBox.Xmin = Math.Max(num10, num6);
-            if (num7 > num13) CGbParas.m_edgeBox.Xmax = num13; else CGbParas.m_edgeBox.Xmax = num7;
+            CGbParas.m_edgeBox.Xmin = Math.Max(minB, startB);
+            if (mostB > maxB) CGbParas.m_edgeBox.Xmax = maxB; else CGbParas.m_edgeBox.Xmax = mostB;
 
-            CGbParas.m_edgeBox.Ymin = Math.Max(num11, num8);
-            if (num9 > num14) CGbParas.m_edgeBox.Ymax = num14; else CGbParas.m_edgeBox.Ymax = num9;
+            CGbParas.m_edgeBox.Ymin = Math.Max(minL, startL);
+            if (mostL > maxL) CGbParas.m_edgeBox.Ymax = maxL; else CGbParas.m_edgeBox.Ymax = mostL;
 
             // The transform maps the geographic box onto the picture box's pixel rectangle. It
             // must be rebuilt after every change to the edge box, or screen taps and drawing use
