@@ -768,11 +768,11 @@ namespace QSurvey
                 // The old box, transform and plane bounds are saved so that a rejected zoom can be
                 // rolled back fully.
                 EdgeBox ebox = CGbParas.m_edgeBox;
-                CoordConvertParams params2 = CGbParas.m_ConvertParams;
-                double num = CGbParas.m_startX;
-                double num2 = CGbParas.m_startY;
-                double num3 = CGbParas.m_mostX;
-                double num4 = CGbParas.m_mostY;
+                CoordConvertParams oldParams = CGbParas.m_ConvertParams;
+                double oldStartX = CGbParas.m_startX;
+                double oldStartY = CGbParas.m_startY;
+                double oldMostX = CGbParas.m_mostX;
+                double oldMostY = CGbParas.m_mostY;
                 VectorLayer.GetZoomParams(ref CGbParas.m_ConvertParams, ref CGbParas.m_edgeBox, zoomscale, this.picWork.ClientRectangle);
                 // If the box is wider than 2π radians of longitude, the zoom-out has gone past the
                 // whole globe. The old view is restored, and the early return also skips the
@@ -780,23 +780,23 @@ namespace QSurvey
                 if (CGbParas.m_edgeBox.Width > 6.2831853071795862)
                 {
                     CGbParas.m_edgeBox = ebox;
-                    CGbParas.m_ConvertParams = params2;
+                    CGbParas.m_ConvertParams = oldParams;
                     return;
                 }
                 else
                 {
-                    double num6 = 0.0;
-                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmin, CGbParas.m_edgeBox.Ymin, 0.0, ref CGbParas.m_startX, ref CGbParas.m_startY, ref num6);
-                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmax, CGbParas.m_edgeBox.Ymax, 0.0, ref CGbParas.m_mostX, ref CGbParas.m_mostY, ref num6);
-                    double num7 = Math.Abs((double)(CGbParas.m_mostY - CGbParas.m_startY)) / ((double)this.picWork.Width);
-                    double num8 = Math.Abs((double)(CGbParas.m_mostX - CGbParas.m_startX)) / ((double)this.picWork.Height);
+                    double height = 0.0;
+                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmin, CGbParas.m_edgeBox.Ymin, 0.0, ref CGbParas.m_startX, ref CGbParas.m_startY, ref height);
+                    Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, CGbParas.m_edgeBox.Xmax, CGbParas.m_edgeBox.Ymax, 0.0, ref CGbParas.m_mostX, ref CGbParas.m_mostY, ref height);
+                    double yPerPixel = Math.Abs(CGbParas.m_mostY - CGbParas.m_startY) / this.picWork.Width;
+                    double xPerPixel = Math.Abs(CGbParas.m_mostX - CGbParas.m_startX) / this.picWork.Height;
                     // This is the inverse of extendBox: ground units per pixel times 4500 gives
                     // the scale. Below 0.5 the zoom-in is rejected and every saved bound is
                     // restored.
-                    double num5 = Math.Max(num7, num8) * 4500.0;
-                    if (num5 > 0.5)
+                    double newScale = Math.Max(yPerPixel, xPerPixel) * 4500.0;
+                    if (newScale > 0.5)
                     {
-                        CGbParas.m_dScale = num5;
+                        CGbParas.m_dScale = newScale;
                         // The new centre is the midpoint of the projected corners, so a later
                         // extendBox reproduces this extent.
                         CGbParas.m_dCenterX = (CGbParas.m_mostX + CGbParas.m_startX) * 0.5;
@@ -805,11 +805,11 @@ namespace QSurvey
                     else
                     {
                         CGbParas.m_edgeBox = ebox;
-                        CGbParas.m_ConvertParams = params2;
-                        CGbParas.m_startX = num;
-                        CGbParas.m_startY = num2;
-                        CGbParas.m_mostX = num3;
-                        CGbParas.m_mostY = num4;
+                        CGbParas.m_ConvertParams = oldParams;
+                        CGbParas.m_startX = oldStartX;
+                        CGbParas.m_startY = oldStartY;
+                        CGbParas.m_mostX = oldMostX;
+                        CGbParas.m_mostY = oldMostY;
                     }
                 }
             }
