@@ -240,7 +240,7 @@ namespace QSurvey
                         // nothing is recorded.
                         if (CGbParas.sdata.m_visDtlPts)
                         {
-                            bool flag2 = false;
+                            bool accepted = false;
                             CDwDtl w = new CDwDtl();
                             w.dtlTime = this.m_strTime;
                             w.dtlB = this.m_dB;
@@ -279,8 +279,8 @@ namespace QSurvey
                                 FrmViewDtl dtl = new FrmViewDtl();
                                 // Example: with first index 1, step 2, 5 stored points and
                                 // dtlDetla 0, the suggested name number is 1 + 5 * 2 = 11.
-                                int num = CGbParas.sdata.m_FirstPtIndex + ((this.m_dtlLyr.m_dwDtl.Count - this.dtlDetla) * CGbParas.sdata.m_NameStep);
-                                dtl.txtPtName.Text = CGbParas.sdata.m_DtlPreName + num.ToString() + CGbParas.sdata.m_DtlEndName;
+                                int nameNumber = CGbParas.sdata.m_FirstPtIndex + ((this.m_dtlLyr.m_dwDtl.Count - this.dtlDetla) * CGbParas.sdata.m_NameStep);
+                                dtl.txtPtName.Text = CGbParas.sdata.m_DtlPreName + nameNumber.ToString() + CGbParas.sdata.m_DtlEndName;
                                 if (this.m_dtlLyr.m_dwDtl.Count == 0)
                                 {
                                     dtl.txtPtMark.Text = CGbParas.sdata.m_DtlPtMark;
@@ -307,22 +307,20 @@ namespace QSurvey
                                 }
                                 else if (CGbParas.sdata._blhtype == QUADATIA.CoordLib.BLHType.DD)
                                 {
-                                    double num2 = (w.dtlB * 180.0) / Math.PI;
-                                    dtl.txtB.Text = num2.ToString("0.00000000");
-                                    double num3 = (w.dtlL * 180.0) / Math.PI;
-                                    dtl.txtL.Text = num3.ToString("0.00000000");
+                                    dtl.txtB.Text = ((w.dtlB * 180.0) / Math.PI).ToString("0.00000000");
+                                    dtl.txtL.Text = ((w.dtlL * 180.0) / Math.PI).ToString("0.00000000");
                                 }
                                 dtl.txtH.Text = w.dtlH.ToString();
                                 dtl.txtX.Text = w.dtlx.ToString();
                                 dtl.txtY.Text = w.dtly.ToString();
                                 dtl.txtheight.Text = w.dtlz.ToString();
-                                // Cancelling the dialog leaves flag2 false. The point is dropped,
+                                // Cancelling the dialog leaves accepted false. The point is dropped,
                                 // yet the method still returns true.
                                 if (dtl.ShowDialog() == DialogResult.OK)
                                 {
                                     w.ptNote = dtl.txtPtMark.Text;
                                     w.ptName = dtl.txtPtName.Text;
-                                    flag2 = true;
+                                    accepted = true;
                                     this.m_bForceReDraw = true;
                                 }
                             }
@@ -330,12 +328,12 @@ namespace QSurvey
                             {
                                 // Automatic names ignore the name step and the suffix, unlike
                                 // manual names.
-                                int num4 = CGbParas.sdata.m_FirstPtIndex + (this.m_dtlLyr.m_dwDtl.Count - this.dtlDetla);
-                                w.ptName = CGbParas.sdata.m_DtlPreName + num4.ToString();
+                                int nameNumber = CGbParas.sdata.m_FirstPtIndex + (this.m_dtlLyr.m_dwDtl.Count - this.dtlDetla);
+                                w.ptName = CGbParas.sdata.m_DtlPreName + nameNumber.ToString();
                                 w.ptNote = CGbParas.sdata.m_DtlPtMark;
-                                flag2 = true;
+                                accepted = true;
                             }
-                            if (flag2)
+                            if (accepted)
                             {
                                 if (this.m_dtlLyr == null)
                                 {
@@ -345,30 +343,28 @@ namespace QSurvey
                                 // If formatting or the file check fails later, the layer keeps a
                                 // point that the file does not have.
                                 this.m_dtlLyr.m_dwDtl.Add(w);
-                                string str = string.Empty;
-                                string str2 = string.Empty;
+                                string bText = string.Empty;
+                                string lText = string.Empty;
                                 try
                                 {
                                     if (CGbParas.sdata._blhtype == QUADATIA.CoordLib.BLHType.DMS)
                                     {
                                         this.dms.Radian = w.dtlB;
-                                        str = this.dms.ToString(CDms.StringType.DD_MM_SS, true, true);
+                                        bText = this.dms.ToString(CDms.StringType.DD_MM_SS, true, true);
                                         this.dms.Radian = w.dtlL;
-                                        str2 = this.dms.ToString(CDms.StringType.DD_MM_SS, true, false);
+                                        lText = this.dms.ToString(CDms.StringType.DD_MM_SS, true, false);
                                     }
                                     else if (CGbParas.sdata._blhtype == QUADATIA.CoordLib.BLHType.DDFF)
                                     {
                                         this.dms.Radian = w.dtlB;
-                                        str = this.dms.ToString(CDms.StringType.DDMM_MM, true, true);
+                                        bText = this.dms.ToString(CDms.StringType.DDMM_MM, true, true);
                                         this.dms.Radian = w.dtlL;
-                                        str2 = this.dms.ToString(CDms.StringType.DDMM_MM, true, false);
+                                        lText = this.dms.ToString(CDms.StringType.DDMM_MM, true, false);
                                     }
                                     else if (CGbParas.sdata._blhtype == QUADATIA.CoordLib.BLHType.DD)
                                     {
-                                        double num5 = (w.dtlB * 180.0) / Math.PI;
-                                        str = num5.ToString("0.00000000");
-                                        double num6 = (w.dtlL * 180.0) / Math.PI;
-                                        str2 = num6.ToString("0.00000000");
+                                        bText = ((w.dtlB * 180.0) / Math.PI).ToString("0.00000000");
+                                        lText = ((w.dtlL * 180.0) / Math.PI).ToString("0.00000000");
                                     }
                                 }
                                 catch (Exception)
@@ -378,14 +374,14 @@ namespace QSurvey
                                 // One tab-separated record: name, time, B, L, H, x, y, z, note,
                                 // solution type, HDOP. B and L use the same angle format as the
                                 // display.
-                                string str3 = w.ptName + "\t" + w.dtlTime + "\t" + str + "\t" + str2 + "\t" + w.dtlH.ToString() + "\t" + w.dtlx.ToString() + "\t" + w.dtly.ToString() + "\t" + w.dtlz.ToString() + "\t" + w.ptNote + "\t" + w.solType + "\t" + w.hdop.ToString();
+                                string record = w.ptName + "\t" + w.dtlTime + "\t" + bText + "\t" + lText + "\t" + w.dtlH.ToString() + "\t" + w.dtlx.ToString() + "\t" + w.dtly.ToString() + "\t" + w.dtlz.ToString() + "\t" + w.ptNote + "\t" + w.solType + "\t" + w.hdop.ToString();
                                 // The file is only appended to. If it is missing, the point is not
                                 // written and false is returned.
                                 if (System.IO.File.Exists(CGbParas.m_dtlFile))
                                 {
                                     using (StreamWriter writer = new StreamWriter(CGbParas.m_dtlFile, true))
                                     {
-                                        writer.WriteLine(str3);
+                                        writer.WriteLine(record);
                                     }
                                 }
                                 else
