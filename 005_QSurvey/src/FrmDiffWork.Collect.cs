@@ -432,7 +432,7 @@ namespace QSurvey
         /// </summary>
         private void handAddTemp(int xx, int yy)
         {
-            double num;
+            double height;
             this.tempPts.Add(new Point(xx, yy));
             PointD zd = VectorLayer.ScreenToClient(CGbParas.m_ConvertParams, xx, yy);
             // In line-width mode the tap goes to CalcTempCoord instead of the survey lists, and no
@@ -442,9 +442,9 @@ namespace QSurvey
                 this.temp.tempB = zd.X;
                 this.temp.tempL = zd.Y;
                 this.temp.tempH = 0f;
-                num = 0.0;
-                Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, this.temp.tempB, this.temp.tempL, (double)this.temp.tempH, ref this.temp.tempX, ref this.temp.tempY, ref num);
-                this.temp.tempZ = (float)num;
+                height = 0.0;
+                Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, this.temp.tempB, this.temp.tempL, this.temp.tempH, ref this.temp.tempX, ref this.temp.tempY, ref height);
+                this.temp.tempZ = (float)height;
                 this.temp.tempDate = this.m_date;
                 this.temp.tempTime = this.m_time;
                 this.temp.tempAnteHeight = CGbParas.sdata.m_AnteH;
@@ -462,16 +462,14 @@ namespace QSurvey
             }
             else
             {
-                QUADATIA.CoordLib.QUADATIADatumPar mDatumPar = CGbParas.m_DatumPar;
-                QUADATIATempPar mTempPar = CGbParas.m_TempPar;
-                double calcB = 0.0;
-                double calcL = 0.0;
-                double num3 = 0.0;
-                Coord.BLHtoxyh(mDatumPar, mTempPar, zd.X, zd.Y, 0.0, ref calcB, ref calcL, ref num3);
+                double calcX = 0.0;
+                double calcY = 0.0;
+                double calcH = 0.0;
+                Coord.BLHtoxyh(CGbParas.m_DatumPar, CGbParas.m_TempPar, zd.X, zd.Y, 0.0, ref calcX, ref calcY, ref calcH);
                 this.calcTemp.calcB = zd.X;
                 this.calcTemp.calcL = zd.Y;
-                this.calcTemp.calcx = calcB;
-                this.calcTemp.calcy = calcL;
+                this.calcTemp.calcx = calcX;
+                this.calcTemp.calcy = calcY;
                 this.CalcTempCoord.Add(this.calcTemp);
             }
         }
@@ -506,12 +504,11 @@ namespace QSurvey
                     {
                         // The sound is stopped before the modal confirmation so that it does not
                         // keep playing while the dialog waits.
-                        FrmDiffWork par = this;
                         if (CGbParas.sdata.m_soundNote)
                         {
                             MySoundPlayer.Stop();
                         }
-                        FrmSureAdd add = new FrmSureAdd(par);
+                        FrmSureAdd add = new FrmSureAdd(this);
                         if (add.ShowDialog() == DialogResult.OK)
                         {
                             this.TempCoor.Add(this.temp);
