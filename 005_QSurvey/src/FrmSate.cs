@@ -30,7 +30,7 @@ namespace QSurvey
         bool listSate;
         bool viewSate;
         public byte m_solType;   //解状态
-        int num;                 //卫星数
+        int satCount;            //卫星数
         bool recordGGA;
 
         string txtggaPath = string.Empty;//gga输出路径
@@ -341,12 +341,12 @@ namespace QSurvey
                 try
                 {
                     bufSat.Clear();
-                    // num starts as the total tracked count and is reduced for each satellite
+                    // satCount starts as the total tracked count and is reduced for each satellite
                     // below the cutoff elevation. It therefore ends equal to bufSat.Count, and
-                    // myDraw indexes bufSat from 0 to num-1 on that basis.
-                    num = m.Count;
+                    // myDraw indexes bufSat from 0 to satCount-1 on that basis.
+                    satCount = m.Count;
                     //如卫星数据存在,则将卫星数据放入卫星缓冲区中
-                    if (num > 0)
+                    if (satCount > 0)
                     {
                         Dictionary<int, QUADATIA.CommunicationLibrary.satellite>.Enumerator enumrator= m.GetEnumerator();
                         while(enumrator.MoveNext())
@@ -357,7 +357,7 @@ namespace QSurvey
                             }
                             else
                             {
-                                num--;
+                                satCount--;
                             }
                         }
                     }
@@ -442,7 +442,7 @@ namespace QSurvey
                     SolidBrush myBrush = new SolidBrush(Color.Green);
                     int i_Snr = 0;
                     //绘制卫星高度角和方位角
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < satCount; i++)
                     {
                         i_Snr = i_Snr + 1;
                         string prn = bufSat[i].Prn.ToString();//卫星PRN号
@@ -488,7 +488,7 @@ namespace QSurvey
                         }
 
                         //计数卫星绘制SNR的位置
-                        picSnro.Width = num * 19 + 5 < panel2.Width ? panel2.Width - 3 : num * 19 + 5;//图每个卫星默认位置    
+                        picSnro.Width = satCount * 19 + 5 < panel2.Width ? panel2.Width - 3 : satCount * 19 + 5;//图每个卫星默认位置    
                         // Bars sit 19 px apart, starting at x = 5. The bar for the third satellite
                         // starts at x = 43.
                         int step_H = 5 + 19 * (i_Snr - 1);   //绘制SNR矩形起始x轴
@@ -533,7 +533,7 @@ namespace QSurvey
                     ListViewItem satelite = null;
                     int a = 0;
                     lstSate.Items.Clear();
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < satCount; i++)
                     {
                         a = bufSat[i].Prn;
                         satelite = new ListViewItem(a.ToString());
@@ -549,7 +549,7 @@ namespace QSurvey
                         // Each snapshot is appended as a time line and header lines, followed by
                         // one comma-separated row per satellite.
                         WinceMethod.AppendStringToFile(path, labTime.Text + "\r\n" + Properties.Resources.Sate_FileRecSV + "\r\n" + Properties.Resources.Sate_FileRecEle + "\r\n" + Properties.Resources.Sate_FileRecAzi + "\r\n" + Properties.Resources.Sate_FileRecSnr, true);
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < satCount; i++)
                         {
                             // bufSat already holds only satellites at or above the cutoff, so this
                             // test passes for every row written here.

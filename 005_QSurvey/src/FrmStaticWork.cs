@@ -160,8 +160,8 @@ namespace QSurvey
             this.Invoke(new EventHandler(
                 (a,b)=>{
                     bufSat.Clear();
-                    num = m.Count;
-                    if (num > 0)
+                    satCount = m.Count;
+                    if (satCount > 0)
                     {
                         foreach (var item in m)
                         {
@@ -171,7 +171,7 @@ namespace QSurvey
                             }
                             else
                             {
-                                num--;
+                                satCount--;
                             }
                         }
                     }
@@ -511,7 +511,7 @@ namespace QSurvey
 
 
 
-        int num;
+        int satCount;
         /// <summary>
         /// 手簿自定义显示
         /// </summary>
@@ -522,7 +522,7 @@ namespace QSurvey
                 try
                 {
                     System.Threading.Monitor.Enter(bufSat);
-                    if (num > 0)
+                    if (satCount > 0)
                     {
 
                         System.Drawing.Image img = Properties.Resources.satellit;
@@ -533,7 +533,7 @@ namespace QSurvey
                         System.Drawing.Font f = new System.Drawing.Font(Properties.Resources.Sate_Font, 10, System.Drawing.FontStyle.Regular);
                         System.Drawing.SolidBrush newBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Green);
                         int m = 0;
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < satCount; i++)
                         {
                             m = m + 1;
                             string strSatNumber = bufSat[i].Prn.ToString();
