@@ -135,7 +135,7 @@ namespace QSurvey {
                                         Ft.ptLayerShow(disRect, m_CurrentOperation,this.m_PanXorRect);
                                         if (SelectInfo.Count > 0) {
                                             foreach (selectInfo sinfo in this.SelectInfo) {
-                                                if (sinfo.selectType == "ptlayer" && sinfo.selectFea == lyr.LayerName) {
+                                                if (sinfo.selectType == PointOrDtl.IsPoint && sinfo.selectFea == lyr.LayerName) {
                                                     Ft.ptDrawSelect(sinfo.selectNum);
                                                 }
                                             }
@@ -218,7 +218,7 @@ namespace QSurvey {
                 //绘制选中点，菜单中的编辑
                 if (this.SelectInfo.Count > 0) {
                     foreach (selectInfo sinfo in this.SelectInfo) {
-                        if (sinfo.selectType == "dtlpts") {
+                        if (sinfo.selectType == PointOrDtl.IsDetail) {
                             // selectNum is used directly as an index into m_dwDtl, so it has to
                             // stay valid whenever detail points are removed.
                             Point ptScr = VectorLayer.ClientToScreen(CGbParas.m_ConvertParams, m_dtlLyr.m_dwDtl[sinfo.selectNum].dtlB, m_dtlLyr.m_dwDtl[sinfo.selectNum].dtlL);
