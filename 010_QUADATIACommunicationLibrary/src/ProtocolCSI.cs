@@ -126,7 +126,7 @@ namespace QUADATIA.CommunicationLibrary
                     // This is state 1, looking for the two-byte terminator. The copied length runs
                     // from startIndex through i + 1, so the terminator is included. For example, a
                     // header at 5 and a terminator at 40..41 give 41 + 1 - 5 = 37 bytes.
-                    if (buf[i] == 13 && buf[i + 1] == 10)
+                    if (buf[i] == CommLibGlobal.CR && buf[i + 1] == CommLibGlobal.LF)
                     {
                         PCsiInfo = new byte[i + 1 - startIndex + 1];
                         buf.CopyTo(startIndex, PCsiInfo, 0, PCsiInfo.Length);

@@ -2142,8 +2142,8 @@ namespace QUADATIA.CommunicationLibrary
             FillChecksum(buf);
             // CR and LF follow the checksum byte. GetFrameLength does not count them, so a
             // received frame is taken as payload + 7 bytes and the terminator is ignored.
-            buf[data.Length + 7] = 0x0D;
-            buf[data.Length + 8] = 0x0A;
+            buf[data.Length + 7] = CommLibGlobal.CR;
+            buf[data.Length + 8] = CommLibGlobal.LF;
             return buf;
         }
 
