@@ -327,26 +327,26 @@ namespace QUADATIA.CommunicationLibrary
             //4、最后有"*" + "CHECKSUM" 作为结尾，CHECKSUM是其之前的所有数据域(逗号分隔域)的XOR校验和结果。
             //参考NovAtlel P414
             byte RevCheckSum = 0x00;
-            // nHit is the scan state: 0 looks for "$G", 1 looks for '*', 2 looks for CR LF. flag
+            // nHit is the scan state: 0 looks for "$G", 1 looks for '*', 2 looks for CR LF. dollarSeen
             // marks that the previous byte was '$', and preDollorSite holds that '$' index.
-            int nHit = 0, i, j, preDollorSite = 0, flag = 0;
+            int nHit = 0, i, j, preDollorSite = 0, dollarSeen = 0;
             for (i = 0; i < buf.Count; i++)
             {
                 switch (nHit)
                 {
                     //找$
                     case 0:
-                        switch (flag)
+                        switch (dollarSeen)
                         {
                             case 0:
                                 if (buf[i] == '$')
                                 {
-                                    flag = 1;
+                                    dollarSeen = 1;
                                     preDollorSite = i;
                                 }
                                 break;
                             case 1:
-                                flag = 0;//清空标志
+                                dollarSeen = 0;//清空标志
                                 // Only sentences whose talker ID starts with 'G' are tracked. Any
                                 // other byte after '$' sends the scan back to looking for '$'.
                                 if (buf[i] == 'G')      //Location数据、可见卫星
@@ -402,7 +402,7 @@ namespace QUADATIA.CommunicationLibrary
                                     tmp = new byte[i - preDollorSite];
                                     buf.CopyTo(preDollorSite, tmp, 0, i - preDollorSite);
                                     buf.RemoveRange(preDollorSite, i + 2 - preDollorSite);
-                                    flag = 0;
+                                    dollarSeen = 0;
                                     // The match was removed from buf, so the scan restarts from
                                     // index 0. The for loop's i++ makes this 0.
                                     i = -1;
@@ -491,25 +491,25 @@ namespace QUADATIA.CommunicationLibrary
                     y = Msg.Time.Data.Year;
                     m = Msg.Time.Data.Month;
                     d = Msg.Time.Data.Day;
-                    bool flag = true;
+                    bool timeTrusted = true;
 
                     #region 限制范围
-                    // Out-of-range parts are clamped to values that still build a DateTime. flag
+                    // Out-of-range parts are clamped to values that still build a DateTime. timeTrusted
                     // then stops GetNew from being set, so the clamped time is stored but not
                     // reported as new. A day of 31 in a 30-day month is not clamped and will
                     // throw.
-                    if (y < 1981) { y = 1981; flag = false; }
-                    if (y > 2100) { y = 2100; flag = false; }
-                    if (m < 1) { m = 1; flag = false; }
-                    if (m > 12) { m = 12; flag = false; }
-                    if (d < 1) { d = 1; flag = false; }
-                    if (d > 31) { d = 20; flag = false; }
-                    if (hour < 0) { hour = 0; flag = false; }
-                    if (hour > 24) { hour = 20; flag = false; }
-                    if (min < 0) { min = 0; flag = false; }
-                    if (min > 60) { min = 20; flag = false; }
-                    if (sec < 0) { sec = 0; flag = false; }
-                    if (sec > 60) { sec = 20; flag = false; }
+                    if (y < 1981) { y = 1981; timeTrusted = false; }
+                    if (y > 2100) { y = 2100; timeTrusted = false; }
+                    if (m < 1) { m = 1; timeTrusted = false; }
+                    if (m > 12) { m = 12; timeTrusted = false; }
+                    if (d < 1) { d = 1; timeTrusted = false; }
+                    if (d > 31) { d = 20; timeTrusted = false; }
+                    if (hour < 0) { hour = 0; timeTrusted = false; }
+                    if (hour > 24) { hour = 20; timeTrusted = false; }
+                    if (min < 0) { min = 0; timeTrusted = false; }
+                    if (min > 60) { min = 20; timeTrusted = false; }
+                    if (sec < 0) { sec = 0; timeTrusted = false; }
+                    if (sec > 60) { sec = 20; timeTrusted = false; }
                     #endregion
 
                     bool nextDay = false;
@@ -533,7 +533,7 @@ namespace QUADATIA.CommunicationLibrary
                     Msg.Time.Data = new DateTime(y, (byte)m, (byte)d, (byte)hour, (byte)min, (byte)sec);
                     if (nextDay)
                     { Msg.Time.Data = Msg.Time.Data.AddDays(1); }
-                    if (flag)
+                    if (timeTrusted)
                         Msg.Time.GetNew = true;
                 }
                 #endregion
@@ -777,21 +777,21 @@ namespace QUADATIA.CommunicationLibrary
                         strs[1].Substring(4)};
                     int year = (int)MyParse(strs[4]), month = (int)MyParse(strs[3]), day = (int)MyParse(strs[2])
                         , hour = (int)MyParse(value[0]), min = (int)MyParse(value[1]), sec = (int)(MyParse(value[2]) + 0.5);
-                    bool flag = true;//是否表示时间可信
+                    bool timeTrusted = true;//是否表示时间可信
 
                     #region 限制范围
-                    if (year < 1981) { year = 1981; flag = false; }
-                    if (year > 2100) { year = 2100; flag = false; }
-                    if (month < 1) { month = 1; flag = false; }
-                    if (month > 12) { month = 12; flag = false; }
-                    if (day < 1) { day = 1; flag = false; }
-                    if (day > 31) { day = 20; flag = false; }
-                    if (hour < 0) { hour = 0; flag = false; }
-                    if (hour > 24) { hour = 20; flag = false; }
-                    if (min < 0) { min = 0; flag = false; }
-                    if (min > 60) { min = 20; flag = false; }
-                    if (sec < 0) { sec = 0; flag = false; }
-                    if (sec > 60) { sec = 20; flag = false; }
+                    if (year < 1981) { year = 1981; timeTrusted = false; }
+                    if (year > 2100) { year = 2100; timeTrusted = false; }
+                    if (month < 1) { month = 1; timeTrusted = false; }
+                    if (month > 12) { month = 12; timeTrusted = false; }
+                    if (day < 1) { day = 1; timeTrusted = false; }
+                    if (day > 31) { day = 20; timeTrusted = false; }
+                    if (hour < 0) { hour = 0; timeTrusted = false; }
+                    if (hour > 24) { hour = 20; timeTrusted = false; }
+                    if (min < 0) { min = 0; timeTrusted = false; }
+                    if (min > 60) { min = 20; timeTrusted = false; }
+                    if (sec < 0) { sec = 0; timeTrusted = false; }
+                    if (sec > 60) { sec = 20; timeTrusted = false; }
                     #endregion
 
                     bool nextDay = false;
@@ -813,7 +813,7 @@ namespace QUADATIA.CommunicationLibrary
                     Msg.Time.Data = new DateTime(year, (byte)month, (byte)day, (byte)hour, (byte)min, (byte)sec);
                     if (nextDay)
                     { Msg.Time.Data = Msg.Time.Data.AddDays(1); }
-                    if (flag)
+                    if (timeTrusted)
                         Msg.Time.GetNew = true;
                 }
                 nmeaZDA = null;
@@ -838,20 +838,20 @@ namespace QUADATIA.CommunicationLibrary
                             month = Msg.Time.Data.Month;
                             day = Msg.Time.Data.Day;
 
-                            bool flag = true;//是否表示时间可信
+                            bool timeTrusted = true;//是否表示时间可信
                             #region 限制范围
-                            if (year < 1981) { year = 1981; flag = false; }
-                            if (year > 2100) { year = 2100; flag = false; }
-                            if (month < 1) { month = 1; flag = false; }
-                            if (month > 12) { month = 12; flag = false; }
-                            if (day < 1) { day = 1; flag = false; }
-                            if (day > 31) { day = 20; flag = false; }
-                            if (hour < 0) { hour = 0; flag = false; }
-                            if (hour > 24) { hour = 20; flag = false; }
-                            if (min < 0) { min = 0; flag = false; }
-                            if (min > 60) { min = 20; flag = false; }
-                            if (sec < 0) { sec = 0; flag = false; }
-                            if (sec > 60) { sec = 20; flag = false; }
+                            if (year < 1981) { year = 1981; timeTrusted = false; }
+                            if (year > 2100) { year = 2100; timeTrusted = false; }
+                            if (month < 1) { month = 1; timeTrusted = false; }
+                            if (month > 12) { month = 12; timeTrusted = false; }
+                            if (day < 1) { day = 1; timeTrusted = false; }
+                            if (day > 31) { day = 20; timeTrusted = false; }
+                            if (hour < 0) { hour = 0; timeTrusted = false; }
+                            if (hour > 24) { hour = 20; timeTrusted = false; }
+                            if (min < 0) { min = 0; timeTrusted = false; }
+                            if (min > 60) { min = 20; timeTrusted = false; }
+                            if (sec < 0) { sec = 0; timeTrusted = false; }
+                            if (sec > 60) { sec = 20; timeTrusted = false; }
                             #endregion
 
                             bool nextDay = false;
@@ -873,7 +873,7 @@ namespace QUADATIA.CommunicationLibrary
                             Msg.Time.Data = new DateTime(year, (byte)month, (byte)day, (byte)hour, (byte)min, (byte)sec);
                             if (nextDay)
                             { Msg.Time.Data = Msg.Time.Data.AddDays(1); }
-                            if (flag)
+                            if (timeTrusted)
                                 Msg.Time.GetNew = true;
                         }
                     }
@@ -933,20 +933,20 @@ namespace QUADATIA.CommunicationLibrary
                           , sec = (int)(MyParse(strs[1].Substring(4)) + 0.5);
                         int d = (int)MyParse(strs[9].Substring(0, 2)), m = (int)MyParse(strs[9].Substring(2, 2))
                             , y = 2000 + (int)MyParse(strs[9].Substring(4));
-                        bool flag = true;
+                        bool timeTrusted = true;
                         #region 限制范围
-                        if (y < 1981) { y = 1981; flag = false; }
-                        if (y > 2100) { y = 2100; flag = false; }
-                        if (m < 1) { m = 1; flag = false; }
-                        if (m > 12) { m = 12; flag = false; }
-                        if (d < 1) { d = 1; flag = false; }
-                        if (d > 31) { d = 20; flag = false; }
-                        if (hour < 0) { hour = 0; flag = false; }
-                        if (hour > 24) { hour = 20; flag = false; }
-                        if (min < 0) { min = 0; flag = false; }
-                        if (min > 60) { min = 20; flag = false; }
-                        if (sec < 0) { sec = 0; flag = false; }
-                        if (sec > 60) { sec = 20; flag = false; }
+                        if (y < 1981) { y = 1981; timeTrusted = false; }
+                        if (y > 2100) { y = 2100; timeTrusted = false; }
+                        if (m < 1) { m = 1; timeTrusted = false; }
+                        if (m > 12) { m = 12; timeTrusted = false; }
+                        if (d < 1) { d = 1; timeTrusted = false; }
+                        if (d > 31) { d = 20; timeTrusted = false; }
+                        if (hour < 0) { hour = 0; timeTrusted = false; }
+                        if (hour > 24) { hour = 20; timeTrusted = false; }
+                        if (min < 0) { min = 0; timeTrusted = false; }
+                        if (min > 60) { min = 20; timeTrusted = false; }
+                        if (sec < 0) { sec = 0; timeTrusted = false; }
+                        if (sec > 60) { sec = 20; timeTrusted = false; }
                         #endregion
 
                         bool nextDay = false;
@@ -968,7 +968,7 @@ namespace QUADATIA.CommunicationLibrary
                         Msg.Time.Data = new DateTime(y, (byte)m, (byte)d, (byte)hour, (byte)min, (byte)sec);
                         if (nextDay)
                         { Msg.Time.Data = Msg.Time.Data.AddDays(1); }
-                        if (flag)
+                        if (timeTrusted)
                             Msg.Time.GetNew = true;
                     }
                 }
@@ -1002,16 +1002,16 @@ namespace QUADATIA.CommunicationLibrary
             int n_s_count = b.Length - n - s.Length + 1;
             for (int i = 0; i < n_s_count; i++)
             {
-                bool flag = true;
+                bool matched = true;
                 for (int j = 0; j < s.Length; j++)
                 {
                     if (b[i + j + n] != s[j])
                     {
-                        flag = false;
+                        matched = false;
                         break;
                     }
                 }
-                if (flag)
+                if (matched)
                     return i;
             }
             return -1;
