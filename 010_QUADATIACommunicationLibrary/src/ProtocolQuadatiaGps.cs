@@ -116,9 +116,9 @@ namespace QUADATIA.CommunicationLibrary
         {
             // The channel is written without waiting for a reply, so it always counts as sent. The
             // outcome depends only on the mode command.
-            bool o1 = SetUhfRadioChannel_V4();
-            bool o2 = SetBasicSetting_V4();
-            if (o1) return o2;
+            bool channelSent = SetUhfRadioChannel_V4();
+            bool modeSet = SetBasicSetting_V4();
+            if (channelSent) return modeSet;
             return false;
         }
         private bool SetUhfRadioChannel_V4()
@@ -238,16 +238,16 @@ namespace QUADATIA.CommunicationLibrary
                 // Multi-byte numbers in this reply are big-endian. The bytes are swapped before
                 // BitConverter reads them as little-endian. For example, port bytes 0x1F 0x90 give
                 // 8080.
-                byte[] _2 = new byte[2];
-                _2[0] = ack[9];
-                _2[1] = ack[8];
-                WirelessData.CityNumber[0] = BitConverter.ToUInt16(_2, 0);
+                byte[] swapped = new byte[2];
+                swapped[0] = ack[9];
+                swapped[1] = ack[8];
+                WirelessData.CityNumber[0] = BitConverter.ToUInt16(swapped, 0);
                 WirelessData.CityNumber[1] = ack[10];
                 WirelessData.WorkGroup = ack[11];
                 Array.Copy(ack, 12, WirelessData.IP, 0, 4);
-                _2[0] = ack[17];
-                _2[1] = ack[16];
-                WirelessData.Port = BitConverter.ToUInt16(_2, 0);
+                swapped[0] = ack[17];
+                swapped[1] = ack[16];
+                WirelessData.Port = BitConverter.ToUInt16(swapped, 0);
                 WirelessData.ThisIsBase = ack[18] == 1;
                 for (int i = 0; i < 16; i++)
                 {
@@ -426,16 +426,16 @@ namespace QUADATIA.CommunicationLibrary
                 int dataLen = BitConverter.ToUInt16(ack, 4);
                 WirelessData.Server = (WirelessSetting.ServerType)ack[6];
                 WirelessData.Wireless = (WirelessSetting.WirelessType)ack[7];
-                byte[] _2 = new byte[2];
-                _2[0] = ack[9];
-                _2[1] = ack[8];
-                WirelessData.CityNumber[0] = BitConverter.ToUInt16(_2, 0);
+                byte[] swapped = new byte[2];
+                swapped[0] = ack[9];
+                swapped[1] = ack[8];
+                WirelessData.CityNumber[0] = BitConverter.ToUInt16(swapped, 0);
                 WirelessData.CityNumber[1] = ack[10];
                 WirelessData.WorkGroup = ack[11];
                 Array.Copy(ack, 12, WirelessData.IP, 0, 4);
-                _2[0] = ack[17];
-                _2[1] = ack[16];
-                WirelessData.Port = BitConverter.ToUInt16(_2, 0);
+                swapped[0] = ack[17];
+                swapped[1] = ack[16];
+                WirelessData.Port = BitConverter.ToUInt16(swapped, 0);
                 WirelessData.ThisIsBase = ack[18] == 1;
                 for (int i = 0; i < 16; i++)
                 {
@@ -546,10 +546,10 @@ namespace QUADATIA.CommunicationLibrary
                 // millimetres goes in two little-endian bytes, so only 0-65535 survives. For
                 // example, 1500 mm is sent as 0xDC 0x05.
                 int l = Math.Min(filename.Length, 8);
-                byte[] aa = Encoding.ASCII.GetBytes(filename);
+                byte[] nameBytes = Encoding.ASCII.GetBytes(filename);
                 for (int i = 0; i < l; i++)
                 {
-                    _dat[i] = aa[i];
+                    _dat[i] = nameBytes[i];
                 }
                 for (int i = l; i < 8; i++)
                 {
@@ -609,15 +609,15 @@ namespace QUADATIA.CommunicationLibrary
                     }
                     file = string.Format(a.OaHTUSncIvcos5nuMl.TCr9I5C55(4416), new string(fname), new string(ext));
                     fileNameList.Add(file);
-                    uint w = BitConverter.ToUInt16(ack, i * 32 + 20);
-                    uint e = BitConverter.ToUInt16(ack, i * 32 + 22);
-                    uint day = e & 0x1f;
-                    uint month = (e & 0x1e0) >> 5;
-                    uint year = (e & 0xfE00) >> 9;
+                    uint time = BitConverter.ToUInt16(ack, i * 32 + 20);
+                    uint date = BitConverter.ToUInt16(ack, i * 32 + 22);
+                    uint day = date & 0x1f;
+                    uint month = (date & 0x1e0) >> 5;
+                    uint year = (date & 0xfE00) >> 9;
 
-                    uint fsecond = (w & 0x1f) * 2;
-                    uint minute = (w & 0x7E0) >> 5;
-                    uint hour = (w & 0xF800) >> 11;
+                    uint fsecond = (time & 0x1f) * 2;
+                    uint minute = (time & 0x7E0) >> 5;
+                    uint hour = (time & 0xF800) >> 11;
                     // Out-of-range fields are replaced with fixed values, so a garbled entry still
                     // produces a valid DateTime instead of throwing.
                     if (day < 1 || day > 31) { day = 1; }
@@ -659,10 +659,10 @@ namespace QUADATIA.CommunicationLibrary
                     // Each name takes a fixed 8-byte slot, cut or space-padded like the names in
                     // Static_Start.
                     int len = Math.Min(fileName.Length, 8);
-                    byte[] aa = Encoding.ASCII.GetBytes(fileName);
+                    byte[] nameBytes = Encoding.ASCII.GetBytes(fileName);
                     for (int i = 0; i < len; i++)
                     {
-                        _dat[index + i] = aa[i];
+                        _dat[index + i] = nameBytes[i];
                     }
                     for (int i = len; i < 8; i++)
                     {
@@ -686,10 +686,10 @@ namespace QUADATIA.CommunicationLibrary
             byte[] cmd = ConstructCommand(a.OaHTUSncIvcos5nuMl.TCr9I5C55(4446), new byte[0]);
             if (SendQuadatiaCommand(cmd, ack, 4000, 2000))
             {
-                byte flag = ack[11];
+                byte status = ack[11];
                 // Recording is reported only when both bit 5 and bit 4 of the status byte are set.
                 // Either bit alone reads as not recording.
-                if ((flag & 0x20) >> 5 == 1 && (flag & 0x10) >> 4 == 1)
+                if ((status & 0x20) >> 5 == 1 && (status & 0x10) >> 4 == 1)
                     isRecording = true;
                 else
                     isRecording = false;
@@ -734,13 +734,13 @@ namespace QUADATIA.CommunicationLibrary
 
                 ushort time = 0;
                 ushort date = 0;
-                byte[] _ts = new byte[2];
+                byte[] swapped = new byte[2];
                 // The date and time fields in this reply are big-endian, so the bytes are swapped
                 // before BitConverter reads them as little-endian.
-                _ts[0] = ack[20]; _ts[1] = ack[19];
-                date = BitConverter.ToUInt16(_ts, 0);
-                _ts[0] = ack[22]; _ts[1] = ack[21];
-                time = BitConverter.ToUInt16(_ts, 0);
+                swapped[0] = ack[20]; swapped[1] = ack[19];
+                date = BitConverter.ToUInt16(swapped, 0);
+                swapped[0] = ack[22]; swapped[1] = ack[21];
+                time = BitConverter.ToUInt16(swapped, 0);
                 record_seconds = (uint)(ack[26] + ack[25] * 256 + ack[24] * 256 * 256 + (uint)ack[23] * 256 * 256 * 256);
 
                 int day = (date & 0x1F);
@@ -1221,10 +1221,10 @@ namespace QUADATIA.CommunicationLibrary
                 // The server address is a fixed 20-byte ASCII field, and any padding bytes are
                 // kept in the string. The port follows big-endian at 31-32.
                 Setting.ServerIP = Encoding.ASCII.GetString(ack, 11, 20);
-                byte[] _b = new byte[2];
-                _b[0] = ack[32];
-                _b[1] = ack[31];
-                Setting.ServerPort = BitConverter.ToUInt16(_b, 0);
+                byte[] swapped = new byte[2];
+                swapped[0] = ack[32];
+                swapped[1] = ack[31];
+                Setting.ServerPort = BitConverter.ToUInt16(swapped, 0);
                 return true;
             }
             return false;
