@@ -747,11 +747,11 @@ namespace QUADATIA.CommunicationLibrary
         /// <summary>
         /// 发送NMEA-0183格式命令
         /// </summary>
-        /// <param name="b">原始数据</param>
-        private void SendNmeaCmd(string b)
+        /// <param name="body">原始数据</param>
+        private void SendNmeaCmd(string body)
         {
-            // The checksum covers every character of b.
-            WriteLine("$" + b + "*" + Xor(b));
+            // The checksum covers every character of body.
+            WriteLine("$" + body + "*" + Xor(body));
         }
 
         /// <summary>
@@ -787,13 +787,13 @@ namespace QUADATIA.CommunicationLibrary
         /// <summary>
         /// 求XOR
         /// </summary>
-        /// <param name="b">要校验的字符串</param>
+        /// <param name="text">要校验的字符串</param>
         /// <returns>校验和</returns>
-        private string Xor(string b)
+        private string Xor(string text)
         {
             int value = 0;
 
-            foreach (char c in b.ToCharArray())
+            foreach (char c in text)
             {
                 value ^= Convert.ToInt32(c);
             }
