@@ -59,7 +59,7 @@ namespace QUADATIA.Data
 
         public bool FromString(string src, StringType strType, bool isLat)
         {
-            int flag = -1;
+            int letterIndex = -1;
             bool rtn = true;
             src = src.Trim();
             // Blank input is not treated as an error: it yields a zero angle and returns true.
@@ -75,7 +75,7 @@ namespace QUADATIA.Data
             src = src.Trim(new char[] { '-' });
             char[] zifu = { 'N', 'E', 'W', 'S', 'n', 'e', 'w', 's' };
             int index = src.Length - 1;
-            flag = Array.IndexOf(zifu, src[index]);
+            letterIndex = Array.IndexOf(zifu, src[index]);
             try
             {
                 string[] items;
@@ -85,7 +85,7 @@ namespace QUADATIA.Data
                         items = src.Split(":".ToCharArray());
                         this.d = double.Parse(items[0]);
                         this.m = double.Parse(items[1]);
-                        if (flag != -1)
+                        if (letterIndex != -1)
                             this.s = double.Parse(items[2].TrimEnd(zifu));
                         else
                             this.s = double.Parse(items[2]);
@@ -97,7 +97,7 @@ namespace QUADATIA.Data
                         if (isLat)
                         {
                             this.d = double.Parse(src.Substring(0, 2));
-                            if (flag != -1)
+                            if (letterIndex != -1)
                                 this.m = double.Parse(src.Substring(2).TrimEnd(zifu));
                             else
                                 this.m = double.Parse(src.Substring(2));
@@ -105,7 +105,7 @@ namespace QUADATIA.Data
                         else
                         {
                             this.d = double.Parse(src.Substring(0, 3));
-                            if (flag != -1)
+                            if (letterIndex != -1)
                                 this.m = double.Parse(src.Substring(3).TrimEnd(zifu));
                             else
                                 this.m = double.Parse(src.Substring(3));
@@ -116,7 +116,7 @@ namespace QUADATIA.Data
                         this.m = (int)(this.m);                        
                         break;
                     case Dms.StringType.Radian:
-                        if (flag != -1)
+                        if (letterIndex != -1)
                             this.radian = double.Parse(src.TrimEnd(zifu));
                         else
                             this.radian = double.Parse(src);
@@ -147,7 +147,7 @@ namespace QUADATIA.Data
                 
                 // Indices 2, 3, 6 and 7 in zifu are W, S, w and s, which negate the angle. A
                 // leading '-' also negates, so a value that has both ends up positive.
-                if (flag == 2 || flag == 3 || flag == 6 || flag == 7)
+                if (letterIndex == 2 || letterIndex == 3 || letterIndex == 6 || letterIndex == 7)
                 {
                     this.radian = -this.radian;
                 }
@@ -155,8 +155,7 @@ namespace QUADATIA.Data
                 // Assigning through the Radian setter re-derives d, m and s from the signed
                 // radian. This leaves all four fields consistent with each other and with the
                 // sign.
-                double rrr = this.radian;
-                this.Radian = rrr;
+                this.Radian = this.radian;
             }
             return rtn;
         }
@@ -167,7 +166,7 @@ namespace QUADATIA.Data
         /// </summary>
         public static bool FromString(string src, StringType strType, bool isLat, out double radian)
         {
-            int flag = -1;
+            int letterIndex = -1;
             bool rtn = true;
             src = src.Trim();
             if (src.Length == 0)
@@ -182,7 +181,7 @@ namespace QUADATIA.Data
             src = src.Trim(new char[] { '-' });
             char[] zifu = { 'N', 'E', 'W', 'S', 'n', 'e', 'w', 's' };
             int index = src.Length - 1;
-            flag = Array.IndexOf(zifu, src[index]);
+            letterIndex = Array.IndexOf(zifu, src[index]);
             try
             {
                 string[] items;
@@ -192,7 +191,7 @@ namespace QUADATIA.Data
                         items = src.Split(":".ToCharArray());
                         sender.d = double.Parse(items[0]);
                         sender.m = double.Parse(items[1]);
-                        if (flag != -1)
+                        if (letterIndex != -1)
                             sender.s = double.Parse(items[2].TrimEnd(zifu));
                         else
                             sender.s = double.Parse(items[2]);
@@ -212,7 +211,7 @@ namespace QUADATIA.Data
                         if (isLat == true)
                         {
                             sender.d = double.Parse(src.Substring(0, 2));
-                            if (flag != -1)
+                            if (letterIndex != -1)
                                 sender.m = double.Parse(src.Substring(2).TrimEnd(zifu));
                             else
                                 sender.m = double.Parse(src.Substring(2));
@@ -220,7 +219,7 @@ namespace QUADATIA.Data
                         else
                         {
                             sender.d = double.Parse(src.Substring(0, 3));
-                            if (flag != -1)
+                            if (letterIndex != -1)
                                 sender.m = double.Parse(src.Substring(3).TrimEnd(zifu));
                             else
                                 sender.m = double.Parse(src.Substring(3));
@@ -229,7 +228,7 @@ namespace QUADATIA.Data
                         sender.m = (int)(sender.m);
                         break;
                     case StringType.Radian:
-                        if (flag != -1)
+                        if (letterIndex != -1)
                             sender.radian = double.Parse(src.TrimEnd(zifu));
                         else
                             sender.radian = double.Parse(src);
@@ -254,12 +253,11 @@ namespace QUADATIA.Data
                 {
                     sender.radian = -sender.radian;
                 }
-                if (flag == 2 || flag == 3 || flag == 6 || flag == 7)
+                if (letterIndex == 2 || letterIndex == 3 || letterIndex == 6 || letterIndex == 7)
                 {
                     sender.radian = -sender.radian;
                 }
-                double rrr = sender.radian;
-                sender.Radian = rrr;
+                sender.Radian = sender.radian;
             }
             radian = sender.radian;
             return rtn;
@@ -443,12 +441,12 @@ namespace QUADATIA.Data
         public static bool TryParse(string src, AngleType agType, ref double radian)
         {            
             double deg = 0,min=0,sec=0;
-            int flag = -1;
+            int letterIndex = -1;
             src = src.Trim();
             char[] zifu = { 'N', 'E', 'W', 'S', 'n', 'e', 'w', 's' };
             int index = src.Length - 1;
-            flag = Array.IndexOf(zifu, src[index]);
-            if (flag > -1)
+            letterIndex = Array.IndexOf(zifu, src[index]);
+            if (letterIndex > -1)
                 src = src.Substring(0, src.Length - 1);
             bool jian = false;
             if (src.Substring(0, 1) == "-")
@@ -508,7 +506,7 @@ namespace QUADATIA.Data
 	        }
             // A southern or western letter negates the value, and a leading '-' negates it again.
             // If both are present, the angle stays positive.
-            if ((flag == 2 || flag == 3 || flag == 6 || flag == 7) != jian)
+            if ((letterIndex == 2 || letterIndex == 3 || letterIndex == 6 || letterIndex == 7) != jian)
             {
                 radian = radian*-1;
             }            
