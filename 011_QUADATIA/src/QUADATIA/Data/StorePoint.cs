@@ -513,16 +513,16 @@ namespace QUADATIA.Data
             bs.Add(BitConverter.GetBytes(pdop));
             bs.Add(BitConverter.GetBytes(AverageTimes));
             bs.Add(BitConverter.GetBytes(OffSet));
-            int ll = 0;
-            foreach (byte[] bb in bs)
+            int length = 0;
+            foreach (byte[] part in bs)
             {
-                ll += bb.Length;
+                length += part.Length;
             }
             // The 5 extra bytes stand for the bytes outside the payload list. The array adds 4
             // more, giving 8 header bytes plus 1 checksum byte. The length stored at offset 4 is
             // the size of the whole record.
-            ll += 5;
-            byte[] hdPoint = new byte[ll + 4];
+            length += 5;
+            byte[] hdPoint = new byte[length + 4];
             int index = 0;
             // Bytes 0 to 2 are the record marker. Byte 3 is the layout version, which the reader
             // switches on, and 3 is the layout that includes the shared-SV count and the offset.
@@ -530,12 +530,12 @@ namespace QUADATIA.Data
             hdPoint[1] = 0x33;
             hdPoint[2] = 0x15;
             hdPoint[3] = 0x03;
-            Array.Copy(BitConverter.GetBytes(ll + 4), 0, hdPoint, 4, 4);
+            Array.Copy(BitConverter.GetBytes(length + 4), 0, hdPoint, 4, 4);
             index = 8;
-            foreach (byte[] bb in bs)
+            foreach (byte[] part in bs)
             {
-                Array.Copy(bb, 0, hdPoint, index, bb.Length);
-                index += bb.Length;
+                Array.Copy(part, 0, hdPoint, index, part.Length);
+                index += part.Length;
             }
             // The checksum is the XOR of every byte before it and is stored as the final byte.
             byte cs = 0;
@@ -554,7 +554,7 @@ namespace QUADATIA.Data
             // unknown version byte still returns true with a default point. A short array causes
             // an exception rather than a false result.
             pt = new StorePoint();
-            int ll = 0;//长度
+            int fieldLength = 0;//长度
             int index = 0;//指针
             switch (bs[s + 3])
             {
@@ -562,25 +562,25 @@ namespace QUADATIA.Data
                 case 1:
                     //名字
                     index = s+8;
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.PointName = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.PointName = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //存储时间0
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.StoreTime[0] = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.StoreTime[0] = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //存储时间1
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.StoreTime[1] = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.StoreTime[1] = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //描述
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.Description = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.Description = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //x
                     pt.Xyh.x = BitConverter.ToDouble(bs, index);
                     index += 8;
@@ -634,25 +634,25 @@ namespace QUADATIA.Data
                 case 2:
                     //名字
                     index = s + 8;
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.PointName = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.PointName = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //存储时间0
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.StoreTime[0] = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.StoreTime[0] = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //存储时间1
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.StoreTime[1] = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.StoreTime[1] = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //描述
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.Description = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.Description = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //x
                     pt.Xyh.x = BitConverter.ToDouble(bs, index);
                     index += 8;
@@ -709,25 +709,25 @@ namespace QUADATIA.Data
                 case 3:
                     //名字
                     index = s + 8;
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.PointName = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.PointName = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //存储时间0
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.StoreTime[0] = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.StoreTime[0] = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //存储时间1
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.StoreTime[1] = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.StoreTime[1] = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //描述
-                    ll = bs[index];
+                    fieldLength = bs[index];
                     index++;
-                    pt.Description = System.Text.Encoding.Default.GetString(bs, index, ll);
-                    index += ll;
+                    pt.Description = System.Text.Encoding.Default.GetString(bs, index, fieldLength);
+                    index += fieldLength;
                     //x
                     pt.Xyh.x = BitConverter.ToDouble(bs, index);
                     index += 8;
