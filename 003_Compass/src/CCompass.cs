@@ -38,7 +38,7 @@ namespace Compass
         }
         Image gxOnImage;
         int zj;
-        int nqzj;
+        int innerDiameter;
         public CCompass()
             : base()
         {
@@ -87,7 +87,7 @@ namespace Compass
         }
         /// <summary>
         /// Keeps the control square and derives two sizes from the width. Width 200 gives zj 180
-        /// and nqzj 120, and labels sit at radius nqzj/2 = 60.
+        /// and innerDiameter 120, and labels sit at radius innerDiameter/2 = 60.
         /// </summary>
         protected override void OnResize(EventArgs eventg)
         {
@@ -95,7 +95,7 @@ namespace Compass
             base.OnResize(eventg);
             this.Height = this.Width;
             zj = this.Width - 20;
-            nqzj = this.Width - 80;
+            innerDiameter = this.Width - 80;
 
         }
         /// <summary>
@@ -149,30 +149,30 @@ namespace Compass
         }
         /// <summary>
         /// At dir 0, 东 is drawn at the top, 南 right, 西 bottom and 北 left, and a larger dir turns
-        /// them all counter-clockwise. The needle tip points toward 北. At width 300, nqzj is 220,
-        /// the tip radius is 95 and the base radius is 48.
+        /// them all counter-clockwise. The needle tip points toward 北. At width 300,
+        /// innerDiameter is 220, the tip radius is 95 and the base radius is 48.
         /// </summary>
         private void DrawDirection(Graphics gc, int w, double dir)
         {
             Point cp = new Point(w / 2, w / 2);
-            Point p1 = GetDirPoint(-270 - dir, cp, nqzj / 2);
-            Point p2 = GetDirPoint(-180 - dir, cp, nqzj / 2);
-            Point p3 = GetDirPoint(-90 - dir, cp, nqzj / 2);
-            Point p4 = GetDirPoint(-dir, cp, nqzj / 2);
-            xz(-270 - dir, ref p1);
-            xz(-180 - dir, ref p2);
-            xz(-90 - dir, ref p3);
-            xz(-dir, ref p4);
+            Point p1 = GetDirPoint(-270 - dir, cp, innerDiameter / 2);
+            Point p2 = GetDirPoint(-180 - dir, cp, innerDiameter / 2);
+            Point p3 = GetDirPoint(-90 - dir, cp, innerDiameter / 2);
+            Point p4 = GetDirPoint(-dir, cp, innerDiameter / 2);
+            ShiftLabel(-270 - dir, ref p1);
+            ShiftLabel(-180 - dir, ref p2);
+            ShiftLabel(-90 - dir, ref p3);
+            ShiftLabel(-dir, ref p4);
             gc.DrawString("东", new Font("新宋体", 10, FontStyle.Bold), blackBrush, p4.X, p4.Y);
             gc.DrawString("南", new Font("新宋体", 10, FontStyle.Bold), blackBrush, p1.X, p1.Y);
             gc.DrawString("西", new Font("新宋体", 10, FontStyle.Bold), blackBrush, p2.X, p2.Y);
             gc.DrawString("北", new Font("新宋体", 10, FontStyle.Bold), blackBrush, p3.X, p3.Y);
             Point[] ps = new Point[3];
-            p3 = GetDirPoint(-90d - dir, cp, (nqzj - 30) / 2);
+            p3 = GetDirPoint(-90d - dir, cp, (innerDiameter - 30) / 2);
             ps[0] = p3;
-            p3 = GetDirPoint(-180 - dir, cp, (nqzj - 124) / 2);
+            p3 = GetDirPoint(-180 - dir, cp, (innerDiameter - 124) / 2);
             ps[1] = p3;
-            p3 = GetDirPoint(-dir, cp, (nqzj - 124) / 2);
+            p3 = GetDirPoint(-dir, cp, (innerDiameter - 124) / 2);
             ps[2] = p3;
             gc.DrawPolygon(pen, ps);
             gc.FillPolygon(blackBrush, ps);
@@ -198,7 +198,7 @@ namespace Compass
         /// depending on the quadrant. At bearing 90 it moves 15 left, at 180 it moves 15 up, and at
         /// 0 or 270 it stays put.
         /// </summary>
-        private void xz(double dir, ref Point p)
+        private void ShiftLabel(double dir, ref Point p)
         {
             dir = (dir + 720) % 360;
             double a1 = dir / 180 * Math.PI;
