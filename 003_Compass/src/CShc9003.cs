@@ -118,10 +118,10 @@ namespace Compass
         private void StopGetDirection()
         {
             isExit = true;
-            int sj = Environment.TickCount;
+            int startTicks = Environment.TickCount;
             while (isThreadRunning)
             {
-                if (Environment.TickCount - sj > 2000)
+                if (Environment.TickCount - startTicks > 2000)
                 {
                     isThreadRunning = false;
                 }
@@ -166,10 +166,10 @@ namespace Compass
         /// </summary>
         public bool StopAdj()
         {
-            bool bo = ShcQuitAdjMode();
+            bool quitOk = ShcQuitAdjMode();
             Thread.Sleep(200);
             StartGetDirection();
-            return bo;
+            return quitOk;
         }
 
         #endregion
