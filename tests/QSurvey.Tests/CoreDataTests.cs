@@ -59,6 +59,12 @@ namespace QSurvey.Tests
 			Assert.True(Dms.FromString("37:26:31.259S", Dms.StringType.DD_MM_SS, true, out r));
 			Assert.Equal(-Lat, r, 10);
 			Assert.False(Dms.FromString("37:xx:31", Dms.StringType.DD_MM_SS, true, out r));
+			// the import/export layouts keep the sign or hemisphere, and read it back
+			text = Dms.ToString(Lon, AngleType.DDMMSS, false, false);
+			Assert.Equal("-120:5:7.5000", text);
+			Assert.True(Dms.TryParse(text, AngleType.DDMMSS, ref r));
+			Assert.Equal(Lon, r, 10);
+			Assert.Equal("120°5′7.5000″W", Dms.ToString(Lon, AngleType.DMS, true, false));
 			Dms d = new Dms();
 			Assert.True(d.FromString("120:5:7.5W", Dms.StringType.DD_MM_SS, false));
 			Assert.Equal(Lon, d.Radian, 10);

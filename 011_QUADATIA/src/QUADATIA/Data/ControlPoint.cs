@@ -401,7 +401,7 @@ namespace QUADATIA.Data
                     case AngleType.DpMS:
                         // Seconds are padded to at least two integer digits. Then seven
                         // characters, "SS.dddd", are kept, so the result reads d.m.SS.dddd.
-                        string[] items = sender.s.ToString("00.000000000").Split('.');
+                        string[] items = Math.Abs(sender.s).ToString("00.000000000").Split('.');
                         items[0] = items[0].PadLeft(2, '0');
                         string sec = string.Format("{0}.{1}", items[0], items[1]);
                         src = string.Format("{0}.{1}.{2}", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), sec.Substring(0, 7));
@@ -424,7 +424,9 @@ namespace QUADATIA.Data
                         return src;
                 }                
                 
-                return src;
+                if (showMask)
+                    return src + (sender.radian < 0 ? (isLat ? "S" : "W") : (isLat ? "N" : "E"));
+                return sender.radian < 0 ? "-" + src : src;
             }
             catch(Exception)
             {
