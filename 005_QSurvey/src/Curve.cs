@@ -56,8 +56,8 @@ namespace QSurvey
 
         public void initCurve_R_C(double iR, double iC)
         {
-            // Half the chord over R gives the tangent of a/2 here.
-            this.a = 2.0 * Math.Atan((0.5 * iC) / iR);
+            // Half the chord over R gives the sine of a/2 (C = 2R sin(a/2)).
+            this.a = 2.0 * Math.Asin((0.5 * iC) / iR);
             this.initCurve_R_a(iR, this.a);
         }
 

@@ -90,6 +90,8 @@ namespace QSurvey.Tests
 			Assert.Equal(60, curve.R, 3);
 			Assert.Equal(1, curve.a, 5);
 			Assert.Equal(known.h, curve.h, 3);
+			curve.initCurve_R_C(60, known.C);
+			Assert.Equal(1, curve.a, 9);
 		}
 
 		[Fact]
