@@ -124,6 +124,13 @@ namespace QSurvey.Tests
 			again.FileFullPath = path;
 			Assert.True(again.LoadFile());
 			AssertSame(loaded[0], again.Single());
+
+			// an older text file with a line it cannot read is set aside whole, then rewritten
+			string[] text = { "量测点版本:4 For CSV", p1.ToCsvString(), "P9,not a number,1,2" };
+			File.WriteAllLines(path, text, Encoding.UTF8);
+			MessageBoxes.Closed(() => Assert.False(again.LoadFile()));
+			Assert.Equal(text, File.ReadAllLines(path + "1"));
+			Assert.Equal("P1", again.Single().PointName);
 		}
 
 		[Fact]

@@ -247,8 +247,10 @@ namespace QUADATIA.Data
                 reader.Close();
 
                 // Rewrites the text file in the current version's layout. For version 5 and above,
-                // this converts an old text file to binary packets.
-                this.SaveFile();
+                // this converts an old text file to binary packets. A file with dropped lines is
+                // moved aside first and rewritten below.
+                if (!IsUpdate)
+                    this.SaveFile();
             }
             //读取二进制
             else
