@@ -231,8 +231,11 @@ namespace QUADATIA.CommunicationLibrary
         // is "PC端,0,1,19200,1,3,True".
         StreamReader s = File.OpenText(path);
         // An empty file makes ReadLine return null. A file with fewer than seven fields, or a
-        // non-numeric field, also throws. Each of these falls through to the defaults below.
-        string[] configs = s.ReadLine().Split(',');
+        // non-numeric field, also throws. Each of these falls through to the defaults below; the
+        // file is closed first, so that OK can save over it.
+        string line = s.ReadLine();
+        s.Close();
+        string[] configs = line.Split(',');
         hpcName = configs[0];
         m_OemName = (GpsCfg.OEM_Type)int.Parse(configs[1]);  //oem类型
         _CommType = (GpsCfg.CommType)int.Parse(configs[2]);   //通讯方式
@@ -240,7 +243,6 @@ namespace QUADATIA.CommunicationLibrary
         _BtPort = int.Parse(configs[4]);                      //蓝牙端口
         m_QuadatiaName = (GpsCfg.QUADATIA_Type)int.Parse(configs[5]);//ZHD类型
         m_ShowState = (configs[6] == "True");
-        s.Close();
         isShowDialog = false;
       }
       catch

@@ -101,6 +101,13 @@ namespace QSurvey.Tests
 				Assert.False(gps.Open());
 				Assert.False(gps.IsConnected);
 				Assert.Equal(QuadatiaGps.ConnectStatus.DisConnected, gps.Status);
+
+				// A cut-short file falls back to the same defaults, which can then be saved over it.
+				File.WriteAllText(cfg, "PC端,0");
+				FrmConnectSet frm = new FrmConnectSet(null);
+				frm.LoadConfig(cfg);
+				frm.SaveConfig(cfg);
+				Assert.Equal(Saved("PC端", 1), File.ReadAllText(cfg));
 			});
 		}
 
