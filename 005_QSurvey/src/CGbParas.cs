@@ -525,7 +525,7 @@ namespace QSurvey
                 double l = System.Math.Pow(x * x + y * y, 0.5);
                 // The angle is measured clockwise from +X (north) toward +Y (east). Each branch
                 // covers one quadrant, so results fall in [0, 2π).
-                if (x > 0 && y > 0)
+                if (x > 0 && y >= 0)
                 {
                     azimuth = System.Math.Asin(y / l);
                 }

@@ -52,6 +52,17 @@ namespace QSurvey.Tests
 			Assert.Equal(45, a.degree);
 			Assert.Equal(0, a.minute);
 			Assert.Equal(0, a.second, 6);
+			// the heading of the position marker for a step due north (x north, y east)
+			QUADATIA.CoordLib.QUADATIADatumPar datum = CGbParas.m_DatumPar;
+			CGbParas.m_DatumPar = new QUADATIA.CoordLib.QUADATIADatumPar();
+			try
+			{
+				Assert.Equal(0, CGbParas.GetAzimuth(10, 20, 15, 20), 9);
+			}
+			finally
+			{
+				CGbParas.m_DatumPar = datum;
+			}
 		}
 
 		[Fact]
