@@ -156,7 +156,7 @@ namespace QSurvey
             get { return beReviewing; }
             set
             {
-                beOpened = value;
+                beReviewing = value;
                 if (!value)
                 {
                     liGPSCoords.Clear();

@@ -104,8 +104,12 @@ namespace QSurvey.Tests
 			// an earlier time than the last one is not stored
 			track.AddGPSCoord(Fix(105, 205, 20240301, 120000));
 			Assert.Equal(5, track.GPSCoordCount);
-			// a new year gets its own index entry
+			// a new year gets its own index entry; during a review it is stored, shown once the review ends
+			track.BeReviewingRoverGPSTrack = true;
 			track.AddGPSCoord(Fix(106, 206, 20250101, 1000));
+			Assert.Equal(5, track.GPSCoordCount);
+			track.BeReviewingRoverGPSTrack = false;
+			Assert.Equal(6, track.GPSCoordCount);
 			track.Close();
 			track = new GISRoverGPS(3);
 			Assert.Equal(106.0, track.GetTimeAreaGpsCoord(20250101, 0, 20250101, 5959)[0].X);
