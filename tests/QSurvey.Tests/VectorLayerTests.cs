@@ -118,6 +118,19 @@ namespace QSurvey.Tests
 			XPoint back = (XPoint)layer.GetCoord(100);
 			Assert.Equal(new[] { 400.0, 600 }, new[] { back.Coord.X, back.Coord.Y });
 			layer.Close();
+
+			// A point moved into another cell leaves its old cell, not a second copy behind.
+			layer = new VectorLayer();
+			layer.CreateFile(Path.Combine(LayerDir(), "marks.vdb"), ZenroLor.ShapeType.Point, CoordFileType.ReadWrite, new EdgeBox(),
+				null, null, null);
+			for (int i = 0; i < 100; i++)
+				layer.AddEntity(new XPoint(i + 1, i + 1, 0f), new XGPSInfo(), null);
+			Assert.True(layer.UpdateEntityCoord(new XPoint(90, 90, 0f), null, 0, 0));
+			List<int> ids = layer.GetEntityIDsFromShowBox(new EdgeBox(-1, -1, 100, 100));
+			Assert.Equal(100, ids.Count);
+			Assert.Single(ids, 0);
+			Assert.Equal(90, ((XPoint)layer.GetCoord(0)).Coord.X);
+			layer.Close();
 		}
 
 		[Fact]

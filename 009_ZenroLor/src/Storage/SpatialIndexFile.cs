@@ -316,36 +316,33 @@ internal class SpatialIndexFile
         }
     }
 
-    public void UpdatePoint(XPoint point, FileStream dataStream, VectorLayer vectorLayer)
+    public void UpdatePoint(XPoint point, FileStream dataStream, FileStream indexStream, VectorLayer vectorLayer)
     {
         for (int i = 0; i < this.nodes.Count; i++)
         {
-            if (this.nodes[i].Region.IsInBox(point.Coord))
+            if (this.nodes[i].Entries.Count == 0)
             {
-                if (this.nodes[i].Entries.Count == 0)
+                this.nodes[i].ReadIndex(this.Shape, this.entryReader);
+            }
+            for (int j = 0; j < this.nodes[i].RecordCount; j++)
+            {
+                if ((int)this.nodes[i].Entries[j] == point.EntityID)
                 {
-                    this.nodes[i].ReadIndex(this.Shape, this.entryReader);
-                }
-                for (int j = 0; j < this.nodes[i].RecordCount; j++)
-                {
-                    if ((int)this.nodes[i].Entries[j] == point.EntityID)
+                    // Every cell is searched for the id. The point stays in its cell while the
+                    // cell's region holds the new coordinate; otherwise it moves to a cell that does.
+                    if (this.nodes[i].Region.IsInBox(point.Coord))
                     {
-                        // The enclosing cell was chosen because its region contains the
-                        // coordinate, so this test repeats the outer one.
-                        if (this.nodes[i].Region.IsInBox(point.Coord))
-                        {
 
-                            this.nodes[i].UpdatePoint(point, j, dataStream, vectorLayer, this.nodeWriter);
-                        }
-                        else
-                        {
-
-                            this.RemoveRecord(point.EntityID);
-                            BinaryWriter dataWriter = new BinaryWriter(dataStream);
-                            this.InsertPoint(point, dataWriter, vectorLayer);
-                        }
-                        return;
+                        this.nodes[i].UpdatePoint(point, j, dataStream, vectorLayer, this.nodeWriter);
                     }
+                    else
+                    {
+
+                        this.RemovePoint(point.EntityID, dataStream, indexStream, null);
+                        BinaryWriter dataWriter = new BinaryWriter(dataStream);
+                        this.InsertPoint(point, dataWriter, vectorLayer);
+                    }
+                    return;
                 }
             }
         }

@@ -210,7 +210,7 @@ namespace ZenroLor
 			this.attributeWriter.Write(gpsInfo.SolType);
 			// The point index is written after UpdatePoint, and dataOffset is read only after that
 			// call.
-			this.shapeIndex.UpdatePoint(newPoint, this.dataStream, this);
+			this.shapeIndex.UpdatePoint(newPoint, this.dataStream, this.indexStream, this);
 			this.cachedBox = this.shapeIndex.GetBounds();
 			this.WriteHeaderBounds();
 			// A point index record is 5 bytes after the 8-byte header: a state byte and a uint
