@@ -614,9 +614,8 @@ namespace ZenroLor
                     }
                 }
 
-                this.indexStream.Position = 0;
-                // Rewrites the header marker through dataWriter. Setting indexStream.Position just
-                // before this does not move the data stream.
+                this.dataStream.Position = 0;
+                // Rewrites the header marker at the start of the data file.
                 this.dataWriter.Write('1');
                 this.dataWriter.Write('0');
                 this.dataWriter.Write('1');
