@@ -94,7 +94,7 @@ namespace ZenroLor
             {
                 if (this.dbReader != null && !this.dbReader.IsClosed) this.dbReader.Close();
 
-                string sql = "delete from  where ID=" + entityId;
+                string sql = "delete from al where ID=" + entityId;
                 this.dbCommand.CommandText = sql;
                 this.dbCommand.ExecuteNonQuery();
             }
@@ -352,9 +352,9 @@ namespace ZenroLor
                 string sql = "";
                 this.dbCommand.Parameters.Clear();
                 if (!bLike)
-                    sql = "select * from  where " + tableName + fieldName + " = @fieldValue";
+                    sql = "select * from al where " + tableName + fieldName + " = @fieldValue";
                 else
-                    sql = "select * from  where " + tableName + fieldName + " like @fieldValue";
+                    sql = "select * from al where " + tableName + fieldName + " like @fieldValue";
                 // A null search value is bound as an empty string. With bLike, any wildcards must
                 // already be in fieldValue.
                 this.dbCommand.Parameters.AddWithValue("@fieldValue", fieldValue ?? "");
@@ -388,7 +388,7 @@ namespace ZenroLor
         public string GetFieldValue(int fieldIndex, int entityID)
         {
             if (this.dbReader != null && !this.dbReader.IsClosed) this.dbReader.Close();
-            string sql = "select " + tableName + fieldNames[fieldIndex] + " from  where ID=" + entityID;
+            string sql = "select " + tableName + fieldNames[fieldIndex] + " from al where ID=" + entityID;
             this.dbCommand.CommandText = sql;
             this.dbReader = this.dbCommand.ExecuteReader();
             // The reader is left open after this call. The next call closes it before reusing the
