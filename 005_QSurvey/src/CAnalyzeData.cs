@@ -365,7 +365,7 @@ namespace QSurvey
                 return;
             }
 
-            if (iPathLength != 0 && File.Exists(CGbParas.rootPrjPath + "tempdat\\" + path))
+            if (iPathLength != 0 && Directory.Exists(CGbParas.rootPrjPath + "tempdat\\" + path))
             {
                 this.strBlockFileFullPath = CGbParas.rootPrjPath + "tempdat"
                     + "\\" + path + "\\" + fileName;

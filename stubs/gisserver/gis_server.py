@@ -19,9 +19,9 @@
 #      the record number and the attribute text are appended to <store>/features.txt.
 #   0x00010013  a query for files (FrmDownLoadFiles): noted in <store>/log.txt.
 #   0x00010014  a request for the file named in the data: the file of --files is sent as the
-#      server's file push, code 6: function 1 (request, length, path, name, time), then function 2
-#      blocks of 1024 bytes (position, bytes), each after the handheld's "CORRECT,"; 0x00010006
-#      cancels it (function 3).
+#      server's file push, code 6: function 1 (request, length, path (--push-folder, or empty),
+#      name, time), then function 2 blocks of 1024 bytes (position, bytes), each after the
+#      handheld's "CORRECT,"; 0x00010006 cancels it (function 3).
 #   0  the handheld's answers to a file push (code 6 or 7 at 24, text after).
 #   a whole file (the project, dictionary or coordinate system of the work screen's upload) is told
 #      by a file name (with a dot) after the code, which is then its length; kept in <store>/.
@@ -202,7 +202,8 @@ class Client:
             content = src.read()
         self.push = [req, content, 0]
         fname = os.path.basename(path).encode("utf-8")
-        self.send(6, struct.pack("<iiih", 1, req, len(content), 0) + struct.pack("<h", len(fname)) + fname
+        folder = (self.server.args.push_folder or "").encode("utf-8")
+        self.send(6, struct.pack("<iiih", 1, req, len(content), len(folder)) + folder + struct.pack("<h", len(fname)) + fname
                   + struct.pack("<q", int(os.path.getmtime(path))))
 
     def push_answer(self, kind, text):
@@ -235,6 +236,7 @@ def main():
     p.add_argument("--password", default="123456")
     p.add_argument("--store", default="gisstore", help="folder for what the handhelds send")
     p.add_argument("--files", help="folder of the files the server sends on request")
+    p.add_argument("--push-folder", help="the handheld's folder (under its tempdat) named for the files it is sent")
     args = p.parse_args()
     server = Server(args)
     srv = socket.socket(socket.AF_INET, socket.SOCK_STREAM)

@@ -313,7 +313,7 @@ namespace QSurvey.Tests
 			string mine = Path.Combine(src, "survey.ZIP");
 			File.WriteAllBytes(mine, new byte[] { 1, 2, 3 });
 			string uploaded = Path.Combine(store, "uploads", "survey.ZIP");
-			using (StubServer gis = new StubServer("stubs/gisserver/gis_server.py", "--user 1000000000 --password 123456 --store " + store + " --files " + Path.Combine(store, "uploads")))
+			using (StubServer gis = new StubServer("stubs/gisserver/gis_server.py", "--user 1000000000 --password 123456 --store " + store + " --files " + Path.Combine(store, "uploads") + " --push-folder maps"))
 			using (Network net = new Network("127.0.0.1", gis.Port, "Network RTK", "1000000000", "123456", ""))
 			{
 				Reflect.Click(net.Window, "button_ConnectServe_Click");
@@ -367,7 +367,8 @@ namespace QSurvey.Tests
 				Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(Path.GetDirectoryName(zip), "big.ZIP")), 5000), "the zip was kept");
 				Reflect.Click(upload, "picClose_Click");
 
-				// Downloaded: the server sends the file asked for in blocks; it is unzipped where it lands.
+				// Downloaded: the server sends the file asked for in blocks; it is unzipped where it lands,
+				// in the folder the server names once that is there.
 				string received = Path.Combine(CGbParas.rootPrjPath, "tempdat");
 				try
 				{
@@ -381,6 +382,14 @@ namespace QSurvey.Tests
 					Assert.True(PtyDevice.Wait(() => File.Exists(unzipped) && new FileInfo(unzipped).Length == 2500, 15000), "download not received");
 					Assert.Equal(data, File.ReadAllBytes(unzipped));
 					Assert.True(PtyDevice.Wait(() => !File.Exists(Path.Combine(received, "receiveupdate", "survey.ZIP")), 5000), "the zip was kept");
+					Reflect.Click(download, "picClose_Click");
+					Directory.CreateDirectory(Path.Combine(received, "maps"));
+					download = new FrmDownLoadFiles { FilePath = PtyDevice.TempDir() };
+					download.Show();
+					Reflect.Get<ComboBox>(download, "cboName").Text = "survey.ZIP";
+					Reflect.Click(download, "btnDownLoad_Click");
+					unzipped = Path.Combine(received, "maps", "survey.dat");
+					Assert.True(PtyDevice.Wait(() => File.Exists(unzipped) && new FileInfo(unzipped).Length == 2500, 15000), "not received in its folder");
 					Reflect.Click(download, "picClose_Click");
 				}
 				finally
