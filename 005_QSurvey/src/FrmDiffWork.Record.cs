@@ -455,10 +455,6 @@ namespace QSurvey
                                                 _mlayer.UpdataAnProperty(_xPoint.EntityID, feaValues);
                                                 BackDBManager.UpdateProperty(_mlayer.LayerName, _xPoint.EntityID, feaValues.ToArray(),
                                                     _mlayer.FieldName.ToArray(), _mlayer.FieldTypes.ToArray());
-                                                // The entity ID is reset after the property update,
-                                                // so the packet built below carries 0 in the entity
-                                                // field in that case.
-                                                _xPoint.EntityID = 0;
                                             }
 
                                             m_menuselectIndex = 30;

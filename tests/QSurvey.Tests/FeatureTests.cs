@@ -216,6 +216,18 @@ namespace QSurvey.Tests
 					tree.Nodes[0].Nodes[1].Nodes[1].Expand();
 					Assert.Equal("9.5", tree.Nodes[0].Nodes[1].Nodes[1].Nodes[0].Text);
 					details.Close();
+
+					// Remeasured while the GIS server takes the data: the update packet names W3 (entity 2).
+					byte[] sent = null;
+					CEventFm.UpGISData up = (type, bytes) => sent = bytes;
+					CEventFm.upGisData += up;
+					work.upGIS = FrmDiffWork.UpGIS.Dam;
+					work.TempCoor.Add(new FrmDiffWork.tempCoor { tempB = 30.503 * Math.PI / 180, tempL = 114.5 * Math.PI / 180 });
+					closer.Yes = Resources.DiffWork_UpDate_Coordinates;
+					Reflect.Click(work, "picRec_Click");
+					CEventFm.upGisData -= up;
+					work.upGIS = FrmDiffWork.UpGIS.None;
+					Assert.Equal(2, BitConverter.ToInt32(sent, 29));
 				}
 				finally
 				{
