@@ -650,13 +650,10 @@ namespace QSurvey
                 }
                 if (ind >=0)
                 {
-                    // Selecting the GPSPoint row leaves focusFea and focusType at the last other
-                    // layer chosen. Until a layer is chosen, they are empty.
-                    if (this.lstFeature.Items[ind].SubItems[1].Text != "GPSPoint")
-                    {
-                        this.focusFea = this.lstFeature.Items[ind].SubItems[1].Text;
-                        this.focusType = this.lstFeature.Items[ind].Text;
-                    }
+                    // The GPSPoint row is taken too, so Delete refuses it and zooming finds no
+                    // layer. Until a layer is chosen, they are empty.
+                    this.focusFea = this.lstFeature.Items[ind].SubItems[1].Text;
+                    this.focusType = this.lstFeature.Items[ind].Text;
                 }
             }
             catch (Exception ex)

@@ -289,11 +289,18 @@ namespace QSurvey.Tests
 				Assert.NotEqual(0.0, CGbParas.m_dCenterX);
 				Assert.NotEqual(0.0, CGbParas.m_dCenterY);
 
-				// Delete it, after a Yes; not while it is the layer being recorded.
+				// Delete it, after a Yes; not while it is the layer being recorded, nor with the GPS
+				// layer chosen after it.
 				closer.Yes = Resources.EditLayer_Remove + "Well" + Resources.EditLayer_Remove2;
+				closer.YesTo.Add(Resources.EditLayer_Remove + "GPSPoint" + Resources.EditLayer_Remove2);
+				int[] picks = { 0 };
 				act = layers =>
 				{
-					layers.lstFeature.Items[0].Focused = layers.lstFeature.Items[0].Selected = true;
+					foreach (int p in picks)
+					{
+						layers.lstFeature.Items[p].Focused = true;
+						layers.lstFeature.Items[p].Selected = true;
+					}
 					Reflect.Click(layers, "btnDelete_Click");
 					layers.Close();
 				};
@@ -302,9 +309,13 @@ namespace QSurvey.Tests
 				Assert.Single(CGbParas.m_VectorLayer);
 				Assert.Contains("MessageBoxForm: " + Resources.DiffWork_RecFail, closer.Seen);
 				FrmDiffWork.currentFeature = string.Empty;
+				picks = new[] { 0, 1 };
+				Reflect.Call(work, "picLyr_MouseUp", work, tap);
+				Assert.Single(CGbParas.m_VectorLayer);
+				picks = new[] { 0 };
 				Reflect.Call(work, "picLyr_MouseUp", work, tap);
 				Assert.Empty(CGbParas.m_VectorLayer);
-				Assert.Equal(4, closer.Saw("FrmEditLayer"));
+				Assert.Equal(5, closer.Saw("FrmEditLayer"));
 				closer.Answer = null;
 				Close(closer, work);
 			}
