@@ -485,8 +485,9 @@ namespace QSurvey
                                     //删除已记录照片信息文件
                                     string dimKey = "_" + focusFea + "_";
                                     // Recorded photo entries are matched by "_name_" appearing
-                                    // inside the file path after position 0.
-                                    foreach (string newFile in CGbParas._addNewFiles)
+                                    // inside the file path after position 0. A copy is walked, as
+                                    // entries are removed from the list itself.
+                                    foreach (string newFile in CGbParas._addNewFiles.ToArray())
                                     {
                                         if (newFile.IndexOf(dimKey) > 0)
                                         {

@@ -290,7 +290,7 @@ namespace QSurvey.Tests
 				Assert.NotEqual(0.0, CGbParas.m_dCenterY);
 
 				// Delete it, after a Yes; not while it is the layer being recorded, nor with the GPS
-				// layer chosen after it.
+				// layer chosen after it; its files and photo entry go, another file's entry stays.
 				closer.Yes = Resources.EditLayer_Remove + "Well" + Resources.EditLayer_Remove2;
 				closer.YesTo.Add(Resources.EditLayer_Remove + "GPSPoint" + Resources.EditLayer_Remove2);
 				int[] picks = { 0 };
@@ -313,7 +313,12 @@ namespace QSurvey.Tests
 				Reflect.Call(work, "picLyr_MouseUp", work, tap);
 				Assert.Single(CGbParas.m_VectorLayer);
 				picks = new[] { 0 };
+				File.WriteAllText(CGbParas.m_workPath + "Well_1.jpg", "");
+				CGbParas._addNewFiles.AddRange(new[] { "P_Well_1.jpg", "P_Road_1.jpg" });
 				Reflect.Call(work, "picLyr_MouseUp", work, tap);
+				Assert.Equal(new[] { "P_Road_1.jpg" }, CGbParas._addNewFiles);
+				Assert.False(File.Exists(CGbParas.m_workPath + "Well_1.jpg"));
+				CGbParas._addNewFiles.Clear();
 				Assert.Empty(CGbParas.m_VectorLayer);
 				Assert.Equal(5, closer.Saw("FrmEditLayer"));
 				closer.Answer = null;
