@@ -443,11 +443,11 @@ namespace QSurvey
 
         public int AnalyzeLa1ka(string strbuf)
         {
-            // The prefix check reads the first characters, so anything shorter than six characters
-            // returns at once.
-            if (strbuf.Length < 6)
+            // The prefix check reads the first characters, so anything shorter than seven
+            // characters returns at once.
+            if (strbuf.Length < 7)
                 return (0);
-            string strbegin = strbuf.Substring(0, 6);
+            string strbegin = strbuf.Substring(0, 7);
             if (strbegin == "$PLUA1,")
             {
                 //去掉行后面可能带有的一段于GPS无关的数据

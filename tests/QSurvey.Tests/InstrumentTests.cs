@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using BrabeRo.Data;
 using BrabeRo.Param;
 using QUADATIA.CommunicationLibrary;
@@ -170,6 +171,26 @@ namespace QSurvey.Tests
 				finally
 				{
 					sounder.Close();
+				}
+			}
+		}
+
+		[Fact]
+		public void RangeSetShowsTheRangeAzimuthAndElevationOfEachSentenceFormat()
+		{
+			// The start sets the paths it reads; its receiver type has no board here, which a
+			// message box says. The closer answers both.
+			using (new ModalCloser())
+			{
+				new FrmMainForm();
+				FrmRangeSet form = new FrmRangeSet();
+				string[] lines = { "$PLUA1,154.693,164.321,5.298,91.501,92.279,3.26,1.08,315.83,315.83,0.00*01\r\n" };
+				string[] shown = { "154.693/5.298/3.26" };
+				for (int i = 0; i < lines.Length; i++)
+				{
+					Reflect.Get<ComboBox>(form, "comboBox1").SelectedIndex = i;
+					Reflect.Call(form, "GetDataRec", lines[i]);
+					Assert.Equal(shown[i], string.Join("/", new[] { "B_X", "L_Y", "H" }.Select(b => Reflect.Get<TextBox>(form, "textBox_" + b).Text)));
 				}
 			}
 		}
