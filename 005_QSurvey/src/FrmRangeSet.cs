@@ -497,9 +497,9 @@ namespace QSurvey
         }
         public int AnalyzePltit(string strbuf)
         {
-            if (strbuf.Length < 6)
+            if (strbuf.Length < 7)
                 return (0);
-            string strbegin = strbuf.Substring(0, 6);
+            string strbegin = strbuf.Substring(0, 7);
             if (strbegin == "$PLTIT1")
             {
                 //去掉行后面可能带有的一段于GPS无关的数据

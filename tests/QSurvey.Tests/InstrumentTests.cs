@@ -184,8 +184,9 @@ namespace QSurvey.Tests
 			{
 				new FrmMainForm();
 				FrmRangeSet form = new FrmRangeSet();
-				string[] lines = { "$PLUA1,154.693,164.321,5.298,91.501,92.279,3.26,1.08,315.83,315.83,0.00*01\r\n" };
-				string[] shown = { "154.693/5.298/3.26" };
+				string[] lines = { "$PLUA1,154.693,164.321,5.298,91.501,92.279,3.26,1.08,315.83,315.83,0.00*01\r\n",
+					"$PLTIT1,1.057,1.045,90.000,-0.061,1.081,90.014,-4.48,437,255921,16,0,0*01\r\n" };
+				string[] shown = { "154.693/5.298/3.26", "437/-0.061/90.014" };
 				for (int i = 0; i < lines.Length; i++)
 				{
 					Reflect.Get<ComboBox>(form, "comboBox1").SelectedIndex = i;
