@@ -474,7 +474,7 @@ namespace QSurvey
         {
             if (strbuf.Length < 6)
                 return (0);
-            string strbegin = strbuf.Substring(0, 5);
+            string strbegin = strbuf.Substring(0, 6);
             if (strbegin == "$PLCI1")
             {
                 //去掉行后面可能带有的一段于GPS无关的数据
