@@ -651,8 +651,8 @@ namespace QSurvey
                 }
                 if (ind >=0)
                 {
-                    // The GPSPoint row is taken too, so Delete refuses it and zooming finds no
-                    // layer. Until a layer is chosen, they are empty.
+                    // focusFea and focusType take the GPSPoint row too, so Delete refuses it and
+                    // zooming finds no layer. Until a row is chosen, they are empty.
                     this.focusFea = this.lstFeature.Items[ind].SubItems[1].Text;
                     this.focusType = this.lstFeature.Items[ind].Text;
                 }
