@@ -223,6 +223,9 @@ namespace QSurvey.Tests
 			Assert.Null(back.RawData);
 			Assert.Equal("F1", back.PointName);
 			Assert.Equal(fore.Xyh, back.Xyh);
+			// the plain layout is not read as a raw block
+			Assert.True(TSStorePoint.TryParse(fore.ToBytes(false), 0, out back));
+			Assert.Equal(new[] { "", "" }, new[] { back.PointName, back.Code });
 		}
 
 		[Fact]

@@ -203,12 +203,12 @@ namespace BrabeRo.Data
             byte[] blk = new byte[packLen + 4];
             int pos = 0;
 
-            // These four bytes are a fixed record header. Byte 3 is the record kind, and TryParse
-            // reads a body only when it is 1.
+            // These four bytes are a fixed record header. Byte 3 is the record kind, 1 for the raw
+            // layout and 2 for the other, and TryParse reads a body only when it is 1.
             blk[0] = 170;
             blk[1] = 51;
             blk[2] = 21;
-            blk[3] = 1;
+            blk[3] = (byte)(asRaw ? 1 : 2);
 
             // Bytes 4 to 7 hold the whole block length, including the header and the checksum. It
             // is written little- or big-endian as BitConverter gives on this machine.
