@@ -155,9 +155,9 @@ namespace QSurvey.Tests
 
 			string outCsv = Path.Combine(dir, "out.csv");
 			Assert.True(points.ExportCsvFile(outCsv));
-			string[] lines = File.ReadAllLines(outCsv);
-			Assert.Equal("量测点 For CSV", lines[0]);
-			Assert.Equal(new[] { points[0].ToString(), points[1].ToString() }, lines.Skip(2));
+			StorePointCollection back = new StorePointCollection();
+			Assert.True(back.ImportCsvFile(outCsv));
+			Assert.Equal(points.Select(p => p.ToCsvString()), back.Select(p => p.ToCsvString()));
 		}
 
 		[Fact]

@@ -534,18 +534,19 @@ namespace QUADATIA.Data
             return true;
         }
         /// <summary>
-        /// The export header carries no "版本:" number, and the second line holds column titles from
-        /// resources. Rows use StorePoint.ToString(), the same text form as pre-5 files.
+        /// The export header carries "版本:4", and the second line holds column titles from
+        /// resources. Rows use StorePoint.ToCsvString(), the comma layout of format 4, so
+        /// ImportCsvFile reads the file back.
         /// </summary>
         public override bool ExportCsvFile(string filePath)
         {
             StreamWriter writer = File.CreateText(filePath);
-            writer.WriteLine(fileIDString + " For CSV");
+            writer.WriteLine(fileIDString + "版本:4 For CSV");
             writer.WriteLine(QUADATIA.Properties.Resources.lxDhHbfIE());
 
             foreach (StorePoint p in this)
             {
-                writer.WriteLine(p.ToString());
+                writer.WriteLine(p.ToCsvString());
             }
             writer.Close();
 
