@@ -161,6 +161,14 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
+		public void ControlPointImportReadsPlaneAndEllipsoidalHeightFromTheirOwnColumns()
+		{
+			ControlPoint c = new ControlPoint();
+			Assert.True(c.Initial(new[] { "K1", "100.5", "200.5", "12.5", "1", "37:26:31.259", "-120:5:7.5", "30.25", "2" }, c.StringList, AngleType.DDMMSS));
+			Assert.Equal(new[] { 12.5, 30.25 }, new[] { c.Xyh.h, c.Blh.H });
+		}
+
+		[Fact]
 		public void FillDigFileIsCreatedAppendedAndLoadedSkippingABadLine()
 		{
 			string dir = PtyDevice.TempDir();

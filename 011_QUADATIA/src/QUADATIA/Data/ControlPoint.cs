@@ -679,8 +679,8 @@ namespace QUADATIA.Data
                     if (index > -1)
                         Xyh.y = double.Parse(items[index]);
                 }
-                // IndexOf finds the first "H", so this lookup and the Blh.H lookup below both read
-                // the same column.
+                // IndexOf finds the first "H", the plane height; the Blh.H lookup below takes the
+                // last "H", the ellipsoidal height. With one "H" column both read it.
                 index = OutPutList.IndexOf("H");
                 if (index > -1)
                     Xyh.h = double.Parse(items[index]);
@@ -693,7 +693,7 @@ namespace QUADATIA.Data
                 index = OutPutList.IndexOf("L");
                 if (index > -1)
                     Dms.TryParse(items[index], agType, ref this.Blh.L);
-                index = OutPutList.IndexOf("H");
+                index = OutPutList.LastIndexOf("H");
                 if (index > -1)
                     this.Blh.H = double.Parse(items[index]);
 
