@@ -307,6 +307,9 @@ namespace QSurvey.Tests
 			Assert.Equal(140, VectorLayer.GetLength(ref ring, false, 0, 0));
 			Assert.Equal(1200, Math.Abs(VectorLayer.GetRingArea(ref ring, false, 0, 0)));
 			Assert.Equal(1200, Math.Abs(VectorLayer.GetRingArea(ref ring, true, 38, 0)), 6);
+
+			// A box 500 past the view along X, level with it in Y, is 500 away.
+			Assert.Equal(500, new EdgeBox(580, 40, 680, 140).MessureDistance(box));
 		}
 	}
 }

@@ -145,7 +145,7 @@ namespace ZenroLor
         //获取间距
         public double MessureDistance(EdgeBox otherMBR)
         {
-            // Each axis gap is negative when the boxes overlap on that axis, and the smaller gap
+            // Each axis gap is negative when the boxes overlap on that axis, and the larger gap
             // is returned. It is a rough separation, not a Euclidean distance.
             double distance1 = 0;
             double distance2 = 0;
@@ -168,7 +168,7 @@ namespace ZenroLor
                 distance1 = this.Xmin - otherMBR.Xmax;
             }
 
-            return Math.Min(distance1, distance2);
+            return Math.Max(distance1, distance2);
         }
 
         //获取框到节点的X方向距离
