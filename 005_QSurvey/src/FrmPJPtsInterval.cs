@@ -519,9 +519,9 @@ namespace QSurvey
         /// </summary>
         private void delePt(byte num)
         {
-            // A text that is not a number makes double.Parse throw here. Unlike picOK_Click, there
-            // is no catch around this call.
-            CGbParas.para1 = (this.txtInter.Text != "") ? double.Parse(txtInter.Text) : 0;
+            // A text that is not a number is saved as 0, as a blank one is.
+            double value;
+            CGbParas.para1 = double.TryParse(txtInter.Text, out value) ? value : 0;
             CGbParas.pt1Type = (rdoGps1.Checked) ? (byte)0 : (byte)1;
             CGbParas.pt2Type = (rdoGps2.Checked) ? (byte)0 : (byte)1;
 

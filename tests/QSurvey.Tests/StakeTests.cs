@@ -360,6 +360,11 @@ namespace QSurvey.Tests
 				Assert.Equal(n, work.TempCoor.Count);
 				Assert.Empty(work.PJCoors);
 				Assert.Equal(30, CGbParas.m_pjSlt);
+				// A text interval at a capture button is saved as 0 and the point is taken.
+				CGbParas.para1 = 10;
+				d.On("FrmPJPtsInterval", f => { Type(f, "txtInter", "x"); Reflect.Click(f, "btnFirst_Click"); });
+				Reflect.Click(work, "menu_PtsDisSpan_Click");
+				Assert.Equal(0, CGbParas.para1);
 
 				// While auto-recording no offset dialog opens.
 				Reflect.Set(work, "_autoRec", true);
