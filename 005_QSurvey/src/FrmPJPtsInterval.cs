@@ -701,6 +701,7 @@ namespace QSurvey
                     str = "Please fill out the correct point encryption interval!";
                 }
                 MessageBox.Show(str);
+                return;
             }
             CGbParas.pt1Type = (rdoGps1.Checked) ? (byte)0 : (byte)1;
             CGbParas.pt2Type = (rdoGps2.Checked) ? (byte)0 : (byte)1;

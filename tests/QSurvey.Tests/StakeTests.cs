@@ -365,6 +365,9 @@ namespace QSurvey.Tests
 				d.On("FrmPJPtsInterval", f => { Type(f, "txtInter", "x"); Reflect.Click(f, "btnFirst_Click"); });
 				Reflect.Click(work, "menu_PtsDisSpan_Click");
 				Assert.Equal(0, CGbParas.para1);
+				// A text interval at OK after a kept one: its message, and nothing computed.
+				TakeTwo(work, d, "menu_PtsDisSpan_Click", "FrmPJPtsInterval", (f, l) => { CGbParas.para1 = 10; Type(f, "txtInter", "x"); Reflect.Click(f, "picOK_Click"); Reflect.Click(f, "picClose_Click"); });
+				Assert.Equal(n, work.TempCoor.Count);
 
 				// While auto-recording no offset dialog opens.
 				Reflect.Set(work, "_autoRec", true);
