@@ -422,9 +422,8 @@ namespace QSurvey
         /// <returns></returns>
         public static bool MatchStaticFileName(string str)
         {
-            // Outside a character class, '$', '^', '*', '(' and '?' act as regex operators. The
-            // pattern therefore does not test for the presence of those characters one by one.
-            Regex r = new Regex(@"^!@#$%^&*()_=<>?");
+            // Matches when the name holds any one of the listed characters.
+            Regex r = new Regex(@"[!@#$%^&*()_=<>?]");
             Match m = r.Match(str);
             return m.Success;
         }
