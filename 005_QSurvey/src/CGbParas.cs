@@ -376,17 +376,16 @@ namespace QSurvey
 
         public static bool MatchNuber(string str)
         {
-            // Requires at least two digits, because the pattern has two [0-9]+ groups. The
-            // unescaped "." matches any single character, so "15" and "1.5" match while "5" does
-            // not.
-            Regex r = new Regex(@"^[+-]?[0-9]+.?[0-9]+$");
+            // Digits with an optional sign and an optional decimal point, so "5", "1.5" and, while
+            // a number is typed, "1." match while "1a5" does not.
+            Regex r = new Regex(@"^[+-]?[0-9]+\.?[0-9]*$");
             Match m = r.Match(str);
             return m.Success;
         }
         public static bool MatchNuberPlus(string str)
         {
             // Same shape as MatchNuber, but a leading '-' is rejected.
-            Regex r = new Regex(@"^\+?[0-9]+.?[0-9]+$");
+            Regex r = new Regex(@"^\+?[0-9]+\.?[0-9]*$");
             Match m = r.Match(str);
             return m.Success;
         }

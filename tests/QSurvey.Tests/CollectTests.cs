@@ -279,6 +279,7 @@ namespace QSurvey.Tests
 						{
 							Reflect.Get<TextBox>(f, "textBox_AName").Text = "A" + att;
 							Reflect.Get<ComboBox>(f, "cboType").SelectedIndex = att++;
+							Reflect.Get<TextBox>(f, "textBox_Data").Text = "5";
 							Reflect.Click(f, "btnOK_Click");
 						};
 					else return false;
@@ -315,6 +316,7 @@ namespace QSurvey.Tests
 					Assert.Empty(work.TempCoor);
 				}
 				Assert.Equal(names, listed);
+				Assert.Equal("5", CGbParas.FeaFieldAll.Single(c => c.m_feaName == "Field").AttributeValue[0].m_attDeafult);
 				Assert.True(typed);
 				ZenroLor.ShapeType[] shapes = { ZenroLor.ShapeType.Point, ZenroLor.ShapeType.PolyLine, ZenroLor.ShapeType.Polygon };
 				for (int k = 0; k < names.Length; k++)
