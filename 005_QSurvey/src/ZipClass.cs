@@ -105,8 +105,8 @@ namespace QSurvey
                 //如果文件没有找到，则报错
                 if (!System.IO.File.Exists(FileToZip))
                 {
-                    // This exception is caught by the outer catch below, like every other failure
-                    // here, so ZipFile never throws and returns no status.
+                    // This exception, like every other failure here, goes on to the caller once
+                    // the finally below has closed the streams.
                     throw new FileNotFoundException("The specified file " + FileToZip + " could not be found. Zipping aborderd");
                 }
 
@@ -159,7 +159,7 @@ namespace QSurvey
             }
             catch (Exception)
             {
-
+                throw;
             }
             finally
             {

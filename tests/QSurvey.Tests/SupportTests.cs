@@ -130,6 +130,8 @@ namespace QSurvey.Tests
 			// a damaged archive gives null rather than an exception
 			File.WriteAllText(zip, "not a zip");
 			Assert.Null(ZipClass.UnZip(zip, dst));
+			// a missing file to zip is reported to the caller
+			Assert.Throws<FileNotFoundException>(() => new ZipClass().ZipFile(Path.Combine(src, "none"), zip, 6, 2048));
 		}
 
 		static object Scalar(string db, string sql)
