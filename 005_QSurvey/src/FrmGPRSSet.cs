@@ -2095,7 +2095,7 @@ namespace QSurvey
                 Array.Copy(bytTemp2, 0, sendBytes, 8, 1);
                 Array.Copy(bytTemp2, 1, sendBytes, 7, 1);
                 sendBytes[9] = Convert.ToByte(U % 1000);//偏移 7，8，9，10位置
-                sendBytes[10] = Convert.ToByte(G);
+                sendBytes[10] = (byte)G;
             }
             #endregion
 

@@ -165,6 +165,34 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
+		public void ZMaxAsksForItsUdpPortWithTheDefaultGroupsAndConnects()
+		{
+			using (System.Net.Sockets.UdpClient server = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0)))
+			using (Network net = new Network("127.0.0.1", ((System.Net.IPEndPoint)server.Client.LocalEndPoint).Port, "Z-Max", "123", "", ""))
+			{
+				// The server answers the request ($GF, user group 5005, work group 2031) with $GL and port 9000.
+				byte[] request = null;
+				new System.Threading.Thread(() =>
+				{
+					try
+					{
+						System.Net.IPEndPoint from = null;
+						request = server.Receive(ref from);
+						byte[] gl = new byte[18];
+						System.Text.Encoding.ASCII.GetBytes("$GL").CopyTo(gl, 0);
+						gl[14] = 9000 / 256;
+						gl[15] = 9000 % 256;
+						server.Send(gl, gl.Length, from);
+					}
+					catch (Exception) { }
+				}).Start();
+				Reflect.Click(net.Window, "button_ConnectServe_Click");
+				Assert.Equal("$GF", System.Text.Encoding.ASCII.GetString(request, 0, 3));
+				Assert.Equal(Resources.GPRS_UDP_ConnectOK, net.Text("lblConnectServer"));
+			}
+		}
+
+		[Fact]
 		public void GisServerLogsInTakesTheProjectThePositionsAndAFeaturesAttributesAndItsHeartbeatIsRead()
 		{
 			string store = PtyDevice.TempDir();
