@@ -102,8 +102,8 @@ namespace QSurvey
                             break;
                         }
                     }
-                    // A layer whose name is not in FeaFieldAll still adds a row, but with no
-                    // sub-items. Its type slot in strFeaType also stays null.
+                    // A layer whose name is not in FeaFieldAll still adds a row with its name and
+                    // marks, but with no icon or type text. Its type slot in strFeaType stays null.
                     if (num >= 0)
                     {
                         strFeaType[i] = CGbParas.FeaFieldAll[num].m_feaType;
@@ -125,23 +125,23 @@ namespace QSurvey
                             ListItem.ImageIndex = 2;
                             ListItem.Text = QSurvey.Properties.Resources.EditLayer_Point;
                         }
-                        ListItem.SubItems.Add(CGbParas.m_LyrStatus[i].feaName);
-                        if (CGbParas.m_LyrStatus[i].bVis == true)
-                        {
-                            ListItem.SubItems.Add(select);
-                        }
-                        else
-                        {
-                            ListItem.SubItems.Add(noselect);
-                        }
-                        if (CGbParas.m_LyrStatus[i].bEdt == true)
-                        {
-                            ListItem.SubItems.Add(select);
-                        }
-                        else
-                        {
-                            ListItem.SubItems.Add(noselect);
-                        }
+                    }
+                    ListItem.SubItems.Add(CGbParas.m_LyrStatus[i].feaName);
+                    if (CGbParas.m_LyrStatus[i].bVis == true)
+                    {
+                        ListItem.SubItems.Add(select);
+                    }
+                    else
+                    {
+                        ListItem.SubItems.Add(noselect);
+                    }
+                    if (CGbParas.m_LyrStatus[i].bEdt == true)
+                    {
+                        ListItem.SubItems.Add(select);
+                    }
+                    else
+                    {
+                        ListItem.SubItems.Add(noselect);
                     }
                 }
                 else

@@ -261,10 +261,12 @@ namespace QSurvey.Tests
 				};
 				MouseEventArgs tap = Mouse(Point.Empty);
 
-				// Well moves above the GPS layer and is hidden; the point joiner lists its fields.
+				// Well moves above the GPS layer and is hidden; the point joiner lists its fields. A
+				// layer the dictionary no longer names (Pipe) keeps its row and place.
+				CGbParas.m_LyrStatus.Add(new CGbParas.LyrStatus { feaName = "Pipe", bVis = true });
 				act = layers =>
 				{
-					Assert.Equal(new[] { "GPSPoint", "Well" }, layers.lstFeature.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+					Assert.Equal(new[] { "GPSPoint", "Well", "Pipe" }, layers.lstFeature.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
 					layers.lstFeature.Items[1].Focused = layers.lstFeature.Items[1].Selected = true;
 					Reflect.Click(layers, "btnUp_Click");
 					Reflect.Call(layers, "lstFeature_ColumnClick", layers, new ColumnClickEventArgs(2));
@@ -273,7 +275,7 @@ namespace QSurvey.Tests
 					Reflect.Click(layers, "picOK_Click");
 				};
 				Reflect.Call(work, "picLyr_MouseUp", work, tap);
-				Assert.Equal(new[] { "Well", "GPSPoint" }, CGbParas.m_LyrStatus.Select(s => s.feaName));
+				Assert.Equal(new[] { "Well", "GPSPoint", "Pipe" }, CGbParas.m_LyrStatus.Select(s => s.feaName));
 				Assert.False(CGbParas.m_LyrStatus[0].bVis);
 				Assert.False(CGbParas.m_LyrStatus[0].bEdt);
 				Assert.Equal(new[] { "Name", "Depth" }, fields);
