@@ -950,8 +950,8 @@ namespace QSurvey
         {
             // Builds the whole file header in a fixed order: text lines first, then 14 zero bytes,
             // then the "DAT=" date text, then the binary block that pads up to byte offset 70.
-            // WritHeadByte measures its padding from the current file position, so each earlier
-            // step changes where the binary block starts.
+            // WritHeadByte starts the binary block at offset 70 for every model, so where the text
+            // runs past it (the models with a .nav line) the block is written over its end.
             StreamWriter sw = new StreamWriter(m_Path, false);
             sw.WriteLine("[CZH_Gps_Static_File]");
             if (CGbParas.m_QType == QType.CZH800F ||
@@ -1016,6 +1016,7 @@ namespace QSurvey
                 {
                     fs.WriteByte((byte)0);
                 }
+                fs.Seek(70, SeekOrigin.Begin);
                 fs.WriteByte(Convert.ToByte(m_Day));
                 fs.WriteByte(Convert.ToByte(m_Month));
                 fs.Write(BitConverter.GetBytes(Convert.ToInt16(m_Year)), 0, 2);

@@ -238,6 +238,22 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
+		public void StaticHeaderKeepsItsOffsetsWhenItsTextRunsPast70Bytes()
+		{
+			// A CZH800F file's text lines and date run past offset 70: the binary block still starts there.
+			CGbParas.m_QType = GpsCommon.QType.CZH800F;
+			string path = Path.Combine(PtyDevice.TempDir(), "CZH.HD2");
+			FrmStaticWork f = new FrmStaticWork();
+			Reflect.Set(f, "m_Path", path);
+			Reflect.Set(f, "m_AntennaHeight", "1.5");
+			Reflect.Call(f, "WriteBinDataHead");
+			Reflect.Click(f, "picClose_Click");
+			string head = Encoding.ASCII.GetString(File.ReadAllBytes(path));
+			Assert.Equal("[HD8300]", head.Substring(160, 8));
+			Assert.Equal("XZH", head.Substring(179, 3));
+		}
+
+		[Fact]
 		public void CameraTakesAPhotoStampedWithThePositionBrowsesAndDeletesItAndRecordsAndPlaysSoundNotesAndMusic()
 		{
 			WithReceiver("--quality 4 --time 2024-03-01T08:00:00", delegate (string dir, ModalCloser closer)
