@@ -171,14 +171,15 @@ namespace QSurvey
           CGbParas.m_QType == GpsCommon.QType.V20H_X ||
           CGbParas.m_QType == GpsCommon.QType.V20S_V5)
       {
-        // If the text already written runs past 70 bytes, no padding is added and every later
-        // offset shifts.
+        // If the text already written runs past 70 bytes, no padding is added and the fixed
+        // fields are written from offset 70 over its end, as in the other branch.
         int intLeng = Convert.ToInt32(fs.Position);
         for (i = intLeng; i < 70; i++)
         {
           fs.WriteByte(0);
         }
 
+        fs.Seek(70, SeekOrigin.Begin);
         fs.WriteByte(Convert.ToByte(m_Day));
         fs.WriteByte(Convert.ToByte(m_Month));
         fs.Write(BitConverter.GetBytes(m_Year), 0, 2);

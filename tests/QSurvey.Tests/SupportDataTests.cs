@@ -145,23 +145,26 @@ namespace QSurvey.Tests
 			Assert.Equal(0xB5, f[672]);
 			Assert.Equal(61, st.YearDay(2024, 3, 1));
 
-			// a V10H's text lines run past byte 70: the fixed fields still start there
-			CGbParas.m_QType = GpsCommon.QType.V10H;
-			try
+			// a V10H's or V20H's text lines run past byte 70: the fixed fields still start there
+			foreach (GpsCommon.QType type in new[] { GpsCommon.QType.V10H, GpsCommon.QType.V20H })
 			{
-				st.NewStaticFile(1, 3, 2024, 0.5, 2.0, 10f, 1.523f);
-				st.OverFile();
+				CGbParas.m_QType = type;
+				try
+				{
+					st.NewStaticFile(1, 3, 2024, 0.5, 2.0, 10f, 1.523f);
+					st.OverFile();
+				}
+				finally
+				{
+					CGbParas.m_QType = kept;
+				}
+				f = File.ReadAllBytes(CGbParas.m_postStaticPath);
+				Assert.Equal(672, f.Length);
+				Assert.StartsWith("93024004140010000001QUADATIA", Encoding.ASCII.GetString(f, 0, 28));
+				Assert.Equal(2024, BitConverter.ToInt16(f, 72));
+				Assert.Equal(1523, BitConverter.ToInt16(f, 130));
+				Assert.Equal(type == GpsCommon.QType.V10H ? "[HDV9SS]" : "[HD8300]", Encoding.ASCII.GetString(f, 160, 8));
 			}
-			finally
-			{
-				CGbParas.m_QType = kept;
-			}
-			f = File.ReadAllBytes(CGbParas.m_postStaticPath);
-			Assert.Equal(672, f.Length);
-			Assert.StartsWith("93024004140010000001QUADATIA", Encoding.ASCII.GetString(f, 0, 28));
-			Assert.Equal(2024, BitConverter.ToInt16(f, 72));
-			Assert.Equal(1523, BitConverter.ToInt16(f, 130));
-			Assert.Equal("[HDV9SS]", Encoding.ASCII.GetString(f, 160, 8));
 		}
 
 		[Fact]
