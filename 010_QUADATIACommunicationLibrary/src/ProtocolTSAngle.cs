@@ -42,7 +42,7 @@ namespace QUADATIA.CommunicationLibrary
             }
             // Sends the angle query. The reply is read straight away with whatever bytes are
             // already buffered, so an answer may be parsed on a later call.
-            this._comm.Write("%R1Q,9040:"); //协议要求最后要加回车
+            this._comm.Write("%R1Q,9040:\r"); //协议要求最后要加回车
 
             // isReceive is cleared for each query, so Analyze only parses a frame found during
             // this call.

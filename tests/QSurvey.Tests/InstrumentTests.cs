@@ -34,7 +34,7 @@ namespace QSurvey.Tests
 		public void TotalStationGivesCorrectedAnglesAndSingleAndAveragedDistancesFromItsTwoBoards()
 		{
 			string dir = PtyDevice.TempDir();
-			using (new StandIn(Path.Combine(dir, "COM2"), Station, "angle --v 45 --h 120.5125"))
+			using (new StandIn(Path.Combine(dir, "COM2"), Station, "angle --v 45 --h 120.5125 --record " + Path.Combine(dir, "angle.log")))
 			using (new StandIn(Path.Combine(dir, "COM3"), Station, "distance --dist 123.456 --step 0.5 --interval 0.3 --record " + Path.Combine(dir, "dist.log")))
 				In(dir, delegate
 				{
@@ -83,6 +83,7 @@ namespace QSurvey.Tests
 					Assert.False(ts.IsOpen);
 					Assert.True(PtyDevice.Wait(() => File.ReadAllText(Path.Combine(dir, "dist.log")).Contains("STOP\r\n"), 2000));
 					Assert.StartsWith("DIST,1\r\nDIST,2\r\n", File.ReadAllText(Path.Combine(dir, "dist.log")));
+					Assert.StartsWith("%R1Q,9040:\r%R1Q,9040:\r", File.ReadAllText(Path.Combine(dir, "angle.log")));
 				});
 		}
 
