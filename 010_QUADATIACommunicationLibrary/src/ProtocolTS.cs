@@ -619,9 +619,8 @@ namespace QUADATIA.CommunicationLibrary
             }
             else if (IsRunInTS)//这里更新全站仪数据。
             {
-                // The return value is ignored. Msg keeps its previous contents when no new reply
-                // is parsed, but SearchOne sets it to Invalid when the buffer holds no complete
-                // frame.
+                // The return value is ignored. Msg keeps its previous angles when no new reply
+                // is parsed, but is then marked Invalid.
                 this.tsAngle.GetLastAngle();
 
 

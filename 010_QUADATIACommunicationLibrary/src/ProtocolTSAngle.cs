@@ -44,9 +44,10 @@ namespace QUADATIA.CommunicationLibrary
             // already buffered, so an answer may be parsed on a later call.
             this._comm.Write("%R1Q,9040:\r"); //协议要求最后要加回车
 
-            // isReceive is cleared for each query, so Analyze only parses a frame found during
-            // this call.
+            // isReceive and the reading's validity are cleared for each query, so Analyze only
+            // parses a frame found during this call, and a call that finds none reads Invalid.
             this.isReceive = false; //收到一个\r就行。
+            this.Msg.ObsType = TSObsdataType.Invalid;
             while (this._comm.BytesToRead > 0)
             {
                 if (this.isReceive)

@@ -88,6 +88,27 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
+		public void TotalStationAngleReadsInvalidOnAQueryThatFindsNoNewReply()
+		{
+			string dir = PtyDevice.TempDir();
+			using (PtyDevice board = new PtyDevice(Path.Combine(dir, "COM2")))
+				In(dir, delegate
+				{
+					ProtocolTSAngle angle = new ProtocolTSAngle(new TSAngleData(), new System.IO.Ports.SerialPort("COM2", 115200));
+					angle.Comm.Open();
+					try
+					{
+						board.Write("S0450000 1203045\r");
+						Assert.True(PtyDevice.Wait(() => angle.Comm.BytesToRead == 17, 2000));
+						Assert.True(angle.GetLastAngle());
+						Assert.False(angle.GetLastAngle());
+						Assert.Equal(TSObsdataType.Invalid, angle.Msg.ObsType);
+					}
+					finally { angle.Comm.Close(); }
+				});
+		}
+
+		[Fact]
 		public void TotalStationWithoutItsPortsSaysSoAndStaysClosed()
 		{
 			In(PtyDevice.TempDir(), delegate
