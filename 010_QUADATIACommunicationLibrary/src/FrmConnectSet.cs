@@ -740,9 +740,13 @@ namespace QUADATIA.CommunicationLibrary
       try
       {
         _BtRate = int.Parse(comboBox4.Text);
-        // Port entries that are not numbers, such as "USB", make this throw. That sends the call
-        // to the default settings below.
-        _BtPort = int.Parse(comboBox6.Text);
+        // The port is the first number in the entry, as in "3" or "串口2[COM2]". Entries named
+        // without one, such as "USB", keep the port already set.
+        Match port = Regex.Match(comboBox6.Text, @"\d+");
+        if (port.Success)
+        {
+          _BtPort = int.Parse(port.Value);
+        }
 
 
         // Positions after the extra entry are OEM types. The offset removes the receiver entries

@@ -87,22 +87,21 @@ namespace QSurvey.Tests
 		}
 
 		[Fact]
-		public void ConnectDialogFallsBackToTheFirstSerialPortWhichIsNotThere()
+		public void ConnectDialogTakesThePortNumberOfANamedPortWhichIsNotThere()
 		{
 			string dir = PtyDevice.TempDir();
 			string cfg = Path.Combine(dir, "ConnectConfig.cfg");
 			In(dir, delegate
 			{
-				// The GPS unit's own handheld offers Bluetooth ports by name; a name is no port
-				// number, so OK keeps this computer's defaults: serial port 1, absent here.
-				QuadatiaGps gps = Connect(cfg, 6, 0, "蓝牙直连");
-				Assert.Equal("COM1,19200", gps.DeviceSetting);
-				Assert.Equal(Saved("PC端", 1), File.ReadAllText(cfg));
+				// This computer names its serial ports; the second, COM2, is absent here.
+				QuadatiaGps gps = Connect(cfg, 1, 0, "串口2[COM2]");
+				Assert.Equal("COM2,19200", gps.DeviceSetting);
+				Assert.Equal(Saved("PC端", 2), File.ReadAllText(cfg));
 				Assert.False(gps.Open());
 				Assert.False(gps.IsConnected);
 				Assert.Equal(QuadatiaGps.ConnectStatus.DisConnected, gps.Status);
 
-				// A cut-short file falls back to the same defaults, which can then be saved over it.
+				// A cut-short file falls back to this computer's defaults (port 1), which can then be saved over it.
 				File.WriteAllText(cfg, "PC端,0");
 				FrmConnectSet frm = new FrmConnectSet(null);
 				frm.LoadConfig(cfg);
