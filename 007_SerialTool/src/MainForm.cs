@@ -62,7 +62,7 @@ namespace SerialTool
       private System.Windows.Forms.Label label6;
       /// <summary>
       /// listening is set while the receive callback runs. closing tells that callback to stay out
-      /// of the port during a disconnect.
+      /// of the port during a disconnect, Quit or the form's closing.
       /// </summary>
       bool listening = false;
       bool closing = false;
@@ -794,6 +794,9 @@ namespace SerialTool
       /// </summary>
       private void QuitBtn_Click(object sender, EventArgs e)
       {
+         // As on Disconnect, a running receive callback is let finish its Invoke before Close.
+         closing = true;
+         while (listening) Application.DoEvents();
          if (serial.IsOpen) serial.Close();
          Close();
       }
@@ -948,6 +951,8 @@ namespace SerialTool
 
        private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
        {
+           closing = true;
+           while (listening) Application.DoEvents();
            serial.Close();
        }
 
