@@ -758,7 +758,7 @@ namespace QSurvey
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     string[] newvalue = dlg._dwValue.ToArray();
-                    for (int i = 0; i < valueCount; i++)
+                    for (int i = 0; i < valueCount && i < value.Length; i++)
                     {
                         try
                         {
@@ -918,7 +918,7 @@ namespace QSurvey
                     string strPro = string.Empty;
                     // The tab-joined text is built from the stored values after the '|' split, so
                     // it matches what is saved.
-                    for (int i = 0; i < valueCount; i++)
+                    for (int i = 0; i < valueCount && i < value.Length; i++)
                     {
                         try
                         {

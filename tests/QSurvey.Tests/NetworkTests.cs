@@ -243,6 +243,8 @@ namespace QSurvey.Tests
 				roads.AddEntity(road, new List<XGPSInfo> { new XGPSInfo(), new XGPSInfo() }, new List<string> { "Ring road" }, 50);
 				CGbParas.FeaField field = new CGbParas.FeaField { m_feaName = roads.LayerName, m_feaType = "Line",
 					AttributeValue = new List<CGbParas.AttRead> { new CGbParas.AttRead { m_attName = "Name", m_attType = "D", m_attDeafult = "", m_attStep = "", m_attLength = "20", m_attPrecision = "0", m_bView = true, m_vEdit = true, m_vNull = true } } };
+				// The class has a second field, which the layer's table lacks.
+				CGbParas.AttRead kind = field.AttributeValue[0]; kind.m_attName = "Kind"; field.AttributeValue.Add(kind);
 				int features = CGbParas.m_featureNum;
 				CGbParas.FeaFieldAll.Insert(features, field);
 				CGbParas.m_featureNum = features + 1;
