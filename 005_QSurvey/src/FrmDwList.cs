@@ -1280,7 +1280,7 @@ namespace QSurvey
                     string[] value = new string[valueCount];
                     value = _sltLyr.GetPropertyFormID(_sltRecIndex, false);
                     string strPro = string.Empty;
-                    for (int i = 0; i < valueCount; i++)
+                    for (int i = 0; i < valueCount && i < value.Length; i++)
                     {
                         try
                         {

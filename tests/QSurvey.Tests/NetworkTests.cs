@@ -271,6 +271,11 @@ namespace QSurvey.Tests
 					string records = Path.Combine(store, "features.txt");
 					Assert.True(PtyDevice.Wait(() => Lines(records).Length > 0, 5000), "no attributes at the server");
 					Assert.Equal("11," + features + ",0,Ring road", Lines(records)[0]);
+					// The same feature goes up whole from the list.
+					Reflect.Get<ListView>(list, "lstRecDw").Items[0].Selected = true;
+					Reflect.Click(list, "btnUploadEntity_Click");
+					Assert.True(PtyDevice.Wait(() => Lines(records).Length > 1, 5000), "no feature at the server");
+					Assert.Equal("11," + features + ",0,Ring road", Lines(records)[1]);
 					list.Close();
 				}
 				finally
