@@ -695,9 +695,11 @@ namespace QSurvey
                 if (MyControls[j].ctpName == (sender as DateTimePicker).Name)
                 {
                     string strValue = (sender as DateTimePicker).Text;
+                    // A picker's text is a date and cannot be cut, so the value kept for the
+                    // field is cut to its length.
                     if (strValue.Length > MyControls[j].cptLen)
                     {
-                        (sender as ComboBox).Text = strValue.Substring(0, strValue.Length - 1);
+                        strValue = strValue.Substring(0, MyControls[j].cptLen);
                     }                    
                     MyControls.RemoveAt(j);
                     myControls mycontrols = new myControls();

@@ -148,7 +148,7 @@ namespace QSurvey.Tests
 
 		/// <summary>
 		/// The dictionary as its reader takes it: a point class Well (name, depth with a step, time,
-		/// a rangefinder reading) and a line class Road.
+		/// a rangefinder reading, a date) and a line class Road.
 		/// </summary>
 		static void WriteDictionary()
 		{
@@ -160,6 +160,7 @@ namespace QSurvey.Tests
 			dic.WriteAlterDictAtt(0, "Depth", QSurvey.Properties.Resources.TableName_DOUB_TYPE, "1.5", "0.5", "10", "2", "", "True", "True");
 			dic.WriteAlterDictAtt(0, "Time", QSurvey.Properties.Resources.TableName_TIME_TYPE, "", "", "10", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(0, "Range", "SIM卡", "", "", "200", "0", "", "True", "True");
+			dic.WriteAlterDictAtt(0, "Checked", QSurvey.Properties.Resources.TableName_DATE_TYPE, "", "", "10", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(1, "Name", "Text", "", "", "20", "0", "", "True", "True");
 		}
 
@@ -210,6 +211,7 @@ namespace QSurvey.Tests
 				FrmDiffWork work = w.Screen;
 				w.Answer("FrmSureAdd", "picOK_Click");
 				Reflect.Click(work, "picAdd_Click");
+				string date = null;
 				// A point of Well: its name through the text editor, the depth's default, the GPS
 				// time's button, a typed range.
 				Record(w, 0, att =>
@@ -218,6 +220,9 @@ namespace QSurvey.Tests
 					Reflect.Click(att, "picEdit_Click");
 					Reflect.Call(att, "btnTime_Click", Field(att, "btp2"), EventArgs.Empty);
 					Field(att, "txt3").Text = "12.5";
+					// A date change, as the handheld's picker reports it (Mono's raises no TextChanged), longer than the field.
+					date = Field(att, "dtp4").Text;
+					Reflect.Call(att, "dtp_TextChanged", Field(att, "dtp4"), EventArgs.Empty);
 				});
 				Assert.Equal(1, w.Closer.Saw("FrmEditEasy"));
 				Assert.Empty(work.TempCoor);
@@ -227,6 +232,7 @@ namespace QSurvey.Tests
 				string[] values = well.GetPropertyFormID(0, false);
 				Assert.Equal(new[] { "Well 1", "1.5", "12.5" }, new[] { values[0], values[1], values[3] });
 				Assert.Matches(@"^\d+:\d+:\d+$", values[2]);
+				Assert.Equal(date.Substring(0, 10), values[4]);
 				// The point is mirrored in the project's SQLite database.
 				using (System.Data.SQLite.SQLiteConnection db = new System.Data.SQLite.SQLiteConnection("Data Source=" + Reflect.Get<string>(work.BackDBManager, "_dbPath")))
 				{
