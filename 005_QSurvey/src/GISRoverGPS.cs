@@ -1160,9 +1160,9 @@ namespace QSurvey
                         foreach (GPSTimeIndex tObj in dObj.liHours)
                         {
                             long dateTime = Convert.ToInt64(ymObj.Time.ToString() + mObj.Time.ToString("00") + dObj.Time.ToString("00") + tObj.Time.ToString("00") + "0000");
-                            // Where the start hour holds no points, the range starts at the first hour after it.
-                            if (indexSaveAdd == 0 && dateTime > startDate)
-                            { indexSaveAdd = tObj.CoordSaveAddress; }
+                            // Where the start hour holds no points, the range starts at the
+                            // first hour after it.
+                            if (indexSaveAdd == 0 && dateTime > startDate) { indexSaveAdd = tObj.CoordSaveAddress; }
                             //minute and second equals zero!
                             if (Math.Abs(dateTime - startDate) <= 5959 && dateTime <= startDate)
                             {
@@ -1255,9 +1255,9 @@ namespace QSurvey
                         foreach (GPSTimeIndex tObj in dObj.liHours)
                         {
                             long dateTime = Convert.ToInt64(ymObj.Time.ToString() + mObj.Time.ToString("00") + dObj.Time.ToString("00") + tObj.Time.ToString("00") + "0000");
-                            // Where the start hour holds no points, the range starts at the first hour after it.
-                            if (indexSaveAdd == 0 && dateTime > startDate)
-                            { indexSaveAdd = tObj.CoordSaveAddress; }
+                            // Where the start hour holds no points, the range starts at the
+                            // first hour after it.
+                            if (indexSaveAdd == 0 && dateTime > startDate) { indexSaveAdd = tObj.CoordSaveAddress; }
                             //minute and second equals zero!
                             if (Math.Abs(dateTime - startDate) <= 5959 && dateTime <= startDate)
                             {
