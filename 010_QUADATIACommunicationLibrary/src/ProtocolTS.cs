@@ -344,7 +344,7 @@ namespace QUADATIA.CommunicationLibrary
         public bool StopDistanceObserve()
         {
 
-            if (this.isDemo)
+            if (this.IsDemoMode)
             {
                 isBackDist = false;
                 return true;
@@ -418,7 +418,7 @@ namespace QUADATIA.CommunicationLibrary
         {
             // In demo mode, single mode fills the result and tsSD at once. The other modes only
             // set isBackDist, and the timer then produces their readings.
-            if (this.isDemo)
+            if (this.IsDemoMode)
             {
                 this.isBackDist = true;
                 if (this.disObersMode == DistSurveyMode.PR_ONCE)

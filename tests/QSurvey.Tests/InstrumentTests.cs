@@ -49,8 +49,11 @@ namespace QSurvey.Tests
 					ts.GetDistData += delegate (TSDistData d) { lock (distances) distances.Add(d.DistValue); };
 					try
 					{
+						// Demo mode left on: the instrument's readings are still the ones given.
+						ts.RunDemo();
 						Assert.True(ts.Open());
 						Assert.True(ts.IsRunInTS);
+
 						Assert.True(PtyDevice.Wait(() => { lock (angles) return angles.Count >= 2; }, 3000));
 						double v0 = 45 * Deg, h0 = 120.5125 * Deg;
 						HR_V last;
