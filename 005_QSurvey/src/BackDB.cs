@@ -514,15 +514,15 @@ namespace QSurvey
                     strBld.Append(AddParameter(coord.Coord.H) + ",");
                     for (int i = 0; i < values.Length; i++)
                     {
-                        // An empty string is written as SQL null. A user field is declared not
-                        // null, so such an insert fails and the failure is swallowed.
+                        // An empty string is written as empty text, because a user field is
+                        // declared not null.
                         if (values[i] != "")
                         {
                             strBld.Append(AddParameter(values[i]) + ",");
                         }
                         else
                         {
-                            strBld.Append("null,");
+                            strBld.Append("'',");
                         }
                     }
                     strBld.Append(AddParameter(gpsInfo.HDOP) + ",");
@@ -566,7 +566,7 @@ namespace QSurvey
                             }
                             else
                             {
-                                strBld.Append(strName + "=null");
+                                strBld.Append(strName + "=''");
                             }
                             if (i < filedNames.Length - 1)
                             {

@@ -153,13 +153,15 @@ namespace QSurvey.Tests
 			back.CreateTable("Well's", new[] { FieldType.Text, FieldType.Integer, FieldType.Double }, new[] { "Name", "Depth", "Flow" });
 			Assert.True(back.CheckTableExist("Well's"));
 			var pt = new XPoint(3000.5, 500.25, 12.5f) { EntityID = 7 };
-			back.InsertRow("Well's", new[] { "W1", "12", "0.123456789012345" }, pt, new XGPSInfo(0.8f, 4, 0, 1.5f, 20240101, 120000), new[] { FieldType.Text, FieldType.Integer, FieldType.Double });
+			// an optional field left empty is stored as empty text
+			back.InsertRow("Well's", new[] { "W1", "", "0.123456789012345" }, pt, new XGPSInfo(0.8f, 4, 0, 1.5f, 20240101, 120000), new[] { FieldType.Text, FieldType.Integer, FieldType.Double });
 			Assert.Equal("W1", Scalar(db, "select Name from 'Well''s' where ID=7"));
+			Assert.Equal(1L, Convert.ToInt64(Scalar(db, "select count(*) from 'Well''s' where Depth=''")));
 			// DOUBLE fields keep their text, so no digit is lost
 			Assert.Equal("0.123456789012345", Scalar(db, "select Flow from 'Well''s'"));
 			Assert.Equal(4L, Convert.ToInt64(Scalar(db, "select SolType from 'Well''s'")));
 			// rows are found by the entity's ID, as the callers pass it
-			back.UpdateProperty("Well's", 7, new[] { "W2", "13", "1" }, new[] { "Name", "Depth", "Flow" }, new[] { FieldType.Text, FieldType.Integer, FieldType.Double });
+			back.UpdateProperty("Well's", 7, new[] { "W2", "13", "" }, new[] { "Name", "Depth", "Flow" }, new[] { FieldType.Text, FieldType.Integer, FieldType.Double });
 			back.UpdateCoord("Well's", 7, new XPoint(1, 2, 3));
 			Assert.Equal("W2", Scalar(db, "select Name from 'Well''s' where ID=7"));
 			Assert.Equal(2.0, Convert.ToDouble(Scalar(db, "select Y from 'Well''s' where ID=7")));
