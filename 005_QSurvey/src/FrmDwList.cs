@@ -489,7 +489,7 @@ namespace QSurvey
                         }
                     }
                     XLine lineCoord = (XLine)_sltLyr.GetCoord(_sltRecIndex);
-                    if (lineCoord!=null)
+                    if (lineCoord!=null && lineValue!=null)
                     {
                         // Line length is the second-to-last entry of the property array.
                         item.SubItems.Add(lineValue[lineValue.Length - 2]);
@@ -513,7 +513,7 @@ namespace QSurvey
                         }
                     }
                     XArea areaCoord = (XArea)_sltLyr.GetCoord(_sltRecIndex);
-                    if (areaCoord!=null)
+                    if (areaCoord!=null && polygonValue!=null)
                     {
                         // Polygon perimeter and area are the last two entries of the property
                         // array.
@@ -602,12 +602,11 @@ namespace QSurvey
                             item.SubItems.Add(h.ToString("F3"));
                         }
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.PolyLine && value != null)
                     {
-                        // The value array is read here with no null check.
                         item.SubItems.Add(value[value.Length - 2]);
                     }
-                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon)
+                    else if (_sltLyr.ShapeType == ZenroLor.ShapeType.Polygon && value != null)
                     {
                         item.SubItems.Add(value[value.Length - 2]);
                         item.SubItems.Add(value[value.Length - 1]);

@@ -277,6 +277,16 @@ namespace QSurvey.Tests
 					Assert.True(PtyDevice.Wait(() => Lines(records).Length > 1, 5000), "no feature at the server");
 					Assert.Equal("11," + features + ",0,Ring road", Lines(records)[1]);
 					list.Close();
+					// A line whose attributes cannot be read is still listed, without its length.
+					using (System.Data.SQLite.SQLiteConnection db = new System.Data.SQLite.SQLiteConnection(Reflect.Get<System.Data.SQLite.SQLiteConnection>(roads, "dbConnection").ConnectionString))
+					{
+						db.Open();
+						new System.Data.SQLite.SQLiteCommand("drop table al", db).ExecuteNonQuery();
+					}
+					list = new FrmDwList(net.Work) { _sltLyr = roads, _objInfo = true };
+					list.Show();
+					Assert.Equal(1, Reflect.Get<ListView>(list, "lstRecDw").Items.Count);
+					list.Close();
 				}
 				finally
 				{
