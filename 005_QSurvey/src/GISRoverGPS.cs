@@ -991,8 +991,9 @@ namespace QSurvey
                 ptTmp = VectorLayer.ClientToScreen(this.CParams, gps.GpsCoord.X, gps.GpsCoord.Y);
                 m_liScreenPts.Add(ptTmp);
             }
-            // rectTrack is only needed for the clipping check in review mode.
-            if (beReviewing)
+            // rectTrack is only needed for the clipping check in review mode, and a window with
+            // no points has none.
+            if (beReviewing && m_liScreenPts.Count > 0)
             {
                 rectTrack = MyMath.GetPointsRect(m_liScreenPts);
             }
@@ -1203,10 +1204,10 @@ namespace QSurvey
                 ZenroLor.XGPSInfo info = liResult[i].GpsCoord.gpsInfo;
                 long coordTime = Convert.ToInt64(info.GPSData.ToString() + info.GPSTime.ToString("000000"));
                 // Drops records before the start time. If no record reaches the start time,
-                // nothing is removed.
-                if (coordTime - startDate >= 0)
+                // all of them are removed.
+                if (coordTime - startDate >= 0 || i == liResult.Count - 1)
                 {
-                    liResult.RemoveRange(0, i);
+                    liResult.RemoveRange(0, coordTime - startDate >= 0 ? i : i + 1);
                     break;
                 }
             }
@@ -1291,9 +1292,9 @@ namespace QSurvey
             {
                 ZenroLor.XGPSInfo info = liResult[i].gpsInfo;
                 long coordTime = Convert.ToInt64(info.GPSData.ToString() + info.GPSTime.ToString("000000"));
-                if (coordTime - startDate >= 0)
+                if (coordTime - startDate >= 0 || i == liResult.Count - 1)
                 {
-                    liResult.RemoveRange(0, i);
+                    liResult.RemoveRange(0, coordTime - startDate >= 0 ? i : i + 1);
                     break;
                 }
             }

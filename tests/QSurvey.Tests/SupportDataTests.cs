@@ -101,6 +101,11 @@ namespace QSurvey.Tests
 			Assert.Equal(201.0, win[0].Y);
 			Assert.Equal(3, win[0].gpsInfo.SolType);
 			Assert.Equal(100500, win[0].gpsInfo.GPSTime);
+			// 10:40 to 10:50, after the hour's last point: none
+			Assert.Empty(track.GetTimeAreaGpsCoord(20240301, 104000, 20240301, 105000));
+			track.StartReview(20240301, 104000, 20240301, 105000);
+			Assert.Equal(0, track.GPSCoordCount);
+			track.FinishedReview();
 			// from 12:00, an hour with no points, to 08:30 on the 2nd: the 08:00 point alone
 			Assert.Equal(new[] { 104.0 }, track.GetTimeAreaGpsCoord(20240301, 120000, 20240302, 83000).ConvertAll(c => c.X).ToArray());
 			track.StartReview(20240301, 120000, 20240302, 83000);
