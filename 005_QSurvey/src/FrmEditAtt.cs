@@ -227,7 +227,7 @@ namespace QSurvey
                       }
                       else
                       {
-                          mycontrols.ctpType = "textbox";
+                          mycontrols.ctpType = attype == Resources.TableName_LONG_TYPE ? "num" : "textbox";
                           mytext.Bounds = new Rectangle(80, yDelta + 1, 150, 20);
                           if (CGbParas.m_updateType == UpdateCoordType.None)
                           {
@@ -920,11 +920,11 @@ namespace QSurvey
                             addMyControls = false;
                             break;
                         }
-                        // Accepts "12", "-3" and "1.5". It rejects "1.", ".5" and empty text, so
-                        // an optional empty field of this type still fails here.
+                        // Accepts "12", "-3" and "1.5". It rejects "1." and ".5"; an optional
+                        // field left empty passes.
                         System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("^[-]?([0-9]+[.]?[0-9]+|[0-9]+)$");
                         System.Text.RegularExpressions.Match m = r.Match(MyControls[j].ctpText);
-                        if (!m.Success)
+                        if (!m.Success && MyControls[j].ctpText != "")
                         {
                             MessageBox.Show(Resources.GetFeature_RTimeF);
                             addMyControls = false;

@@ -148,7 +148,7 @@ namespace QSurvey.Tests
 
 		/// <summary>
 		/// The dictionary as its reader takes it: a point class Well (name, depth with a step, time,
-		/// a rangefinder reading, a date) and a line class Road.
+		/// a rangefinder reading, a date) and a line class Road (name, an optional lane count).
 		/// </summary>
 		static void WriteDictionary()
 		{
@@ -162,6 +162,7 @@ namespace QSurvey.Tests
 			dic.WriteAlterDictAtt(0, "Range", "SIM卡", "", "", "200", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(0, "Checked", QSurvey.Properties.Resources.TableName_DATE_TYPE, "", "", "10", "0", "", "True", "True");
 			dic.WriteAlterDictAtt(1, "Name", "Text", "", "", "20", "0", "", "True", "True");
+			dic.WriteAlterDictAtt(1, "Lanes", QSurvey.Properties.Resources.TableName_LONG_TYPE, "", "", "10", "0", "", "True", "True");
 		}
 
 		/// <summary>
@@ -462,8 +463,10 @@ namespace QSurvey.Tests
 				Reflect.Call(work, "picWork_MouseUp", map, Tap(80, 20));
 				w.Closer.YesTo.Add(QSurvey.Properties.Resources.DiffWork_SureUpl_TEXT);
 				w.Closer.YesTo.Add(QSurvey.Properties.Resources.DiffWork_CrossFirst);
-				Record(w, 1, att => Field(att, "txt0").Text = "Cross", null, "picCross_Click");
+				// A lane count typed as words is not kept; the optional field stays empty.
+				Record(w, 1, att => { Field(att, "txt0").Text = "Cross"; Field(att, "txt1").Text = "two"; }, null, "picCross_Click");
 				Assert.Equal(1, CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road").EntitesCounts);
+				Assert.Equal("", CGbParas.m_VectorLayer.Single(l => l.LayerName == "Road").GetPropertyFormID(0, false)[1]);
 				Assert.Equal(2, work.TempCoor.Count);
 				Assert.Equal(tapped.X, work.TempCoor[1].tempB);
 			}
