@@ -55,7 +55,7 @@ namespace QSurvey.Tests
 				Reflect.Call(Screen, "menuFile_New_Click", Screen, EventArgs.Empty);
 				Assert.Equal((byte)1, Reflect.Get<byte>(Screen, "fileNum"));
 				if (withReceiver)
-					Assert.True(PtyDevice.Wait(() => Reflect.Get<double>(Screen, "m_dB") > 0.5, 8000), "no position");
+					Assert.True(PtyDevice.Wait(() => Reflect.Get<double>(Screen, "m_dB") > 0.5 && Reflect.Get<double>(Screen, "m_dX") != 0, 8000), "no position");
 			}
 
 			/// <summary>Answers the dialogs of the given types by calling the handler named for each.</summary>
