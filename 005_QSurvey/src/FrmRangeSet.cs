@@ -263,7 +263,13 @@ namespace QSurvey
 
             BaseSet.BLH84.B = b;
             BaseSet.BLH84.L = l;
-            BaseSet.BLH84.H = Convert.ToDouble(this.textBox_H.Text);
+            double h;
+            if (!double.TryParse(this.textBox_H.Text, out h))
+            {
+                MessageBox.Show(QSurvey.Properties.Resources.ParameterCalculate_WrongFormat);
+                return;
+            }
+            BaseSet.BLH84.H = h;
             QuadatiaBaseSet.DataLinkMode = DataLinKMode.Radio;
             QuadatiaBaseSet.WirelessSetting.Server = WirelessSetting.ServerType.GPRS;
 
@@ -343,10 +349,11 @@ namespace QSurvey
         /// <param name="e"></param>
         private void timer1_Tick(object sender, EventArgs e)
         {
-            // The timer ticks once a second, so the fields are unlocked after about seven seconds
-            // even if five positions never arrive.
+            // The timer ticks once a second, so the fields are unlocked and averaging stops after
+            // about seven seconds even if five positions never arrive.
             if (m_TimeCount > 6)
             {
+                m_GetCurrent = false;
                 this.textBox_B_X.Enabled = true;
                 this.textBox_L_Y.Enabled = true;
                 this.textBox_H.Enabled = true;
@@ -734,8 +741,8 @@ namespace QSurvey
 
             m_MReceiveData.Remove(0, m_MReceiveData.Length);
             int tick = Environment.TickCount;
-            // This loop has no time limit; it ends only when the device answers Selected or
-            // btserial_only.
+            // The loop ends when the device answers Selected or btserial_only. With neither
+            // within five seconds, pairing stops and the list can be searched again.
             while (true)
             {
                 m_MReceiveData.Append(gps.Comm.ReadExisting());
@@ -754,6 +761,14 @@ namespace QSurvey
                     Thread.Sleep(1000);
                     this.button_Search.Text = QSurvey.Properties.Resources.RangeSet_Search;
                     break;
+                }
+                else if ((Environment.TickCount - tick) > 5000)
+                {
+                    MessageBox.Show(QSurvey.Properties.Resources.RangeSet_NoConnect);
+                    this.button_Search.Text = QSurvey.Properties.Resources.RangeSet_Search;
+                    this.button_Search.Enabled = true;
+                    this.listBox_BlueToothList.Enabled = true;
+                    return;
                 }
             }
             //连接蓝牙

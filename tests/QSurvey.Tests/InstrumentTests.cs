@@ -205,7 +205,7 @@ namespace QSurvey.Tests
 		{
 			// The start sets the paths it reads; its receiver type has no board here, which a
 			// message box says. The closer answers both.
-			using (new ModalCloser())
+			using (ModalCloser closer = new ModalCloser())
 			{
 				new FrmMainForm();
 				FrmRangeSet form = new FrmRangeSet();
@@ -219,6 +219,19 @@ namespace QSurvey.Tests
 					Reflect.Call(form, "GetDataRec", lines[i]);
 					Assert.Equal(shown[i], string.Join("/", new[] { "B_X", "L_Y", "H" }.Select(b => Reflect.Get<TextBox>(form, "textBox_" + b).Text)));
 				}
+				// A base height that is no number is refused with a message.
+				Reflect.Get<TextBox>(form, "textBox_H").Text = "";
+				int messages = closer.Seen.Count;
+				Reflect.Call(form, "buttonSet_Click", null, EventArgs.Empty);
+				Assert.Equal(messages + 1, closer.Seen.Count);
+				// Averaging that times out before five positions stops taking them, so the typed height stays.
+				Reflect.Call(form, "button_GetCurrent_Click", null, EventArgs.Empty);
+				for (int tick = 0; tick < 8; tick++)
+					Reflect.Call(form, "timer1_Tick", null, EventArgs.Empty);
+				Reflect.Get<TextBox>(form, "textBox_H").Text = "12.5";
+				IntPtr handle = form.Handle;
+				Reflect.Call(form, "Instance_ReceivePosition", new GpsPoint());
+				Assert.Equal("12.5", Reflect.Get<TextBox>(form, "textBox_H").Text);
 			}
 		}
 
