@@ -760,6 +760,9 @@ namespace SerialTool
             baudRateCombo.Enabled = !serial.IsOpen;
             SendBtn.Enabled = serial.IsOpen;
          }
+         // A packet with no comma, a length that is no number or a pair that is no hex byte.
+         catch (FormatException err) { MessageBox.Show(err.Message); }
+         catch (ArgumentOutOfRangeException err) { MessageBox.Show(err.Message); }
       }
 
 		/// <summary>
@@ -1049,8 +1052,12 @@ namespace SerialTool
         private void buttonSendtest_Click(object sender, EventArgs e)
         {
             update_send_template();
-            serial.Write(sendtemplate);
-            i64TxCount += sendtemplate.Length;
+            try
+            {
+                serial.Write(sendtemplate);
+                i64TxCount += sendtemplate.Length;
+            }
+            catch (TimeoutException err) { MessageBox.Show(err.Message); }
         }
 
         private void menuitem_sendrule_clicked(object sender, EventArgs e)

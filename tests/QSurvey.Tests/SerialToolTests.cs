@@ -61,7 +61,49 @@ namespace QSurvey.Tests
 				Assert.True(PtyDevice.Wait(() => device.Received.Length >= expected.Length, 3000));
 				Assert.Equal(expected, device.Received);
 				Assert.Equal("12", Reflect.Get<Label>(form, "lbTxCount").Text);
+				// A packet with no comma is refused with a message, and nothing more goes out.
+				using (ModalCloser closer = new ModalCloser())
+				{
+					Reflect.Get<ComboBox>(form, "txText").Text = "CC3";
+					Reflect.Click(form, "SendBtn_Click");
+					Assert.Equal(1, closer.Seen.Count);
+				}
+				Assert.Equal(expected, device.Received);
 				form.Close();
+			}
+		}
+
+		[Fact]
+		public void SendTestWritesItsPatternAndReportsAWriteThatTimesOut()
+		{
+			using (PtyDevice device = new PtyDevice(Path.Combine(PtyDevice.TempDir(), "COM1")))
+			{
+				MainForm form = Open(device.Path);
+				Reflect.Click(form, "buttonSendtest_Click");
+				string pattern = Reflect.Get<string>(form, "sendtemplate");
+				Assert.True(PtyDevice.Wait(() => device.Received.Length >= pattern.Length, 3000));
+				Assert.Equal(pattern, Encoding.ASCII.GetString(device.Received));
+				form.Close();
+			}
+			// A device that takes nothing in: 500 blocks (39.5 KB) cannot go out within the write timeout.
+			string link = Path.Combine(PtyDevice.TempDir(), "COM2");
+			System.Diagnostics.Process socat = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("socat", "-u EXEC:\"sleep 60\" PTY,link=" + link + ",raw,echo=0") { UseShellExecute = false });
+			try
+			{
+				Assert.True(PtyDevice.Wait(() => File.Exists(link), 5000));
+				MainForm form = Open(link);
+				Reflect.Set(form, "repeat", 500);
+				using (ModalCloser closer = new ModalCloser())
+				{
+					Reflect.Click(form, "buttonSendtest_Click");
+					Assert.Equal(1, closer.Seen.Count);
+				}
+				form.Close();
+			}
+			finally
+			{
+				// SIGTERM, which socat hands on to the sleep it started.
+				System.Diagnostics.Process.Start("kill", socat.Id.ToString()).WaitForExit();
 			}
 		}
 
