@@ -65,6 +65,13 @@ namespace QSurvey.Tests
 			Assert.True(Dms.TryParse(text, AngleType.DDMMSS, ref r));
 			Assert.Equal(Lon, r, 10);
 			Assert.Equal("120°5′7.5000″W", Dms.ToString(Lon, AngleType.DMS, true, false));
+			// the minute layouts carry the seconds as decimals of a minute, and read back
+			foreach (Tuple<AngleType, string> form in new[] { Tuple.Create(AngleType.DDMM, "37:26.5209833"), Tuple.Create(AngleType.DpM, "37.265209833") })
+			{
+				Assert.Equal(form.Item2, Dms.ToString(Lat, form.Item1, false, true));
+				Assert.True(Dms.TryParse(form.Item2, form.Item1, ref r));
+				Assert.Equal(Lat, r, 9);
+			}
 			Dms d = new Dms();
 			Assert.True(d.FromString("120:5:7.5W", Dms.StringType.DD_MM_SS, false));
 			Assert.Equal(Lon, d.Radian, 10);

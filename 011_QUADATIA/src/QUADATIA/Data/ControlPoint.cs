@@ -385,9 +385,9 @@ namespace QUADATIA.Data
                 switch (agType)
                 {
                     case AngleType.DDMM:
-                        // The third field is the seconds expressed as an integer count of
-                        // ten-millionths of a minute. For example, s=30 gives 5000000.
-                        src = string.Format("{0}:{1}:{2:F5}", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), (int)(Math.Abs(sender.s) * 1e7 / 60));
+                        // The minutes carry seven decimals, the seconds as a count of
+                        // ten-millionths of a minute. For example, 37°26′30″ gives "37:26.5000000".
+                        src = string.Format("{0}:{1}.{2:D7}", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), (int)(Math.Abs(sender.s) * 1e7 / 60));
                         break;
                     case AngleType.DDMMSS:
                         src = string.Format("{0}:{1}:{2:F4}", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), Math.Abs(sender.s));
@@ -396,7 +396,9 @@ namespace QUADATIA.Data
                         src = string.Format("{0:F0}°{1:F0}′{2:F4}″", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), Math.Abs(sender.s));
                         break;
                     case AngleType.DpM:
-                        src = string.Format("{0}.{1}.{2:F5}", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), (int)(Math.Abs(sender.s) * 1e7 / 60));
+                        // Two minute digits follow the point, then the same seven decimals, so
+                        // 37°26′30″ gives "37.265000000".
+                        src = string.Format("{0}.{1:00}{2:D7}", (int)Math.Abs(sender.d), (int)Math.Abs(sender.m), (int)(Math.Abs(sender.s) * 1e7 / 60));
                         break;
                     case AngleType.DpMS:
                         // Seconds are padded to at least two integer digits. Then seven
@@ -497,11 +499,10 @@ namespace QUADATIA.Data
                 case AngleType.DpM:
                     string[] items3 = src.Split('.');
                     deg = double.Parse(items3[0]);
-                    min = double.Parse(items3[1] );
-                    // The digits after the point are read as hundredths of a minute, so "37.2650"
-                    // gives 37 + 2650/6000 = 37.4417°. This holds only when exactly four digits
-                    // follow.
-                    radian = (deg + min / 6000) * Math.PI / 180.0;
+                    // The first two digits after the point are whole minutes and the rest their
+                    // decimals, so "37.2650" and "37.265" both give 37 + 26.5/60 = 37.4417°.
+                    min = double.Parse("0." + items3[1]) * 100;
+                    radian = (deg + min / 60) * Math.PI / 180.0;
                     break;
                 default:
                     break;
