@@ -575,9 +575,8 @@ namespace QUADATIA.Data
         }
 
         /// <summary>
-        /// Only version 1 is understood; any other version returns false. A missing column or a bad
-        /// number also returns false, but B and L parse failures are not reported because
-        /// FromString's result is ignored.
+        /// Only version 1 is understood; any other version returns false. A missing column, a bad
+        /// number or a B or L that FromString cannot read also returns false.
         /// </summary>
         public static bool TryParse(int  version,string line, out ControlPoint newHDPoint)
         {
@@ -593,8 +592,8 @@ namespace QUADATIA.Data
                         newHDPoint.Xyh.y = double.Parse(items[2]);
                         newHDPoint.Xyh.h = double.Parse(items[3]);
                         newHDPoint.TrueType = int.Parse(items[4]);
-                        Dms.FromString(items[5], Dms.StringType.DD_MM_SS, true, out newHDPoint.Blh.B);
-                        Dms.FromString(items[6], Dms.StringType.DD_MM_SS, false, out newHDPoint.Blh.L);
+                        if (!Dms.FromString(items[5], Dms.StringType.DD_MM_SS, true, out newHDPoint.Blh.B)) return false;
+                        if (!Dms.FromString(items[6], Dms.StringType.DD_MM_SS, false, out newHDPoint.Blh.L)) return false;
                         newHDPoint.Blh.H = double.Parse(items[7]);                        
                         return true;
                     default:
