@@ -133,9 +133,8 @@ namespace QUADATIA.CommunicationLibrary.SerialON
         public string ReadExisting()
         {
             byte[] data = serial.Input;
-            // Returns the hex-dash form, such as "41-42" for "AB", not the ASCII text; Read(ref
-            // string) decodes ASCII instead.
-            return BitConverter.ToString(data, 0);
+            // Decodes ASCII, as Read(ref string) does.
+            return Encoding.ASCII.GetString(data, 0, data.Length);
         }
 
         /// <summary>
