@@ -518,7 +518,8 @@ namespace ZenroLor
 
             this.dataStream = new FileStream(basePath + ".vdb", FileMode.Create, FileAccess.ReadWrite);
             this.dataReader = new BinaryReader(dataStream);
-            this.dataWriter = new BinaryWriter(dataStream);
+            // Field names are written in the default encoding that pads and reads them.
+            this.dataWriter = new BinaryWriter(dataStream, System.Text.Encoding.Default);
 
             // The data header starts with the chars '1','0','1' and then the shape byte.
             // FinishWrite writes the same three chars again.
