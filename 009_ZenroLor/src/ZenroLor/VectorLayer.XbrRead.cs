@@ -735,8 +735,8 @@ namespace ZenroLor
             try
             {
                 // The commit comes first. The connection is closed next, and the header bounds are
-                // written only for ReadWrite files. Any failure is swallowed, and inTransaction
-                // then stays true.
+                // written only for ReadWrite files. Ending with no transaction open changes
+                // nothing. A failed commit is rolled back and its failure goes on to the caller.
                 this.sqlTransaction.Commit();
                 this.dbConnection.Close();
                 if (this.myLayerType == CoordFileType.ReadWrite)
@@ -745,6 +745,10 @@ namespace ZenroLor
             }
             catch
             { 
+                if (!this.inTransaction) return;
+                this.inTransaction = false;
+                if (this.sqlTransaction.Connection != null) this.sqlTransaction.Rollback();
+                throw;
             }
         }
 
