@@ -285,7 +285,7 @@ namespace QSurvey.Tests
 					}
 					list = new FrmDwList(net.Work) { _sltLyr = roads, _objInfo = true };
 					list.Show();
-					Assert.Equal(1, Reflect.Get<ListView>(list, "lstRecDw").Items.Count);
+					Assert.Single(Reflect.Get<ListView>(list, "lstRecDw").Items);
 					list.Close();
 				}
 				finally

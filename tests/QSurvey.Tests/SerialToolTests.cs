@@ -66,7 +66,7 @@ namespace QSurvey.Tests
 				{
 					Reflect.Get<ComboBox>(form, "txText").Text = "CC3";
 					Reflect.Click(form, "SendBtn_Click");
-					Assert.Equal(1, closer.Seen.Count);
+					Assert.Single(closer.Seen);
 				}
 				Assert.Equal(expected, device.Received);
 				form.Close();
@@ -96,7 +96,7 @@ namespace QSurvey.Tests
 				using (ModalCloser closer = new ModalCloser())
 				{
 					Reflect.Click(form, "buttonSendtest_Click");
-					Assert.Equal(1, closer.Seen.Count);
+					Assert.Single(closer.Seen);
 				}
 				form.Close();
 			}
